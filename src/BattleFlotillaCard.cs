@@ -1,0 +1,23 @@
+using System;
+using Amplitude.Unity.Gui;
+using UnityEngine;
+
+public class BattleFlotillaCard : BattleEntityCardExtended
+{
+  public AgePrimitiveLabel FlotillaTitleLabel;
+
+  protected override void RefreshTitle()
+  {
+    GalaxyEncounterFlotilla encounterFlotilla = this.GuiBattleCardHolder as GalaxyEncounterFlotilla;
+    if (encounterFlotilla == null)
+    {
+      Gui.LogError("The BattleShipCardSimple's GuiBattleCardHolder is not a GalaxyEncounterShip.");
+      return;
+    }
+    // The index is zero-based, so it is shifted to show 1-based flotilla numbers.
+    this.FlotillaTitleLabel.Text = (encounterFlotilla.EncounterFlotilla.Index + 1).ToString();
+    // The reference comparison means only the player's own empire gets the player colour; every
+    // other empire is shown as the enemy.
+    this.FlotillaTitleLabel.TintColor = (object) this.GuiBattleCardHolder.Empire != (object) Gui.PlayerEmpire ? Gui.GetColor((Amplitude.StaticString) "ColorBattleEnemySide", false) : Gui.GetColor((Amplitude.StaticString) "ColorBattlePlayerSide", false);
+  }
+}

@@ -1,0 +1,839 @@
+using Amplitude;
+using Amplitude.Serialization;
+using Amplitude.Unity.Audio;
+using Amplitude.Unity.Event;
+using Amplitude.Unity.Framework;
+using Amplitude.Unity.Game;
+using Amplitude.Unity.Game.Orders;
+using Amplitude.Unity.Gui.SimulationEffect;
+using Amplitude.Unity.Localization;
+using Amplitude.Unity.Path;
+using Amplitude.Unity.Presentation;
+using Amplitude.Unity.Session;
+using Amplitude.Unity.Simulation;
+using Amplitude.Xml;
+using Amplitude.Xml.Serialization;
+using Amplitude.Xml.Serialization.Defaults;
+using Amplitude.Xml.Serialization.Xsd;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Population>, IRebellionProvider, IRepositoryService<SpaceRoots>, System.Collections.Generic.IEnumerable<SpaceRoots>, System.Collections.IEnumerable, IGameStateUpdatable<GameServerState_Turn_Finished>, IGameStateUpdatable<GameServerState_Turn_Main>, IGameStateUpdatable<GameClientState_Turn_Main>, IGameStateUpdatable<GameClientState_Turn_Finished>
+{
+	public float RebellionValue
+	{
+		get
+		{
+			return this.rebellionValue;
+		}
+		set
+		{
+			this.rebellionValue = Mathf.Clamp(value, 0f, 100f);
+		}
+	}
+
+	public RebellionSuppressionAction[] RebellionSuppressionActions
+	{
+		get;
+		private set;
+	}
+
+	/// <summary>
+	/// Chooses up to two desires for each empire population and sends them all in one order through
+	/// the active player controller. Active desires are cancelled first, so the order holds only
+	/// the new picks. A population with no desires for its class adds nothing to the order.
+	/// </summary>
+	public void ComputePopulationsDesires()
+	{
+		OrderApplyPopulationDesires orderApplyPopulationDesires = new OrderApplyPopulationDesires(base.Empire.Index);
+
+		foreach (PopulationEmpire populationEmpire in this.populationsByAffinity.Values)
+		{
+			populationEmpire.CancelActiveAspirationsByType(PopulationAspirationDefinition.AspirationType.Desire);
+			IEnumerable<PopulationAspirationDefinition> populationDesiresForClass = populationEmpire.PopulationDefinition.GetPopulationDesiresForClass(populationEmpire.DefaultSimulationClass);
+
+			if (populationDesiresForClass != null)
+			{
+				Dictionary<PopulationAspirationDefinition, OutputDesireData> dictionary = new Dictionary<PopulationAspirationDefinition, OutputDesireData>();
+
+				// Each star system holding this affinity offers one pick, and the dictionary
+				// counts which systems asked for the same desire. A desire offered by several
+				// systems is still only one candidate.
+				for (int i = 0; i < this.starSystems.Count; i++)
+				{
+					Population populationByAffinity = this.starSystems[i].GetPopulationByAffinity(populationEmpire.Affinity);
+					if (populationByAffinity == null)
+					{
+						continue;
+					}
+					PopulationAspirationDefinition populationAspirationDefinition = populationByAffinity.PickAvailableAspirationFromEnumerable(populationDesiresForClass);
+
+					if (populationAspirationDefinition != null)
+					{
+						if (!dictionary.ContainsKey(populationAspirationDefinition))
+						{
+							dictionary.Add(populationAspirationDefinition, new OutputDesireData());
+						}
+						dictionary[populationAspirationDefinition].AddProvider(populationByAffinity as PopulationStarSystem);
+					}
+				}
+
+				// At most two desires are applied per population each time this runs.
+				int num = 2;
+				List<PopulationAspirationDefinition> list = new List<PopulationAspirationDefinition>();
+
+				// The candidate list is refilled from the dictionary only when it is empty. Picked
+				// desires are removed from the dictionary, so a refill never offers the same
+				// desire twice, and an empty dictionary ends the loop through the break below.
+				while (num > 0)
+				{
+					if (list.Count == 0)
+					{
+						// The highest appearance count is found here, but every key is still added
+						// as a candidate, so the draw below is uniform and does not favour the
+						// most requested desire.
+						int num2 = 0;
+						Dictionary<PopulationAspirationDefinition, OutputDesireData>.ValueCollection.Enumerator enumerator2 = dictionary.Values.GetEnumerator();
+
+						while (enumerator2.MoveNext())
+						{
+							OutputDesireData current2 = enumerator2.Current;
+							if (current2.AppearancesCount > num2)
+							{
+								num2 = current2.AppearancesCount;
+							}
+						}
+						Dictionary<PopulationAspirationDefinition, OutputDesireData>.Enumerator enumerator3 = dictionary.GetEnumerator();
+
+						while (enumerator3.MoveNext())
+						{
+							KeyValuePair<PopulationAspirationDefinition, OutputDesireData> current3 = enumerator3.Current;
+							list.Add(current3.Key);
+						}
+					}
+					if (list.Count == 0)
+					{
+						break;
+					}
+					while (num > 0 && list.Count > 0)
+					{
+						// Unity's integer Random.Range excludes the upper bound, so the index
+						// stays within the list.
+						int num3 = UnityEngine.Random.Range(0, list.Count);
+						PopulationAspirationDefinition populationAspirationDefinition2 = list[num3];
+						orderApplyPopulationDesires.AddDesireToApply(populationEmpire.Affinity, populationAspirationDefinition2.Name);
+						num--;
+						list.RemoveAt(num3);
+						dictionary.Remove(populationAspirationDefinition2);
+					}
+				}
+
+				// Providers are cleared before the dictionary is dropped, so the system
+				// populations referenced by the desire data are not held on to.
+				Dictionary<PopulationAspirationDefinition, OutputDesireData>.ValueCollection.Enumerator enumerator4 = dictionary.Values.GetEnumerator();
+
+				while (enumerator4.MoveNext())
+				{
+					OutputDesireData current4 = enumerator4.Current;
+					current4.ClearProviders();
+				}
+				dictionary.Clear();
+			}
+		}
+
+		IPlayerControllerRepositoryService service = Services.GetService<IPlayerControllerRepositoryService>();
+		service.ActivePlayerController.PostOrder(orderApplyPopulationDesires);
+	}
+
+	public void RefreshPopulationsAspirations()
+	{
+		for (int i = 0; i < this.starSystems.Count; i++)
+		{
+			this.starSystems[i].RefreshPopulationsAspirations();
+		}
+
+		foreach (PopulationEmpire populationEmpire in this.populationsByAffinity.Values)
+		{
+			populationEmpire.RefreshActiveAspirations();
+		}
+	}
+
+	/// <summary>
+	/// The new affinity is created before the systems switch, so the empire-level population exists
+	/// when system populations move to it. The old one is destroyed only afterwards. Bonuses are
+	/// then rechecked for both affinities, which drops the old bonuses because the old population
+	/// no longer exists, and grants the new ones.
+	/// </summary>
+	public void SwitchFaction(StaticString oldMajorPopulationAffinity, StaticString newMajorPopulationAffinity)
+	{
+		this.CreatePopulation(newMajorPopulationAffinity);
+
+		for (int i = 0; i < this.ColonizedStarSystems.Count; i++)
+		{
+			ColonizedStarSystem colonizedStarSystem = this.ColonizedStarSystems[i];
+			colonizedStarSystem.SwitchFaction(oldMajorPopulationAffinity, newMajorPopulationAffinity);
+		}
+		Population populationByAffinity = this.GetPopulationByAffinity(oldMajorPopulationAffinity);
+
+		if (populationByAffinity != null)
+		{
+			this.DestroyPopulation(populationByAffinity);
+		}
+		this.UpdatePopulationCollectionBonuses(oldMajorPopulationAffinity, 0, false);
+		this.UpdatePopulationCollectionBonuses(newMajorPopulationAffinity, 0, false);
+	}
+
+	public bool TransferPopulationOnStarSystem(ColonizedStarSystem starSystem, TransitingPopulation populationToTransfer, ColonizedPlanet planet = null, bool dispatchTransferOnOtherPlanet = false, bool silent = false)
+	{
+		if (starSystem == null)
+		{
+			return false;
+		}
+		if (populationToTransfer == null)
+		{
+			return false;
+		}
+		return this.TransferPopulationOnStarSystem(starSystem, populationToTransfer.Affinity, populationToTransfer.Count, dispatchTransferOnOtherPlanet, planet, silent);
+	}
+
+	/// <summary>
+	/// A count of zero or more adds population and a negative count removes its magnitude. For
+	/// example, -3 removes three. The final else branch can never be reached. The return value is
+	/// true only when the system changed the count.
+	/// </summary>
+	public bool TransferPopulationOnStarSystem(ColonizedStarSystem starSystem, StaticString affinity, int populationToTransferCount, bool dispatchTransferOnManyPlanets, ColonizedPlanet planet = null, bool silent = false)
+	{
+		bool result;
+
+		if (populationToTransferCount >= 0)
+		{
+			this.CreatePopulation(affinity);
+			result = this.AddPopulationOnStarSystem(starSystem, affinity, populationToTransferCount, planet, dispatchTransferOnManyPlanets, silent);
+		}
+		else
+		{
+			if (populationToTransferCount < 0)
+			{
+				result = this.RemovePopulationFromStarSystem(starSystem, affinity, -populationToTransferCount, planet, dispatchTransferOnManyPlanets, false, silent);
+			}
+			else
+			{
+				result = true;
+			}
+		}
+
+		return result;
+	}
+
+	/// <summary>
+	/// This overload always spreads an addition over other planets, never spreads a removal, and
+	/// can ignore unmovable population when removing.
+	/// </summary>
+	public bool TransferPopulationOnStarSystem(ColonizedStarSystem starSystem, StaticString affinity, int populationToTransferCount, ColonizedPlanet planet = null, bool ignoreUnmovable = false)
+	{
+		bool result;
+
+		if (populationToTransferCount >= 0)
+		{
+			this.CreatePopulation(affinity);
+			result = this.AddPopulationOnStarSystem(starSystem, affinity, populationToTransferCount, planet, true, false);
+		}
+		else
+		{
+			if (populationToTransferCount < 0)
+			{
+				result = this.RemovePopulationFromStarSystem(starSystem, affinity, -populationToTransferCount, planet, false, ignoreUnmovable, false);
+			}
+			else
+			{
+				result = true;
+			}
+		}
+
+		return result;
+	}
+
+	/// <summary>
+	/// Returns the existing empire population for this affinity, or creates it from the population
+	/// database. It returns null if the database has no definition for the affinity. The
+	/// new-population event is raised only for affinities that are not among the faction's starting
+	/// populations.
+	/// </summary>
+	public PopulationEmpire CreatePopulation(StaticString affinity)
+	{
+		PopulationEmpire populationEmpire = null;
+
+		if (!this.populationsByAffinity.ContainsKey(affinity))
+		{
+			IDatabase<PopulationDefinition> database = Databases.GetDatabase<PopulationDefinition>(false);
+			PopulationDefinition populationDefinition = null;
+			if (database.TryGetValue(affinity, out populationDefinition))
+			{
+				populationEmpire = new PopulationEmpire(this.empire, populationDefinition);
+				this.populationsByAffinity.Add(affinity, populationEmpire);
+				// The entry is added to the dictionary before the setup calls, so any callback
+				// during setup that looks up this affinity finds it.
+				populationEmpire.SetAsMajorPopulation(this.empire.Faction.MajorPopulationAffinity != null && (StaticString)this.empire.Faction.MajorPopulationAffinity.Affinity == populationEmpire.Affinity, this.empire.Faction);
+				populationEmpire.RefreshAssimilation(this.empire);
+				populationEmpire.CheckForCustomAffinity();
+
+				if (populationEmpire.CanBeBoosted)
+				{
+					MajorEmpire majorEmpire = this.empire as MajorEmpire;
+					IPopulationsManagementService service = Services.GetService<IPopulationsManagementService>();
+					if (service != null && majorEmpire != null)
+					{
+						majorEmpire.RefreshLuxuryState(service.GetPopulationLuxury(affinity));
+					}
+				}
+				if (!this.empire.Faction.IsOneOfStartingPopulation(affinity))
+				{
+					IEventService service2 = Services.GetService<IEventService>();
+					Game.AssertNotNull(service2);
+					service2.Notify(new EventNewPopulationInEmpire(this.empire, affinity));
+				}
+			}
+			else
+			{
+				Diagnostics.LogWarning("The population based on the affinity '{0}' can not be created. The PopulationDefinitions.xml does not define a population linked to this affinity", new object[]
+				{
+					affinity
+				});
+			}
+		}
+		else
+		{
+			populationEmpire = (this.populationsByAffinity[affinity] as PopulationEmpire);
+		}
+
+		return populationEmpire;
+	}
+
+	/// <summary>
+	/// The first element is the empire-level population and may be null. After it come, for each
+	/// system that has the affinity, the system population followed by the populations of its
+	/// planets. Planets are not searched in a system that lacks the affinity.
+	/// </summary>
+	public IEnumerable<Population> FindPopulationsByAffinity(StaticString affinity)
+	{
+		Population empirePopulation = this.GetPopulationByAffinity(affinity);
+
+		yield return empirePopulation;
+
+		int starSystemIndex = 0;
+
+		while (starSystemIndex < this.starSystems.Count)
+		{
+			ColonizedStarSystem starSystem = this.starSystems[starSystemIndex];
+			Population starSystemPopulation = starSystem.GetPopulationByAffinity(affinity);
+
+			if (starSystemPopulation != null)
+			{
+				yield return starSystemPopulation;
+
+				int planetIndex = 0;
+				while (planetIndex < starSystem.PlanetsColonized.Count)
+				{
+					ColonizedPlanet planet = starSystem.PlanetsColonized[planetIndex];
+					Population planetPopulation = planet.GetPopulationByAffinity(affinity);
+
+					if (planetPopulation != null)
+					{
+						yield return planetPopulation;
+					}
+
+					planetIndex++;
+				}
+			}
+
+			starSystemIndex++;
+		}
+
+		yield break;
+	}
+
+	/// <summary>
+	/// The population is disposed even when its affinity was not registered.
+	/// </summary>
+	public void DestroyPopulation(Population populationEmpire)
+	{
+		if (this.populationsByAffinity.ContainsKey(populationEmpire.Affinity))
+		{
+			this.populationsByAffinity.Remove(populationEmpire.Affinity);
+		}
+		populationEmpire.Dispose();
+	}
+
+	public void UpdatePopulationCollectionBonuses(bool silent = false)
+	{
+		Dictionary<StaticString, Population>.Enumerator enumerator = this.populationsByAffinity.GetEnumerator();
+
+		while (enumerator.MoveNext())
+		{
+			KeyValuePair<StaticString, Population> current = enumerator.Current;
+			this.UpdatePopulationCollectionBonuses(current.Key, 0, silent);
+		}
+	}
+
+	/// <summary>
+	/// The modifier lets a caller test a count that is not applied yet. For example, with a count
+	/// of 4, a modifier of 1 and a threshold of 5, the descriptors are granted. Each threshold
+	/// notifies the active player at most once per affinity, because notified thresholds are
+	/// remembered even after the bonus is lost.
+	/// </summary>
+	public void UpdatePopulationCollectionBonuses(StaticString affinity, int populationCountModifier, bool silent = false)
+	{
+		Population populationByAffinity = this.GetPopulationByAffinity(affinity);
+		// A population without a definition has no bonus table, so nothing is granted or removed.
+		if (populationByAffinity == null || populationByAffinity.PopulationDefinition == null)
+		{
+			return;
+		}
+		PopulationEmpire populationEmpire = populationByAffinity as PopulationEmpire;
+
+		int num = populationByAffinity.Count + populationCountModifier;
+		for (int i = 0; i < populationByAffinity.PopulationDefinition.CollectionBonuses.Length; i++)
+		{
+			PopulationCollectionBonusTrait.Item item = populationByAffinity.PopulationDefinition.CollectionBonuses[i];
+			for (int j = 0; j < item.Descriptors.Length; j++)
+			{
+				if (num >= item.Threshold)
+				{
+					if (!Enumerable.Contains(populationEmpire.GetSimulationDescriptors(), item.Descriptors[j]))
+					{
+						populationEmpire.AddDescriptor(item.Descriptors[j], false);
+						this.empire.Refresh(false);
+						if (!silent)
+						{
+							IPlayerControllerRepositoryService service = Services.GetService<IPlayerControllerRepositoryService>();
+							Game.AssertNotNull(service);
+
+							if (base.Empire.Index == service.ActivePlayerController.Empire.Index)
+							{
+								if (!this.populationCollectionBonusThresholdsNotified.ContainsKey(affinity))
+								{
+									this.populationCollectionBonusThresholdsNotified.Add(affinity, new List<int>());
+								}
+								List<int> list;
+
+								if (this.populationCollectionBonusThresholdsNotified.TryGetValue(affinity, out list) && !list.Contains(item.Threshold))
+								{
+									list.Add(item.Threshold);
+									this.populationCollectionBonusThresholdsNotified[affinity] = list;
+									IEventService service2 = Services.GetService<IEventService>();
+									Game.AssertNotNull(service2);
+									service2.Notify(new EventPopulationCollectionThresholdReached(this.empire, affinity));
+								}
+							}
+						}
+					}
+					// When the threshold is met, this skips the removal below.
+					continue;
+				}
+				// When the count is under the threshold, the descriptor is removed. The empire is
+				// refreshed whether or not the descriptor was present.
+				populationEmpire.RemoveDescriptor(item.Descriptors[j]);
+				this.empire.Refresh(false);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The runtime list and the GUID list are kept in step, so the list of active effects can be
+	/// rebuilt from the GUIDs.
+	/// </summary>
+	public void NotifyQuestPopulationEffectStarted(QuestEffect effect)
+	{
+		this.questEffectsAffectingPopulation.Add(effect);
+		this.serializableQuestEffectsAffectingPopulation.Add(effect.GUID);
+	}
+
+	public void NotifyQuestPopulationEffectStopped(QuestEffect effect)
+	{
+		this.questEffectsAffectingPopulation.Remove(effect);
+		this.serializableQuestEffectsAffectingPopulation.Remove(effect.GUID);
+	}
+
+	/// <summary>
+	/// Adds a description only for quest descriptors that have at least one modifier path reaching
+	/// this population from the empire. Afterwards the descriptions are rewritten so that their
+	/// former Where becomes On, and From and Where are cleared. This rewrite covers every entry in
+	/// the list, including entries the caller put there before.
+	/// </summary>
+	public void FillQuestPopulationEffects(Population population, ref List<EffectDescription> effectDescriptions)
+	{
+		int i = 0;
+		
+		while (i < this.questEffectsAffectingPopulation.Count)
+		{
+			QuestEffect questEffect = this.questEffectsAffectingPopulation[i];
+			QuestEffectAddDescriptorsDefinition questEffectAddDescriptorsDefinition = questEffect.EffectDefinition as QuestEffectAddDescriptorsDefinition;
+			Game.AssertNotNull(questEffectAddDescriptorsDefinition);
+			Game.AssertNotNull(questEffectAddDescriptorsDefinition.Descriptors);
+
+			int j = 0;
+			
+			while (j < questEffectAddDescriptorsDefinition.Descriptors.Length)
+			{
+				SimulationDescriptor simulationDescriptor = questEffectAddDescriptorsDefinition.Descriptors[j];
+				
+				if (simulationDescriptor.SimulationModifierDescriptors != null)
+				{
+					bool flag = false;
+					
+					int k = 0;
+					
+					while (k < simulationDescriptor.SimulationModifierDescriptors.Length)
+					{
+						SimulationPath path = simulationDescriptor.SimulationModifierDescriptors[k].Path;
+						
+						if (path.IsDestinationValid(this.empire.SimulationObject, population.SimulationObject))
+						{
+							flag = true;
+						}
+						k++;
+					}
+					if (flag)
+					{
+						SimulationEffectParser parser = this.simulationEffectParser;
+						SimulationDescriptor descriptor = simulationDescriptor;
+						StaticString @string = PopulationPlanet.SimulationClass;
+						Tags tags = null;
+						int remainingTurns = questEffect.RemainingTurns;
+						parser.ParseSimulationDescriptor(descriptor, ref effectDescriptions, @string, tags, false, null, true, false, remainingTurns, 1f);
+					}
+				}
+				j++;
+			}
+			i++;
+		}
+		int l = 0;
+		while (l < effectDescriptions.Count)
+		{
+			effectDescriptions[l].From = null;
+			effectDescriptions[l].On = effectDescriptions[l].Where;
+			effectDescriptions[l].Where = null;
+			l++;
+		}
+	}
+
+	/// <summary>
+	/// The destination is cleared and its old populations are disposed first, so the Add calls
+	/// below cannot meet a duplicate key. The source is cleared without disposing, because its
+	/// population objects now belong to the destination.
+	/// </summary>
+	private static void MoveStarSystemPopulations(ColonizedStarSystem sourceSystem, ColonizedStarSystem destinationSystem)
+	{
+		DepartmentOfTheInterior agency = sourceSystem.Empire.GetAgency<DepartmentOfTheInterior>();
+		Game.AssertNotNull(agency);
+		DepartmentOfTheInterior agency2 = destinationSystem.Empire.GetAgency<DepartmentOfTheInterior>();
+		Game.AssertNotNull(agency2);
+		agency2.ClearStarSystemPopulations(destinationSystem, true);
+		Dictionary<StaticString, Population>.ValueCollection.Enumerator enumerator = sourceSystem.PopulationsByAffinity.Values.GetEnumerator();
+
+		while (enumerator.MoveNext())
+		{
+			Population current = enumerator.Current;
+			current.Unbind();
+			current.Bind(destinationSystem, true);
+			destinationSystem.PopulationsByAffinity.Add(current.Affinity, current);
+			agency2.CreatePopulation(current.Affinity);
+		}
+		agency.ClearStarSystemPopulations(sourceSystem, false);
+		((SimulationObjectWrapper)sourceSystem.Empire).Refresh(false);
+		((SimulationObjectWrapper)destinationSystem.Empire).Refresh(false);
+		agency.RefreshPopulationsAspirations();
+		agency2.RefreshPopulationsAspirations();
+	}
+
+	private bool AddPopulationOnStarSystem(ColonizedStarSystem starSystem, StaticString affinity, int populationToAddCount, ColonizedPlanet planet = null, bool addPopulationSurplusOnOtherPlanets = true, bool silent = false)
+	{
+		int num = starSystem.AddPopulation(affinity, populationToAddCount, planet, addPopulationSurplusOnOtherPlanets, silent);
+		int num2 = starSystem.PopulationCount;
+		
+		// The system returns how many it could not add, so any difference means at least part of
+		// the addition happened.
+		if (num != populationToAddCount)
+		{
+			int num3 = populationToAddCount - num;
+			
+			this.CreatePopulation(affinity);
+			if (!(starSystem is ExploitedStarSystem))
+			{
+				// The growth stock is raised by the gap between the growth limits at the new count
+				// and at the old count. For example, limits of 100 at 3 and 160 at 5 add 60. This
+				// keeps the progress toward the next population unit. Exploited systems keep their
+				// stock as it is.
+				float num4 = ComputeGrowthLimit(starSystem, num2 + num3, null) - ComputeGrowthLimit(starSystem, num2, null);
+				starSystem.SetPropertyBaseValue(SimulationProperties.StarSystem.SystemGrowthStock, (float)(starSystem.GetPropertyValue(SimulationProperties.StarSystem.SystemGrowthStock) + num4));
+			}
+			starSystem.RefreshPoliticalOpposition(false);
+			((SimulationObjectWrapper)base.Empire).Refresh(false);
+			this.RefreshPopulationsAspirations();
+
+			if (this.OnPopulationCountChanged != null)
+			{
+				this.OnPopulationCountChanged(affinity);
+			}
+			return true;
+		}
+		return false;
+	}
+
+	private bool RemovePopulationFromStarSystem(ColonizedStarSystem starSystem, StaticString affinity, int populationToRemoveCount, ColonizedPlanet planet = null, bool removePopulationSurplusFromOtherPlanets = false, bool ignoreInvincible = false, bool silent = false)
+	{
+		float num;
+		float num2;
+		float num3;
+		starSystem.GetGrowthLimits(out num2, out num3);
+
+		float num4 = starSystem.GetPropertyValue(SimulationProperties.StarSystem.SystemGrowthStock);
+		
+		// The stock is saved as a fraction between the current lower and upper growth limits, so
+		// the same fraction can be restored once the limits shift. For example, a stock of 130
+		// between 100 and 160 gives 0.5.
+		num = (num4 - num2) / (num3 - num2);
+		if (planet == null)
+		{
+			planet = starSystem.GetBestPlanetToRemovePopulation(affinity);
+		}
+
+		int num5 = starSystem.RemovePopulation(affinity, populationToRemoveCount, planet, removePopulationSurplusFromOtherPlanets, ignoreInvincible, silent);
+		
+		// The system returns how many it could not remove, so a difference means something was
+		// removed. Here num5 - populationToRemoveCount is minus the number removed, and that value
+		// is passed to the global guardian count.
+		if (num5 != populationToRemoveCount)
+		{
+			if (!(starSystem is ExploitedStarSystem))
+			{
+				float num6;
+				float num7;
+				starSystem.GetGrowthLimits(out num6, out num7);
+				float num8 = num6 + (num7 - num6) * num;
+				starSystem.SetPropertyBaseValue(SimulationProperties.StarSystem.SystemGrowthStock, num8);
+			}
+			((SimulationObjectWrapper)base.Empire).Refresh(false);
+			if (affinity == GuardiansManager.GuardianAffinityName || affinity == GuardiansManager.SuperGuardianAffinityName)
+			{
+				if (affinity == GuardiansManager.GuardianAffinityName)
+				{
+					// Only the regular guardian affinity carries the anomaly descriptor on the
+					// planet and on its underlying planet.
+					planet.RemoveDescriptorByName(GuardiansManager.GuardianAnomalyDescriptorName);
+					planet.Planet.RemoveDescriptorByName(GuardiansManager.GuardianAnomalyDescriptorName);
+				}
+				IGuardiansService service = Services.GetService<IGuardiansService>();
+				service.UpdateGlobalGuardianCount(num5 - populationToRemoveCount);
+			}
+			starSystem.RefreshPoliticalOpposition(false);
+			this.RefreshPopulationsAspirations();
+
+			if (this.OnPopulationCountChanged != null)
+			{
+				this.OnPopulationCountChanged(affinity);
+			}
+			return true;
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Within one system the target may overflow. Its surplus is swapped back to the source,
+	/// preferring populationToRemoveFirst, and the moved affinity fills any part of the surplus the
+	/// swaps did not cover. Between systems the move becomes a removal from the source followed by
+	/// an addition on the target.
+	/// </summary>
+	private void TransferPopulationFromPlanetToPlanet(ColonizedPlanet source, ColonizedPlanet target, TransitingPopulation populationToTransfer, StaticString populationToRemoveFirst)
+	{
+		if (populationToTransfer.Count == 0)
+		{
+			return;
+		}
+		if (source.ColonizedStarSystem == target.ColonizedStarSystem)
+		{
+			// The return value is the part of the transfer the target could not hold.
+			int num = target.AddPopulation(populationToTransfer.Affinity, populationToTransfer.Count);
+			source.RemovePopulation(populationToTransfer.Affinity, populationToTransfer.Count, false);
+			if (num > 0)
+			{
+				List<TransitingPopulation> swappablePopulationList = target.GetSwappablePopulationList(populationToTransfer.Affinity, num, populationToRemoveFirst);
+				int num2 = 0;
+				for (int i = 0; i < swappablePopulationList.Count; i++)
+				{
+					target.RemovePopulation(swappablePopulationList[i].Affinity, swappablePopulationList[i].Count, false);
+					source.AddPopulation(swappablePopulationList[i].Affinity, swappablePopulationList[i].Count);
+					num2 += swappablePopulationList[i].Count;
+				}
+				if (num2 < num)
+				{
+					source.AddPopulation(populationToTransfer.Affinity, num - num2);
+				}
+				// The overflow is added to the target again after the swaps make room for it.
+				target.AddPopulation(populationToTransfer.Affinity, num);
+			}
+			((SimulationObjectWrapper)base.Empire).Refresh(false);
+			this.RefreshPopulationsAspirations();
+		}
+		else
+		{
+			this.TransferPopulationOnStarSystem(source.ColonizedStarSystem, populationToTransfer.Affinity, -populationToTransfer.Count, source, false);
+			this.TransferPopulationOnStarSystem(target.ColonizedStarSystem, populationToTransfer.Affinity, populationToTransfer.Count, target, false);
+		}
+	}
+
+	private void ClearStarSystemPopulations(ColonizedStarSystem colonizedStarSystem, bool dispose)
+	{
+		colonizedStarSystem.ClearPopulations(dispose);
+		((SimulationObjectWrapper)base.Empire).Refresh(false);
+		this.RefreshPopulationsAspirations();
+	}
+
+	private float GetGrowthLimit(float population, string customFormula = null)
+	{
+		return ComputeGrowthLimit(((SimulationObjectWrapper)base.Empire).SimulationObject, population, customFormula);
+	}
+
+	private void BindStarSystemPopulation(ColonizedStarSystem colonizedStarSystem)
+	{
+		Dictionary<StaticString, Population>.ValueCollection.Enumerator enumerator = colonizedStarSystem.PopulationsByAffinity.Values.GetEnumerator();
+
+		while (enumerator.MoveNext())
+		{
+			Population current = enumerator.Current;
+			this.CreatePopulation(current.Affinity);
+		}
+		this.RefreshPopulationsAspirations();
+	}
+
+	private IEnumerator GameClientState_Turn_End_UpdateMaximumSystemGrowthStock(string context, string name)
+	{
+		for (int i = 0; i < this.ColonizedStarSystems.Count; i++)
+		{
+			ColonizedStarSystem colonizedStarSystem = this.ColonizedStarSystems[i];
+			Game.Assert(colonizedStarSystem.State != StarSystemState.Lost, "[Growth] Trying to compute growth on {0}'s system on {1}, but it is in lost state.", new object[]
+			{
+				colonizedStarSystem.Empire,
+				colonizedStarSystem.LocalizedName
+			});
+			colonizedStarSystem.Refresh(false);
+			colonizedStarSystem.UpdateMaximumPopulationGrowthStock();
+		}
+		yield break;
+	}
+
+	/// <summary>
+	/// Iterates backwards because lost outposts are removed from this list during the loop. An
+	/// outpost survives while its stock plus its net income per turn is above zero. Growth is used
+	/// when it has population that should grow, and production otherwise.
+	/// </summary>
+	private IEnumerator GameClientState_Turn_End_CancelEmptyOutposts(string context, string name)
+	{
+		for (int i = this.ColonizedStarSystems.Count - 1; i >= 0; i--)
+		{
+			ColonizedStarSystem colonizedStarSystem = this.ColonizedStarSystems[i];
+			if (colonizedStarSystem.State == StarSystemState.Outpost)
+			{
+				if (colonizedStarSystem.PopulationTypesWhichShouldGrowCount > 0)
+				{
+					float propertyValue = colonizedStarSystem.GetPropertyValue(SimulationProperties.StarSystem.SystemGrowthStock);
+					float propertyValue2 = colonizedStarSystem.GetPropertyValue(SimulationProperties.StarSystem.NetSystemGrowth);
+					if (propertyValue + propertyValue2 > 0f)
+					{
+						continue;
+					}
+				}
+				else
+				{
+					float propertyValue3 = colonizedStarSystem.GetPropertyValue(SimulationProperties.StarSystem.SystemProductionStock);
+					float propertyValue4 = colonizedStarSystem.GetPropertyValue(SimulationProperties.StarSystem.NetSystemProduction);
+					if (propertyValue3 + propertyValue4 > 0f)
+					{
+						continue;
+					}
+				}
+				Game.Assert(this.eventService != null && this.eventService.IsAlive);
+				this.eventService.Target.Notify(new EventOutpostLost(this.empire, this.empire, colonizedStarSystem));
+				this.RemoveColonizedStarSystemAndPlanets(colonizedStarSystem);
+			}
+		}
+		yield break;
+	}
+
+	private IEnumerator GameClientState_Turn_End_ComputeParasite(string context, string name)
+	{
+		for (int i = 0; i < this.ColonizedStarSystems.Count; i++)
+		{
+			ColonizedStarSystem colonizedStarSystem = this.ColonizedStarSystems[i];
+			Game.Assert(colonizedStarSystem.State != StarSystemState.Lost, "[Growth] Trying to compute parasiting on {0}'s system on {1}, but it is in lost state.", new object[]
+			{
+				colonizedStarSystem.Empire,
+				colonizedStarSystem.LocalizedName
+			});
+			colonizedStarSystem.ComputeParasite();
+		}
+		yield break;
+	}
+
+	private IEnumerator GameClientState_Turn_End_ComputeGrowth(string context, string name)
+	{
+		for (int i = 0; i < this.ColonizedStarSystems.Count; i++)
+		{
+			ColonizedStarSystem colonizedStarSystem = this.ColonizedStarSystems[i];
+			Game.Assert(colonizedStarSystem.State != StarSystemState.Lost, "[Growth] Trying to compute growth on {0}'s system on {1}, but it is in lost state.", new object[]
+			{
+				colonizedStarSystem.Empire,
+				colonizedStarSystem.LocalizedName
+			});
+			colonizedStarSystem.ComputeGrowth();
+		}
+		((SimulationObjectWrapper)base.Empire).Refresh(false);
+		yield break;
+	}
+
+	/// <summary>
+	/// Only outposts with no growing population advance through industry. The others advance
+	/// through growth.
+	/// </summary>
+	private IEnumerator GameClientState_Turn_End_ComputeIndustryBasedOutpostsProgress(string context, string name)
+	{
+		for (int i = 0; i < this.ColonizedStarSystems.Count; i++)
+		{
+			ColonizedStarSystem colonizedStarSystem = this.ColonizedStarSystems[i];
+			if (colonizedStarSystem.State != StarSystemState.Outpost)
+			{
+				continue;
+			}
+			if (colonizedStarSystem.PopulationTypesWhichShouldGrowCount > 0)
+			{
+				continue;
+			}
+			colonizedStarSystem.ComputeIndustryBasedOutpostProgress();
+		}
+		yield break;
+	}
+
+	/// <summary>
+	/// Returns the number of whole turns until the trigger, rounded up. For example, from 40 to 100
+	/// at 25 per turn gives 2.4, which becomes 3. It returns 0 when there is no progress or when
+	/// progress moves away from the trigger.
+	/// </summary>
+	public static int GetTurnBeforeRebellionTriggerIsReached(IRebellionProvider rebellionProvider)
+	{
+		float rebellionProgressPerTurn = rebellionProvider.GetRebellionProgressPerTurn();
+		if (rebellionProgressPerTurn == 0f)
+		{
+			return 0;
+		}
+		float rebellionTriggerValue = rebellionProvider.GetRebellionTriggerValue();
+		float num = (rebellionTriggerValue - rebellionProvider.RebellionValue) / rebellionProgressPerTurn;
+		if (Mathf.Sign(rebellionProgressPerTurn) == Mathf.Sign(rebellionTriggerValue - rebellionProvider.RebellionValue))
+		{
+			return Mathf.CeilToInt(num);
+		}
+		return 0;
+	}
+}
