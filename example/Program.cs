@@ -1,0 +1,40 @@
+using System;
+using Amplitude.Unity.Framework;
+using Amplitude.Unity.Game;
+using UnityEngine;
+
+/// <summary>
+/// The engine's part: it creates the application and the galaxy view's camera, which the engine's
+/// scene would hold, then plays frames until the application quits, printing what the game holds at
+/// each turn. Usage: Example &lt;scenario file&gt; &lt;turns&gt;
+/// </summary>
+public static class Program {
+	public static int Main(string[] args) {
+		if (args.Length != 2) {
+			Console.Error.WriteLine("Usage: dotnet run --project example -- <scenario file> <turns>");
+			return 2;
+		}
+		EndlessSpace2Application application = new GameObject("Application").AddComponent<EndlessSpace2Application>();
+		application.ScenarioFile = args[0];
+		application.Turns = int.Parse(args[1]);
+		GameObject camera = new GameObject("MainCamera");
+		camera.AddComponent<CameraPosShaderExport>();
+		camera.transform.position = new Vector3(0f, 120f, -80f);
+		int printedTurn = -1;
+		EngineLoop.Run(() => {
+			IGameService gameService = Services.GetService<IGameService>();
+			Game game = gameService != null ? gameService.Game as Game : null;
+			if (game == null || game.Turn == printedTurn) {
+				return;
+			}
+			printedTurn = game.Turn;
+			Console.WriteLine("Turn {0} (camera at {1})", game.Turn, Shader.GetGlobalVector("_CameraPos"));
+			IPlayerRepositoryService players = Services.GetService<IPlayerRepositoryService>();
+			foreach (Empire empire in game.Empires) {
+				Player player = players.GetPlayerByEmpireIndex(empire.Index);
+				Console.WriteLine("  Empire #{0} {1}: {2} player, {3} fleet(s)", empire.Index, empire.Name, player.Type, empire.GetAgency<DepartmentOfDefense>().Fleets.Count);
+			}
+		});
+		return 0;
+	}
+}

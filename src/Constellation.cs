@@ -1,0 +1,15 @@
+using Amplitude;
+
+/// <summary>
+/// A group of star systems of the galaxy.
+/// </summary>
+public class Constellation {
+	public Constellation(StaticString name, StarSystemNode[] starSystems) {
+		this.Name = name;
+		this.StarSystems = starSystems;
+	}
+
+	public StaticString Name { get; private set; }
+
+	public StarSystemNode[] StarSystems { get; private set; }
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Collections;
+using System.Linq;
+using Amplitude.Unity.Framework;
+using UnityEngine;
+
+/// <summary>
+/// The application, which the engine starts. It creates the application's managers, one of each
+/// Manager class of the build, and binds their services; then it launches a game of the scenario
+/// with its galaxy view, ends a turn a frame, and at the end releases everything and quits.
+/// </summary>
+public class EndlessSpace2Application : MonoBehaviour {
+	public string ScenarioFile;
+
+	public int Turns;
+
+	/// <summary>
+	/// The folder of the end-game summaries; it lies beside the program unless set elsewhere.
+	/// </summary>
+	public static string CloudEndGameSummaryDirectory { get; set; } = Amplitude.Unity.Framework.Path.GetFullPath("Cloud/EndGameSummaries");
+
+	protected IEnumerator Start() {
+		Manager[] managers = typeof(Manager).Assembly.GetTypes().Concat(typeof(EndlessSpace2Application).Assembly.GetTypes())
+			.Where(type => type.IsSubclassOf(typeof(Manager)) && !type.IsAbstract)
+			.Select(type => (Manager)this.gameObject.AddComponent(type))
+			.ToArray();
+		foreach (Coroutine binding in managers.Select(manager => this.StartCoroutine(manager.BindServices())).ToArray()) {
+			yield return binding;
+		}
+		GameManager gameManager = this.GetComponent<GameManager>();
+		yield return gameManager.LaunchGame(new GameServer(this.ScenarioFile));
+		Game game = (Game)gameManager.Game;
+		GameObject galaxyView = new GameObject("GalaxyView");
+		AtlasManager atlasManager = galaxyView.AddComponent<AtlasManager>();
+		yield return atlasManager.BindServices(game);
+		yield return atlasManager.Load();
+		for (int turn = 0; turn < this.Turns; turn++) {
+			yield return null;
+			game.EndTurn();
+		}
+		yield return null;
+		atlasManager.Unload();
+		atlasManager.UnbindServices(game);
+		UnityEngine.Object.Destroy(galaxyView);
+		gameManager.ReleaseGame();
+		foreach (Manager manager in managers) {
+			manager.Release();
+		}
+		UnityEngine.Application.Quit();
+	}
+}

@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Amplitude;
+using Amplitude.Unity.Framework;
+using Amplitude.Unity.Game;
+
+/// <summary>
+/// The game: its galaxy, its empires and its turn, with one ancillary of each GameAncillary class
+/// of the build. It is the container in which the ancillaries publish their services.
+/// </summary>
+public class Game : IGame, IServiceContainer {
+	public Game(Galaxy galaxy, Empire[] empires) {
+		this.Galaxy = galaxy;
+		this.Empires = empires;
+		this.Ancillaries = typeof(GameAncillary).Assembly.GetTypes()
+			.Where(type => type.IsSubclassOf(typeof(GameAncillary)) && !type.IsAbstract)
+			.OrderBy(type => type.Name, StringComparer.Ordinal)
+			.Select(type => (GameAncillary)Activator.CreateInstance(type))
+			.ToArray();
+		foreach (GameAncillary ancillary in this.Ancillaries) {
+			ancillary.Game = this;
+		}
+	}
+
+	public GameAncillary[] Ancillaries { get; private set; }
+
+	public Galaxy Galaxy { get; private set; }
+
+	public Empire[] Empires { get; private set; }
+
+	public IEnumerable<MajorEmpire> EnumerableMajorEmpires {
+		get { return this.Empires.OfType<MajorEmpire>(); }
+	}
+
+	public int MajorEmpiresCount {
+		get { return this.EnumerableMajorEmpires.Count(); }
+	}
+
+	public int Turn { get; private set; }
+
+	public StaticString GameDifficulty { get; set; }
+
+	public StaticString GameSpeed { get; set; }
+
+	public bool EndGameSummaryAlreadySaved { get; set; }
+
+	public static void Log(string format, params object[] args) {
+		Diagnostics.Log("[Game] " + format, args);
+	}
+
+	public static void LogWarning(string format, params object[] args) {
+		Diagnostics.LogWarning("[Game] " + format, args);
+	}
+
+	public static void LogError(string format, params object[] args) {
+		Diagnostics.LogError("[Game] " + format, args);
+	}
+
+	public static void Assert(bool condition, string format = "Assertion failed.", params object[] args) {
+		Diagnostics.Assert(condition, "[Game] " + format, args);
+	}
+
+	public static void AssertNotNull(object value) {
+		Diagnostics.Assert(value != null, "[Game] A value is null.");
+	}
+
+	/// <summary>
+	/// Ends the current turn: the turn number moves on.
+	/// </summary>
+	public void EndTurn() {
+		this.Turn++;
+	}
+
+	void IServiceContainer.AddService<T>(T service) {
+		Services.AddService<T>(service);
+	}
+
+	void IServiceContainer.RemoveService<T>() {
+		Services.RemoveService<T>();
+	}
+}

@@ -1,0 +1,51 @@
+using System.Collections;
+using Amplitude.Serialization;
+using Amplitude.Unity.Framework;
+
+/// <summary>
+/// The base of the game's ancillaries. The game creates one of each ancillary class, then takes
+/// them through Ignite, BindServices, OnGalaxyLoaded and LoadGame; PreRelease, UnbindServices and
+/// Release end them. Each is saved with the game through its serialization methods.
+/// </summary>
+public abstract class GameAncillary : ISerializable {
+	public Game Game { get; internal set; }
+
+	public virtual IEnumerator Ignite(IServiceContainer serviceContainer) {
+		yield break;
+	}
+
+	public virtual IEnumerator BindServices(IServiceContainer serviceContainer) {
+		return this.BindServices();
+	}
+
+	public virtual void UnbindServices(IServiceContainer serviceContainer) {
+	}
+
+	public virtual IEnumerator OnGalaxyLoaded(Galaxy galaxy) {
+		yield break;
+	}
+
+	public virtual IEnumerator LoadGame(Game game) {
+		yield break;
+	}
+
+	public virtual void PreRelease() {
+	}
+
+	public void Release() {
+		this.Releasing();
+	}
+
+	public virtual void SerializeAttributes(IAttributesSerializer serializer, IVersionProvider versionProvider) {
+	}
+
+	public virtual void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider) {
+	}
+
+	protected IEnumerator BindServices() {
+		yield break;
+	}
+
+	protected virtual void Releasing() {
+	}
+}

@@ -1,0 +1,67 @@
+using System;
+using System.Collections;
+using System.Linq;
+using Amplitude.Unity.Framework;
+using Amplitude.Unity.Game;
+using UnityEngine;
+
+/// <summary>
+/// The application's game service: it launches a game from the game server, taking its ancillaries
+/// through Ignite, BindServices (all at once, since some wait for the services of others),
+/// OnGalaxyLoaded and LoadGame, and releases it.
+/// </summary>
+public class GameManager : Manager, IGameService {
+	public event EventHandler<GameChangeEventArgs> GameChange;
+
+	public IGame Game { get; private set; }
+
+	public override IEnumerator BindServices() {
+		yield return base.BindServices();
+		Services.AddService<IGameService>(this);
+	}
+
+	public IEnumerator LaunchGame(GameServer gameServer) {
+		this.OnGameChange(GameChangeAction.Launch, null);
+		Game game = gameServer.CreateGame();
+		this.Game = game;
+		foreach (GameAncillary ancillary in game.Ancillaries) {
+			yield return ancillary.Ignite(game);
+		}
+		foreach (Coroutine binding in game.Ancillaries.Select(ancillary => this.StartCoroutine(ancillary.BindServices(game))).ToArray()) {
+			yield return binding;
+		}
+		gameServer.JoinPlayers(game);
+		foreach (GameAncillary ancillary in game.Ancillaries) {
+			yield return ancillary.OnGalaxyLoaded(game.Galaxy);
+		}
+		foreach (GameAncillary ancillary in game.Ancillaries) {
+			yield return ancillary.LoadGame(game);
+		}
+		this.OnGameChange(GameChangeAction.Load, game);
+	}
+
+	public void ReleaseGame() {
+		Game game = this.Game as Game;
+		foreach (GameAncillary ancillary in game.Ancillaries) {
+			ancillary.PreRelease();
+		}
+		foreach (GameAncillary ancillary in game.Ancillaries) {
+			ancillary.UnbindServices(game);
+		}
+		foreach (GameAncillary ancillary in game.Ancillaries) {
+			ancillary.Release();
+		}
+		this.Game = null;
+	}
+
+	protected override void Releasing() {
+		Services.RemoveService<IGameService>();
+		base.Releasing();
+	}
+
+	private void OnGameChange(GameChangeAction action, IGame game) {
+		if (this.GameChange != null) {
+			this.GameChange(this, new GameChangeEventArgs(action, game));
+		}
+	}
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// A texture into which images are packed.
+/// </summary>
+public interface IAtlas {
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// One image packed into an atlas.
+/// </summary>
+public interface IAtlasElement {
+}

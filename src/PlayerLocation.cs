@@ -1,0 +1,7 @@
+/// <summary>
+/// Where a player plays from.
+/// </summary>
+public enum PlayerLocation {
+	Local,
+	Remote,
+}

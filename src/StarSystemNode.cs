@@ -1,0 +1,15 @@
+using Amplitude;
+
+/// <summary>
+/// A star system of the galaxy, with its planets.
+/// </summary>
+public class StarSystemNode {
+	public StarSystemNode(StaticString name, Planet[] planets) {
+		this.Name = name;
+		this.Planets = planets;
+	}
+
+	public StaticString Name { get; private set; }
+
+	public Planet[] Planets { get; private set; }
+}

@@ -1,0 +1,29 @@
+// Stand-in for the framework's Serializer: the base of the serializers, reading or writing.
+using System.Collections.Generic;
+
+namespace Amplitude.Serialization {
+	public abstract class Serializer : IAttributesSerializer, IElementsSerializer {
+		protected Serializer(SerializationMode mode) {
+			this.Mode = mode;
+		}
+
+		public enum SerializationMode {
+			Read,
+			Write,
+		}
+
+		public SerializationMode Mode { get; private set; }
+
+		public abstract T SerializeAttribute<T>(string name, T value);
+
+		public abstract T SerializeElement<T>(string name, T value);
+
+		public T SerializeElement<T>(string name, T value, SerializationOption option) {
+			return this.SerializeElement<T>(name, value);
+		}
+
+		public Dictionary<TKey, TValue> SerializeElement<TKey, TValue>(string name, Dictionary<TKey, TValue> value) {
+			return this.SerializeElement<Dictionary<TKey, TValue>>(name, value);
+		}
+	}
+}

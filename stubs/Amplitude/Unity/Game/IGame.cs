@@ -1,0 +1,5 @@
+// Stand-in for the framework's IGame: a game that the game service holds.
+namespace Amplitude.Unity.Game {
+	public interface IGame {
+	}
+}

@@ -1,0 +1,6 @@
+// Stand-in for the framework's SynchronizationState.
+namespace Amplitude.Unity.Session {
+	public enum SynchronizationState {
+		Unset,
+	}
+}

@@ -1,0 +1,14 @@
+// Stand-in for the engine's UnityEngine.Component: a part that a GameObject holds.
+namespace UnityEngine {
+	public class Component : Object {
+		public GameObject gameObject { get; internal set; }
+
+		public Transform transform {
+			get { return this.gameObject.transform; }
+		}
+
+		public T GetComponent<T>() {
+			return this.gameObject.GetComponent<T>();
+		}
+	}
+}

@@ -1,0 +1,49 @@
+using System;
+using System.Collections;
+using Amplitude.Unity.Framework;
+using Amplitude.Unity.Game;
+using UnityEngine;
+using Xunit;
+
+// The engine loop, the services and the databases are shared by the whole program, so the tests
+// run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class TestSetup {
+	private static GameObject applicationObject;
+
+	/// <summary>
+	/// Does the engine's part for the shipped scenario: creates the application, then plays frames
+	/// until the game has ended the given turn, and returns that game.
+	/// </summary>
+	public static Game StartGame(int turns, int untilTurn) {
+		TestSetup.applicationObject = new GameObject("Application");
+		EndlessSpace2Application application = TestSetup.applicationObject.AddComponent<EndlessSpace2Application>();
+		application.ScenarioFile = "Public/Scenarios/TwoEmpires.xml";
+		application.Turns = turns;
+		for (int frame = 0; frame < 100; frame++) {
+			EngineLoop.Frame();
+			IGameService gameService = Services.GetService<IGameService>();
+			Game game = gameService != null ? gameService.Game as Game : null;
+			if (game != null && game.Turn == untilTurn) {
+				return game;
+			}
+		}
+		throw new InvalidOperationException("The game did not reach its turn.");
+	}
+
+	/// <summary>Plays frames until the application quits, then destroys it.</summary>
+	public static void EndGame() {
+		EngineLoop.Run(() => { });
+		UnityEngine.Object.Destroy(TestSetup.applicationObject);
+	}
+
+	/// <summary>Runs a coroutine to its end, entering the coroutines it yields.</summary>
+	public static void Run(IEnumerator routine) {
+		while (routine.MoveNext()) {
+			if (routine.Current is IEnumerator) {
+				TestSetup.Run((IEnumerator)routine.Current);
+			}
+		}
+	}
+}
