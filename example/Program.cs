@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Game;
 using UnityEngine;
@@ -6,7 +8,7 @@ using UnityEngine;
 /// <summary>
 /// The engine's part: it creates the application and the galaxy view's camera, which the engine's
 /// scene would hold, then plays frames until the application quits, printing what the game holds at
-/// each turn. Usage: Example &lt;scenario file&gt; &lt;turns&gt;
+/// each turn and, at the end, the end-game summaries saved by earlier runs. Usage: Example &lt;scenario file&gt; &lt;turns&gt;
 /// </summary>
 public static class Program {
 	public static int Main(string[] args) {
@@ -30,11 +32,24 @@ public static class Program {
 			printedTurn = game.Turn;
 			Console.WriteLine("Turn {0} (camera at {1})", game.Turn, Shader.GetGlobalVector("_CameraPos"));
 			IPlayerRepositoryService players = Services.GetService<IPlayerRepositoryService>();
+			Snapshot turnSnapshot;
+			Services.GetService<IGameStatisticsManagementService>().Snapshot.TryGetSnapshot(string.Format(GameStatisticsManager.TurnSnapshotId, game.Turn), out turnSnapshot);
 			foreach (Empire empire in game.Empires) {
 				Player player = players.GetPlayerByEmpireIndex(empire.Index);
 				Console.WriteLine("  Empire #{0} {1}: {2} player, {3} fleet(s)", empire.Index, empire.Name, player.Type, empire.GetAgency<DepartmentOfDefense>().Fleets.Count);
+				Snapshot statistics;
+				if (turnSnapshot != null && turnSnapshot.TryGetSnapshot((string)empire.Name, out statistics)) {
+					foreach (KeyValuePair<string, float> statistic in statistics.KeyValuePairs) {
+						Console.WriteLine("    {0} = {1}", statistic.Key, statistic.Value);
+					}
+				}
 			}
 		});
+		ReadOnlyCollection<EndGameSummary> summaries = Services.GetService<IGameStatisticsManagementService>().EndGameSummaries;
+		Console.WriteLine("End-game summaries found at the start: {0}", summaries.Count);
+		foreach (EndGameSummary summary in summaries) {
+			Console.WriteLine("  {0}: {1} turn(s), played by {2}, {3}", summary.Name, summary.TurnNb, summary.PlayerEmpire.Name, summary.GameInProgress ? "unfinished" : "won by " + summary.AchievedVictory.Name);
+		}
 		return 0;
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Amplitude;
 using Amplitude.Collections;
 using Amplitude.Serialization;
 using Amplitude.Unity.Framework;

@@ -2,12 +2,14 @@ using System;
 using System.Collections;
 using System.Linq;
 using Amplitude.Unity.Framework;
+using Amplitude.Unity.Session;
 using UnityEngine;
 
 /// <summary>
 /// The application, which the engine starts. It creates the application's managers, one of each
 /// Manager class of the build, and binds their services; then it launches a game of the scenario
-/// with its galaxy view, ends a turn a frame, and at the end releases everything and quits.
+/// with its galaxy view, ends a turn a frame, ends the game with its end-game summary, and at the end
+/// releases everything and quits.
 /// </summary>
 public class EndlessSpace2Application : MonoBehaviour {
 	public string ScenarioFile;
@@ -20,6 +22,7 @@ public class EndlessSpace2Application : MonoBehaviour {
 	public static string CloudEndGameSummaryDirectory { get; set; } = Amplitude.Unity.Framework.Path.GetFullPath("Cloud/EndGameSummaries");
 
 	protected IEnumerator Start() {
+		Databases.LoadDatatables(Amplitude.Unity.Framework.Path.GetFullPath("Public/Datatables"));
 		Manager[] managers = typeof(Manager).Assembly.GetTypes().Concat(typeof(EndlessSpace2Application).Assembly.GetTypes())
 			.Where(type => type.IsSubclassOf(typeof(Manager)) && !type.IsAbstract)
 			.Select(type => (Manager)this.gameObject.AddComponent(type))
@@ -27,6 +30,8 @@ public class EndlessSpace2Application : MonoBehaviour {
 		foreach (Coroutine binding in managers.Select(manager => this.StartCoroutine(manager.BindServices())).ToArray()) {
 			yield return binding;
 		}
+		Services.GetService<IGameStatisticsManagementService>().LoadEndGameSummaries();
+		this.GetComponent<SessionManager>().OpenSession(SessionMode.Single);
 		GameManager gameManager = this.GetComponent<GameManager>();
 		yield return gameManager.LaunchGame(new GameServer(this.ScenarioFile));
 		Game game = (Game)gameManager.Game;
@@ -39,6 +44,8 @@ public class EndlessSpace2Application : MonoBehaviour {
 			game.EndTurn();
 		}
 		yield return null;
+		// The game ends after its last turn: its end-game summary is built, and saved.
+		new EndGameSummary(game);
 		atlasManager.Unload();
 		atlasManager.UnbindServices(game);
 		UnityEngine.Object.Destroy(galaxyView);

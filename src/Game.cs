@@ -66,10 +66,18 @@ public class Game : IGame, IServiceContainer {
 	}
 
 	/// <summary>
-	/// Ends the current turn: the turn number moves on.
+	/// Ends the current turn: the turn number moves on, and the statistics recording gets the
+	/// snapshot of the turn that ended, with a child snapshot of statistics per major empire.
 	/// </summary>
 	public void EndTurn() {
 		this.Turn++;
+		IGameStatisticsManagementService gameStatisticsManagementService = Services.GetService<IGameStatisticsManagementService>();
+		Snapshot snapshot = gameStatisticsManagementService != null ? gameStatisticsManagementService.TakeSnapshot(this.Turn) : null;
+		if (snapshot != null) {
+			foreach (MajorEmpire empire in this.EnumerableMajorEmpires) {
+				gameStatisticsManagementService.FillEmpireSnapshot(snapshot.TakeSnapshot((string)empire.Name), empire);
+			}
+		}
 	}
 
 	void IServiceContainer.AddService<T>(T service) {

@@ -10,7 +10,7 @@ namespace Amplitude.Unity.Gui {
 	}
 }
 
-namespace Amplitude.Unity.Runtime {
+namespace Amplitude.Unity.Audio {
 	internal static class NamespaceMarker {
 	}
 }

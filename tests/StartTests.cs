@@ -6,7 +6,8 @@ using Xunit;
 public class StartTests {
 	[Fact]
 	public void ApplicationPlaysTheScenarioWithItsPlayersAndAtlasesThenReleases() {
-		Game game = TestSetup.StartGame(2, 1);
+		Game game = TestSetup.StartGame(2);
+		TestSetup.PlayUntil(() => game.Turn == 1);
 		IPlayerRepositoryService players = Services.GetService<IPlayerRepositoryService>();
 		IPlayerControllerRepositoryService controllers = Services.GetService<IPlayerControllerRepositoryService>();
 

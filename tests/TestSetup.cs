@@ -14,22 +14,27 @@ public static class TestSetup {
 
 	/// <summary>
 	/// Does the engine's part for the shipped scenario: creates the application, then plays frames
-	/// until the game has ended the given turn, and returns that game.
+	/// until its game is loaded, and returns that game.
 	/// </summary>
-	public static Game StartGame(int turns, int untilTurn) {
+	public static Game StartGame(int turns) {
 		TestSetup.applicationObject = new GameObject("Application");
 		EndlessSpace2Application application = TestSetup.applicationObject.AddComponent<EndlessSpace2Application>();
 		application.ScenarioFile = "Public/Scenarios/TwoEmpires.xml";
 		application.Turns = turns;
-		for (int frame = 0; frame < 100; frame++) {
-			EngineLoop.Frame();
+		Game game = null;
+		TestSetup.PlayUntil(() => {
 			IGameService gameService = Services.GetService<IGameService>();
-			Game game = gameService != null ? gameService.Game as Game : null;
-			if (game != null && game.Turn == untilTurn) {
-				return game;
-			}
+			game = gameService != null ? gameService.Game as Game : null;
+			return game != null;
+		});
+		return game;
+	}
+
+	public static void PlayUntil(Func<bool> condition) {
+		for (int frame = 0; !condition(); frame++) {
+			Assert.True(frame < 100, "The condition was not met.");
+			EngineLoop.Frame();
 		}
-		throw new InvalidOperationException("The game did not reach its turn.");
 	}
 
 	/// <summary>Plays frames until the application quits, then destroys it.</summary>

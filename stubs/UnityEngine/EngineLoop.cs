@@ -35,7 +35,7 @@ namespace UnityEngine {
 				}
 			}
 			foreach (MonoBehaviour behaviour in EngineLoop.Behaviours()) {
-				if (behaviour.enabled) {
+				if (behaviour.enabled && behaviour.Started) {
 					EngineLoop.SendMessage(behaviour, "Update");
 				}
 			}

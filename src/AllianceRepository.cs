@@ -1,0 +1,32 @@
+using System.Collections;
+using System.Collections.Generic;
+using Amplitude.Unity.Framework;
+
+/// <summary>
+/// Holds the alliances between empires.
+/// </summary>
+public class AllianceRepository : GameAncillary, IAllianceRepositoryService {
+	private readonly List<Alliance> alliances = new List<Alliance>();
+
+	public int AllianceCount {
+		get { return this.alliances.Count; }
+	}
+
+	public override IEnumerator BindServices(IServiceContainer serviceContainer) {
+		yield return base.BindServices(serviceContainer);
+		serviceContainer.AddService<IAllianceRepositoryService>(this);
+	}
+
+	public override void UnbindServices(IServiceContainer serviceContainer) {
+		serviceContainer.RemoveService<IAllianceRepositoryService>();
+		base.UnbindServices(serviceContainer);
+	}
+
+	public IEnumerator<Alliance> GetEnumerator() {
+		return this.alliances.GetEnumerator();
+	}
+
+	IEnumerator IEnumerable.GetEnumerator() {
+		return this.GetEnumerator();
+	}
+}

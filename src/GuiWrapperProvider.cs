@@ -1,0 +1,32 @@
+using System.Collections;
+using System.Collections.Generic;
+using Amplitude.Unity.Framework;
+
+/// <summary>
+/// The application's provider of GUI wrappers: it keeps the end-game summaries that the GUI lists.
+/// </summary>
+public class GuiWrapperProvider : Manager, IGuiWrapperProviderService {
+	private readonly List<EndGameSummary> guiEndGameSummaries = new List<EndGameSummary>();
+
+	public IList<EndGameSummary> GuiEndGameSummaries {
+		get { return this.guiEndGameSummaries.AsReadOnly(); }
+	}
+
+	public override IEnumerator BindServices() {
+		yield return base.BindServices();
+		Services.AddService<IGuiWrapperProviderService>(this);
+	}
+
+	public void AddGuiEndGameSummary(EndGameSummary endGameSummary) {
+		this.guiEndGameSummaries.Add(endGameSummary);
+	}
+
+	public void RemoveGuiEndGameSummary(EndGameSummary endGameSummary) {
+		this.guiEndGameSummaries.Remove(endGameSummary);
+	}
+
+	protected override void Releasing() {
+		Services.RemoveService<IGuiWrapperProviderService>();
+		base.Releasing();
+	}
+}

@@ -1,0 +1,5 @@
+using System.Collections.Generic;
+
+public interface IAllianceRepositoryService : IEnumerable<Alliance> {
+	int AllianceCount { get; }
+}

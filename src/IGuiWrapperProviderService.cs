@@ -1,0 +1,8 @@
+/// <summary>
+/// Provides the GUI's wrappers of the game's objects.
+/// </summary>
+public interface IGuiWrapperProviderService {
+	void AddGuiEndGameSummary(EndGameSummary endGameSummary);
+
+	void RemoveGuiEndGameSummary(EndGameSummary endGameSummary);
+}

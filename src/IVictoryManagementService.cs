@@ -1,0 +1,7 @@
+public interface IVictoryManagementService {
+	VictoryConditionDefinition AchievedVictory { get; }
+
+	VictoryConditionDefinition DefaultVictory { get; }
+
+	void ClientRefreshEmpireRanks();
+}

@@ -1,0 +1,7 @@
+// Stand-in for the framework's SessionMode.
+namespace Amplitude.Unity.Session {
+	public enum SessionMode {
+		Default,
+		Single,
+	}
+}
