@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Game;
 using UnityEngine;
@@ -8,7 +9,7 @@ using UnityEngine;
 /// <summary>
 /// The engine's part: it creates the application and the galaxy view's camera, which the engine's
 /// scene would hold, then plays frames until the application quits, printing what the game holds at
-/// each turn and, at the end, the end-game summaries saved by earlier runs. Usage: Example &lt;scenario file&gt; &lt;turns&gt;
+/// each turn (at the first, the downloadable content catalog and the unlocks) and, at the end, the end-game summaries saved by earlier runs. Usage: Example &lt;scenario file&gt; &lt;turns&gt;
 /// </summary>
 public static class Program {
 	public static int Main(string[] args) {
@@ -28,6 +29,15 @@ public static class Program {
 			Game game = gameService != null ? gameService.Game as Game : null;
 			if (game == null || game.Turn == printedTurn) {
 				return;
+			}
+			if (printedTurn == -1) {
+				DownloadableContentManager contents = (DownloadableContentManager)Services.GetService<IDownloadableContentService>();
+				Console.WriteLine("Downloadable content catalog:");
+				foreach (DownloadableContent content in contents.DownloadableContents) {
+					Console.WriteLine("  #{0} {1} ({2}, {3} released {4:yyyy-MM-dd}): {5} restriction(s)", content.Number, content.Name, content.Description, content.Type, content.ReleaseDate, content.Restrictions.Count);
+				}
+				Console.WriteLine("Ship skins of {0}: {1}", FactionTrait.AffinityMappingUnitedEmpire, string.Join(", ", contents.GetShipCustomSkins(FactionTrait.AffinityMappingUnitedEmpire)));
+				Console.WriteLine("Unlocks: {0}", string.Join(", ", Databases.GetDatabase<UnlockDatatableElement>().GetValues().Select(unlock => unlock.Name)));
 			}
 			printedTurn = game.Turn;
 			Console.WriteLine("Turn {0} (camera at {1})", game.Turn, Shader.GetGlobalVector("_CameraPos"));

@@ -1,0 +1,5 @@
+using Amplitude;
+
+public interface IDownloadableContentService {
+	void RegisterShipCustomSkin(StaticString affinityMapping, StaticString skin);
+}
