@@ -9,7 +9,7 @@ using UnityEngine;
 /// <summary>
 /// The engine's part: it creates the application and the galaxy view's camera, which the engine's
 /// scene would hold, then plays frames until the application quits, printing what the game holds at
-/// each turn (at the first, the downloadable content catalog and the unlocks) and, at the end, the end-game summaries saved by earlier runs. Usage: Example &lt;scenario file&gt; &lt;turns&gt;
+/// each turn (at the first, the downloadable content catalog, the unlocks and the constructibles) and, at the end, the end-game summaries saved by earlier runs. Usage: Example &lt;scenario file&gt; &lt;turns&gt;
 /// </summary>
 public static class Program {
 	public static int Main(string[] args) {
@@ -38,6 +38,7 @@ public static class Program {
 				}
 				Console.WriteLine("Ship skins of {0}: {1}", FactionTrait.AffinityMappingUnitedEmpire, string.Join(", ", contents.GetShipCustomSkins(FactionTrait.AffinityMappingUnitedEmpire)));
 				Console.WriteLine("Unlocks: {0}", string.Join(", ", Databases.GetDatabase<UnlockDatatableElement>().GetValues().Select(unlock => unlock.Name)));
+				Console.WriteLine("Constructibles: {0}", string.Join(", ", Services.GetService<IConstructibleRepositoryService>().GetValues().Select(constructible => constructible.Name)));
 			}
 			printedTurn = game.Turn;
 			Console.WriteLine("Turn {0} (camera at {1})", game.Turn, Shader.GetGlobalVector("_CameraPos"));

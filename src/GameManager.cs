@@ -8,7 +8,7 @@ using UnityEngine;
 /// <summary>
 /// The application's game service: it launches a game from the game server, taking its ancillaries
 /// through Ignite, BindServices (all at once, since some wait for the services of others),
-/// OnGalaxyLoaded and LoadGame, and releases it.
+/// OnGalaxyLoaded and LoadGame, then holds it until it releases it.
 /// </summary>
 public class GameManager : Manager, IGameService {
 	public event EventHandler<GameChangeEventArgs> GameChange;
@@ -23,20 +23,20 @@ public class GameManager : Manager, IGameService {
 	public IEnumerator LaunchGame(GameServer gameServer) {
 		this.OnGameChange(GameChangeAction.Launch, null);
 		Game game = gameServer.CreateGame();
-		this.Game = game;
 		foreach (GameAncillary ancillary in game.Ancillaries) {
 			yield return ancillary.Ignite(game);
 		}
 		foreach (Coroutine binding in game.Ancillaries.Select(ancillary => this.StartCoroutine(ancillary.BindServices(game))).ToArray()) {
 			yield return binding;
 		}
-		gameServer.JoinPlayers(game);
+		gameServer.JoinGame(game);
 		foreach (GameAncillary ancillary in game.Ancillaries) {
 			yield return ancillary.OnGalaxyLoaded(game.Galaxy);
 		}
 		foreach (GameAncillary ancillary in game.Ancillaries) {
 			yield return ancillary.LoadGame(game);
 		}
+		this.Game = game;
 		this.OnGameChange(GameChangeAction.Load, game);
 	}
 

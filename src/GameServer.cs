@@ -6,8 +6,9 @@ using Amplitude.Unity.Framework;
 
 /// <summary>
 /// Stand-in for the game server and the galaxy generator, which are not in this code: it reads a
-/// new game's galaxy, empires (with their properties and fleets) and players from a scenario file,
-/// and joins the players to the game once its services are bound.
+/// new game's galaxy, empires (with their properties, fleets and ship designs) and players from a
+/// scenario file, and joins the players and the ship designs to the game once its services are
+/// bound.
 /// </summary>
 public class GameServer {
 	private readonly XElement scenario;
@@ -31,9 +32,10 @@ public class GameServer {
 	}
 
 	/// <summary>
-	/// Registers a player for each empire, and the local player's controller as the active one.
+	/// Registers a player for each empire, the local player's controller as the active one, and
+	/// the empires' ship designs.
 	/// </summary>
-	public void JoinPlayers(Game game) {
+	public void JoinGame(Game game) {
 		IPlayerRepositoryService playerRepositoryService = Services.GetService<IPlayerRepositoryService>();
 		IPlayerControllerRepositoryService playerControllerRepositoryService = Services.GetService<IPlayerControllerRepositoryService>();
 		foreach (XElement element in this.scenario.Elements("Empire")) {
@@ -44,6 +46,9 @@ public class GameServer {
 				PlayerController playerController = new PlayerController(empire);
 				playerControllerRepositoryService.Register(playerController);
 				((IPlayerControllerRepositoryControl)playerControllerRepositoryService).SetActivePlayerController(playerController);
+			}
+			foreach (XElement shipDesign in element.Elements("ShipDesign")) {
+				Services.GetService<IShipDesignRepositoryService>().Register(new ShipDesign((string)shipDesign.Attribute("Name")));
 			}
 		}
 	}

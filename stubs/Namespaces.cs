@@ -14,3 +14,8 @@ namespace Amplitude.Unity.Audio {
 	internal static class NamespaceMarker {
 	}
 }
+
+namespace Amplitude.Extensions {
+	internal static class NamespaceMarker {
+	}
+}

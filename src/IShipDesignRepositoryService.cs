@@ -1,0 +1,8 @@
+using System;
+using System.Collections.Generic;
+
+public interface IShipDesignRepositoryService : IRepositoryService<ShipDesign> {
+	event EventHandler<ShipDesignRepositoryChangeEventArgs> ShipDesignRepositoryChange;
+
+	IEnumerable<ShipDesign> GetValues();
+}

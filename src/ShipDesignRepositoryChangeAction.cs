@@ -1,0 +1,4 @@
+public enum ShipDesignRepositoryChangeAction {
+	Add,
+	Remove,
+}
