@@ -33,8 +33,4 @@ public class Empire {
 	protected void AddAgency(Agency agency) {
 		this.agencies.Add(agency);
 	}
-
-	public override string ToString() {
-		return this.LocalizedName;
-	}
 }

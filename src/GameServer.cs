@@ -22,7 +22,7 @@ public class GameServer {
 			(string)constellation.Attribute("Name"),
 			constellation.Elements("StarSystem").Select(starSystem => new StarSystemNode(
 				(string)starSystem.Attribute("Name"),
-				starSystem.Elements("Planet").Select(planet => new Planet((string)planet.Attribute("Name"), (string)planet.Attribute("Type"))).ToArray())).ToArray())).ToArray();
+				starSystem.Elements("Planet").Select(planet => new Planet((string)planet.Attribute("Name"))).ToArray())).ToArray())).ToArray();
 		Galaxy galaxy = new Galaxy((int)this.scenario.Attribute("Seed"), constellations);
 		Empire[] empires = this.scenario.Elements("Empire").Select((element, index) => this.CreateEmpire(element, index, galaxy)).ToArray();
 		Game game = new Game(galaxy, empires);

@@ -4,12 +4,9 @@ using Amplitude;
 /// A planet of a star system.
 /// </summary>
 public class Planet {
-	public Planet(StaticString name, StaticString type) {
+	public Planet(StaticString name) {
 		this.Name = name;
-		this.Type = type;
 	}
 
 	public StaticString Name { get; private set; }
-
-	public StaticString Type { get; private set; }
 }

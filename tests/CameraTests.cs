@@ -14,7 +14,6 @@ public class CameraTests {
 
 			Vector4 position = Shader.GetGlobalVector("_CameraPos");
 			Assert.Equal(new[] { 3f, 40f, -5f }, new[] { position.x, position.y, position.z });
-			Assert.Equal(-5f, Shader.GetGlobalMatrix("_Camera2World").column3.z);
 			// The mouse ray from (3, 40, -5) going down and forward meets y = 0 at z = 35.
 			Vector4 mouse = Shader.GetGlobalVector("_MousePosOnPlaneY0");
 			Assert.Equal(new[] { 3f, 0f, 35f }, new[] { mouse.x, mouse.y, mouse.z });

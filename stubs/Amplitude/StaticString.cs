@@ -1,16 +1,10 @@
 // Stand-in for the framework's Amplitude.StaticString: an immutable name, compared by its text.
 namespace Amplitude {
 	public sealed class StaticString {
-		public static readonly StaticString Empty = new StaticString(string.Empty);
-
 		private readonly string value;
 
 		public StaticString(string value) {
 			this.value = value ?? string.Empty;
-		}
-
-		public static bool IsNullOrEmpty(StaticString staticString) {
-			return object.ReferenceEquals(staticString, null) || staticString.value.Length == 0;
 		}
 
 		public static implicit operator StaticString(string value) {

@@ -15,7 +15,7 @@ namespace UnityEngine {
 
 		internal MonoBehaviour Owner { get; private set; }
 
-		public bool IsDone {
+		internal bool IsDone {
 			get { return this.stack.Count == 0; }
 		}
 

@@ -23,11 +23,6 @@ namespace UnityEngine {
 			Shader.globals[nameID] = value;
 		}
 
-		public static Matrix4x4 GetGlobalMatrix(string name) {
-			object value;
-			return Shader.globals.TryGetValue(Shader.PropertyToID(name), out value) ? (Matrix4x4)value : default(Matrix4x4);
-		}
-
 		public static Vector4 GetGlobalVector(string name) {
 			object value;
 			return Shader.globals.TryGetValue(Shader.PropertyToID(name), out value) ? (Vector4)value : Vector4.zero;

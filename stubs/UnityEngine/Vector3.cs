@@ -20,9 +20,5 @@ namespace UnityEngine {
 		public static Vector3 operator *(Vector3 a, float d) {
 			return new Vector3(a.x * d, a.y * d, a.z * d);
 		}
-
-		public override string ToString() {
-			return string.Format("({0}, {1}, {2})", this.x, this.y, this.z);
-		}
 	}
 }

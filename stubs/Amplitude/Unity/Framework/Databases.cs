@@ -88,10 +88,6 @@ namespace Amplitude.Unity.Framework {
 				return element;
 			}
 
-			public bool TryGetValue(StaticString key, out T element) {
-				return this.elements.TryGetValue(key, out element);
-			}
-
 			public T[] GetValues() {
 				return this.elements.Values.ToArray();
 			}

@@ -9,8 +9,6 @@ namespace Amplitude.Unity.Framework {
 
 		T GetValue(StaticString key);
 
-		bool TryGetValue(StaticString key, out T element);
-
 		T[] GetValues();
 	}
 }
