@@ -30,8 +30,7 @@ public class AtlasManager : GalaxyViewTechniqueAncillary, IService {
 
 	public override System.Collections.IEnumerator Load() {
 		yield return base.Load();
-		LoadStaticAtlasses();
-		this.loaded = true;
+		this.loaded = LoadStaticAtlasses();
 		yield break;
 	}
 
@@ -53,16 +52,16 @@ public class AtlasManager : GalaxyViewTechniqueAncillary, IService {
 		return null;
 	}
 
-	private void LoadStaticAtlasses() {
+	private bool LoadStaticAtlasses() {
 		AtlasBuilderMapping[] mappings = this.LoadMappings();
-		// When loading fails the array stays unset, but loaded is still set to true.
 		if (mappings == null) {
-			return;
+			return false;
 		}
 		this.staticAtlasses = new StaticAtlasMapping[mappings.Length];
 		for (int i = 0; i < this.staticAtlasses.Length; i++) {
 			this.staticAtlasses[i] = new StaticAtlasMapping(mappings[i]);
 		}
+		return true;
 	}
 
 	private AtlasBuilderMapping[] LoadMappings() {

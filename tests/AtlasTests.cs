@@ -61,7 +61,7 @@ public class AtlasTests {
 			Console.SetError(error);
 		}
 
-		Assert.True(atlasManager.IsLoaded);
+		Assert.False(atlasManager.IsLoaded);
 		Assert.Contains("exception was raised while loading the Xml database", log.ToString());
 	}
 }
