@@ -27,7 +27,8 @@ public static class Program {
 		EngineLoop.Run(() => {
 			IGameService gameService = Services.GetService<IGameService>();
 			Game game = gameService != null ? gameService.Game as Game : null;
-			if (game == null || game.Turn == printedTurn) {
+			IEndTurnService endTurnService = Services.GetService<IEndTurnService>();
+			if (game == null || game.Turn == printedTurn || !endTurnService.CanEndTurn()) {
 				return;
 			}
 			if (printedTurn == -1) {
@@ -48,6 +49,7 @@ public static class Program {
 			foreach (Empire empire in game.Empires) {
 				Player player = players.GetPlayerByEmpireIndex(empire.Index);
 				Console.WriteLine("  Empire #{0} {1}: {2} player, {3} fleet(s)", empire.Index, empire.Name, player.Type, empire.GetAgency<DepartmentOfDefense>().Fleets.Count);
+				Program.PrintEmpireAffairs(game, empire);
 				Snapshot statistics;
 				if (turnSnapshot != null && turnSnapshot.TryGetSnapshot((string)empire.Name, out statistics)) {
 					foreach (KeyValuePair<string, float> statistic in statistics.KeyValuePairs) {
@@ -62,5 +64,29 @@ public static class Program {
 			Console.WriteLine("  {0}: {1} turn(s), played by {2}, {3}", summary.Name, summary.TurnNb, summary.PlayerEmpire.Name, summary.GameInProgress ? "unfinished" : "won by " + summary.AchievedVictory.Name);
 		}
 		return 0;
+	}
+
+	/// <summary>
+	/// Prints the empire's relations, its populations with their desires and boosts, and its
+	/// colonies with their populations (and the guardians' peace or war descriptors) and their growth
+	/// stock against the limit of their next population.
+	/// </summary>
+	private static void PrintEmpireAffairs(Game game, Empire empire) {
+		DepartmentOfForeignAffairs foreignAffairs = empire.GetAgency<DepartmentOfForeignAffairs>();
+		foreach (Empire other in game.Empires.Where(other => other != empire)) {
+			Console.WriteLine("    Relation with {0}: {1}", other.Name, foreignAffairs.GetDiplomaticRelation(other).State.Name);
+		}
+		PopulationsManager populationsManager = game.Ancillaries.OfType<PopulationsManager>().First();
+		foreach (Population population in empire.GetAgency<DepartmentOfTheInterior>().PopulationsByAffinity.Values) {
+			PopulationBoost boost = populationsManager.PopulationBoosts.FirstOrDefault(candidate => candidate.EmpireIndex == empire.Index && candidate.PopulationName == population.Affinity);
+			Console.WriteLine("    Population {0}: desires {1}, growth score {2}{3}", population, string.Join(", ", population.ActiveAspirations.Select(desire => desire.Name)), population.GetPropertyValue("GrowthScore"), boost != null ? ", boosted for " + boost.RemainingTurns + " turn(s)" : string.Empty);
+		}
+		foreach (ColonizedStarSystem colony in empire.GetAgency<DepartmentOfTheInterior>().ColonizedStarSystems) {
+			float lowerLimit;
+			float upperLimit;
+			colony.GetGrowthLimits(out lowerLimit, out upperLimit);
+			IEnumerable<string> populations = colony.PopulationsByAffinity.Values.Select(population => population + string.Concat(population.GetSimulationDescriptors().Where(descriptor => descriptor.Type == "GuardianDiplomacy").Select(descriptor => " (" + descriptor.Name + ")")));
+			Console.WriteLine("    {0} {1}: {2}; growth stock {3} of {4}", colony.State, colony.LocalizedName, string.Join(", ", populations), colony.GetPropertyValue("SystemGrowthStock"), upperLimit);
+		}
 	}
 }

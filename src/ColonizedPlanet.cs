@@ -380,7 +380,7 @@ public class ColonizedPlanet : SimulationObjectWrapper, IConstructibleContext, I
         int maxPopulation = MaxPopulation;
         int propertyValue = PopulationCount;
         int num = maxPopulation - propertyValue;
-        if (num == 0)
+        if (num <= 0)
         {
             return populationToAddCount;
         }

@@ -92,9 +92,7 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 				{
 					if (list.Count == 0)
 					{
-						// The highest appearance count is found here, but every key is still added
-						// as a candidate, so the draw below is uniform and does not favour the
-						// most requested desire.
+						// The candidates are the desires asked for by the most star systems.
 						int num2 = 0;
 						Dictionary<PopulationAspirationDefinition, OutputDesireData>.ValueCollection.Enumerator enumerator2 = dictionary.Values.GetEnumerator();
 
@@ -111,7 +109,10 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 						while (enumerator3.MoveNext())
 						{
 							KeyValuePair<PopulationAspirationDefinition, OutputDesireData> current3 = enumerator3.Current;
-							list.Add(current3.Key);
+							if (current3.Value.AppearancesCount == num2)
+							{
+								list.Add(current3.Key);
+							}
 						}
 					}
 					if (list.Count == 0)
@@ -551,8 +552,8 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 
 	private bool AddPopulationOnStarSystem(ColonizedStarSystem starSystem, StaticString affinity, int populationToAddCount, ColonizedPlanet planet = null, bool addPopulationSurplusOnOtherPlanets = true, bool silent = false)
 	{
-		int num = starSystem.AddPopulation(affinity, populationToAddCount, planet, addPopulationSurplusOnOtherPlanets, silent);
 		int num2 = starSystem.PopulationCount;
+		int num = starSystem.AddPopulation(affinity, populationToAddCount, planet, addPopulationSurplusOnOtherPlanets, silent);
 		
 		// The system returns how many it could not add, so any difference means at least part of
 		// the addition happened.

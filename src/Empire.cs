@@ -4,30 +4,38 @@ using Amplitude;
 using Amplitude.Unity.Simulation;
 
 /// <summary>
-/// An empire of the game: its index in the game's empire array, its name, the simulation object
-/// that holds its properties, and its agencies.
+/// An empire of the game: its index in the game's empire array, its name and faction, and its
+/// agencies. Its simulation object holds its properties; its colonies and populations are its
+/// children there.
 /// </summary>
-public class Empire {
+public class Empire : SimulationObjectWrapper {
 	private readonly List<Agency> agencies = new List<Agency>();
 
-	public Empire(int index, StaticString name) {
+	public Empire(int index, StaticString name) : base(name) {
 		this.Index = index;
 		this.Name = name;
-		this.SimulationObject = new SimulationObject(name);
 	}
 
 	public int Index { get; private set; }
 
 	public StaticString Name { get; private set; }
 
+	public Faction Faction { get; set; }
+
 	public string LocalizedName {
 		get { return (string)this.Name; }
 	}
 
-	public SimulationObject SimulationObject { get; private set; }
+	public IEnumerable<Agency> Agencies {
+		get { return this.agencies; }
+	}
 
 	public T GetAgency<T>() where T : Agency {
 		return this.agencies.OfType<T>().FirstOrDefault();
+	}
+
+	public override string ToString() {
+		return (string)this.Name;
 	}
 
 	protected void AddAgency(Agency agency) {

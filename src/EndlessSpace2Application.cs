@@ -8,8 +8,8 @@ using UnityEngine;
 /// <summary>
 /// The application, which the engine starts. It creates the application's managers, one of each
 /// Manager class of the build, and binds their services; then it launches a game of the scenario
-/// with its galaxy view, ends a turn a frame, ends the game with its end-game summary, and at the end
-/// releases everything and quits.
+/// with its galaxy view, ends its turns through the game client's end-turn service, ends the game
+/// with its end-game summary, and at the end releases everything and quits.
 /// </summary>
 public class EndlessSpace2Application : MonoBehaviour {
 	public string ScenarioFile;
@@ -39,9 +39,15 @@ public class EndlessSpace2Application : MonoBehaviour {
 		AtlasManager atlasManager = galaxyView.AddComponent<AtlasManager>();
 		yield return atlasManager.BindServices(game);
 		yield return atlasManager.Load();
-		for (int turn = 0; turn < this.Turns; turn++) {
-			yield return null;
-			game.EndTurn();
+		IEndTurnService endTurnService = Services.GetService<IEndTurnService>();
+		for (int turn = 0; turn <= this.Turns; turn++) {
+			// The player plays a frame of each turn before ending it.
+			do {
+				yield return null;
+			} while (!endTurnService.CanEndTurn());
+			if (turn < this.Turns) {
+				endTurnService.TryToEndTurn();
+			}
 		}
 		yield return null;
 		// The game ends after its last turn: its end-game summary is built, and saved.

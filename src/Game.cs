@@ -33,6 +33,10 @@ public class Game : IGame, IServiceContainer {
 		get { return this.Empires.OfType<MajorEmpire>(); }
 	}
 
+	public IEnumerable<MajorEmpire> EnumerableNonEliminatedMajorEmpires {
+		get { return this.EnumerableMajorEmpires.Where(empire => !empire.IsEliminated); }
+	}
+
 	public int MajorEmpiresCount {
 		get { return this.EnumerableMajorEmpires.Count(); }
 	}

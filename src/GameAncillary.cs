@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using Amplitude.Serialization;
 using Amplitude.Unity.Framework;
@@ -44,6 +45,14 @@ public abstract class GameAncillary : ISerializable {
 
 	protected IEnumerator BindServices() {
 		yield break;
+	}
+
+	/// <summary>Waits for a service to be published, then hands it to the action.</summary>
+	protected IEnumerator BindService<T>(Action<T> action) where T : class {
+		while (Services.GetService<T>() == null) {
+			yield return null;
+		}
+		action(Services.GetService<T>());
 	}
 
 	protected virtual void Releasing() {

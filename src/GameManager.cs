@@ -8,12 +8,14 @@ using UnityEngine;
 /// <summary>
 /// The application's game service: it launches a game from the game server, taking its ancillaries
 /// through Ignite, BindServices (all at once, since some wait for the services of others),
-/// OnGalaxyLoaded and LoadGame, then holds it until it releases it.
+/// OnGalaxyLoaded and LoadGame, then holds it, with the server that runs it, until it releases it.
 /// </summary>
 public class GameManager : Manager, IGameService {
 	public event EventHandler<GameChangeEventArgs> GameChange;
 
 	public IGame Game { get; private set; }
+
+	public GameServer GameServer { get; private set; }
 
 	public override IEnumerator BindServices() {
 		yield return base.BindServices();
@@ -37,6 +39,8 @@ public class GameManager : Manager, IGameService {
 			yield return ancillary.LoadGame(game);
 		}
 		this.Game = game;
+		this.GameServer = gameServer;
+		this.StartCoroutine(gameServer.Run());
 		this.OnGameChange(GameChangeAction.Load, game);
 	}
 
@@ -51,7 +55,9 @@ public class GameManager : Manager, IGameService {
 		foreach (GameAncillary ancillary in game.Ancillaries) {
 			ancillary.Release();
 		}
+		this.GameServer.Release();
 		this.Game = null;
+		this.GameServer = null;
 	}
 
 	protected override void Releasing() {

@@ -174,7 +174,7 @@ public class GuardiansManager : GameAncillary, IGuardiansService, global::Amplit
     {
         foreach (MajorEmpire empire in this.Game.EnumerableMajorEmpires)
         {
-            float num = empire.GetPropertyValue(SimulationProperties.Empire.GlobalGuardiansCount) + change;
+            float num = empire.GetPropertyBaseValue(SimulationProperties.Empire.GlobalGuardiansCount) + change;
             empire.SetPropertyBaseValue(SimulationProperties.Empire.GlobalGuardiansCount, num);
             empire.Refresh(false);
         }

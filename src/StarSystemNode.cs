@@ -12,4 +12,8 @@ public class StarSystemNode {
 	public StaticString Name { get; private set; }
 
 	public Planet[] Planets { get; private set; }
+
+	public override string ToString() {
+		return (string)this.Name;
+	}
 }

@@ -19,3 +19,58 @@ namespace Amplitude.Extensions {
 	internal static class NamespaceMarker {
 	}
 }
+
+namespace Amplitude.Unity.Simulation.Advanced {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.AI.Loader {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.Unity.Localization {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.Unity.Math {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.Unity.Multimedia {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.Unity.Path {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.Unity.Presentation {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.Xml {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.Xml.Serialization {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.Xml.Serialization.Defaults {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.Xml.Serialization.Xsd {
+	internal static class NamespaceMarker {
+	}
+}

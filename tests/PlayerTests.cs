@@ -31,10 +31,10 @@ public class PlayerTests {
 		List<PlayerController> changes = new List<PlayerController>();
 		repository.ActivePlayerControllerChange += (sender, e) => changes.Add(e.ActivePlayerController);
 		Empire empire = new MajorEmpire(0, "UnitedEmpire");
-		PlayerController first = new PlayerController(empire);
+		PlayerController first = new PlayerController(empire, null);
 		repository.Register(first);
 		repository.SetActivePlayerController(first);
-		repository.SetActivePlayerController(new PlayerController(empire));
+		repository.SetActivePlayerController(new PlayerController(empire, null));
 
 		Assert.Equal(new[] { first }, changes);
 		Assert.Same(first, repository.ActivePlayerController);

@@ -26,12 +26,14 @@ public class StatisticsTests {
 			Game game = TestSetup.StartGame(2);
 			IGameStatisticsManagementService statistics = Services.GetService<IGameStatisticsManagementService>();
 			TestSetup.PlayUntil(() => game.Turn == 1);
-			game.Empires[0].SimulationObject.SetPropertyBaseValue("Population", 20f);
+			game.Empires[0].SimulationObject.SetPropertyBaseValue("Money", 200f);
 			TestSetup.PlayUntil(() => game.Turn == 2);
 
-			Assert.Equal(12f, StatisticsTests.Read(statistics.Snapshot, 1, "UnitedEmpire", "EmpirePopulation"));
-			Assert.Equal(20f, StatisticsTests.Read(statistics.Snapshot, 2, "UnitedEmpire", "EmpirePopulation"));
-			Assert.Equal(7.5f, StatisticsTests.Read(statistics.Snapshot, 2, "UnitedEmpire", "EmpireMoneyPerPopulation"));
+			// The empire's population is that of its colonies: four of its own, grown by one in the
+			// first turn, and a guardian.
+			Assert.Equal(5f, StatisticsTests.Read(statistics.Snapshot, 1, "UnitedEmpire", "EmpirePopulation"));
+			Assert.Equal(30f, StatisticsTests.Read(statistics.Snapshot, 1, "UnitedEmpire", "EmpireMoneyPerPopulation"));
+			Assert.Equal(40f, StatisticsTests.Read(statistics.Snapshot, 2, "UnitedEmpire", "EmpireMoneyPerPopulation"));
 			Assert.Equal(170f, StatisticsTests.Read(statistics.Snapshot, 2, "Sophons", "EmpireResearch"));
 			IList<EndGameSummary> guiSummaries = ((GuiWrapperProvider)Gui.GuiWrapperProviderService).GuiEndGameSummaries;
 			TestSetup.EndGame();
@@ -49,7 +51,7 @@ public class StatisticsTests {
 			Assert.Equal(new[] { "UnitedEmpire", "Sophons" }, loaded.Empires.Select(empire => (string)empire.Name));
 			Assert.Equal("UnitedEmpire", (string)loaded.PlayerEmpire.Name);
 			Assert.Equal(1, loaded.FindEmpireIndexFromName("Sophons"));
-			Assert.Equal(20f, StatisticsTests.Read(loaded.EndGameSnapshot, 2, "UnitedEmpire", "EmpirePopulation"));
+			Assert.Equal(40f, StatisticsTests.Read(loaded.EndGameSnapshot, 2, "UnitedEmpire", "EmpireMoneyPerPopulation"));
 			Assert.True(loaded.EndGameSnapshot.IsReadOnly);
 
 			statistics.DeleteEndGameSummary(loaded);

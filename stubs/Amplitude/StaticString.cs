@@ -1,6 +1,9 @@
-// Stand-in for the framework's Amplitude.StaticString: an immutable name, compared by its text.
+// Stand-in for the framework's Amplitude.StaticString: an immutable name, compared by its text,
+// that converts to and from a string.
 namespace Amplitude {
 	public sealed class StaticString {
+		public static readonly StaticString Empty = new StaticString(string.Empty);
+
 		private readonly string value;
 
 		public StaticString(string value) {
@@ -11,8 +14,12 @@ namespace Amplitude {
 			return value == null ? null : new StaticString(value);
 		}
 
-		public static explicit operator string(StaticString staticString) {
+		public static implicit operator string(StaticString staticString) {
 			return object.ReferenceEquals(staticString, null) ? null : staticString.value;
+		}
+
+		public static bool IsNullOrEmpty(StaticString staticString) {
+			return object.ReferenceEquals(staticString, null) || staticString.value.Length == 0;
 		}
 
 		public static bool operator ==(StaticString left, StaticString right) {

@@ -18,6 +18,16 @@ namespace Amplitude {
 			return this.tags.Contains((string)tag);
 		}
 
+		public void Add(StaticString tag) {
+			if (!this.Contains(tag)) {
+				this.tags.Add((string)tag);
+			}
+		}
+
+		public void Remove(StaticString tag) {
+			this.tags.Remove((string)tag);
+		}
+
 		public void SerializeAttributes(IAttributesSerializer serializer, IVersionProvider versionProvider) {
 			string value = serializer.SerializeAttribute<string>("Value", this.ToString());
 			if (serializer.Mode == Serializer.SerializationMode.Read) {

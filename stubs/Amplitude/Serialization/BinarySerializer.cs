@@ -1,6 +1,7 @@
 // Stand-in for the framework's BinarySerializer: writes the values in order, or reads them back in
 // the same order; the names are not stored. It handles the primitive types, strings, enums,
-// StaticString, arrays, dictionaries and ISerializable objects, whose type and version are stored.
+// StaticString, arrays, lists, dictionaries and ISerializable objects, whose type and version are
+// stored.
 using System;
 using System.Collections;
 using System.IO;
@@ -64,6 +65,12 @@ namespace Amplitude.Serialization {
 				foreach (object element in array) {
 					this.Write(type.GetElementType(), element);
 				}
+			} else if (value is IList) {
+				IList list = (IList)value;
+				this.writer.Write(list.Count);
+				foreach (object element in list) {
+					this.Write(type.GetGenericArguments()[0], element);
+				}
 			} else if (value is IDictionary) {
 				IDictionary dictionary = (IDictionary)value;
 				Type[] arguments = type.GetGenericArguments();
@@ -108,6 +115,13 @@ namespace Amplitude.Serialization {
 				}
 				return array;
 			}
+			if (typeof(IList).IsAssignableFrom(type)) {
+				IList list = (IList)Activator.CreateInstance(type);
+				for (int count = this.reader.ReadInt32(); count > 0; count--) {
+					list.Add(this.Read(type.GetGenericArguments()[0]));
+				}
+				return list;
+			}
 			if (typeof(IDictionary).IsAssignableFrom(type)) {
 				IDictionary dictionary = (IDictionary)Activator.CreateInstance(type);
 				Type[] arguments = type.GetGenericArguments();
@@ -144,8 +158,8 @@ namespace Amplitude.Serialization {
 
 			public int Version { get; private set; }
 
-			public int GetVersionNumber() {
-				return this.Version;
+			public uint GetVersionNumber() {
+				return (uint)this.Version;
 			}
 		}
 	}

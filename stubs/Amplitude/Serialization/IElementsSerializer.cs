@@ -11,5 +11,9 @@ namespace Amplitude.Serialization {
 		T SerializeElement<T>(string name, T value, SerializationOption option);
 
 		Dictionary<TKey, TValue> SerializeElement<TKey, TValue>(string name, Dictionary<TKey, TValue> value);
+
+		List<T> SerializeElement<T>(string name, List<T> value, string itemName);
+
+		void Skip(string name);
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for the framework's IVersionProvider: the version of the object being read or written.
 namespace Amplitude.Serialization {
 	public interface IVersionProvider {
-		int GetVersionNumber();
+		uint GetVersionNumber();
 	}
 }

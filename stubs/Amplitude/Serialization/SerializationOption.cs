@@ -3,5 +3,6 @@ namespace Amplitude.Serialization {
 	public enum SerializationOption {
 		None,
 		Standalone,
+		DoNotStoreKeysAsAttribute,
 	}
 }

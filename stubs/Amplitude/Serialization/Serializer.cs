@@ -25,5 +25,13 @@ namespace Amplitude.Serialization {
 		public Dictionary<TKey, TValue> SerializeElement<TKey, TValue>(string name, Dictionary<TKey, TValue> value) {
 			return this.SerializeElement<Dictionary<TKey, TValue>>(name, value);
 		}
+
+		public List<T> SerializeElement<T>(string name, List<T> value, string itemName) {
+			return this.SerializeElement<List<T>>(name, value);
+		}
+
+		/// <summary>Steps over an element that a former version wrote and this one does not.</summary>
+		public virtual void Skip(string name) {
+		}
 	}
 }

@@ -88,8 +88,20 @@ namespace Amplitude.Unity.Framework {
 				return element;
 			}
 
+			public bool TryGetValue(StaticString key, out T element) {
+				return this.elements.TryGetValue(key, out element);
+			}
+
 			public T[] GetValues() {
 				return this.elements.Values.ToArray();
+			}
+
+			public IEnumerator<T> GetEnumerator() {
+				return this.elements.Values.GetEnumerator();
+			}
+
+			System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() {
+				return this.GetEnumerator();
 			}
 		}
 	}

@@ -1,7 +1,8 @@
 // Stand-in for the framework's Interpreter: compiles an expression to reverse Polish notation and
 // executes it. An expression holds numbers, the operators + - * / with parentheses, and reads of the
 // form Key.Property, the value of a property of the simulation object registered under the key in
-// the context. Execute returns the value as a float, or null when a read finds no simulation object.
+// the context, or of the form Key, a number registered under the key. Execute returns the value as
+// a float, or null when a read finds no simulation object.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -67,6 +68,10 @@ namespace Amplitude.Unity.Framework {
 					string path = (string)token;
 					int dot = path.IndexOf('.');
 					object registered;
+					if (dot < 0 && context.TryGetValue(path, out registered) && registered is float) {
+						stack.Push((float)registered);
+						continue;
+					}
 					if (dot < 0 || !context.TryGetValue(path.Substring(0, dot), out registered) || !(registered is SimulationObject)) {
 						return null;
 					}

@@ -1,11 +1,11 @@
+// Stand-in for the victory rules, which are not in this code: no victory condition is checked, so
+// no victory is achieved and no rank changes.
 using System.Collections;
 using System.Linq;
 using Amplitude.Unity.Framework;
 
 /// <summary>
-/// Stand-in for the victory rules, which are not in this code: no victory condition is checked, so
-/// no victory is achieved and no rank changes. The default victory is the first of the victory
-/// condition datatable.
+/// The default victory is the first of the victory condition datatable.
 /// </summary>
 public class VictoryManager : GameAncillary, IVictoryManagementService {
 	public VictoryConditionDefinition AchievedVictory { get; private set; }

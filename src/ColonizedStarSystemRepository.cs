@@ -1,0 +1,50 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using Amplitude.Unity.Framework;
+
+/// <summary>
+/// Holds every colonized star system of the game, as the empires colonize and lose them, and tells
+/// of each change.
+/// </summary>
+public class ColonizedStarSystemRepository : GameAncillary, IColonizedStarSystemRepositoryService {
+	private readonly List<ColonizedStarSystem> colonizedStarSystems = new List<ColonizedStarSystem>();
+
+	public event CollectionChangeEventHandler OnColonizedStarSystemCollectionChanged;
+
+	public override IEnumerator BindServices(IServiceContainer serviceContainer) {
+		yield return base.BindServices(serviceContainer);
+		serviceContainer.AddService<IColonizedStarSystemRepositoryService>(this);
+	}
+
+	public override void UnbindServices(IServiceContainer serviceContainer) {
+		serviceContainer.RemoveService<IColonizedStarSystemRepositoryService>();
+		base.UnbindServices(serviceContainer);
+	}
+
+	public IEnumerable<ColonizedStarSystem> GetValues() {
+		return this.colonizedStarSystems.AsReadOnly();
+	}
+
+	public void Register(ColonizedStarSystem colonizedStarSystem) {
+		this.colonizedStarSystems.Add(colonizedStarSystem);
+		this.OnCollectionChanged(CollectionChangeAction.Add, colonizedStarSystem);
+	}
+
+	public void Unregister(ColonizedStarSystem colonizedStarSystem) {
+		if (this.colonizedStarSystems.Remove(colonizedStarSystem)) {
+			this.OnCollectionChanged(CollectionChangeAction.Remove, colonizedStarSystem);
+		}
+	}
+
+	protected override void Releasing() {
+		this.colonizedStarSystems.Clear();
+		base.Releasing();
+	}
+
+	private void OnCollectionChanged(CollectionChangeAction action, ColonizedStarSystem colonizedStarSystem) {
+		if (this.OnColonizedStarSystemCollectionChanged != null) {
+			this.OnColonizedStarSystemCollectionChanged(this, new CollectionChangeEventArgs(action, colonizedStarSystem));
+		}
+	}
+}

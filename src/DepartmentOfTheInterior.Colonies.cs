@@ -1,0 +1,223 @@
+using Amplitude;
+using Amplitude.Unity.Event;
+using Amplitude.Unity.Framework;
+using Amplitude.Unity.Simulation;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+
+/// <summary>
+/// The empire's colonized star systems and its populations by affinity, the growth limits, the
+/// space roots that it holds, its rebellion, the orders that it executes and its part in the
+/// turn's states.
+/// </summary>
+public partial class DepartmentOfTheInterior
+{
+	/// <summary>
+	/// The growth stock that a star system needs for a population count, scaled by the growth limit
+	/// modifier of the system or empire that it is computed for.
+	/// </summary>
+	public const string GrowthLimitFormula = "(Population * Population * 10 + 40) * (1 + Context.GrowthLimitModifier)";
+
+	private readonly Empire empire;
+	private readonly List<ColonizedStarSystem> starSystems = new List<ColonizedStarSystem>();
+	private readonly Dictionary<StaticString, Population> populationsByAffinity = new Dictionary<StaticString, Population>();
+	private readonly Dictionary<StaticString, List<int>> populationCollectionBonusThresholdsNotified = new Dictionary<StaticString, List<int>>();
+	private readonly List<QuestEffect> questEffectsAffectingPopulation = new List<QuestEffect>();
+	private readonly List<GameEntityGUID> serializableQuestEffectsAffectingPopulation = new List<GameEntityGUID>();
+	private readonly List<SpaceRoots> spaceRoots = new List<SpaceRoots>();
+	private readonly SimulationEffectParser simulationEffectParser = new SimulationEffectParser();
+	private readonly Amplitude.WeakReference<IEventService> eventService;
+	private float rebellionValue;
+
+	public DepartmentOfTheInterior(Empire empire) : base(empire)
+	{
+		this.empire = empire;
+		this.ColonizedStarSystems = this.starSystems.AsReadOnly();
+		this.eventService = Services.GetServiceWeakRef<IEventService>();
+		IDatabase<RebellionSuppressionAction> database = Databases.GetDatabase<RebellionSuppressionAction>(false);
+		this.RebellionSuppressionActions = database != null ? database.GetValues() : new RebellionSuppressionAction[0];
+	}
+
+	public event Action<StaticString> OnPopulationCountChanged;
+
+	public ReadOnlyCollection<ColonizedStarSystem> ColonizedStarSystems { get; private set; }
+
+	public Dictionary<StaticString, Population> PopulationsByAffinity
+	{
+		get
+		{
+			return this.populationsByAffinity;
+		}
+	}
+
+	public static float ComputeGrowthLimit(SimulationObjectWrapper context, float population, string customFormula)
+	{
+		return ComputeGrowthLimit(context.SimulationObject, population, customFormula);
+	}
+
+	public static float ComputeGrowthLimit(SimulationObject context, float population, string customFormula)
+	{
+		InterpreterContext interpreterContext = new InterpreterContext();
+		interpreterContext.Register("Context", context);
+		interpreterContext.Register("Population", population);
+		object value = Interpreter.Execute(Interpreter.TokenizeToReversePolishNotation(customFormula ?? GrowthLimitFormula), interpreterContext);
+		return value is float ? (float)value : 0f;
+	}
+
+	public Population GetPopulationByAffinity(StaticString affinity)
+	{
+		Population population;
+		this.populationsByAffinity.TryGetValue(affinity, out population);
+		return population;
+	}
+
+	/// <summary>
+	/// The empire takes a star system as an outpost or a colony: the system joins the empire in the
+	/// simulation and the game's repositories.
+	/// </summary>
+	public ColonizedStarSystem AddColonizedStarSystem(StarSystemNode node, StarSystemState state)
+	{
+		ColonizedStarSystem colonizedStarSystem = new ColonizedStarSystem(Services.GetService<IGameEntityRepositoryService>().GenerateGUID(), this.empire, node, state);
+		this.starSystems.Add(colonizedStarSystem);
+		this.empire.AddChild(colonizedStarSystem);
+		Services.GetService<IGameEntityRepositoryService>().Register(colonizedStarSystem);
+		Services.GetService<IColonizedStarSystemRepositoryService>().Register(colonizedStarSystem);
+		this.BindStarSystemPopulation(colonizedStarSystem);
+		return colonizedStarSystem;
+	}
+
+	/// <summary>
+	/// The empire loses a star system: its planets are decolonized and the system leaves the empire
+	/// and the game's repositories, lost.
+	/// </summary>
+	public void RemoveColonizedStarSystemAndPlanets(ColonizedStarSystem colonizedStarSystem)
+	{
+		if (!this.starSystems.Remove(colonizedStarSystem))
+		{
+			return;
+		}
+		IGameEntityRepositoryService gameEntityRepositoryService = Services.GetService<IGameEntityRepositoryService>();
+		foreach (ColonizedPlanet colonizedPlanet in colonizedStarSystem.PlanetsColonized.ToArray())
+		{
+			colonizedPlanet.Decolonize();
+			gameEntityRepositoryService.Unregister(colonizedPlanet);
+			colonizedPlanet.Unbind();
+			colonizedPlanet.Dispose();
+		}
+		colonizedStarSystem.PlanetsColonized.Clear();
+		colonizedStarSystem.SetState(StarSystemState.Lost);
+		Services.GetService<IColonizedStarSystemRepositoryService>().Unregister(colonizedStarSystem);
+		gameEntityRepositoryService.Unregister(colonizedStarSystem);
+		this.empire.RemoveChild(colonizedStarSystem);
+		colonizedStarSystem.Dispose();
+		this.empire.Refresh(false);
+		this.RefreshPopulationsAspirations();
+	}
+
+	/// <summary>The room that a colonized planet has left for population.</summary>
+	public void ComputeColonizedPlanetReserveLevels(ColonizedPlanet colonizedPlanet)
+	{
+		colonizedPlanet.SetPropertyBaseValue(SimulationProperties.Planet.PopulationReserve, Math.Max(0, colonizedPlanet.MaxPopulation - colonizedPlanet.PopulationCount));
+	}
+
+	public float GetRebellionProgressPerTurn()
+	{
+		return this.empire.GetPropertyValue(SimulationProperties.Empire.RebellionProgressPerTurn);
+	}
+
+	public float GetRebellionTriggerValue()
+	{
+		return this.empire.GetPropertyValue(SimulationProperties.Empire.RebellionTriggerValue);
+	}
+
+	public void Register(SpaceRoots instance)
+	{
+		this.spaceRoots.Add(instance);
+	}
+
+	public void Unregister(SpaceRoots instance)
+	{
+		this.spaceRoots.Remove(instance);
+	}
+
+	public IEnumerator<SpaceRoots> GetEnumerator()
+	{
+		return this.spaceRoots.GetEnumerator();
+	}
+
+	IEnumerator IEnumerable.GetEnumerator()
+	{
+		return this.GetEnumerator();
+	}
+
+	/// <summary>Each population of the order takes up its desire, and the populations hold them.</summary>
+	public bool Execute(OrderApplyPopulationDesires order)
+	{
+		IDatabase<PopulationAspirationDefinition> database = Databases.GetDatabase<PopulationAspirationDefinition>();
+		foreach (KeyValuePair<StaticString, StaticString> desire in order.DesiresToApply)
+		{
+			Population population = this.GetPopulationByAffinity(desire.Key);
+			PopulationAspirationDefinition aspiration = database.GetValue(desire.Value);
+			if (population == null || aspiration == null)
+			{
+				return false;
+			}
+			population.ActivateAspiration(aspiration);
+		}
+		this.RefreshPopulationsAspirations();
+		this.empire.Refresh(false);
+		return true;
+	}
+
+	/// <summary>The rebellion moves on as a turn begins.</summary>
+	public void UpdateGameState(GameServerState_Turn_Main gameState)
+	{
+		this.RebellionValue += this.GetRebellionProgressPerTurn();
+	}
+
+	/// <summary>The collection bonuses follow the populations that the turn's end changed.</summary>
+	public void UpdateGameState(GameServerState_Turn_Finished gameState)
+	{
+		this.UpdatePopulationCollectionBonuses(false);
+	}
+
+	public void UpdateGameState(GameClientState_Turn_Main gameState)
+	{
+		this.ComputePopulationsDesires();
+	}
+
+	public void UpdateGameState(GameClientState_Turn_Finished gameState)
+	{
+		gameState.RegisterStep("GameClientState_Turn_End_UpdateMaximumSystemGrowthStock", this.GameClientState_Turn_End_UpdateMaximumSystemGrowthStock);
+		gameState.RegisterStep("GameClientState_Turn_End_ComputeGrowth", this.GameClientState_Turn_End_ComputeGrowth);
+		gameState.RegisterStep("GameClientState_Turn_End_ComputeParasite", this.GameClientState_Turn_End_ComputeParasite);
+		gameState.RegisterStep("GameClientState_Turn_End_ComputeIndustryBasedOutpostsProgress", this.GameClientState_Turn_End_ComputeIndustryBasedOutpostsProgress);
+		gameState.RegisterStep("GameClientState_Turn_End_CancelEmptyOutposts", this.GameClientState_Turn_End_CancelEmptyOutposts);
+	}
+
+	/// <summary>The star systems of an empire population that offer the same desire.</summary>
+	private class OutputDesireData
+	{
+		private readonly List<PopulationStarSystem> providers = new List<PopulationStarSystem>();
+
+		public int AppearancesCount
+		{
+			get
+			{
+				return this.providers.Count;
+			}
+		}
+
+		public void AddProvider(PopulationStarSystem provider)
+		{
+			this.providers.Add(provider);
+		}
+
+		public void ClearProviders()
+		{
+			this.providers.Clear();
+		}
+	}
+}

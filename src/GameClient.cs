@@ -1,0 +1,78 @@
+using System;
+using System.Collections;
+using Amplitude.Unity.Framework;
+using Amplitude.Unity.Game;
+
+/// <summary>
+/// The game client, with its end-turn service. When a game has loaded, the server begins its first
+/// turn and the client enters the turn's main state, in which the player plays. Ending the turn
+/// wraps it up on the client, then on the server, which begins the next turn; the client then
+/// enters its main state again.
+/// </summary>
+public class GameClient : Manager, IEndTurnService {
+	private bool endingTurn = true;
+
+	public event EventHandler<GameClientStateChangeEventArgs> GameClientStateChange;
+
+	public int Turn {
+		get { return this.Game != null ? this.Game.Turn : 0; }
+	}
+
+	private GameManager GameManager {
+		get { return Services.GetService<IGameService>() as GameManager; }
+	}
+
+	private Game Game {
+		get { return this.GameManager != null ? this.GameManager.Game as Game : null; }
+	}
+
+	public override IEnumerator BindServices() {
+		yield return base.BindServices();
+		yield return this.BindService<IGameService>(service => service.GameChange += this.GameService_GameChange);
+		Services.AddService<IEndTurnService>(this);
+	}
+
+	/// <summary>The turn can end once it has begun, and the orders posted in it are executed.</summary>
+	public bool CanEndTurn() {
+		return this.Game != null && !this.endingTurn && !this.GameManager.GameServer.HasPendingOrders;
+	}
+
+	public bool TryToEndTurn() {
+		if (!this.CanEndTurn()) {
+			return false;
+		}
+		this.endingTurn = true;
+		this.StartCoroutine(this.EndTurn(this.Game, this.GameManager.GameServer));
+		return true;
+	}
+
+	protected override void Releasing() {
+		Services.RemoveService<IEndTurnService>();
+		base.Releasing();
+	}
+
+	private IEnumerator EndTurn(Game game, GameServer gameServer) {
+		yield return this.RunState(new GameClientState_Turn_Finished(), game);
+		yield return gameServer.EndTurn(game);
+		yield return this.BeginTurn(game, gameServer);
+	}
+
+	private IEnumerator BeginTurn(Game game, GameServer gameServer) {
+		yield return gameServer.BeginTurn(game);
+		yield return this.RunState(new GameClientState_Turn_Main(), game);
+		this.endingTurn = false;
+	}
+
+	private IEnumerator RunState(GameState gameState, Game game) {
+		if (this.GameClientStateChange != null) {
+			this.GameClientStateChange(this, new GameClientStateChangeEventArgs(gameState.GetType()));
+		}
+		yield return gameState.Run(game);
+	}
+
+	private void GameService_GameChange(object sender, GameChangeEventArgs e) {
+		if (e.Action == GameChangeAction.Load) {
+			this.StartCoroutine(this.BeginTurn((Game)e.Game, this.GameManager.GameServer));
+		}
+	}
+}

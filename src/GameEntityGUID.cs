@@ -1,0 +1,46 @@
+using System;
+
+/// <summary>
+/// The id of an entity of the game, as the game entity repository hands it out; zero is no entity.
+/// </summary>
+public struct GameEntityGUID : IEquatable<GameEntityGUID> {
+	public static readonly GameEntityGUID Zero = new GameEntityGUID(0UL);
+
+	private readonly ulong value;
+
+	public GameEntityGUID(ulong value) {
+		this.value = value;
+	}
+
+	public static explicit operator ulong(GameEntityGUID guid) {
+		return guid.value;
+	}
+
+	public static explicit operator GameEntityGUID(ulong value) {
+		return new GameEntityGUID(value);
+	}
+
+	public static bool operator ==(GameEntityGUID left, GameEntityGUID right) {
+		return left.value == right.value;
+	}
+
+	public static bool operator !=(GameEntityGUID left, GameEntityGUID right) {
+		return left.value != right.value;
+	}
+
+	public bool Equals(GameEntityGUID other) {
+		return this.value == other.value;
+	}
+
+	public override bool Equals(object other) {
+		return other is GameEntityGUID && this.Equals((GameEntityGUID)other);
+	}
+
+	public override int GetHashCode() {
+		return this.value.GetHashCode();
+	}
+
+	public override string ToString() {
+		return this.value.ToString();
+	}
+}

@@ -1,0 +1,45 @@
+using System.Collections;
+using System.Collections.Generic;
+using Amplitude.Unity.Framework;
+
+/// <summary>
+/// Holds the game's entities by id, and hands out ids that no entity of the game had before.
+/// </summary>
+public class GameEntityRepository : GameAncillary, IGameEntityRepositoryService {
+	private readonly Dictionary<GameEntityGUID, IGameEntity> entities = new Dictionary<GameEntityGUID, IGameEntity>();
+	private ulong lastGUID;
+
+	public override IEnumerator BindServices(IServiceContainer serviceContainer) {
+		yield return base.BindServices(serviceContainer);
+		serviceContainer.AddService<IGameEntityRepositoryService>(this);
+	}
+
+	public override void UnbindServices(IServiceContainer serviceContainer) {
+		serviceContainer.RemoveService<IGameEntityRepositoryService>();
+		base.UnbindServices(serviceContainer);
+	}
+
+	public GameEntityGUID GenerateGUID() {
+		return new GameEntityGUID(++this.lastGUID);
+	}
+
+	public void Register(IGameEntity gameEntity) {
+		this.entities[gameEntity.GUID] = gameEntity;
+	}
+
+	public void Unregister(IGameEntity gameEntity) {
+		IGameEntity registered;
+		if (this.entities.TryGetValue(gameEntity.GUID, out registered) && registered == gameEntity) {
+			this.entities.Remove(gameEntity.GUID);
+		}
+	}
+
+	public bool TryGetValue(GameEntityGUID guid, out IGameEntity gameEntity) {
+		return this.entities.TryGetValue(guid, out gameEntity);
+	}
+
+	protected override void Releasing() {
+		this.entities.Clear();
+		base.Releasing();
+	}
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+
+/// <summary>
+/// Every colonized star system of the game, and the changes of their collection.
+/// </summary>
+public interface IColonizedStarSystemRepositoryService : IRepositoryService<ColonizedStarSystem> {
+	event CollectionChangeEventHandler OnColonizedStarSystemCollectionChanged;
+
+	IEnumerable<ColonizedStarSystem> GetValues();
+}

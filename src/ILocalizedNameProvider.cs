@@ -1,0 +1,5 @@
+/// <summary>
+/// An object of the game that has a name to show.
+/// </summary>
+public interface ILocalizedNameProvider {
+}

@@ -1,0 +1,42 @@
+using Amplitude;
+
+/// <summary>
+/// The names of the simulation properties that the game's rules read and write, by the kind of
+/// object that holds them.
+/// </summary>
+public static class SimulationProperties {
+	public static class Empire {
+		public static readonly StaticString GlobalGuardiansCount = "GlobalGuardiansCount";
+		public static readonly StaticString RebellionProgressPerTurn = "RebellionProgressPerTurn";
+		public static readonly StaticString RebellionTriggerValue = "RebellionTriggerValue";
+	}
+
+	public static class StarSystem {
+		public static readonly StaticString SystemGrowthStock = "SystemGrowthStock";
+		public static readonly StaticString MaximumSystemGrowthStock = "MaximumSystemGrowthStock";
+		public static readonly StaticString NetSystemGrowth = "NetSystemGrowth";
+		public static readonly StaticString SystemProductionStock = "SystemProductionStock";
+		public static readonly StaticString NetSystemProduction = "NetSystemProduction";
+		public static readonly StaticString OutpostToColonyProduction = "OutpostToColonyProduction";
+		public static readonly StaticString PoliticalOpposition = "PoliticalOpposition";
+	}
+
+	public static class Planet {
+		public static readonly StaticString Population = "Population";
+		public static readonly StaticString MaximumPopulation = "MaximumPopulation";
+		public static readonly StaticString BaseMaximumPopulation = "BaseMaximumPopulation";
+		public static readonly StaticString PopulationPercentForOverPopulation = "PopulationPercentForOverPopulation";
+		public static readonly StaticString PopulationReserve = "PopulationReserve";
+		public static readonly StaticString Guardians = "Guardians";
+		public static readonly StaticString PlanetRawDust = "PlanetRawDust";
+		public static readonly StaticString PlanetRawFood = "PlanetRawFood";
+		public static readonly StaticString PlanetRawIndustry = "PlanetRawIndustry";
+		public static readonly StaticString PlanetRawPrestige = "PlanetRawPrestige";
+		public static readonly StaticString PlanetRawScience = "PlanetRawScience";
+	}
+
+	public static class Population {
+		public static readonly StaticString Count = "Count";
+		public static readonly StaticString GrowthScore = "GrowthScore";
+	}
+}

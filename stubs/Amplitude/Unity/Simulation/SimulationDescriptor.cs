@@ -1,0 +1,20 @@
+// Stand-in for the framework's SimulationDescriptor: an element of the descriptor datatable, of a
+// type, whose modifiers change the properties of the objects that it reaches.
+using System.Xml.Serialization;
+using Amplitude.Unity.Framework;
+
+namespace Amplitude.Unity.Simulation {
+	public class SimulationDescriptor : DatatableElement {
+		[XmlAttribute("Type")]
+		public string XmlSerializableType {
+			get { return (string)this.Type; }
+			set { this.Type = value; }
+		}
+
+		[XmlIgnore]
+		public StaticString Type { get; set; }
+
+		[XmlElement("Modifier")]
+		public SimulationModifierDescriptor[] SimulationModifierDescriptors { get; set; }
+	}
+}

@@ -1,0 +1,200 @@
+// Stand-in for the game server and the galaxy generator, which are not in this code: it reads a new
+// game's galaxy, empires, players, fleets, ship designs, colonies and scheduled orders from a
+// scenario file. It executes the orders that the players post, each through the game's class that
+// owns the change (the Execute method of the order's empire's agency, or else of a game ancillary),
+// a frame after they are posted, and raises their tickets. It runs the server's turn states, and
+// posts, as a turn begins, the orders that the scenario gives the empires for that turn: the
+// decisions of the other players and the AI.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
+using Amplitude;
+using Amplitude.Interop.Steamworks;
+using Amplitude.Unity.Framework;
+using Amplitude.Unity.Game;
+using Amplitude.Unity.Game.Orders;
+
+public class GameServer {
+	private readonly XElement scenario;
+	private readonly Queue<Ticket> pendingTickets = new Queue<Ticket>();
+	private readonly Dictionary<int, PlayerController> playerControllers = new Dictionary<int, PlayerController>();
+	private Game game;
+
+	public GameServer(string scenarioFile) {
+		this.scenario = XDocument.Load(Amplitude.Unity.Framework.Path.GetFullPath(scenarioFile)).Root;
+	}
+
+	public Game CreateGame() {
+		UnityEngine.Random.InitState((int)this.scenario.Attribute("Seed"));
+		Constellation[] constellations = this.scenario.Elements("Constellation").Select(constellation => new Constellation(
+			(string)constellation.Attribute("Name"),
+			constellation.Elements("StarSystem").Select(starSystem => new StarSystemNode(
+				(string)starSystem.Attribute("Name"),
+				starSystem.Elements("Planet").Select((planet, index) => this.CreatePlanet(planet, index)).ToArray())).ToArray())).ToArray();
+		Galaxy galaxy = new Galaxy((int)this.scenario.Attribute("Seed"), constellations);
+		Empire[] empires = this.scenario.Elements("Empire").Select((element, index) => this.CreateEmpire(element, index, galaxy)).ToArray();
+		this.game = new Game(galaxy, empires);
+		this.game.GameDifficulty = (string)this.scenario.Attribute("GameDifficulty");
+		this.game.GameSpeed = (string)this.scenario.Attribute("GameSpeed");
+		return this.game;
+	}
+
+	/// <summary>
+	/// Registers a player for each empire, the local player's controller as the active one, and
+	/// the empires' ship designs; starts the empires' relations, and sets up their colonies and
+	/// space roots.
+	/// </summary>
+	public void JoinGame(Game game) {
+		IPlayerRepositoryService playerRepositoryService = Services.GetService<IPlayerRepositoryService>();
+		IPlayerControllerRepositoryService playerControllerRepositoryService = Services.GetService<IPlayerControllerRepositoryService>();
+		foreach (XElement element in this.scenario.Elements("Empire")) {
+			Empire empire = this.FindEmpire(game, (string)element.Attribute("Name"));
+			PlayerType type = (PlayerType)Enum.Parse(typeof(PlayerType), (string)element.Attribute("Player"));
+			playerRepositoryService.Register(new Player(empire, type, PlayerLocation.Local, SteamID.Zero));
+			PlayerController playerController = new PlayerController(empire, this);
+			this.playerControllers.Add(empire.Index, playerController);
+			if (type == PlayerType.Graphical) {
+				playerControllerRepositoryService.Register(playerController);
+				((IPlayerControllerRepositoryControl)playerControllerRepositoryService).SetActivePlayerController(playerController);
+			}
+			foreach (XElement shipDesign in element.Elements("ShipDesign")) {
+				Services.GetService<IShipDesignRepositoryService>().Register(new ShipDesign((string)shipDesign.Attribute("Name")));
+			}
+			empire.GetAgency<DepartmentOfForeignAffairs>().CreateDiplomaticRelations(game.Empires);
+		}
+		foreach (XElement element in this.scenario.Elements("Empire")) {
+			this.CreateColonies(element, this.FindEmpire(game, (string)element.Attribute("Name")), game.Galaxy);
+		}
+	}
+
+	public bool HasPendingOrders {
+		get { return this.pendingTickets.Count > 0; }
+	}
+
+	public void PostOrder(Order order, Ticket ticket) {
+		this.pendingTickets.Enqueue(ticket);
+	}
+
+	/// <summary>Executes the posted orders, a frame after they came, until the game is released.</summary>
+	public IEnumerator Run() {
+		while (this.game != null) {
+			yield return null;
+			this.ExecutePendingOrders();
+		}
+	}
+
+	public void Release() {
+		this.game = null;
+	}
+
+	/// <summary>
+	/// Begins the game's current turn: the server's main state, then the orders that the scenario
+	/// gives for this turn, executed.
+	/// </summary>
+	public IEnumerator BeginTurn(Game game) {
+		yield return new GameServerState_Turn_Main().Run(game);
+		foreach (XElement element in this.scenario.Elements("Order").Where(order => (int)order.Attribute("Turn") == game.Turn)) {
+			this.playerControllers[this.FindEmpire(game, (string)element.Attribute("Empire")).Index].PostOrder(this.CreateOrder(element, game));
+		}
+		while (this.pendingTickets.Count > 0) {
+			yield return null;
+		}
+	}
+
+	/// <summary>Wraps up the turn that the players ended, and moves the game to the next.</summary>
+	public IEnumerator EndTurn(Game game) {
+		while (this.pendingTickets.Count > 0) {
+			yield return null;
+		}
+		yield return new GameServerState_Turn_Finished().Run(game);
+		game.EndTurn();
+	}
+
+	private Empire FindEmpire(Game game, string name) {
+		return game.Empires.First(candidate => (string)candidate.Name == name);
+	}
+
+	private void ExecutePendingOrders() {
+		while (this.pendingTickets.Count > 0) {
+			Ticket ticket = this.pendingTickets.Dequeue();
+			ticket.Raise(this.Execute(ticket.Order) ? PostOrderResponse.Processed : PostOrderResponse.Failed);
+		}
+	}
+
+	private bool Execute(Order order) {
+		IEnumerable<object> owners = order.EmpireIndex >= 0 && order.EmpireIndex < this.game.Empires.Length ? this.game.Empires[order.EmpireIndex].Agencies.Cast<object>() : new object[0];
+		foreach (object owner in owners.Concat(this.game.Ancillaries)) {
+			MethodInfo execute = owner.GetType().GetMethod("Execute", new Type[] { order.GetType() });
+			if (execute != null) {
+				return (bool)execute.Invoke(owner, new object[] { order });
+			}
+		}
+		Diagnostics.LogError("[GameServer] No part of the game executes the order {0}.", order);
+		return false;
+	}
+
+	private Order CreateOrder(XElement element, Game game) {
+		int empireIndex = this.FindEmpire(game, (string)element.Attribute("Empire")).Index;
+		switch ((string)element.Attribute("Type")) {
+			case "OrderChangeDiplomaticRelationState":
+				return new OrderChangeDiplomaticRelationState(empireIndex, this.FindEmpire(game, (string)element.Attribute("OtherEmpire")).Index, (string)element.Attribute("State"), false);
+			default:
+				throw new InvalidOperationException(string.Format("The scenario schedules an unknown order '{0}'.", element.Attribute("Type")));
+		}
+	}
+
+	/// <summary>A planet's attributes, but for its name, are the base values of its properties.</summary>
+	private Planet CreatePlanet(XElement element, int orbit) {
+		Planet planet = new Planet((string)element.Attribute("Name"), orbit);
+		foreach (XAttribute attribute in element.Attributes().Where(attribute => attribute.Name != "Name")) {
+			planet.SetPropertyBaseValue(attribute.Name.LocalName, float.Parse(attribute.Value, CultureInfo.InvariantCulture));
+		}
+		planet.Refresh(true);
+		return planet;
+	}
+
+	private Empire CreateEmpire(XElement element, int index, Galaxy galaxy) {
+		MajorEmpire empire = new MajorEmpire(index, (string)element.Attribute("Name"));
+		empire.Faction = Databases.GetDatabase<Faction>().GetValue((string)element.Attribute("Faction"));
+		foreach (XElement property in element.Elements("Property")) {
+			empire.SetPropertyBaseValue((string)property.Attribute("Name"), (float)property.Attribute("Value"));
+		}
+		foreach (XElement fleet in element.Elements("Fleet")) {
+			empire.GetAgency<DepartmentOfDefense>().AddFleet(new Fleet((string)fleet.Attribute("Name"), empire, this.FindStarSystem(galaxy, (string)fleet.Attribute("StarSystem"))));
+		}
+		empire.Refresh(true);
+		return empire;
+	}
+
+	/// <summary>
+	/// Each colony of the empire takes its star system's planets that the scenario lists, with
+	/// their populations, then its growth stock.
+	/// </summary>
+	private void CreateColonies(XElement element, Empire empire, Galaxy galaxy) {
+		DepartmentOfTheInterior departmentOfTheInterior = empire.GetAgency<DepartmentOfTheInterior>();
+		foreach (XElement colony in element.Elements("Colony")) {
+			StarSystemNode node = this.FindStarSystem(galaxy, (string)colony.Attribute("StarSystem"));
+			ColonizedStarSystem colonizedStarSystem = departmentOfTheInterior.AddColonizedStarSystem(node, (StarSystemState)Enum.Parse(typeof(StarSystemState), (string)colony.Attribute("State")));
+			foreach (XElement planetElement in colony.Elements("Planet")) {
+				ColonizedPlanet colonizedPlanet = colonizedStarSystem.ColonizePlanet(node.Planets.First(planet => (string)planet.Name == (string)planetElement.Attribute("Name")));
+				foreach (XElement population in planetElement.Elements("Population")) {
+					departmentOfTheInterior.TransferPopulationOnStarSystem(colonizedStarSystem, (string)population.Attribute("Affinity"), (int)population.Attribute("Count"), colonizedPlanet, false);
+				}
+			}
+			colonizedStarSystem.SetPropertyBaseValue(SimulationProperties.StarSystem.SystemGrowthStock, (float)colony.Attribute("GrowthStock"));
+			colonizedStarSystem.UpdateMaximumPopulationGrowthStock();
+		}
+		foreach (XElement spaceRoots in element.Elements("SpaceRoots")) {
+			departmentOfTheInterior.Register(new SpaceRoots(Services.GetService<IGameEntityRepositoryService>().GenerateGUID(), empire, this.FindStarSystem(galaxy, (string)spaceRoots.Attribute("StarSystem"))));
+		}
+		empire.Refresh(false);
+	}
+
+	private StarSystemNode FindStarSystem(Galaxy galaxy, string name) {
+		return galaxy.Constellations.SelectMany(constellation => constellation.StarSystems).First(node => (string)node.Name == name);
+	}
+}
