@@ -17,6 +17,10 @@ public static class TestSetup {
 	/// until its game is loaded, and returns that game.
 	/// </summary>
 	public static Game StartGame(int turns) {
+		// A test that failed may have left its application running.
+		if (TestSetup.applicationObject != null) {
+			TestSetup.EndGame();
+		}
 		TestSetup.applicationObject = new GameObject("Application");
 		EndlessSpace2Application application = TestSetup.applicationObject.AddComponent<EndlessSpace2Application>();
 		application.ScenarioFile = "Public/Scenarios/TwoEmpires.xml";
@@ -41,6 +45,7 @@ public static class TestSetup {
 	public static void EndGame() {
 		EngineLoop.Run(() => { });
 		UnityEngine.Object.Destroy(TestSetup.applicationObject);
+		TestSetup.applicationObject = null;
 	}
 
 	/// <summary>Runs a coroutine to its end, entering the coroutines it yields.</summary>
