@@ -9,17 +9,21 @@ using UnityEngine;
 /// <summary>
 /// The engine's part: it creates the application and the galaxy view's camera, which the engine's
 /// scene would hold, then plays frames until the application quits, printing what the game holds at
-/// each turn (at the first, the downloadable content catalog, the unlocks and the constructibles) and, at the end, the end-game summaries saved by earlier runs. Usage: Example &lt;scenario file&gt; &lt;turns&gt;
+/// each turn (at the first, the downloadable content catalog, the unlocks and the constructibles)
+/// and, at the end, the end-game summaries saved by earlier runs; the GUI prints the windows that
+/// it shows, and the player opens the windows named after the turns.
+/// Usage: Example &lt;scenario file&gt; &lt;turns&gt; [window ...]
 /// </summary>
 public static class Program {
 	public static int Main(string[] args) {
-		if (args.Length != 2) {
-			Console.Error.WriteLine("Usage: dotnet run --project example -- <scenario file> <turns>");
+		if (args.Length < 2) {
+			Console.Error.WriteLine("Usage: dotnet run --project example -- <scenario file> <turns> [window ...]");
 			return 2;
 		}
 		EndlessSpace2Application application = new GameObject("Application").AddComponent<EndlessSpace2Application>();
 		application.ScenarioFile = args[0];
 		application.Turns = int.Parse(args[1]);
+		application.Windows = args.Skip(2).ToArray();
 		GameObject camera = new GameObject("MainCamera");
 		camera.AddComponent<CameraPosShaderExport>();
 		camera.transform.position = new Vector3(0f, 120f, -80f);

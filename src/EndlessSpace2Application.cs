@@ -1,20 +1,26 @@
 using System;
 using System.Collections;
 using System.Linq;
+using Amplitude;
 using Amplitude.Unity.Framework;
+using Amplitude.Unity.Gui;
 using Amplitude.Unity.Session;
 using UnityEngine;
 
 /// <summary>
 /// The application, which the engine starts. It creates the application's managers, one of each
 /// Manager class of the build, and binds their services; then it launches a game of the scenario
-/// with its galaxy view, ends its turns through the game client's end-turn service, ends the game
-/// with its end-game summary, and at the end releases everything and quits.
+/// with its galaxy view, ends its turns through the game client's end-turn service, opens the
+/// windows that the player opens after the last turn, ends the game with its end-game summary, and
+/// at the end releases everything and quits.
 /// </summary>
 public class EndlessSpace2Application : MonoBehaviour {
 	public string ScenarioFile;
 
 	public int Turns;
+
+	/// <summary>The windows that the player opens after the last turn, by their class names.</summary>
+	public string[] Windows = new string[0];
 
 	/// <summary>
 	/// The folder of the end-game summaries; it lies beside the program unless set elsewhere.
@@ -49,6 +55,9 @@ public class EndlessSpace2Application : MonoBehaviour {
 				endTurnService.TryToEndTurn();
 			}
 		}
+		foreach (string windowName in this.Windows) {
+			yield return this.OpenWindow(windowName);
+		}
 		yield return null;
 		// The game ends after its last turn: its end-game summary is built, and saved.
 		new EndGameSummary(game);
@@ -60,5 +69,19 @@ public class EndlessSpace2Application : MonoBehaviour {
 			manager.Release();
 		}
 		UnityEngine.Application.Quit();
+	}
+
+	/// <summary>Opens a window as the player's click would, and waits until it has shown.</summary>
+	private IEnumerator OpenWindow(string windowName) {
+		Type type = typeof(EndlessSpace2Application).Assembly.GetTypes().FirstOrDefault(candidate => candidate.Name == windowName && candidate.IsSubclassOf(typeof(GuiWindow)));
+		if (type == null) {
+			Diagnostics.LogError("No window is named '{0}'.", windowName);
+			yield break;
+		}
+		GuiWindow window = Services.GetService<IGuiService>().GetWindow(type, true);
+		Services.GetService<IGuiService>().ShowWindow(window, false);
+		while (!window.Visible || window.Dirty) {
+			yield return null;
+		}
 	}
 }

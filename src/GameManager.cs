@@ -46,6 +46,7 @@ public class GameManager : Manager, IGameService {
 
 	public void ReleaseGame() {
 		Game game = this.Game as Game;
+		this.OnGameChange(GameChangeAction.Releasing, game);
 		foreach (GameAncillary ancillary in game.Ancillaries) {
 			ancillary.PreRelease();
 		}

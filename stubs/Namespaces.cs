@@ -5,11 +5,6 @@ namespace UnityEngine.Assertions {
 	}
 }
 
-namespace Amplitude.Unity.Gui {
-	internal static class NamespaceMarker {
-	}
-}
-
 namespace Amplitude.Unity.Audio {
 	internal static class NamespaceMarker {
 	}
@@ -71,6 +66,11 @@ namespace Amplitude.Xml.Serialization.Defaults {
 }
 
 namespace Amplitude.Xml.Serialization.Xsd {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.Unity.Sound {
 	internal static class NamespaceMarker {
 	}
 }

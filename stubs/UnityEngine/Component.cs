@@ -10,5 +10,9 @@ namespace UnityEngine {
 		public T GetComponent<T>() {
 			return this.gameObject.GetComponent<T>();
 		}
+
+		public T[] GetComponentsInChildren<T>() {
+			return this.gameObject.GetComponentsInChildren<T>();
+		}
 	}
 }

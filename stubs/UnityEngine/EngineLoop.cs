@@ -55,14 +55,32 @@ namespace UnityEngine {
 			for (Type type = target.GetType(); type != null; type = type.BaseType) {
 				MethodInfo method = type.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
 				if (method != null) {
-					try {
-						return method.Invoke(target, null);
-					} catch (TargetInvocationException exception) {
-						ExceptionDispatchInfo.Capture(exception.InnerException).Throw();
-					}
+					return EngineLoop.Invoke(method, target, null);
 				}
 			}
 			return null;
+		}
+
+		/// <summary>Calls the named method that takes one argument, or none.</summary>
+		internal static void SendMessage(object target, string message, object value) {
+			for (Type type = target.GetType(); type != null; type = type.BaseType) {
+				foreach (MethodInfo method in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					ParameterInfo[] parameters = method.GetParameters();
+					if (method.Name == message && parameters.Length <= 1) {
+						EngineLoop.Invoke(method, target, parameters.Length == 0 ? null : new object[] { value });
+						return;
+					}
+				}
+			}
+		}
+
+		private static object Invoke(MethodInfo method, object target, object[] arguments) {
+			try {
+				return method.Invoke(target, arguments);
+			} catch (TargetInvocationException exception) {
+				ExceptionDispatchInfo.Capture(exception.InnerException).Throw();
+				return null;
+			}
 		}
 
 		private static List<MonoBehaviour> Behaviours() {

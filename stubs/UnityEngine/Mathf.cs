@@ -5,6 +5,10 @@ namespace UnityEngine {
 			return value < min ? min : value > max ? max : value;
 		}
 
+		public static float Round(float value) {
+			return (float)System.Math.Round(value, System.MidpointRounding.ToEven);
+		}
+
 		public static int RoundToInt(float value) {
 			return (int)System.Math.Round(value, System.MidpointRounding.ToEven);
 		}

@@ -4,5 +4,6 @@ namespace Amplitude.Unity.Game {
 		Launch,
 		Load,
 		Save,
+		Releasing,
 	}
 }

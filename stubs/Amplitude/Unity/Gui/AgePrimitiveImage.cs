@@ -1,0 +1,10 @@
+// Stand-in for the GUI framework's AgePrimitiveImage: an image; nothing is drawn.
+using UnityEngine;
+
+namespace Amplitude.Unity.Gui {
+	public class AgePrimitiveImage : AgeComponent {
+		public Texture2D Image { get; set; }
+
+		public Texture Texture { get; set; }
+	}
+}

@@ -1,0 +1,97 @@
+// Stand-in for the GUI framework's AgeTransform: the layout node of a GUI element. It keeps its
+// visibility, enabling, size and place; its children are the layout nodes of its game object's
+// child objects. Tables reserve children from a prefab and refresh each with one item. Modifiers
+// (animations) reach their end at once, since nothing is drawn.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace Amplitude.Unity.Gui {
+	public class AgeTransform : MonoBehaviour {
+		public delegate void RefreshTableItem<T>(AgeTransform tableItem, T reference, int index);
+
+		public bool Visible { get; set; } = true;
+
+		public bool Enable { get; set; } = true;
+
+		public float X { get; set; }
+
+		public float Width { get; set; }
+
+		public float Height { get; set; }
+
+		public bool CoversMouse { get; set; }
+
+		/// <summary>Whether the layout takes only the visible children.</summary>
+		public bool StrictVisibility { get; set; }
+
+		/// <summary>Whether it and every node above it are visible.</summary>
+		public bool VisibleInHierarchy {
+			get {
+				for (Transform node = this.transform; node != null; node = node.parent) {
+					AgeTransform ageTransform = node.gameObject.GetComponent<AgeTransform>();
+					if (ageTransform != null && !ageTransform.Visible) {
+						return false;
+					}
+				}
+				return true;
+			}
+		}
+
+		public AgeTooltip AgeTooltip {
+			get { return this.GetComponent<AgeTooltip>() ?? this.gameObject.AddComponent<AgeTooltip>(); }
+		}
+
+		public AgeModifierSet AgeFirstModifierSet {
+			get { return this.GetComponent<AgeModifierSet>() ?? this.gameObject.AddComponent<AgeModifierSet>(); }
+		}
+
+		public List<AgeTransform> Children {
+			get {
+				List<AgeTransform> children = new List<AgeTransform>();
+				for (int index = 0; index < this.transform.childCount; index++) {
+					AgeTransform child = this.transform.GetChild(index).gameObject.GetComponent<AgeTransform>();
+					if (child != null) {
+						children.Add(child);
+					}
+				}
+				return children;
+			}
+		}
+
+		public IEnumerable<T> GetChildren<T>(bool visibleOnly) {
+			return this.Children.Where(child => !visibleOnly || child.Visible).Select(child => child.GetComponent<T>()).Where(component => component != null);
+		}
+
+		/// <summary>Has at least count children made from the prefab, and shows the first count.</summary>
+		public void ReserveChildren(int count, Transform prefab, string name) {
+			for (int index = this.Children.Count; index < count; index++) {
+				GameObject child = GuiPrefabs.Instantiate(prefab.gameObject, name + index);
+				child.transform.parent = this.transform;
+			}
+			List<AgeTransform> children = this.Children;
+			for (int index = 0; index < children.Count; index++) {
+				children[index].Visible = index < count;
+			}
+		}
+
+		/// <summary>Refreshes a child with each item, and hides the children left over.</summary>
+		public void RefreshChildrenArray<T>(T[] items, RefreshTableItem<T> refreshItem) {
+			List<AgeTransform> children = this.Children;
+			for (int index = 0; index < children.Count; index++) {
+				children[index].Visible = index < items.Length;
+				if (index < items.Length) {
+					refreshItem(children[index], items[index], index);
+				}
+			}
+		}
+
+		public void StartAllModifiers(bool forward, bool resetFirst) {
+			this.AgeFirstModifierSet.Play(forward);
+		}
+
+		public void ResetAllModifiers(bool toStart, bool recursive, bool applyValues) {
+			this.AgeFirstModifierSet.Play(!toStart);
+		}
+	}
+}

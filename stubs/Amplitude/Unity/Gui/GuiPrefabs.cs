@@ -1,0 +1,58 @@
+// Stand-in for the GUI's prefabs, which are engine data and are not written: a GUI object made
+// here is a blank placeholder whose unset control fields (public or serialized) get fresh controls,
+// as its children, and whose prefab fields get a blank placeholder object. Asked for a GUI
+// component that it lacks, a placeholder object takes a fresh one; an instance of a placeholder
+// prefab is a placeholder too.
+using System;
+using System.Reflection;
+using UnityEngine;
+
+namespace Amplitude.Unity.Gui {
+	internal static class GuiPrefabs {
+		public static GameObject CreatePlaceholder(string name) {
+			GameObject gameObject = new GameObject(name);
+			gameObject.ComponentProvider = type => GuiPrefabs.IsGuiComponent(type) ? gameObject.AddComponent(type, GuiPrefabs.FillControls) : null;
+			return gameObject;
+		}
+
+		public static Component AddComponent(GameObject gameObject, Type type) {
+			return gameObject.AddComponent(type, GuiPrefabs.FillControls);
+		}
+
+		public static GameObject Instantiate(GameObject prefab, string name) {
+			GameObject instance = GuiPrefabs.CreatePlaceholder(name);
+			instance.AddComponent<AgeTransform>();
+			return instance;
+		}
+
+		/// <summary>Gives the component's unset control and prefab fields their placeholders.</summary>
+		public static void FillControls(Component component) {
+			for (Type type = component.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType) {
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || field.GetValue(component) != null) {
+						continue;
+					}
+					if (GuiPrefabs.IsGuiComponent(field.FieldType)) {
+						field.SetValue(component, GuiPrefabs.CreateControl(field.FieldType, field.Name, component.transform));
+					} else if (field.FieldType.IsArray && GuiPrefabs.IsGuiComponent(field.FieldType.GetElementType())) {
+						field.SetValue(component, Array.CreateInstance(field.FieldType.GetElementType(), 0));
+					} else if (field.FieldType == typeof(Transform)) {
+						field.SetValue(component, GuiPrefabs.CreatePlaceholder(field.Name).transform);
+					} else if (field.FieldType == typeof(GameObject)) {
+						field.SetValue(component, GuiPrefabs.CreatePlaceholder(field.Name));
+					}
+				}
+			}
+		}
+
+		public static Component CreateControl(Type type, string name, Transform parent) {
+			GameObject gameObject = GuiPrefabs.CreatePlaceholder(name);
+			gameObject.transform.parent = parent;
+			return GuiPrefabs.AddComponent(gameObject, type);
+		}
+
+		private static bool IsGuiComponent(Type type) {
+			return typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsAbstract && (type.Namespace == typeof(GuiBehaviour).Namespace || typeof(GuiBehaviour).IsAssignableFrom(type));
+		}
+	}
+}

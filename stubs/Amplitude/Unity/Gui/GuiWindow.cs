@@ -1,0 +1,101 @@
+// Stand-in for the GUI framework's GuiWindow: a window that the GUI service loads, shows, refreshes
+// while dirty, hides and unloads, and tells of the game's creation and release, through the
+// methods that the game's windows override.
+using System;
+using System.Collections;
+
+namespace Amplitude.Unity.Gui {
+	public class GuiWindow : GuiBehaviour {
+		public event EventHandler VisibilityChange;
+
+		public bool Dirty { get; set; }
+
+		public bool Visible {
+			get { return this.AgeTransform.Visible; }
+		}
+
+		public bool Showing { get; private set; }
+
+		public bool Hiding { get; private set; }
+
+		public bool IsLoaded { get; internal set; }
+
+		public void RefreshNow() {
+			this.Dirty = false;
+			this.Refresh();
+			GuiManager.Render(this);
+		}
+
+		internal IEnumerator LoadWindow() {
+			yield return this.Load();
+			this.IsLoaded = true;
+		}
+
+		internal void Show(bool instant) {
+			this.AgeTransform.Visible = true;
+			this.Showing = true;
+			this.OnBeginShow(instant);
+			this.Showing = false;
+			this.OnEndShow();
+		}
+
+		internal void Hide(bool instant) {
+			this.Hiding = true;
+			this.OnBeginHide(instant);
+			this.AgeTransform.Visible = false;
+			this.Hiding = false;
+			this.OnEndHide();
+		}
+
+		internal void GameCreated() {
+			this.OnGameCreated();
+		}
+
+		internal void GameReleasing() {
+			this.OnGameReleasing();
+		}
+
+		internal void UnloadWindow() {
+			this.Unload();
+			this.IsLoaded = false;
+		}
+
+		protected void NotifyVisibilityChanged() {
+			if (this.VisibilityChange != null) {
+				this.VisibilityChange(this, EventArgs.Empty);
+			}
+		}
+
+		protected virtual void Awake() {
+			this.AgeTransform.Visible = false;
+		}
+
+		protected virtual IEnumerator Load() {
+			yield break;
+		}
+
+		protected virtual void Unload() {
+		}
+
+		protected virtual void OnGameCreated() {
+		}
+
+		protected virtual void OnGameReleasing() {
+		}
+
+		protected virtual void OnBeginShow(bool instant) {
+		}
+
+		protected virtual void OnEndShow() {
+		}
+
+		protected virtual void OnBeginHide(bool instant) {
+		}
+
+		protected virtual void OnEndHide() {
+		}
+
+		protected virtual void Refresh() {
+		}
+	}
+}
