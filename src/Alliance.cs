@@ -1,10 +1,13 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 
 /// <summary>
 /// An alliance of empires.
 /// </summary>
 public class Alliance {
 	private readonly List<AllianceEmpire> allianceEmpires = new List<AllianceEmpire>();
+
+	public event CollectionChangeEventHandler OnEmpireCollectionChange;
 
 	public string LocalizedName { get; private set; }
 

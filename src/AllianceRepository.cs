@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using Amplitude.Unity.Framework;
 
 /// <summary>
@@ -7,6 +8,8 @@ using Amplitude.Unity.Framework;
 /// </summary>
 public class AllianceRepository : GameAncillary, IAllianceRepositoryService {
 	private readonly List<Alliance> alliances = new List<Alliance>();
+
+	public event CollectionChangeEventHandler OnAllianceCollectionChange;
 
 	public int AllianceCount {
 		get { return this.alliances.Count; }

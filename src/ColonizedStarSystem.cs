@@ -249,7 +249,7 @@ public class ColonizedStarSystem : SimulationObjectWrapper, IGameEntity {
 		}
 		this.State = state;
 		if (this.OnStarSystemStateChanged != null) {
-			this.OnStarSystemStateChanged(this, new StarSystemStateChangedEventArgs(previousState, state));
+			this.OnStarSystemStateChanged(this, new StarSystemStateChangedEventArgs(this, previousState, state));
 		}
 	}
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -11,6 +12,8 @@ public class ColonizedStarSystemRepository : GameAncillary, IColonizedStarSystem
 	private readonly List<ColonizedStarSystem> colonizedStarSystems = new List<ColonizedStarSystem>();
 
 	public event CollectionChangeEventHandler OnColonizedStarSystemCollectionChanged;
+
+	public event EventHandler<StarSystemStateChangedEventArgs> OnColonizedStarSystemStateChanged;
 
 	public override IEnumerator BindServices(IServiceContainer serviceContainer) {
 		yield return base.BindServices(serviceContainer);
@@ -28,11 +31,13 @@ public class ColonizedStarSystemRepository : GameAncillary, IColonizedStarSystem
 
 	public void Register(ColonizedStarSystem colonizedStarSystem) {
 		this.colonizedStarSystems.Add(colonizedStarSystem);
+		colonizedStarSystem.OnStarSystemStateChanged += this.ColonizedStarSystem_OnStarSystemStateChanged;
 		this.OnCollectionChanged(CollectionChangeAction.Add, colonizedStarSystem);
 	}
 
 	public void Unregister(ColonizedStarSystem colonizedStarSystem) {
 		if (this.colonizedStarSystems.Remove(colonizedStarSystem)) {
+			colonizedStarSystem.OnStarSystemStateChanged -= this.ColonizedStarSystem_OnStarSystemStateChanged;
 			this.OnCollectionChanged(CollectionChangeAction.Remove, colonizedStarSystem);
 		}
 	}
@@ -40,6 +45,12 @@ public class ColonizedStarSystemRepository : GameAncillary, IColonizedStarSystem
 	protected override void Releasing() {
 		this.colonizedStarSystems.Clear();
 		base.Releasing();
+	}
+
+	private void ColonizedStarSystem_OnStarSystemStateChanged(object sender, StarSystemStateChangedEventArgs e) {
+		if (this.OnColonizedStarSystemStateChanged != null) {
+			this.OnColonizedStarSystemStateChanged(this, e);
+		}
 	}
 
 	private void OnCollectionChanged(CollectionChangeAction action, ColonizedStarSystem colonizedStarSystem) {

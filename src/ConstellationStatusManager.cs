@@ -408,9 +408,7 @@ public class ConstellationStatusManager : GameAncillary, IConstellationOwnership
 				}
 			}
 
-			// element is dereferenced here even when the cast above gave null, so a
-			// non-ColonizedStarSystem element would throw.
-			if (element.State != StarSystemState.Colony)
+			if (element != null && element.State != StarSystemState.Colony)
 			{
 				return;
 			}

@@ -55,6 +55,11 @@ public abstract class GameAncillary : ISerializable {
 		action(Services.GetService<T>());
 	}
 
+	/// <summary>Waits for a service to be published, then hands a weak reference to it to the action.</summary>
+	protected IEnumerator BindService<T>(Action<Amplitude.WeakReference<T>> action) where T : class {
+		return this.BindService<T>(service => action(new Amplitude.WeakReference<T>(service)));
+	}
+
 	protected virtual void Releasing() {
 	}
 }

@@ -8,5 +8,7 @@ using System.ComponentModel;
 public interface IColonizedStarSystemRepositoryService : IRepositoryService<ColonizedStarSystem> {
 	event CollectionChangeEventHandler OnColonizedStarSystemCollectionChanged;
 
+	event EventHandler<StarSystemStateChangedEventArgs> OnColonizedStarSystemStateChanged;
+
 	IEnumerable<ColonizedStarSystem> GetValues();
 }

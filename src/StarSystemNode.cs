@@ -13,6 +13,8 @@ public class StarSystemNode {
 
 	public Planet[] Planets { get; private set; }
 
+	public Constellation Constellation { get; internal set; }
+
 	public override string ToString() {
 		return (string)this.Name;
 	}

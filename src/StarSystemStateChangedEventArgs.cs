@@ -4,12 +4,15 @@ using System;
 /// A colonized star system has changed state.
 /// </summary>
 public class StarSystemStateChangedEventArgs : EventArgs {
-	public StarSystemStateChangedEventArgs(StarSystemState previousState, StarSystemState state) {
-		this.PreviousState = previousState;
+	public StarSystemStateChangedEventArgs(ColonizedStarSystem colonizedStarSystem, StarSystemState oldState, StarSystemState state) {
+		this.ColonizedStarSystem = colonizedStarSystem;
+		this.OldState = oldState;
 		this.State = state;
 	}
 
-	public StarSystemState PreviousState { get; private set; }
+	public ColonizedStarSystem ColonizedStarSystem { get; private set; }
+
+	public StarSystemState OldState { get; private set; }
 
 	public StarSystemState State { get; private set; }
 }

@@ -15,11 +15,6 @@ namespace Amplitude.Unity.Audio {
 	}
 }
 
-namespace Amplitude.Extensions {
-	internal static class NamespaceMarker {
-	}
-}
-
 namespace Amplitude.Unity.Simulation.Advanced {
 	internal static class NamespaceMarker {
 	}
