@@ -6,6 +6,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 
 /// <summary>
 /// The empire's colonized star systems and its populations by affinity, the growth limits, the
@@ -114,6 +115,11 @@ public partial class DepartmentOfTheInterior
 		colonizedStarSystem.Dispose();
 		this.empire.Refresh(false);
 		this.RefreshPopulationsAspirations();
+		MajorEmpire majorEmpire = this.empire as MajorEmpire;
+		if (majorEmpire != null && majorEmpire.IsEliminated)
+		{
+			this.eventService.Target.Notify(new EventEmpireEliminated(this.empire));
+		}
 	}
 
 	/// <summary>The room that a colonized planet has left for population.</summary>
@@ -167,6 +173,22 @@ public partial class DepartmentOfTheInterior
 			population.ActivateAspiration(aspiration);
 		}
 		this.RefreshPopulationsAspirations();
+		this.empire.Refresh(false);
+		return true;
+	}
+
+	/// <summary>The empire founds a colony on a star system that no empire holds, on each of its planets.</summary>
+	public bool Execute(OrderColonizeStarSystem order)
+	{
+		if (Services.GetService<IColonizedStarSystemRepositoryService>().GetValues().Any(colony => colony.Node == order.StarSystem))
+		{
+			return false;
+		}
+		ColonizedStarSystem colonizedStarSystem = this.AddColonizedStarSystem(order.StarSystem, StarSystemState.Colony);
+		foreach (Planet planet in order.StarSystem.Planets)
+		{
+			colonizedStarSystem.ColonizePlanet(planet);
+		}
 		this.empire.Refresh(false);
 		return true;
 	}

@@ -142,6 +142,8 @@ public class GameServer {
 		switch ((string)element.Attribute("Type")) {
 			case "OrderChangeDiplomaticRelationState":
 				return new OrderChangeDiplomaticRelationState(empireIndex, this.FindEmpire(game, (string)element.Attribute("OtherEmpire")).Index, (string)element.Attribute("State"), false);
+			case "OrderColonizeStarSystem":
+				return new OrderColonizeStarSystem(empireIndex, this.FindStarSystem(game.Galaxy, (string)element.Attribute("StarSystem")));
 			default:
 				throw new InvalidOperationException(string.Format("The scenario schedules an unknown order '{0}'.", element.Attribute("Type")));
 		}
