@@ -57,6 +57,7 @@ public static class Program {
 					}
 				}
 			}
+			Program.PrintConstellations();
 		});
 		ReadOnlyCollection<EndGameSummary> summaries = Services.GetService<IGameStatisticsManagementService>().EndGameSummaries;
 		Console.WriteLine("End-game summaries found at the start: {0}", summaries.Count);
@@ -64,6 +65,18 @@ public static class Program {
 			Console.WriteLine("  {0}: {1} turn(s), played by {2}, {3}", summary.Name, summary.TurnNb, summary.PlayerEmpire.Name, summary.GameInProgress ? "unfinished" : "won by " + summary.AchievedVictory.Name);
 		}
 		return 0;
+	}
+
+	/// <summary>
+	/// Prints each constellation with its bonus and its holders, with each holder's value of the
+	/// property that the bonus changes.
+	/// </summary>
+	private static void PrintConstellations() {
+		foreach (IConstellationOwnershipStatus status in Services.GetService<IConstellationStatusManagementService>().ConstellationStatuses) {
+			string property = status.Bonus != null ? (string)status.Bonus.Descriptor.SimulationModifierDescriptors[0].TargetProperty : null;
+			IEnumerable<string> holders = status.Holders.Select(holder => property != null ? string.Format("{0} ({1} {2})", holder.Name, property, holder.GetPropertyValue(property)) : holder.LocalizedName);
+			Console.WriteLine("  Constellation {0}: bonus {1}, held by {2}", status.Constellation.Name, status.Bonus != null ? (string)status.Bonus.Name : "none", status.Holders.Length > 0 ? string.Join(", ", holders) : "no one");
+		}
 	}
 
 	/// <summary>
