@@ -49,9 +49,7 @@ public class ConstellationOwnershipStatus : IConstellationOwnershipStatus, ISeri
 			this.Bonus = database != null && this.bonusName != null ? database.GetValue(this.bonusName) : null;
 		}
 		this.colonies.Clear();
-		if (client.ColonizedStarSystemRepository != null) {
-			this.colonies.AddRange(client.ColonizedStarSystemRepository.GetValues().Where(colony => colony.State == StarSystemState.Colony && colony.Node.Constellation == this.Constellation && this.Constellation.MustBeColonizedForConstellationOwnership(colony.Node)));
-		}
+		this.colonies.AddRange(client.ColonizedStarSystemRepository.GetValues().Where(colony => colony.State == StarSystemState.Colony && colony.Node.Constellation == this.Constellation && this.Constellation.MustBeColonizedForConstellationOwnership(colony.Node)));
 	}
 
 	/// <summary>The empires of the colonies, each with the other empires of its alliance.</summary>
