@@ -13,6 +13,11 @@ namespace UnityEngine {
 			this.z = z;
 		}
 
+		public static float Distance(Vector3 a, Vector3 b) {
+			Vector3 difference = a - b;
+			return (float)System.Math.Sqrt(difference.x * difference.x + difference.y * difference.y + difference.z * difference.z);
+		}
+
 		public static Vector3 operator -(Vector3 a, Vector3 b) {
 			return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		}

@@ -32,7 +32,7 @@ namespace Amplitude.Serialization {
 			return value;
 		}
 
-		public void Dispose() {
+		public override void Dispose() {
 			if (this.writer != null) {
 				this.writer.Dispose();
 			} else {

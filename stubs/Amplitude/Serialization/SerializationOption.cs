@@ -4,5 +4,6 @@ namespace Amplitude.Serialization {
 		None,
 		Standalone,
 		DoNotStoreKeysAsAttribute,
+		SerializeType,
 	}
 }

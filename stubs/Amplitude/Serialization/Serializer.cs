@@ -1,8 +1,10 @@
-// Stand-in for the framework's Serializer: the base of the serializers, reading or writing.
+// Stand-in for the framework's Serializer: the base of the serializers, reading or writing; disposing
+// of one ends its stream's use.
+using System;
 using System.Collections.Generic;
 
 namespace Amplitude.Serialization {
-	public abstract class Serializer : IAttributesSerializer, IElementsSerializer {
+	public abstract class Serializer : IAttributesSerializer, IElementsSerializer, IDisposable {
 		protected Serializer(SerializationMode mode) {
 			this.Mode = mode;
 		}
@@ -17,6 +19,8 @@ namespace Amplitude.Serialization {
 		public abstract T SerializeAttribute<T>(string name, T value);
 
 		public abstract T SerializeElement<T>(string name, T value);
+
+		public abstract void Dispose();
 
 		public T SerializeElement<T>(string name, T value, SerializationOption option) {
 			return this.SerializeElement<T>(name, value);

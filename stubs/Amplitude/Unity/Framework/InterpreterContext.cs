@@ -4,6 +4,9 @@ using System.Collections.Generic;
 
 namespace Amplitude.Unity.Framework {
 	public class InterpreterContext {
+		/// <summary>The key of the object that an expression is read about.</summary>
+		public static readonly StaticString ContextName = "Context";
+
 		private readonly Dictionary<StaticString, object> registered = new Dictionary<StaticString, object>();
 
 		public void Register(StaticString key, object value) {
