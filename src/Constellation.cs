@@ -7,6 +7,9 @@ public class Constellation {
 	public Constellation(StaticString name, StarSystemNode[] starSystems) {
 		this.Name = name;
 		this.StarSystems = starSystems;
+		foreach (StarSystemNode starSystem in starSystems) {
+			starSystem.Constellation = this;
+		}
 	}
 
 	public StaticString Name { get; private set; }

@@ -8,13 +8,15 @@ using Amplitude.Unity.Simulation;
 /// agencies. Its simulation object holds its properties; its colonies and populations are its
 /// children there.
 /// </summary>
-public class Empire : SimulationObjectWrapper {
+public class Empire : SimulationObjectWrapper, IGameEntity {
 	private readonly List<Agency> agencies = new List<Agency>();
 
 	public Empire(int index, StaticString name) : base(name) {
 		this.Index = index;
 		this.Name = name;
 	}
+
+	public GameEntityGUID GUID { get; set; }
 
 	public int Index { get; private set; }
 

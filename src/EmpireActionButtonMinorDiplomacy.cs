@@ -128,7 +128,7 @@ public class EmpireActionButtonMinorDiplomacy : GuiBehaviour
 
         var missionAction = EmpireDiplomaticActionDefinition as AskForMinorQuestEmpireActionDefinition;
 
-        Quest.Quest quest = null;
+        Quest quest = null;
         if (missionAction != null)
         {
             quest = missionAction.GetQuestInProgress(this.PlayerEmpire, OtherEmpire as MinorEmpire);

@@ -6,7 +6,6 @@ using Amplitude.Serialization;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Runtime;
 using Amplitude.Unity.Session;
-using Quest;
 
 /// <summary>
 /// Version 1 added the GameSessionMode element; older files keep the default set by the
@@ -330,7 +329,7 @@ public class EndGameSummary : ISerializable
 			{
 				PlayerIndex = num;
 				// The metaplot outcome is read from the player's empire only.
-				Quest.Quest.FindMetaplotState(majorEmpire, out metaplotState, out metaplotSuccess);
+				Quest.FindMetaplotState(majorEmpire, out metaplotState, out metaplotSuccess);
 			}
 			num++;
 		}

@@ -1,7 +1,7 @@
 /// <summary>
 /// The galaxy of a game: its constellations, and the seed from which it was generated.
 /// </summary>
-public class Galaxy {
+public class Galaxy : IPositioningService {
 	public Galaxy(int seed, Constellation[] constellations) {
 		this.Seed = seed;
 		this.Constellations = constellations;
@@ -10,4 +10,8 @@ public class Galaxy {
 	public int Seed { get; private set; }
 
 	public Constellation[] Constellations { get; private set; }
+
+	public float GetDistance(GameNode from, GameNode to) {
+		return UnityEngine.Vector3.Distance(from.GalaxyPosition, to.GalaxyPosition);
+	}
 }

@@ -69,6 +69,10 @@ public class Game : IGame, IServiceContainer {
 		Diagnostics.Assert(value != null, "[Game] A value is null.");
 	}
 
+	public static void AssertNotNull<T>(T value) where T : class {
+		Game.AssertNotNull((object)value);
+	}
+
 	/// <summary>
 	/// Ends the current turn: the turn number moves on, and the statistics recording gets the
 	/// snapshot of the turn that ended, with a child snapshot of statistics per major empire.

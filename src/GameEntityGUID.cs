@@ -12,7 +12,7 @@ public struct GameEntityGUID : IEquatable<GameEntityGUID> {
 		this.value = value;
 	}
 
-	public static explicit operator ulong(GameEntityGUID guid) {
+	public static implicit operator ulong(GameEntityGUID guid) {
 		return guid.value;
 	}
 

@@ -38,6 +38,13 @@ public class GameEntityRepository : GameAncillary, IGameEntityRepositoryService 
 		return this.entities.TryGetValue(guid, out gameEntity);
 	}
 
+	public bool TryGetValue<T>(GameEntityGUID guid, out T gameEntity) where T : class, IGameEntity {
+		IGameEntity registered;
+		this.entities.TryGetValue(guid, out registered);
+		gameEntity = registered as T;
+		return gameEntity != null;
+	}
+
 	protected override void Releasing() {
 		this.entities.Clear();
 		base.Releasing();

@@ -1,8 +1,8 @@
-namespace Quest {
-	/// <summary>
-	/// How far an empire has gone along the metaplot quest line.
-	/// </summary>
-	public enum MetaplotState {
-		None,
-	}
+/// <summary>
+/// How far an empire has gone along the metaplot quest line.
+/// </summary>
+public enum MetaplotState {
+	None,
+	InProgress,
+	Completed,
 }

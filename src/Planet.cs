@@ -12,6 +12,7 @@ public class Planet : SimulationObjectWrapper {
 		this.Name = name;
 		this.Orbit = orbit;
 		this.ResourceDeposits = new List<ResourceDeposit>();
+		this.Curiosities = new List<Curiosity>();
 	}
 
 	public event EventHandler<PlanetTerraformationEventArgs> OnTerraformed;
@@ -27,6 +28,8 @@ public class Planet : SimulationObjectWrapper {
 	public List<ResourceDeposit> ResourceDeposits { get; private set; }
 
 	public ColonizedPlanet ColonizedPlanet { get; private set; }
+
+	public List<Curiosity> Curiosities { get; private set; }
 
 	public void SetColonizedPlanet(ColonizedPlanet colonizedPlanet) {
 		this.ColonizedPlanet = colonizedPlanet;

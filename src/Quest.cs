@@ -1,15 +1,66 @@
-namespace Quest {
+using System.Collections.Generic;
+using System.Linq;
+using Amplitude;
+using Amplitude.Serialization;
+using Amplitude.Unity.Framework;
+
+/// <summary>
+/// A quest of an empire, from its quest definition: the steps that it has begun, the last being the
+/// current one, its variables and its state. It is saved with the quest manager.
+/// </summary>
+public class Quest : ISerializable {
+	public Quest(GameEntityGUID guid, QuestDefinition questDefinition, int empireIndex) : this() {
+		this.GUID = guid;
+		this.QuestDefinition = questDefinition;
+		this.EmpireIndex = empireIndex;
+	}
+
+	private Quest() {
+		this.Steps = new List<QuestStep>();
+		this.Variables = new List<QuestVariable>();
+	}
+
+	public GameEntityGUID GUID { get; private set; }
+
+	public QuestDefinition QuestDefinition { get; private set; }
+
+	public int EmpireIndex { get; private set; }
+
+	public QuestState QuestState { get; set; }
+
+	public List<QuestStep> Steps { get; private set; }
+
+	public List<QuestVariable> Variables { get; private set; }
+
+	public static void LogError(string format, params object[] args) {
+		Diagnostics.LogError(format, args);
+	}
+
 	/// <summary>
-	/// A quest of an empire.
+	/// Finds the state of the empire's metaplot quest line: that of its last quest of the metaplot
+	/// category, or None when it has none.
 	/// </summary>
-	public class Quest {
-		/// <summary>
-		/// Finds the state of the empire's metaplot quest line. The quests come with the quest
-		/// manager, which is not in the build yet: until then no empire has a metaplot quest.
-		/// </summary>
-		public static void FindMetaplotState(MajorEmpire empire, out MetaplotState metaplotState, out bool metaplotSuccess) {
-			metaplotState = MetaplotState.None;
-			metaplotSuccess = false;
-		}
+	public static void FindMetaplotState(MajorEmpire empire, out MetaplotState metaplotState, out bool metaplotSuccess) {
+		IQuestRepositoryService questRepositoryService = Services.GetService<IQuestRepositoryService>();
+		Quest metaplot = questRepositoryService != null ? questRepositoryService.LastOrDefault(quest => quest.EmpireIndex == empire.Index && quest.QuestDefinition.Category == QuestDefinition.CategoryMetaplot) : null;
+		metaplotState = metaplot == null ? MetaplotState.None : (metaplot.QuestState == QuestState.Completed ? MetaplotState.Completed : MetaplotState.InProgress);
+		metaplotSuccess = metaplotState == MetaplotState.Completed;
+	}
+
+	public QuestStep GetCurrentStep() {
+		return this.Steps.LastOrDefault();
+	}
+
+	public void SerializeAttributes(IAttributesSerializer serializer, IVersionProvider versionProvider) {
+	}
+
+	/// <summary>The variables are not saved: the quest manager gives a loaded quest its own.</summary>
+	public void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider) {
+		this.GUID = (GameEntityGUID)serializer.SerializeElement<ulong>("GUID", this.GUID);
+		string questDefinitionName = serializer.SerializeElement<string>("QuestDefinition", this.QuestDefinition != null ? (string)this.QuestDefinition.Name : null);
+		this.QuestDefinition = Databases.GetDatabase<QuestDefinition>().GetValue(questDefinitionName);
+		this.EmpireIndex = serializer.SerializeElement<int>("EmpireIndex", this.EmpireIndex);
+		this.QuestState = serializer.SerializeElement<QuestState>("QuestState", this.QuestState);
+		this.Steps = serializer.SerializeElement<QuestStep>("Steps", this.Steps, "Step");
 	}
 }

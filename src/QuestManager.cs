@@ -341,7 +341,7 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
     {
         if (string.IsNullOrEmpty(filter.EntityVarName))
         {
-            Diagnostics.LogWarning("QuestFilterSystemByDistance: EntityVarName is null or empty");
+            Diagnostics.LogWarning("QuestFilterDifferentEntity: EntityVarName is null or empty");
             return false;
         }
         QuestVariable questVariableByName = this.GetQuestVariableByName(new StaticString(filter.EntityVarName));
@@ -352,7 +352,7 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
             // the entity.
             if (!questVariableByName.TryGetValue<IGameEntity>(out entity2))
             {
-                Diagnostics.LogError("QuestFilterSystemByDistance: Could not retrieve StarSystemNode object");
+                Diagnostics.LogError("QuestFilterDifferentEntity: Could not retrieve IGameEntity object");
                 return false;
             }
             return filter.Check(entity1, entity2);
@@ -574,6 +574,7 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
             effect2.RemoveEffect();
             this.OnEffectRemoved(effect2);
             this.questEffects.Remove((ulong)effect2.GUID);
+            Services.GetService<IGameEntityRepositoryService>().Unregister(effect2);
             // Each expired effect raises EventQuestEffectFinished. QuestEffectsChanged then fires
             // once, even when nothing expired.
             IEventService service = Services.GetService<IEventService>();

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Amplitude;
 
 /// <summary>
@@ -6,7 +7,10 @@ using Amplitude;
 public class ShipDesign : IConstructible {
 	public ShipDesign(StaticString name) {
 		this.Name = name;
+		this.ModuleNames = new List<StaticString>();
 	}
 
 	public StaticString Name { get; private set; }
+
+	public List<StaticString> ModuleNames { get; private set; }
 }

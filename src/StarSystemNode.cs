@@ -1,9 +1,10 @@
+using System.Collections.Generic;
 using Amplitude;
 
 /// <summary>
 /// A star system of the galaxy, with its planets.
 /// </summary>
-public class StarSystemNode {
+public class StarSystemNode : GameNode {
 	public StarSystemNode(StaticString name, Planet[] planets) {
 		this.Name = name;
 		this.Planets = planets;
@@ -11,7 +12,7 @@ public class StarSystemNode {
 
 	public StaticString Name { get; private set; }
 
-	public Planet[] Planets { get; private set; }
+	public IList<Planet> Planets { get; private set; }
 
 	public override string ToString() {
 		return (string)this.Name;

@@ -5,4 +5,5 @@ public enum StarSystemState {
 	Outpost,
 	Colony,
 	Lost,
+	None,
 }

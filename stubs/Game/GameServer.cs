@@ -47,12 +47,17 @@ public class GameServer {
 	/// Registers a player for each empire, the local player's controller as the active one, and
 	/// the empires' ship designs; starts the empires' relations, and sets up their colonies and
 	/// space roots.
+	/// Each empire is an entity of the game, and the galaxy serves the positions of its nodes.
 	/// </summary>
 	public void JoinGame(Game game) {
 		IPlayerRepositoryService playerRepositoryService = Services.GetService<IPlayerRepositoryService>();
+		IGameEntityRepositoryService gameEntityRepositoryService = Services.GetService<IGameEntityRepositoryService>();
+		Services.AddService<IPositioningService>(game.Galaxy);
 		IPlayerControllerRepositoryService playerControllerRepositoryService = Services.GetService<IPlayerControllerRepositoryService>();
 		foreach (XElement element in this.scenario.Elements("Empire")) {
 			Empire empire = this.FindEmpire(game, (string)element.Attribute("Name"));
+			empire.GUID = gameEntityRepositoryService.GenerateGUID();
+			gameEntityRepositoryService.Register(empire);
 			PlayerType type = (PlayerType)Enum.Parse(typeof(PlayerType), (string)element.Attribute("Player"));
 			playerRepositoryService.Register(new Player(empire, type, PlayerLocation.Local, SteamID.Zero));
 			PlayerController playerController = new PlayerController(empire, this);
@@ -88,6 +93,7 @@ public class GameServer {
 	}
 
 	public void Release() {
+		Services.RemoveService<IPositioningService>();
 		this.game = null;
 	}
 

@@ -1,0 +1,24 @@
+using System.Xml.Serialization;
+using Amplitude.Unity.Framework;
+using Amplitude.Unity.Simulation;
+
+/// <summary>
+/// A quest from the quest datatable: its category, the trigger that starts it for an empire at the
+/// beginning of a turn (a condition on the empire), its steps, and the droplist of its reward.
+/// </summary>
+public class QuestDefinition : DatatableElement {
+	public const string CategoryNarrativeEvent = "NarrativeEvent";
+	public const string CategoryMetaplot = "Metaplot";
+
+	[XmlAttribute]
+	public string Category { get; set; }
+
+	[XmlAttribute]
+	public string Reward { get; set; }
+
+	[XmlElement("Trigger")]
+	public InterpreterPrerequisite Trigger { get; set; }
+
+	[XmlElement("Step")]
+	public QuestStepDefinition[] Steps { get; set; }
+}

@@ -1,0 +1,260 @@
+using Amplitude;
+using Amplitude.Serialization;
+using Amplitude.Unity.Framework;
+using Amplitude.Unity.Simulation;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+/// <summary>
+/// The quests of the game's empires and the effects that they put on the game. At the beginning of
+/// each turn, a quest starts for each major empire for which its definition's trigger holds, once;
+/// each of its steps lasts the turns that its definition gives, starting its effect, if any, on the
+/// entity that a variable of the quest holds, and the end of its last step completes it with its
+/// reward. The effects count down as each turn ends, and end when no turn remains.
+/// </summary>
+public partial class QuestManager : IGameStateUpdatable<GameServerState_Turn_Main>, IGameStateUpdatable<GameServerState_Turn_Finished>
+{
+    /// <summary>The variable of each quest that holds its empire.</summary>
+    public const string EmpireVarName = "Empire";
+
+    /// <summary>The types of the values that quest variables save: the first that a value is of tells how.</summary>
+    private static readonly Type[] VariableTypes = new Type[] { typeof(int), typeof(float), typeof(bool), typeof(ulong), typeof(string), typeof(StaticString), typeof(GameEntityGUID), typeof(Galaxy), typeof(ISerializable), typeof(IEnumerable) };
+
+    private readonly Dictionary<ulong, Quest> quests = new Dictionary<ulong, Quest>();
+    private Dictionary<ulong, QuestEffect> questEffects = new Dictionary<ulong, QuestEffect>();
+    private Amplitude.WeakReference<IPositioningService> positioningService;
+    private Amplitude.WeakReference<IQuestManagementService> questManagementService;
+
+    /// <summary>The quest whose variables the filters read.</summary>
+    private Quest processedQuest;
+
+    public IEnumerable<QuestEffect> QuestEffects
+    {
+        get
+        {
+            return this.questEffects.Values;
+        }
+    }
+
+    public override IEnumerator Ignite(IServiceContainer serviceContainer)
+    {
+        yield return base.Ignite(serviceContainer);
+        this.QuestDefinitions = Databases.GetDatabase<QuestDefinition>(false);
+        this.Droplists = Databases.GetDatabase<Droplist>(false);
+        this.TutorialDefinitions = Databases.GetDatabase<TutorialDefinition>(false);
+    }
+
+    public override IEnumerator BindServices(IServiceContainer serviceContainer)
+    {
+        yield return base.BindServices(serviceContainer);
+        serviceContainer.AddService<IQuestManagementService>(this);
+        serviceContainer.AddService<IQuestRepositoryService>(this);
+        this.questManagementService = Services.GetServiceWeakRef<IQuestManagementService>();
+    }
+
+    public override IEnumerator LoadGame(Game game)
+    {
+        yield return base.LoadGame(game);
+        this.positioningService = Services.GetServiceWeakRef<IPositioningService>();
+    }
+
+    public override void UnbindServices(IServiceContainer serviceContainer)
+    {
+        serviceContainer.RemoveService<IQuestRepositoryService>();
+        serviceContainer.RemoveService<IQuestManagementService>();
+        base.UnbindServices(serviceContainer);
+    }
+
+    public void Register(Quest quest)
+    {
+        this.quests.Add(quest.GUID, quest);
+    }
+
+    public void Unregister(Quest quest)
+    {
+        this.quests.Remove(quest.GUID);
+    }
+
+    public IEnumerator<Quest> GetEnumerator()
+    {
+        return this.quests.Values.GetEnumerator();
+    }
+
+    IEnumerator<KeyValuePair<ulong, Quest>> IEnumerable<KeyValuePair<ulong, Quest>>.GetEnumerator()
+    {
+        return this.quests.GetEnumerator();
+    }
+
+    IEnumerator IEnumerable.GetEnumerator()
+    {
+        return this.GetEnumerator();
+    }
+
+    /// <summary>The empire's narrative events under way.</summary>
+    public IEnumerable<Quest> GetCurrentEvents(int empireIndex)
+    {
+        return this.quests.Values.Where(quest => quest.EmpireIndex == empireIndex && quest.QuestState == QuestState.InProgress && quest.QuestDefinition.Category == QuestDefinition.CategoryNarrativeEvent);
+    }
+
+    public void UpdateGameState(GameServerState_Turn_Main gameState)
+    {
+        gameState.RegisterStep("UpdateQuests", this.UpdateQuests);
+    }
+
+    public void UpdateGameState(GameServerState_Turn_Finished gameState)
+    {
+        gameState.RegisterStep("UpdateQuestEffects", this.CountQuestEffectsDown);
+    }
+
+    /// <summary>
+    /// The value is written after its type, which tells, when it is read, how to read it back (into
+    /// a value of that type, when it is one). A collection is read back as a list.
+    /// </summary>
+    public object SerializeVariable(IElementsSerializer serializer, IVersionProvider versionProvider, object source)
+    {
+        Type sourceType = source == null ? null : Array.Find(QuestManager.VariableTypes, variableType => variableType.IsInstanceOfType(source)) ?? source.GetType();
+        string type = serializer.SerializeElement<string>("Type", sourceType == null ? "Null" : sourceType.Name);
+        switch (type)
+        {
+            case "Null":
+                return this.SerializeNullValue(serializer, versionProvider, source);
+            case "Int32":
+                return this.SerializeInt(serializer, versionProvider, source ?? 0);
+            case "Single":
+                return this.SerializeFloat(serializer, versionProvider, source ?? 0f);
+            case "Boolean":
+                return this.SerializeBool(serializer, versionProvider, source ?? false);
+            case "UInt64":
+                return this.SerializeULong(serializer, versionProvider, source ?? 0UL);
+            case "String":
+                return this.SerializeString(serializer, versionProvider, source);
+            case "StaticString":
+                return this.SerializeStaticString(serializer, versionProvider, source);
+            case "GameEntityGUID":
+                return this.SerializeGUID(serializer, versionProvider, source ?? GameEntityGUID.Zero);
+            case "Galaxy":
+                return this.SerializeGalaxy(serializer, versionProvider, source);
+            case "ISerializable":
+                return this.SerializeSerializable(serializer, versionProvider, source);
+            case "IEnumerable":
+                return this.SerializeEnumerable(serializer, versionProvider, source);
+        }
+        Quest.LogError("[Quests] Cannot serialize a quest variable of type {0}!", new object[] { type });
+        return source;
+    }
+
+    /// <summary>The effects are registered again as entities of the game once read.</summary>
+    public override void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider)
+    {
+        base.SerializeElements(serializer, versionProvider);
+        List<Quest> quests = serializer.SerializeElement<Quest>("Quests", this.quests.Values.ToList(), "Quest");
+        List<QuestEffect> effects = serializer.SerializeElement<QuestEffect>("QuestEffects", this.questEffects.Values.ToList(), "QuestEffect");
+        if (serializer.Mode == Serializer.SerializationMode.Read)
+        {
+            this.quests.Clear();
+            foreach (Quest quest in quests)
+            {
+                quest.Variables.Add(new QuestVariable(QuestManager.EmpireVarName, this.Game.Empires[quest.EmpireIndex]));
+                this.Register(quest);
+            }
+            this.questEffects = effects.ToDictionary(effect => (ulong)effect.GUID);
+            IGameEntityRepositoryService service = Services.GetService<IGameEntityRepositoryService>();
+            foreach (QuestEffect effect in effects)
+            {
+                service.Register(effect);
+            }
+        }
+    }
+
+    private QuestVariable GetQuestVariableByName(StaticString name)
+    {
+        if (this.processedQuest == null)
+        {
+            return null;
+        }
+        return this.processedQuest.Variables.FirstOrDefault(variable => variable.Name == (string)name);
+    }
+
+    /// <summary>
+    /// The quests under way go on first, then the quests that no empire has had start for those
+    /// whose trigger holds.
+    /// </summary>
+    private IEnumerator UpdateQuests(string context, string name)
+    {
+        foreach (Quest quest in this.quests.Values.Where(quest => quest.QuestState == QuestState.InProgress).ToArray())
+        {
+            QuestStepDefinition stepDefinition = quest.QuestDefinition.Steps[quest.Steps.Count - 1];
+            if (this.Game.Turn - quest.GetCurrentStep().BeginTurn >= stepDefinition.Turns)
+            {
+                if (quest.Steps.Count < quest.QuestDefinition.Steps.Length)
+                {
+                    this.BeginStep(quest);
+                }
+                else
+                {
+                    this.CompleteQuest(quest);
+                }
+            }
+        }
+        foreach (MajorEmpire empire in this.Game.EnumerableMajorEmpires)
+        {
+            foreach (QuestDefinition questDefinition in this.QuestDefinitions)
+            {
+                if (!this.quests.Values.Any(quest => quest.EmpireIndex == empire.Index && quest.QuestDefinition == questDefinition) && questDefinition.Trigger.Check(new PrerequisiteContext(empire.SimulationObject)))
+                {
+                    this.StartQuest(questDefinition, empire);
+                }
+            }
+        }
+        yield break;
+    }
+
+    private void StartQuest(QuestDefinition questDefinition, Empire empire)
+    {
+        IGameEntityRepositoryService service = Services.GetService<IGameEntityRepositoryService>();
+        Quest quest = new Quest(service.GenerateGUID(), questDefinition, empire.Index);
+        quest.Variables.Add(new QuestVariable(QuestManager.EmpireVarName, empire));
+        this.Register(quest);
+        this.BeginStep(quest);
+    }
+
+    private void BeginStep(Quest quest)
+    {
+        QuestStepDefinition stepDefinition = quest.QuestDefinition.Steps[quest.Steps.Count];
+        quest.Steps.Add(new QuestStep(stepDefinition.Name, this.Game.Turn));
+        if (!string.IsNullOrEmpty(stepDefinition.Effect))
+        {
+            this.processedQuest = quest;
+            IGameEntity target;
+            this.GetQuestVariableByName(stepDefinition.EffectTargetVarName).TryGetValue<IGameEntity>(out target);
+            this.processedQuest = null;
+            IGameEntityRepositoryService service = Services.GetService<IGameEntityRepositoryService>();
+            this.AddEffect(service.GenerateGUID(), quest.GUID, stepDefinition.Effect, new QuestEffectContextEntities(new GameEntityGUID[] { target.GUID }));
+        }
+    }
+
+    private void CompleteQuest(Quest quest)
+    {
+        quest.QuestState = QuestState.Completed;
+        Droplist reward;
+        if (!string.IsNullOrEmpty(quest.QuestDefinition.Reward) && this.Droplists.TryGetValue(quest.QuestDefinition.Reward, out reward))
+        {
+            foreach (DroppableResource droppable in reward.Droppables)
+            {
+                droppable.Drop(this.Game.Empires[quest.EmpireIndex]);
+            }
+        }
+    }
+
+    private IEnumerator CountQuestEffectsDown(string context, string name)
+    {
+        foreach (QuestEffect effect in this.questEffects.Values)
+        {
+            effect.RemainingTurns--;
+        }
+        this.UpdateQuestEffects();
+        yield break;
+    }
+}
