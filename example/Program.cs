@@ -50,6 +50,7 @@ public static class Program {
 				Player player = players.GetPlayerByEmpireIndex(empire.Index);
 				Console.WriteLine("  Empire #{0} {1}: {2} player, {3} fleet(s)", empire.Index, empire.Name, player.Type, empire.GetAgency<DepartmentOfDefense>().Fleets.Count);
 				Program.PrintEmpireAffairs(game, empire);
+				Program.PrintQuests(game, empire);
 				Snapshot statistics;
 				if (turnSnapshot != null && turnSnapshot.TryGetSnapshot((string)empire.Name, out statistics)) {
 					foreach (KeyValuePair<string, float> statistic in statistics.KeyValuePairs) {
@@ -64,6 +65,20 @@ public static class Program {
 			Console.WriteLine("  {0}: {1} turn(s), played by {2}, {3}", summary.Name, summary.TurnNb, summary.PlayerEmpire.Name, summary.GameInProgress ? "unfinished" : "won by " + summary.AchievedVictory.Name);
 		}
 		return 0;
+	}
+
+	/// <summary>
+	/// Prints the empire's quests with the steps that they began and their completion, and the
+	/// effects of each with their remaining turns.
+	/// </summary>
+	private static void PrintQuests(Game game, Empire empire) {
+		QuestManager questManager = game.Ancillaries.OfType<QuestManager>().First();
+		foreach (Quest quest in Services.GetService<IQuestRepositoryService>().Where(quest => quest.EmpireIndex == empire.Index)) {
+			Console.WriteLine("    Quest {0} started: {1}{2}", quest.QuestDefinition.Name, string.Join(", ", quest.Steps.Select(step => step.Name + " at turn " + step.BeginTurn)), quest.QuestState == QuestState.Completed ? "; completed with " + quest.QuestDefinition.Reward : string.Empty);
+			foreach (QuestEffect effect in questManager.QuestEffects.Where(effect => effect.QuestInstanceID == quest.GUID)) {
+				Console.WriteLine("      Effect {0}: {1} turn(s) left", effect.EffectDefinition.Name, effect.RemainingTurns);
+			}
+		}
 	}
 
 	/// <summary>
