@@ -54,6 +54,7 @@ public static class Program {
 				Player player = players.GetPlayerByEmpireIndex(empire.Index);
 				Console.WriteLine("  Empire #{0} {1}: {2} player, {3} fleet(s)", empire.Index, empire.Name, player.Type, empire.GetAgency<DepartmentOfDefense>().Fleets.Count);
 				Program.PrintEmpireAffairs(game, empire);
+				Program.PrintQuests(game, empire);
 				Snapshot statistics;
 				if (turnSnapshot != null && turnSnapshot.TryGetSnapshot((string)empire.Name, out statistics)) {
 					foreach (KeyValuePair<string, float> statistic in statistics.KeyValuePairs) {
@@ -80,6 +81,20 @@ public static class Program {
 			string property = status.Bonus != null ? (string)status.Bonus.Descriptor.SimulationModifierDescriptors[0].TargetProperty : null;
 			IEnumerable<string> holders = status.Holders.Select(holder => property != null ? string.Format("{0} ({1} {2})", holder.Name, property, holder.GetPropertyValue(property)) : holder.LocalizedName);
 			Console.WriteLine("  Constellation {0}: bonus {1}, held by {2}", status.Constellation.Name, status.Bonus != null ? (string)status.Bonus.Name : "none", status.Holders.Length > 0 ? string.Join(", ", holders) : "no one");
+		}
+	}
+
+	/// <summary>
+	/// Prints the empire's quests with the steps that they began and their completion, and the
+	/// effects of each with their remaining turns.
+	/// </summary>
+	private static void PrintQuests(Game game, Empire empire) {
+		QuestManager questManager = game.Ancillaries.OfType<QuestManager>().First();
+		foreach (Quest quest in Services.GetService<IQuestRepositoryService>().Where(quest => quest.EmpireIndex == empire.Index)) {
+			Console.WriteLine("    Quest {0} started: {1}{2}", quest.QuestDefinition.Name, string.Join(", ", quest.Steps.Select(step => step.Name + " at turn " + step.BeginTurn)), quest.QuestState == QuestState.Completed ? "; completed with " + quest.QuestDefinition.Reward : string.Empty);
+			foreach (QuestEffect effect in questManager.QuestEffects.Where(effect => effect.QuestInstanceID == quest.GUID)) {
+				Console.WriteLine("      Effect {0}: {1} turn(s) left", effect.EffectDefinition.Name, effect.RemainingTurns);
+			}
 		}
 	}
 

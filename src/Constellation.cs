@@ -18,6 +18,6 @@ public class Constellation {
 
 	/// <summary>A star system counts for the constellation's ownership when it has planets to colonize.</summary>
 	public bool MustBeColonizedForConstellationOwnership(StarSystemNode starSystem) {
-		return starSystem.Planets.Length > 0;
+		return starSystem.Planets.Count > 0;
 	}
 }
