@@ -37,6 +37,9 @@ public class ColonizedStarSystem : SimulationObjectWrapper, IGameEntity {
 
 	public bool Destroyed { get; private set; }
 
+	/// <summary>Whether the migrations of the system's populations are to be computed again.</summary>
+	public bool IsMigrationDirty { get; private set; }
+
 	public string LocalizedName {
 		get { return (string)this.Node.Name; }
 	}
@@ -240,6 +243,10 @@ public class ColonizedStarSystem : SimulationObjectWrapper, IGameEntity {
 			}
 		}
 		this.populationsByAffinity.Clear();
+	}
+
+	public void SetMigrationDirty() {
+		this.IsMigrationDirty = true;
 	}
 
 	public void SetState(StarSystemState state) {

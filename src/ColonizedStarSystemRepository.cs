@@ -1,11 +1,12 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using Amplitude.Unity.Framework;
 
 /// <summary>
 /// Holds every colonized star system of the game, as the empires colonize and lose them, and tells
-/// of each change.
+/// of each change, as does the system's node.
 /// </summary>
 public class ColonizedStarSystemRepository : GameAncillary, IColonizedStarSystemRepositoryService {
 	private readonly List<ColonizedStarSystem> colonizedStarSystems = new List<ColonizedStarSystem>();
@@ -24,6 +25,11 @@ public class ColonizedStarSystemRepository : GameAncillary, IColonizedStarSystem
 
 	public IEnumerable<ColonizedStarSystem> GetValues() {
 		return this.colonizedStarSystems.AsReadOnly();
+	}
+
+	/// <summary>The colonized star systems of the node.</summary>
+	public IEnumerable<ColonizedStarSystem> GetValues(NodePosition nodePosition) {
+		return this.colonizedStarSystems.Where(colonizedStarSystem => colonizedStarSystem.Node.NodePosition == nodePosition).ToArray();
 	}
 
 	public void Register(ColonizedStarSystem colonizedStarSystem) {
@@ -46,5 +52,6 @@ public class ColonizedStarSystemRepository : GameAncillary, IColonizedStarSystem
 		if (this.OnColonizedStarSystemCollectionChanged != null) {
 			this.OnColonizedStarSystemCollectionChanged(this, new CollectionChangeEventArgs(action, colonizedStarSystem));
 		}
+		colonizedStarSystem.Node.NotifyColonizationChanged();
 	}
 }

@@ -6,6 +6,7 @@ using Amplitude.Unity.Framework;
 /// <summary>
 /// The department that holds an empire's diplomatic relation with every other empire of the game.
 /// The relations start in cold war; an order changes the state of a relation on both sides.
+/// Each diplomatic ability that the change gives or takes is told of.
 /// </summary>
 public class DepartmentOfForeignAffairs : Agency {
 	private readonly Dictionary<int, DiplomaticRelation> diplomaticRelations = new Dictionary<int, DiplomaticRelation>();
@@ -14,6 +15,8 @@ public class DepartmentOfForeignAffairs : Agency {
 	}
 
 	public event EventHandler<DiplomaticRelationStateChangeEventArgs> DiplomaticRelationStateChange;
+
+	public event EventHandler<DiplomaticAbilityChangeEventArgs> OnDiplomaticAbilityChanged;
 
 	public static bool HasDiplomaticAbility(Empire empire, Empire otherEmpire, StaticString abilityName) {
 		DepartmentOfForeignAffairs departmentOfForeignAffairs = empire.GetAgency<DepartmentOfForeignAffairs>();
@@ -58,6 +61,11 @@ public class DepartmentOfForeignAffairs : Agency {
 		diplomaticRelation.State = state;
 		if (!silent && previousState != state && this.DiplomaticRelationStateChange != null) {
 			this.DiplomaticRelationStateChange(this, new DiplomaticRelationStateChangeEventArgs(this.Empire, diplomaticRelation.OtherEmpire, previousState, state));
+		}
+		foreach (DiplomaticAbilityDefinition ability in Databases.GetDatabase<DiplomaticAbilityDefinition>()) {
+			if (this.OnDiplomaticAbilityChanged != null && previousState.HasAbility(ability.Name) != state.HasAbility(ability.Name)) {
+				this.OnDiplomaticAbilityChanged(this, new DiplomaticAbilityChangeEventArgs(ability));
+			}
 		}
 	}
 }

@@ -31,7 +31,7 @@ public class DestroyPlanetFleetAction : FleetAction
 		base.SerializeAttributes(serializer, versionProvider);
 		// Any instance that goes through attribute deserialization is marked obsolete, so a loaded
 		// action only waits for its termination signal and does not run again.
-		this.isObsolete = true;
+		this.isObsolete |= serializer.Mode == Serializer.SerializationMode.Read;
 	}
 
 	public EntityActionContext_Planet Context_Planet

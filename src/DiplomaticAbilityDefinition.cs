@@ -7,5 +7,8 @@ using Amplitude.Unity.Framework;
 public class DiplomaticAbilityDefinition : DatatableElement {
 	public static class Names {
 		public static readonly StaticString War = "War";
+		public static readonly StaticString GuardProtect = "GuardProtect";
+		public static readonly StaticString GuardBlockade = "GuardBlockade";
+		public static readonly StaticString CanIntercept = "CanIntercept";
 	}
 }

@@ -8,7 +8,7 @@ using Amplitude.Unity.Simulation;
 /// agencies. Its simulation object holds its properties; its colonies and populations are its
 /// children there.
 /// </summary>
-public class Empire : SimulationObjectWrapper {
+public class Empire : SimulationObjectWrapper, IEntityActionInitiator {
 	private readonly List<Agency> agencies = new List<Agency>();
 
 	public Empire(int index, StaticString name) : base(name) {
@@ -21,6 +21,15 @@ public class Empire : SimulationObjectWrapper {
 	public StaticString Name { get; private set; }
 
 	public Faction Faction { get; set; }
+
+	public GameEntityGUID GUID { get; internal set; }
+
+	/// <summary>The controllers that post the empire's orders: its player's, and the server's.</summary>
+	public EmpirePlayerControllers PlayerControllers { get; internal set; }
+
+	int IEntityActionInitiator.EmpireIndex {
+		get { return this.Index; }
+	}
 
 	public string LocalizedName {
 		get { return (string)this.Name; }

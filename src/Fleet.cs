@@ -1,18 +1,120 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using Amplitude;
+using Amplitude.Unity.Simulation;
+using UnityEngine;
 
 /// <summary>
 /// A fleet of an empire, at a star system.
+/// Its ships are its children in the simulation, which give it its powers; it is docked at a node,
+/// whence it leaves for another, and it initiates fleet actions. A guard of another empire may
+/// intercept it.
 /// </summary>
-public class Fleet {
+public class Fleet : SimulationObjectWrapper, IEntityActionInitiator {
+	private readonly List<Ship> ships = new List<Ship>();
+	private GameNode gameNode;
+	private float tradingRouteBlockadePower;
+
 	public Fleet(StaticString name, Empire empire, StarSystemNode starSystemNode) {
 		this.Name = name;
 		this.Empire = empire;
 		this.StarSystemNode = starSystemNode;
+		this.Ships = this.ships.AsReadOnly();
+		this.DisplayedEmpire = empire;
+		this.DockAt(starSystemNode);
 	}
+
+	public event EventHandler TradingRouteBlockadePowerChanged;
+
+	public event EventHandler CompositionChanged;
 
 	public StaticString Name { get; private set; }
 
 	public Empire Empire { get; private set; }
 
 	public StarSystemNode StarSystemNode { get; private set; }
+
+	public GameEntityGUID GUID { get; internal set; }
+
+	public int EmpireIndex {
+		get { return this.Empire.Index; }
+	}
+
+	/// <summary>The empire that the fleet shows itself as, to others.</summary>
+	public Empire DisplayedEmpire { get; set; }
+
+	public bool IsPrivateering { get; set; }
+
+	public bool HasBeenIntercepted { get; set; }
+
+	public bool Destroyed { get; private set; }
+
+	public ReadOnlyCollection<Ship> Ships { get; private set; }
+
+	public int ShipsCount {
+		get { return this.ships.Count; }
+	}
+
+	/// <summary>No hero leads a fleet in this game: they are its ships.</summary>
+	public IEnumerable<Ship> ShipsIncludingHero {
+		get { return this.ships; }
+	}
+
+	public bool IsEmpty {
+		get { return this.ships.Count == 0; }
+	}
+
+	public FleetPosition Position {
+		get { return new FleetPosition(this.gameNode != null); }
+	}
+
+	public Vector3 GalaxyPosition {
+		get { return this.StarSystemNode.GalaxyPosition; }
+	}
+
+	public void AddShip(Ship ship) {
+		this.ships.Add(ship);
+		ship.Fleet = this;
+		this.AddChild(ship);
+		this.Refresh(false);
+		if (this.CompositionChanged != null) {
+			this.CompositionChanged(this, EventArgs.Empty);
+		}
+	}
+
+	/// <summary>
+	/// The fleet leaves the node where it is docked, into space, then docks at the given node; each
+	/// node tells of the fleet that leaves or comes.
+	/// </summary>
+	public void DockAt(StarSystemNode starSystemNode) {
+		GameNode previousGameNode = this.gameNode;
+		this.gameNode = null;
+		if (previousGameNode != null) {
+			previousGameNode.Undock(this);
+		}
+		this.gameNode = starSystemNode;
+		this.StarSystemNode = starSystemNode;
+		starSystemNode.Dock(this);
+	}
+
+	public override string ToString() {
+		return (string)this.Name;
+	}
+
+	/// <summary>The fleet tells when its trading route blockade power changes.</summary>
+	protected override void OnRefreshed() {
+		float power = this.GetPropertyValue(SimulationProperties.Fleet.TradingRouteBlockadePower);
+		if (power != this.tradingRouteBlockadePower) {
+			this.tradingRouteBlockadePower = power;
+			if (this.TradingRouteBlockadePowerChanged != null) {
+				this.TradingRouteBlockadePowerChanged(this, EventArgs.Empty);
+			}
+		}
+	}
+
+	protected override void Dispose(bool disposing) {
+		this.Destroyed = true;
+		base.Dispose(disposing);
+	}
 }

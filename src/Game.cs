@@ -49,6 +49,12 @@ public class Game : IGame, IServiceContainer {
 
 	public bool EndGameSummaryAlreadySaved { get; set; }
 
+	/// <summary>The game that the game service holds, if any.</summary>
+	public static Game GetGame() {
+		IGameService gameService = Services.GetService<IGameService>();
+		return gameService != null ? gameService.Game as Game : null;
+	}
+
 	public static void Log(string format, params object[] args) {
 		Diagnostics.Log("[Game] " + format, args);
 	}

@@ -12,7 +12,12 @@ public struct GameEntityGUID : IEquatable<GameEntityGUID> {
 		this.value = value;
 	}
 
-	public static explicit operator ulong(GameEntityGUID guid) {
+	/// <summary>Whether the id is that of an entity, not zero.</summary>
+	public bool IsValid {
+		get { return this.value != 0UL; }
+	}
+
+	public static implicit operator ulong(GameEntityGUID guid) {
 		return guid.value;
 	}
 

@@ -38,6 +38,13 @@ public class GameEntityRepository : GameAncillary, IGameEntityRepositoryService 
 		return this.entities.TryGetValue(guid, out gameEntity);
 	}
 
+	/// <summary>The entity of the id, when it is of the type.</summary>
+	public bool TryGetValue<T>(GameEntityGUID guid, out T gameEntity) where T : class, IGameEntity {
+		IGameEntity registered;
+		gameEntity = this.entities.TryGetValue(guid, out registered) ? registered as T : null;
+		return gameEntity != null;
+	}
+
 	protected override void Releasing() {
 		this.entities.Clear();
 		base.Releasing();

@@ -9,6 +9,10 @@ public static class Gui {
 		get { return Services.GetService<IGuiWrapperProviderService>(); }
 	}
 
+	public static IGuiGameWindowService GuiGameWindowService {
+		get { return Services.GetService<IGuiGameWindowService>(); }
+	}
+
 	public static void AssertNotNull(object value) {
 		Diagnostics.Assert(value != null, "[Gui] A value is null.");
 	}

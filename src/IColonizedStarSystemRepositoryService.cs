@@ -9,4 +9,6 @@ public interface IColonizedStarSystemRepositoryService : IRepositoryService<Colo
 	event CollectionChangeEventHandler OnColonizedStarSystemCollectionChanged;
 
 	IEnumerable<ColonizedStarSystem> GetValues();
+
+	IEnumerable<ColonizedStarSystem> GetValues(NodePosition nodePosition);
 }

@@ -5,4 +5,6 @@ public interface IGameEntityRepositoryService : IRepositoryService<IGameEntity> 
 	GameEntityGUID GenerateGUID();
 
 	bool TryGetValue(GameEntityGUID guid, out IGameEntity gameEntity);
+
+	bool TryGetValue<T>(GameEntityGUID guid, out T gameEntity) where T : class, IGameEntity;
 }

@@ -11,6 +11,10 @@ public class MajorEmpire : Empire {
 		this.AddAgency(new DepartmentOfDefense(this));
 		this.AddAgency(new DepartmentOfTheInterior(this));
 		this.AddAgency(new DepartmentOfForeignAffairs(this));
+		this.AddAgency(new DepartmentOfLabour(this));
+		this.AddAgency(new DepartmentOfCommerce(this));
+		this.AddAgency(new DepartmentOfTheTreasury(this));
+		this.AddAgency(new DepartmentOfTransportation(this));
 	}
 
 	public bool IsEliminated {

@@ -9,6 +9,21 @@ public static class SimulationProperties {
 		public static readonly StaticString GlobalGuardiansCount = "GlobalGuardiansCount";
 		public static readonly StaticString RebellionProgressPerTurn = "RebellionProgressPerTurn";
 		public static readonly StaticString RebellionTriggerValue = "RebellionTriggerValue";
+		public static readonly StaticString TradingRouteBlockadePowerMultiplier = "TradingRouteBlockadePowerMultiplier";
+		public static readonly StaticString ProbeBaseLifetime = "ProbeBaseLifetime";
+	}
+
+	public static class Fleet {
+		public static readonly StaticString TradingRouteBlockadePower = "TradingRouteBlockadePower";
+		public static readonly StaticString SiegePower = "SiegePower";
+	}
+
+	public static class Ship {
+		public static readonly StaticString Movement = "Movement";
+		public static readonly StaticString SpentMovement = "SpentMovement";
+		public static readonly StaticString PlanetDestructionWeapons = "PlanetDestructionWeapons";
+		public static readonly StaticString DestructionChargeDuration = "DestructionChargeDuration";
+		public static readonly StaticString DestructionChargeStartTurn = "DestructionChargeStartTurn";
 	}
 
 	public static class StarSystem {
@@ -19,6 +34,7 @@ public static class SimulationProperties {
 		public static readonly StaticString NetSystemProduction = "NetSystemProduction";
 		public static readonly StaticString OutpostToColonyProduction = "OutpostToColonyProduction";
 		public static readonly StaticString PoliticalOpposition = "PoliticalOpposition";
+		public static readonly StaticString BlockadeOrbitingMilitaryPower = "BlockadeOrbitingMilitaryPower";
 	}
 
 	public static class Planet {

@@ -2,16 +2,30 @@ using Amplitude;
 
 /// <summary>
 /// A star system of the galaxy, with its planets.
+/// It is a node of the galaxy, and tells when an empire takes or loses it.
 /// </summary>
-public class StarSystemNode {
+public class StarSystemNode : GameNode {
 	public StarSystemNode(StaticString name, Planet[] planets) {
 		this.Name = name;
 		this.Planets = planets;
+		foreach (Planet planet in planets) {
+			planet.StarSystemNode = this;
+		}
 	}
+
+	public delegate void ColonizationChangedEventHandler(object sender);
+
+	public event ColonizationChangedEventHandler OnColonizationChanged;
 
 	public StaticString Name { get; private set; }
 
 	public Planet[] Planets { get; private set; }
+
+	public void NotifyColonizationChanged() {
+		if (this.OnColonizationChanged != null) {
+			this.OnColonizationChanged(this);
+		}
+	}
 
 	public override string ToString() {
 		return (string)this.Name;

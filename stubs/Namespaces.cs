@@ -74,3 +74,8 @@ namespace Amplitude.Xml.Serialization.Xsd {
 	internal static class NamespaceMarker {
 	}
 }
+
+namespace Amplitude.Unity.Gui.Reports {
+	internal static class NamespaceMarker {
+	}
+}

@@ -4,7 +4,8 @@
 // owns the change (the Execute method of the order's empire's agency, or else of a game ancillary),
 // a frame after they are posted, and raises their tickets. It runs the server's turn states, and
 // posts, as a turn begins, the orders that the scenario gives the empires for that turn: the
-// decisions of the other players and the AI.
+// decisions of the other players and the AI. It places the star systems, makes the galaxy, the
+// empires, their fleets and ships entities of the game, and gives the empires their trading routes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,6 +18,8 @@ using Amplitude.Interop.Steamworks;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Game;
 using Amplitude.Unity.Game.Orders;
+using Amplitude.Unity.Simulation;
+using UnityEngine;
 
 public class GameServer {
 	private readonly XElement scenario;
@@ -47,6 +50,7 @@ public class GameServer {
 	/// Registers a player for each empire, the local player's controller as the active one, and
 	/// the empires' ship designs; starts the empires' relations, and sets up their colonies and
 	/// space roots.
+	/// It also gives each empire its controllers and trading routes, and registers the entities.
 	/// </summary>
 	public void JoinGame(Game game) {
 		IPlayerRepositoryService playerRepositoryService = Services.GetService<IPlayerRepositoryService>();
@@ -56,6 +60,7 @@ public class GameServer {
 			PlayerType type = (PlayerType)Enum.Parse(typeof(PlayerType), (string)element.Attribute("Player"));
 			playerRepositoryService.Register(new Player(empire, type, PlayerLocation.Local, SteamID.Zero));
 			PlayerController playerController = new PlayerController(empire, this);
+			empire.PlayerControllers = new EmpirePlayerControllers(playerController, new PlayerController(empire, this));
 			this.playerControllers.Add(empire.Index, playerController);
 			if (type == PlayerType.Graphical) {
 				playerControllerRepositoryService.Register(playerController);
@@ -66,8 +71,10 @@ public class GameServer {
 			}
 			empire.GetAgency<DepartmentOfForeignAffairs>().CreateDiplomaticRelations(game.Empires);
 		}
+		this.RegisterEntities(game);
 		foreach (XElement element in this.scenario.Elements("Empire")) {
 			this.CreateColonies(element, this.FindEmpire(game, (string)element.Attribute("Name")), game.Galaxy);
+			this.CreateTradingRoutes(element, this.FindEmpire(game, (string)element.Attribute("Name")), game.Galaxy);
 		}
 	}
 
@@ -142,8 +149,85 @@ public class GameServer {
 		switch ((string)element.Attribute("Type")) {
 			case "OrderChangeDiplomaticRelationState":
 				return new OrderChangeDiplomaticRelationState(empireIndex, this.FindEmpire(game, (string)element.Attribute("OtherEmpire")).Index, (string)element.Attribute("State"), false);
+			case "OrderEntityAction":
+				return this.CreateOrderEntityAction(element, game, empireIndex);
 			default:
 				throw new InvalidOperationException(string.Format("The scenario schedules an unknown order '{0}'.", element.Attribute("Type")));
+		}
+	}
+
+	/// <summary>
+	/// An entity action of a fleet of the empire, on the star system or the planet that the
+	/// scenario names, or toward its vector (x,y,z).
+	/// </summary>
+	private Order CreateOrderEntityAction(XElement element, Game game, int empireIndex) {
+		Fleet fleet = game.Empires[empireIndex].GetAgency<DepartmentOfDefense>().Fleets.First(candidate => (string)candidate.Name == (string)element.Attribute("Fleet"));
+		EntityActionDefinition definition = EntityActionDefinition.GetEntityActionDefinition((string)element.Attribute("Definition"));
+		object target;
+		if (element.Attribute("StarSystem") != null) {
+			target = this.FindStarSystem(game.Galaxy, (string)element.Attribute("StarSystem"));
+		} else if (element.Attribute("Planet") != null) {
+			target = game.Galaxy.Constellations.SelectMany(constellation => constellation.StarSystems).SelectMany(node => node.Planets).First(planet => (string)planet.Name == (string)element.Attribute("Planet"));
+		} else {
+			float[] vector = ((string)element.Attribute("Vector")).Split(',').Select(value => float.Parse(value, CultureInfo.InvariantCulture)).ToArray();
+			target = new Vector3(vector[0], vector[1], vector[2]);
+		}
+		return new OrderEntityAction(empireIndex, definition, fleet, definition.BuildEntityActionContext(fleet, target));
+	}
+
+	/// <summary>
+	/// Each star system takes its index among the galaxy's nodes and its position (X, Z), and is,
+	/// with its planets (which take their descriptors, such as their types), an entity of the game;
+	/// so are the empires, their fleets, and the ships that each fleet takes.
+	/// </summary>
+	private void RegisterEntities(Game game) {
+		IGameEntityRepositoryService repository = Services.GetService<IGameEntityRepositoryService>();
+		int nodeIndex = 0;
+		foreach (XElement element in this.scenario.Elements("Constellation").Elements("StarSystem")) {
+			StarSystemNode node = this.FindStarSystem(game.Galaxy, (string)element.Attribute("Name"));
+			node.NodePosition = new NodePosition(nodeIndex++);
+			node.GalaxyPosition = new Vector3((float)element.Attribute("X"), 0f, (float)element.Attribute("Z"));
+			node.GUID = repository.GenerateGUID();
+			repository.Register(node);
+			foreach (XElement planetElement in element.Elements("Planet")) {
+				Planet planet = node.Planets.First(candidate => (string)candidate.Name == (string)planetElement.Attribute("Name"));
+				planet.GUID = repository.GenerateGUID();
+				repository.Register(planet);
+				foreach (XElement descriptor in planetElement.Elements("Descriptor")) {
+					planet.AddDescriptor(Databases.GetDatabase<SimulationDescriptor>().GetValue((string)descriptor.Attribute("Name")), false);
+				}
+				planet.Refresh(false);
+			}
+		}
+		foreach (XElement element in this.scenario.Elements("Empire")) {
+			Empire empire = this.FindEmpire(game, (string)element.Attribute("Name"));
+			empire.GUID = repository.GenerateGUID();
+			repository.Register(empire);
+			foreach (XElement fleetElement in element.Elements("Fleet")) {
+				Fleet fleet = empire.GetAgency<DepartmentOfDefense>().Fleets.First(candidate => (string)candidate.Name == (string)fleetElement.Attribute("Name"));
+				fleet.GUID = repository.GenerateGUID();
+				repository.Register(fleet);
+				foreach (XElement shipElement in fleetElement.Elements("Ship")) {
+					Ship ship = new Ship(repository.GenerateGUID(), (string)shipElement.Attribute("Design"));
+					repository.Register(ship);
+					fleet.AddShip(ship);
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Each trading route of the empire's company runs from its headquarters along its path (star
+	/// systems separated by spaces) to its subsidiary, the last of them, with its income.
+	/// </summary>
+	private void CreateTradingRoutes(XElement element, Empire empire, Galaxy galaxy) {
+		foreach (XElement route in element.Elements("TradingRoute")) {
+			StarSystemNode[] path = ((string)route.Attribute("Path")).Split(' ').Select(name => this.FindStarSystem(galaxy, name)).ToArray();
+			ResourceIncome income = new ResourceIncome();
+			foreach (XElement item in route.Elements("Income")) {
+				income.AddItem(new ResourceIncomeItem((string)item.Attribute("Resource"), (float)item.Attribute("Amount")));
+			}
+			empire.GetAgency<DepartmentOfCommerce>().AddTradingRoute(new TradingRoute(new TradingCompanyStructure(empire, path[0]), path[path.Length - 1], path, income));
 		}
 	}
 

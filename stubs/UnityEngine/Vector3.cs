@@ -13,12 +13,20 @@ namespace UnityEngine {
 			this.z = z;
 		}
 
+		public static Vector3 operator +(Vector3 a, Vector3 b) {
+			return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+		}
+
 		public static Vector3 operator -(Vector3 a, Vector3 b) {
 			return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		}
 
 		public static Vector3 operator *(Vector3 a, float d) {
 			return new Vector3(a.x * d, a.y * d, a.z * d);
+		}
+
+		public override string ToString() {
+			return string.Format("({0}, {1}, {2})", this.x, this.y, this.z);
 		}
 	}
 }

@@ -12,6 +12,8 @@ namespace Amplitude.Serialization {
 
 		Dictionary<TKey, TValue> SerializeElement<TKey, TValue>(string name, Dictionary<TKey, TValue> value);
 
+		List<T> SerializeElement<T>(string name, List<T> value);
+
 		List<T> SerializeElement<T>(string name, List<T> value, string itemName);
 
 		void Skip(string name);

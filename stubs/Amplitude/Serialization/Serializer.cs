@@ -26,6 +26,10 @@ namespace Amplitude.Serialization {
 			return this.SerializeElement<Dictionary<TKey, TValue>>(name, value);
 		}
 
+		public List<T> SerializeElement<T>(string name, List<T> value) {
+			return this.SerializeElement<List<T>>(name, value);
+		}
+
 		public List<T> SerializeElement<T>(string name, List<T> value, string itemName) {
 			return this.SerializeElement<List<T>>(name, value);
 		}

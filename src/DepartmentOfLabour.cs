@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using Amplitude.Unity.Framework;
+
+/// <summary>
+/// The department that runs an empire's entity actions: it starts them from their orders, updates
+/// them in the turn's main state, ends the turn for them, and terminates them when they are over or
+/// canceled, telling its listeners of each action that starts or ends.
+/// </summary>
+public class DepartmentOfLabour : Agency, IGameStateUpdatable<GameClientState_Turn_Main>, IGameStateUpdatable<GameClientState_Turn_Finished> {
+	private readonly List<EntityAction> entityActions = new List<EntityAction>();
+
+	public DepartmentOfLabour(Empire empire) : base(empire) {
+		this.EntityActions = this.entityActions.AsReadOnly();
+	}
+
+	public event CollectionChangeEventHandler EntityActionsChanged;
+
+	public ReadOnlyCollection<EntityAction> EntityActions { get; private set; }
+
+	/// <summary>
+	/// The server creates the action and initializes it, then hands it to the clients as its
+	/// serialized data; the client's own action reads that data, loads and starts. An instant action
+	/// ends at once.
+	/// </summary>
+	public bool Execute(OrderEntityAction order) {
+		EntityAction serverAction = order.EntityActionDefinition.CreateEntityAction((ulong)Services.GetService<IGameEntityRepositoryService>().GenerateGUID(), order.Initiator, order.Context);
+		if (serverAction == null || !serverAction.ServerInitialize()) {
+			return false;
+		}
+		MemoryStream data = new MemoryStream();
+		using (BinaryWriter writer = new BinaryWriter(data, System.Text.Encoding.UTF8, true)) {
+			serverAction.Serialize(writer);
+		}
+		data.Position = 0L;
+		EntityAction entityAction = order.EntityActionDefinition.CreateEntityAction(0UL, order.Initiator, order.Context);
+		using (BinaryReader reader = new BinaryReader(data)) {
+			entityAction.Deserialize(reader);
+		}
+		if (!entityAction.Load()) {
+			entityAction.Release();
+			return false;
+		}
+		this.entityActions.Add(entityAction);
+		entityAction.Start();
+		this.OnEntityActionsChanged(CollectionChangeAction.Add, entityAction);
+		if (entityAction.Definition.IsInstant) {
+			this.ClientTerminateAction(entityAction, false);
+		}
+		return true;
+	}
+
+	public EmpireLocalAction GetEmpireLocalActionOnNode(GameNode gameNode) {
+		return this.entityActions.OfType<EmpireLocalAction>().FirstOrDefault(entityAction => entityAction.GameNode == gameNode);
+	}
+
+	public void ClientCancelActions(Predicate<EntityAction> match) {
+		foreach (EntityAction entityAction in this.entityActions.FindAll(match)) {
+			this.ClientTerminateAction(entityAction, false);
+		}
+	}
+
+	/// <summary>A fleet of the empire that an enemy guard intercepted stops the actions that it initiated.</summary>
+	public void OnFleetIntercepted(Fleet fleet) {
+		this.ClientCancelActions(entityAction => entityAction.Initiator == fleet);
+	}
+
+	/// <summary>Ends a running action: it takes back what it did, then is released.</summary>
+	public void ClientTerminateAction(EntityAction entityAction, bool silent) {
+		if (!this.entityActions.Remove(entityAction)) {
+			return;
+		}
+		entityAction.Terminate();
+		if (!silent) {
+			this.OnEntityActionsChanged(CollectionChangeAction.Remove, entityAction);
+		}
+		entityAction.Release();
+	}
+
+	public void UpdateGameState(GameClientState_Turn_Main gameState) {
+		foreach (EntityAction entityAction in this.entityActions.ToArray()) {
+			entityAction.Update();
+		}
+	}
+
+	/// <summary>The running actions end their turn; those that wait for it get the signal that ends them.</summary>
+	public void UpdateGameState(GameClientState_Turn_Finished gameState) {
+		foreach (EntityAction entityAction in this.entityActions.ToArray()) {
+			if (entityAction.State == EntityActionState.Main) {
+				entityAction.ClientEndTurn();
+			} else if (entityAction.State == EntityActionState.WaitingForTerminationSignal) {
+				this.ClientTerminateAction(entityAction, false);
+			}
+		}
+	}
+
+	private void OnEntityActionsChanged(CollectionChangeAction action, EntityAction entityAction) {
+		if (this.EntityActionsChanged != null) {
+			this.EntityActionsChanged(this, new CollectionChangeEventArgs(action, entityAction));
+		}
+	}
+}

@@ -1,0 +1,23 @@
+using Amplitude;
+using Amplitude.Unity.Simulation;
+
+/// <summary>
+/// The department that moves an empire's resources into and out of the stocks where they lie.
+/// </summary>
+public class DepartmentOfTheTreasury : Agency {
+	public DepartmentOfTheTreasury(Empire empire) : base(empire) {
+	}
+
+	/// <summary>
+	/// Adds the amount (a withdrawal when negative) to the resource's stock at the location; false,
+	/// changing nothing, when the stock cannot pay it.
+	/// </summary>
+	public bool TryTransferResources(SimulationObject location, StaticString resourceName, float amount) {
+		float stock = location.GetPropertyBaseValue(resourceName) + amount;
+		if (stock < 0f) {
+			return false;
+		}
+		location.SetPropertyBaseValue(resourceName, stock);
+		return true;
+	}
+}

@@ -1,0 +1,11 @@
+using Amplitude;
+
+/// <summary>
+/// The reasons why an entity action cannot be executed.
+/// </summary>
+public static class FailureFlags {
+	public static readonly StaticString FleetNotInOrbit = "FleetNotInOrbit";
+	public static readonly StaticString EntityActionAlreadyInProgress = "EntityActionAlreadyInProgress";
+	public static readonly StaticString NotEnoughResources = "NotEnoughResources";
+	public static readonly StaticString NoChargedDestructionWeapon = "NoChargedDestructionWeapon";
+}

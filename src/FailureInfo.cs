@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using Amplitude;
+
+/// <summary>
+/// A reason why something cannot be done, by its flag.
+/// </summary>
+public class FailureInfo {
+	public FailureInfo(StaticString flag) {
+		this.Flag = flag;
+	}
+
+	public StaticString Flag { get; private set; }
+
+	/// <summary>Adds the reason to the list, when there is a list to add it to.</summary>
+	public static void Add(StaticString flag, List<FailureInfo> failureInfos) {
+		if (failureInfos != null) {
+			failureInfos.Add(new FailureInfo(flag));
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// The galaxy's view, which the engine's scene holds. The renderer is not in this build: the view
+/// keeps the planet destruction that it is asked to play, and the ship that destroys.
+/// </summary>
+public class GalaxyView : MonoBehaviour {
+	public GalaxyPlanet DestroyedPlanet { get; private set; }
+
+	public Ship DestroyingShip { get; private set; }
+
+	public void PlayPlanetDestruction(GalaxyPlanet galaxyPlanet, Ship ship) {
+		this.DestroyedPlanet = galaxyPlanet;
+		this.DestroyingShip = ship;
+	}
+}

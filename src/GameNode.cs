@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using Amplitude.Unity.Simulation;
+using UnityEngine;
+
+/// <summary>
+/// A node of the galaxy: its place in the galaxy's graph and in space, the fleets docked at it, and
+/// the guard that an empire holds there with them (the guarding empire, as it is and as it shows
+/// itself, and the fleets' blockade power). The trading routes through it tell it when their
+/// income changes.
+/// </summary>
+public abstract class GameNode : SimulationObjectWrapper, IGameEntity {
+	private readonly List<Fleet> dockedEntities = new List<Fleet>();
+
+	protected GameNode() {
+		this.DockedEntities = this.dockedEntities.AsReadOnly();
+		this.GuardingEmpireIndex = -1;
+		this.GuardingDisplayedEmpireIndex = -1;
+		this.RefillMovementPoints = true;
+	}
+
+	public event CollectionChangeEventHandler OnDockedEntitiesCollectionChanged;
+
+	public event EventHandler TradingRoutesIncomeRefreshed;
+
+	public GameEntityGUID GUID { get; internal set; }
+
+	public NodePosition NodePosition { get; internal set; }
+
+	public Vector3 GalaxyPosition { get; internal set; }
+
+	public string LocalizedName {
+		get { return this.ToString(); }
+	}
+
+	public ReadOnlyCollection<Fleet> DockedEntities { get; private set; }
+
+	/// <summary>Whether the fleets docked at the node get back the movement that a guard took from them.</summary>
+	public bool RefillMovementPoints { get; set; }
+
+	public int GuardingEmpireIndex { get; set; }
+
+	public int GuardingDisplayedEmpireIndex { get; set; }
+
+	public float GuardingEmpireFleetBlockadePower { get; set; }
+
+	public void NotifyTradingRoutesIncomeRefreshed() {
+		if (this.TradingRoutesIncomeRefreshed != null) {
+			this.TradingRoutesIncomeRefreshed(this, EventArgs.Empty);
+		}
+	}
+
+	internal void Dock(Fleet fleet) {
+		this.dockedEntities.Add(fleet);
+		this.OnDockedEntitiesChanged(CollectionChangeAction.Add, fleet);
+	}
+
+	internal void Undock(Fleet fleet) {
+		if (this.dockedEntities.Remove(fleet)) {
+			this.OnDockedEntitiesChanged(CollectionChangeAction.Remove, fleet);
+		}
+	}
+
+	private void OnDockedEntitiesChanged(CollectionChangeAction action, Fleet fleet) {
+		if (this.OnDockedEntitiesCollectionChanged != null) {
+			this.OnDockedEntitiesCollectionChanged(this, new CollectionChangeEventArgs(action, fleet));
+		}
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The player's gameplay options.
+/// </summary>
+public interface IGameplayOptionsService {
+	bool EnablePlanetDestructionCutscenes { get; }
+}
