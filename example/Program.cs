@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Linq;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Game;
@@ -40,6 +41,7 @@ public static class Program {
 				Console.WriteLine("Ship skins of {0}: {1}", FactionTrait.AffinityMappingUnitedEmpire, string.Join(", ", contents.GetShipCustomSkins(FactionTrait.AffinityMappingUnitedEmpire)));
 				Console.WriteLine("Unlocks: {0}", string.Join(", ", Databases.GetDatabase<UnlockDatatableElement>().GetValues().Select(unlock => unlock.Name)));
 				Console.WriteLine("Constructibles: {0}", string.Join(", ", Services.GetService<IConstructibleRepositoryService>().GetValues().Select(constructible => constructible.Name)));
+				Array.ForEach(game.Empires, empire => empire.GetAgency<DepartmentOfLabour>().EntityActionsChanged += Program.PrintEntityAction);
 			}
 			printedTurn = game.Turn;
 			Console.WriteLine("Turn {0} (camera at {1})", game.Turn, Shader.GetGlobalVector("_CameraPos"));
@@ -64,6 +66,27 @@ public static class Program {
 			Console.WriteLine("  {0}: {1} turn(s), played by {2}, {3}", summary.Name, summary.TurnNb, summary.PlayerEmpire.Name, summary.GameInProgress ? "unfinished" : "won by " + summary.AchievedVictory.Name);
 		}
 		return 0;
+	}
+
+	/// <summary>
+	/// Prints an entity action as it starts or ends, with what it does to the game: the node that a
+	/// guard holds and its share of the trading routes' income there, the probe that a launch
+	/// created and its lifetime, the planet that a destruction left.
+	/// </summary>
+	private static void PrintEntityAction(object sender, CollectionChangeEventArgs e) {
+		EntityAction action = (EntityAction)e.Element;
+		string effect = string.Empty;
+		Probe probe;
+		if (action is GuardEmpireLocalAction) {
+			GuardEmpireLocalAction guard = (GuardEmpireLocalAction)action;
+			effect = string.Format(": {0} guarded by {1}, income share {2:P0}", guard.GameNode.LocalizedName, string.Join(", ", guard.Fleets), guard.GetLeechPercentage());
+		} else if (action is LaunchProbeFleetAction && Services.GetService<IGameEntityRepositoryService>().TryGetValue(((LaunchProbeFleetAction)action).ProbeGUID, out probe)) {
+			effect = string.Format(": {0} at {1} heading {2}, {3} turn(s) to live", probe, probe.GalaxyPosition, probe.Direction, probe.RemainingLifetime);
+		} else if (action is DestroyPlanetFleetAction) {
+			Planet planet = ((DestroyPlanetFleetAction)action).Context_Planet.Planet;
+			effect = string.Format(": {0} is now {1}, {2}colonized, maximum population {3}", planet, planet.Type, planet.ColonizedPlanet != null ? string.Empty : "not ", planet.GetPropertyValue("MaximumPopulation"));
+		}
+		Console.WriteLine("  Turn {0}: {1} {2} {3}{4}", Services.GetService<IEndTurnService>().Turn, action.Initiator, e.Action == CollectionChangeAction.Add ? "starts" : "ends", action.Definition.Name, effect);
 	}
 
 	/// <summary>
