@@ -1,0 +1,145 @@
+using System.Linq;
+using Amplitude.Unity.Framework;
+using Amplitude.Unity.Game;
+using UnityEngine;
+using Xunit;
+
+public class EntityActionTests {
+	private static GameServer GameServer {
+		get { return ((GameManager)Services.GetService<IGameService>()).GameServer; }
+	}
+
+	private static StarSystemNode Node(Game game, string name) {
+		return game.Galaxy.Constellations.SelectMany(constellation => constellation.StarSystems).First(node => (string)node.Name == name);
+	}
+
+	/// <summary>Posts the order of the empire's entity action, and plays until the server has executed it.</summary>
+	private static Ticket Post(Game game, int empireIndex, string definitionName, Fleet fleet, object target) {
+		EntityActionDefinition definition = EntityActionDefinition.GetEntityActionDefinition(definitionName);
+		Ticket ticket;
+		new PlayerController(game.Empires[empireIndex], EntityActionTests.GameServer).PostOrder(new OrderEntityAction(empireIndex, definition, fleet, definition.BuildEntityActionContext(fleet, target)), out ticket, null);
+		TestSetup.PlayUntil(() => ticket.IsRaised && !EntityActionTests.GameServer.HasPendingOrders);
+		return ticket;
+	}
+
+	[Fact]
+	public void FleetDockedAtANodeGuardsItsSystemsTakesItsIncomeShareAndTheGuardEndsWithoutFleets() {
+		Game game = TestSetup.StartGame(3);
+		Empire united = game.Empires[0];
+		DepartmentOfLabour labour = united.GetAgency<DepartmentOfLabour>();
+		TestSetup.PlayUntil(() => game.Turn == 2 && Services.GetService<IEndTurnService>().CanEndTurn());
+
+		// The scenario's Home Guard, docked at Deneb, started the empire's guard there.
+		GuardEmpireLocalAction guard = Assert.IsType<GuardEmpireLocalAction>(Assert.Single(labour.EntityActions));
+		StarSystemNode deneb = EntityActionTests.Node(game, "Deneb");
+		ColonizedStarSystem denebColony = united.GetAgency<DepartmentOfTheInterior>().ColonizedStarSystems.First(colony => colony.Node == deneb);
+		Fleet homeGuard = united.GetAgency<DepartmentOfDefense>().Fleets[0];
+		Assert.Same(deneb, guard.GameNode);
+		Assert.True(deneb.SimulationObject.Tags.Contains(GuardEmpireLocalAction.GuardedGameNodeDescriptorName));
+		Assert.Equal(10f, denebColony.GetPropertyValue("Defense"));
+		Assert.Equal(15f, homeGuard.GetPropertyValue("SiegePower"));
+		// The two scouts' blockade power (0.25 each) takes half of the 20 Money of the Sophons' route
+		// through Deneb, which the empire gets as the turn ends.
+		Assert.Equal(0.5f, guard.GetLeechPercentage());
+		Assert.Equal(10f, homeGuard.GetPropertyValue("TradingRouteLeech_Money"));
+		float money = united.GetPropertyValue("Money");
+		TestSetup.PlayUntil(() => game.Turn == 3);
+		Assert.Equal(money + 10f, united.GetPropertyValue("Money"));
+
+		// The fleet leaves: no fleet guards Deneb any more, and the guard ends with all it did.
+		homeGuard.DockAt(EntityActionTests.Node(game, "Sadr"));
+		Assert.Empty(labour.EntityActions);
+		Assert.Equal(EntityActionState.Terminated, guard.State);
+		Assert.False(deneb.SimulationObject.Tags.Contains(GuardEmpireLocalAction.GuardedGameNodeDescriptorName));
+		Assert.Equal(0f, denebColony.GetPropertyValue("Defense"));
+		Assert.Equal(10f, homeGuard.GetPropertyValue("SiegePower"));
+		Assert.Equal(-1, deneb.GuardingEmpireIndex);
+		TradingRoute route = Assert.Single(game.Empires[1].GetAgency<DepartmentOfCommerce>().GetAllTradingRoutesPassingThroughNode(deneb.NodePosition, true));
+		Assert.Empty(route.LeechedIncomeByEmpireIndex);
+		TestSetup.EndGame();
+	}
+
+	[Fact]
+	public void ProbeLaunchSpendsMovementAndCostAndCreatesTheProbeForItsLifetime() {
+		Game game = TestSetup.StartGame(3);
+		Empire sophons = game.Empires[1];
+		DepartmentOfDefense defense = sophons.GetAgency<DepartmentOfDefense>();
+		TestSetup.PlayUntil(() => game.Turn == 1 && Services.GetService<IEndTurnService>().CanEndTurn());
+
+		// The scenario's Vanguard, at Vega, launched a probe toward (-5, 0, -5).
+		Probe probe = Assert.Single(defense.Probes);
+		Assert.Equal(2f, defense.Fleets[0].Ships[0].SpentMovement);
+		// 90 Money, and 20 from the trading route as the first turn ended, less 10 for the launch.
+		Assert.Equal(100f, sophons.GetPropertyValue("Money"));
+		Assert.Equal(2, probe.RemainingLifetime);
+		Assert.Equal(new Vector3(40f, 0f, 20f), probe.GalaxyPosition);
+		Assert.True(probe.IsVisionActive);
+
+		// It flies a step a turn, and is gone when its lifetime is over.
+		TestSetup.PlayUntil(() => game.Turn == 2);
+		Assert.Equal(1, probe.RemainingLifetime);
+		Assert.Equal(new Vector3(35f, 0f, 15f), probe.GalaxyPosition);
+		TestSetup.PlayUntil(() => game.Turn == 3);
+		Assert.Empty(defense.Probes);
+		IGameEntity entity;
+		Assert.False(Services.GetService<IGameEntityRepositoryService>().TryGetValue(probe.GUID, out entity));
+		TestSetup.EndGame();
+	}
+
+	[Fact]
+	public void PlanetDestructionDecolonizesThePlanetAndAppliesItsDescriptor() {
+		Game game = TestSetup.StartGame(3);
+		Empire united = game.Empires[0];
+		TestSetup.PlayUntil(() => game.Turn == 3 && Services.GetService<IEndTurnService>().CanEndTurn());
+
+		// The Sophons' Devastator destroyed Sadr I, the only planet of the empire's outpost: the
+		// outpost is lost, and the barren planet is an asteroid field.
+		Planet sadrI = EntityActionTests.Node(game, "Sadr").Planets[0];
+		Assert.Equal("PlanetTypeAsteroidField", (string)sadrI.Type);
+		Assert.Equal(0f, sadrI.GetPropertyValue("MaximumPopulation"));
+		Assert.True(sadrI.IsDestroyed);
+		Assert.Null(sadrI.ColonizedPlanet);
+		Assert.DoesNotContain(united.GetAgency<DepartmentOfTheInterior>().ColonizedStarSystems, colony => colony.LocalizedName == "Sadr");
+
+		// That took one ship's charge: the other destroyer destroys Deneb II, whose populations go
+		// while Deneb keeps its other planet; the terran planet turns to lava.
+		StarSystemNode deneb = EntityActionTests.Node(game, "Deneb");
+		ColonizedStarSystem denebColony = united.GetAgency<DepartmentOfTheInterior>().ColonizedStarSystems.First(colony => colony.Node == deneb);
+		int denebIPopulation = denebColony.PlanetsColonized[0].PopulationCount;
+		Fleet devastator = game.Empires[1].GetAgency<DepartmentOfDefense>().Fleets[1];
+		devastator.DockAt(deneb);
+		Assert.Equal(PostOrderResponse.Processed, EntityActionTests.Post(game, 1, "DestroyPlanetFleetAction", devastator, deneb.Planets[1]).PostOrderResponse);
+		Assert.Equal("PlanetTypeLava", (string)deneb.Planets[1].Type);
+		Assert.Null(deneb.Planets[1].ColonizedPlanet);
+		Assert.Single(denebColony.PlanetsColonized);
+		Assert.Equal(denebIPopulation, denebColony.PopulationCount);
+		Assert.Null(denebColony.GetPopulationByAffinity(GuardiansManager.GuardianAffinityName));
+
+		// With no charge left, the fleet cannot destroy Deneb I.
+		Assert.Equal(PostOrderResponse.Failed, EntityActionTests.Post(game, 1, "DestroyPlanetFleetAction", devastator, deneb.Planets[0]).PostOrderResponse);
+		Assert.NotNull(deneb.Planets[0].ColonizedPlanet);
+		TestSetup.EndGame();
+	}
+
+	[Fact]
+	public void ActionWhoseCanBeExecutedFailsPostsNoOrder() {
+		Game game = TestSetup.StartGame(1);
+		Empire sophons = game.Empires[1];
+		Fleet vanguard = sophons.GetAgency<DepartmentOfDefense>().Fleets[0];
+		TestSetup.PlayUntil(() => Services.GetService<IEndTurnService>().CanEndTurn());
+
+		// The Vanguard, at Vega, cannot start a guard on Deneb, where no fleet of the Sophons is: its
+		// action posts no guard order, and fails.
+		Assert.Equal(PostOrderResponse.Failed, EntityActionTests.Post(game, 1, "InitiateGuardFleetAction", vanguard, EntityActionTests.Node(game, "Deneb")).PostOrderResponse);
+		Assert.Empty(sophons.GetAgency<DepartmentOfLabour>().EntityActions);
+
+		// At Vega it can, once: a second guard there is refused.
+		Assert.Equal(PostOrderResponse.Processed, EntityActionTests.Post(game, 1, "InitiateGuardFleetAction", vanguard, EntityActionTests.Node(game, "Vega")).PostOrderResponse);
+		Assert.IsType<GuardEmpireLocalAction>(Assert.Single(sophons.GetAgency<DepartmentOfLabour>().EntityActions));
+		InitiateEmpireActionFleetActionDefinition definition = (InitiateEmpireActionFleetActionDefinition)EntityActionDefinition.GetEntityActionDefinition("InitiateGuardFleetAction");
+		InitiateEmpireActionFleetAction again = new InitiateEmpireActionFleetAction(0UL, definition, vanguard, new EntityActionContext_IGameEntity(EntityActionTests.Node(game, "Vega")));
+		Assert.False(again.ServerInitialize());
+		Assert.False(EntityActionTests.GameServer.HasPendingOrders);
+		TestSetup.EndGame();
+	}
+}
