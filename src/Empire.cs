@@ -8,7 +8,7 @@ using Amplitude.Unity.Simulation;
 /// agencies. Its simulation object holds its properties; its colonies and populations are its
 /// children there.
 /// </summary>
-public class Empire : SimulationObjectWrapper, IGameEntity {
+public class Empire : SimulationObjectWrapper, IGameEntity, IEntityActionInitiator {
 	private readonly List<Agency> agencies = new List<Agency>();
 
 	public Empire(int index, StaticString name) : base(name) {
@@ -16,13 +16,20 @@ public class Empire : SimulationObjectWrapper, IGameEntity {
 		this.Name = name;
 	}
 
-	public GameEntityGUID GUID { get; set; }
-
 	public int Index { get; private set; }
 
 	public StaticString Name { get; private set; }
 
 	public Faction Faction { get; set; }
+
+	public GameEntityGUID GUID { get; internal set; }
+
+	/// <summary>The controllers that post the empire's orders: its player's, and the server's.</summary>
+	public EmpirePlayerControllers PlayerControllers { get; internal set; }
+
+	int IEntityActionInitiator.EmpireIndex {
+		get { return this.Index; }
+	}
 
 	public string LocalizedName {
 		get { return (string)this.Name; }

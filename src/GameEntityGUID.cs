@@ -12,6 +12,11 @@ public struct GameEntityGUID : IEquatable<GameEntityGUID> {
 		this.value = value;
 	}
 
+	/// <summary>Whether the id is that of an entity, not zero.</summary>
+	public bool IsValid {
+		get { return this.value != 0UL; }
+	}
+
 	public static implicit operator ulong(GameEntityGUID guid) {
 		return guid.value;
 	}

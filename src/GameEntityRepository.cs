@@ -38,10 +38,10 @@ public class GameEntityRepository : GameAncillary, IGameEntityRepositoryService 
 		return this.entities.TryGetValue(guid, out gameEntity);
 	}
 
+	/// <summary>The entity of the id, when it is of the type.</summary>
 	public bool TryGetValue<T>(GameEntityGUID guid, out T gameEntity) where T : class, IGameEntity {
 		IGameEntity registered;
-		this.entities.TryGetValue(guid, out registered);
-		gameEntity = registered as T;
+		gameEntity = this.entities.TryGetValue(guid, out registered) ? registered as T : null;
 		return gameEntity != null;
 	}
 

@@ -57,6 +57,10 @@ public static class Gui {
 		return color + text + "#REVERT#";
 	}
 
+	public static IGuiGameWindowService GuiGameWindowService {
+		get { return Services.GetService<IGuiGameWindowService>(); }
+	}
+
 	public static void AssertNotNull(object value) {
 		Diagnostics.Assert(value != null, "[Gui] A value is null.");
 	}

@@ -11,4 +11,6 @@ public interface IColonizedStarSystemRepositoryService : IRepositoryService<Colo
 	event EventHandler<StarSystemStateChangedEventArgs> OnColonizedStarSystemStateChanged;
 
 	IEnumerable<ColonizedStarSystem> GetValues();
+
+	IEnumerable<ColonizedStarSystem> GetValues(NodePosition nodePosition);
 }

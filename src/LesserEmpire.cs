@@ -1,7 +1,9 @@
 using Amplitude;
 
 /// <summary>
-/// The empire that holds what quests put in the galaxy for no player.
+/// An empire that no player leads, such as a minor faction or the flag that privateers fly, and
+/// that holds what quests put in the galaxy for no player; its guards blockade every other
+/// empire's star systems.
 /// </summary>
 public class LesserEmpire : Empire {
 	public LesserEmpire(int index, StaticString name) : base(index, name) {

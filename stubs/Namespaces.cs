@@ -69,3 +69,8 @@ namespace Amplitude.Unity.Sound {
 	internal static class NamespaceMarker {
 	}
 }
+
+namespace Amplitude.Unity.Gui.Reports {
+	internal static class NamespaceMarker {
+	}
+}

@@ -32,7 +32,7 @@ public class QuestTests {
 		QuestTests.PlayTurn(game, 3);
 		Assert.Equal(QuestState.Completed, quest.QuestState);
 		Assert.Empty(quests.GetCurrentEvents(0));
-		Assert.Equal(200f, game.Empires[0].GetPropertyValue("Money"));
+		Assert.Equal(50f, game.Empires[0].GetPropertyValue("Prestige"));
 		// It started once.
 		Assert.Single(quests);
 		TestSetup.EndGame();
