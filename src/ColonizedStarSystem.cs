@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Amplitude;
+using Amplitude.Unity.Event;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Simulation;
 
@@ -255,6 +256,9 @@ public class ColonizedStarSystem : SimulationObjectWrapper, IGameEntity {
 			return;
 		}
 		this.State = state;
+		if (previousState == StarSystemState.Outpost && state == StarSystemState.Colony) {
+			Services.GetService<IEventService>().Notify(new EventOutpostToColony(this.Empire, this));
+		}
 		if (this.OnStarSystemStateChanged != null) {
 			this.OnStarSystemStateChanged(this, new StarSystemStateChangedEventArgs(this, previousState, state));
 		}

@@ -17,6 +17,9 @@ public class GuiNotificationManager : Manager, IGuiNotificationService {
 	private readonly Dictionary<Type, Func<GameEvent, GuiNotification>> notificationFactories = new Dictionary<Type, Func<GameEvent, GuiNotification>> {
 		{ typeof(EventNewDownloadableContent), raisedEvent => new NotificationNewDownloadableContent((EventNewDownloadableContent)raisedEvent) },
 		{ typeof(EventNewUnlockedContent), raisedEvent => new NotificationNewUnlockedContent((EventNewUnlockedContent)raisedEvent) },
+		{ typeof(EventOutpostToColony), raisedEvent => new NotificationOutpostToColony((EventOutpostToColony)raisedEvent) },
+		{ typeof(EventQuestBegun), raisedEvent => ((EventQuestBegun)raisedEvent).Quest.QuestDefinition.Category == QuestDefinition.CategoryNarrativeEvent ? new NotificationNarrativeEventBegun((EventQuestBegun)raisedEvent) : null },
+		{ typeof(EventQuestCompleted), raisedEvent => ((EventQuestCompleted)raisedEvent).Quest.QuestDefinition.Category == QuestDefinition.CategoryNarrativeEvent ? new NotificationNarrativeEventCompleted((EventQuestCompleted)raisedEvent) : null },
 	};
 	private IEventService eventService;
 
@@ -106,12 +109,15 @@ public class GuiNotificationManager : Manager, IGuiNotificationService {
 			return;
 		}
 		GuiNotification guiNotification = notificationFactory(gameEvent);
+		if (guiNotification == null) {
+			return;
+		}
 		this.notifications.Add(guiNotification);
 		this.OnCollectionChanged(CollectionChangeAction.Add, guiNotification);
 		// A window that shows (or is about to show) a notification keeps it; the player reaches
 		// the new one from there.
 		NotificationWindow window = this.GetWindow(guiNotification);
-		if (guiNotification.AutoPopUp && (window.GuiNotification == null || (window.IsLoaded && !window.Visible))) {
+		if (guiNotification.AutoPopUp && !Gui.GuiGameWindowService.NotificationAutoPopupDisabled && (window.GuiNotification == null || (window.IsLoaded && !window.Visible))) {
 			this.Show(guiNotification, true);
 		}
 	}

@@ -1,7 +1,12 @@
 /// <summary>
-/// The GUI's game window: here, whether the notifications open by themselves.
+/// The GUI's game window: the level and target of the galaxy view, and whether the notifications
+/// open by themselves.
 /// </summary>
 public interface IGuiGameWindowService {
+	bool NotificationAutoPopupDisabled { get; }
+
 	/// <summary>Notifications open by themselves again once the galaxy view changes its level.</summary>
 	void DisableNotificationAutoPopupUntilNextGalaxyViewLevelChange();
+
+	void RequestStarSystemManagementViewLevel(GameEntityGUID starSystemGUID);
 }

@@ -196,9 +196,7 @@ public class NarrativeEventBegunNotificationWindow : NotificationWindow
 			this.numberOfChoices = Math.Min(currentStep.AvailableChoiceCount, 3);
 			QuestStepChoiceItemDefinition[] array = new QuestStepChoiceItemDefinition[this.numberOfChoices];
 			int num = 0;
-			// The loop bound is <= Length, so it depends on the break at numberOfChoices to stop
-			// before indexing past the end.
-			for (int i = 0; i <= currentStep.ChoicesAvailability.Length; i++)
+			for (int i = 0; i < currentStep.ChoicesAvailability.Length; i++)
 			{
 				if (num >= this.numberOfChoices)
 				{

@@ -32,6 +32,15 @@ public class Quest : ISerializable {
 
 	public List<QuestVariable> Variables { get; private set; }
 
+	public IList<QuestStep> ReadOnlySteps {
+		get { return this.Steps.AsReadOnly(); }
+	}
+
+	/// <summary>The GUI element of a quest is named after its definition.</summary>
+	public StaticString GuiElementName {
+		get { return this.QuestDefinition.Name; }
+	}
+
 	public static void LogError(string format, params object[] args) {
 		Diagnostics.LogError(format, args);
 	}
@@ -51,6 +60,30 @@ public class Quest : ISerializable {
 		return this.Steps.LastOrDefault();
 	}
 
+	/// <summary>Whether the current step has a choice that is not made yet.</summary>
+	public bool IsInChoice() {
+		QuestStep step = this.GetCurrentStep();
+		return step != null && this.QuestDefinition.GetStepDefinitionByName(step.Name).Choice != null && step.ChosenObjectiveSetIndex < 0;
+	}
+
+	public bool IsInForcedChoice() {
+		return this.IsInChoice() && this.GetCurrentStep().ForcedChoice;
+	}
+
+	public bool IsWaitingForUserChoice() {
+		return this.IsInChoice() && !this.IsInForcedChoice();
+	}
+
+	public int GetFirstStepChoiceIndex() {
+		return this.Steps[0].ChosenObjectiveSetIndex;
+	}
+
+	/// <summary>There are no localization tables: a quest's text reads as it is, with its empire's name for $Empire.</summary>
+	public string Localize(string text) {
+		QuestVariable empire = this.Variables.Find(variable => variable.Name == QuestManager.EmpireVarName);
+		return empire != null ? text.Replace("$" + QuestManager.EmpireVarName, empire.Object.ToString()) : text;
+	}
+
 	public void SerializeAttributes(IAttributesSerializer serializer, IVersionProvider versionProvider) {
 	}
 
@@ -62,5 +95,8 @@ public class Quest : ISerializable {
 		this.EmpireIndex = serializer.SerializeElement<int>("EmpireIndex", this.EmpireIndex);
 		this.QuestState = serializer.SerializeElement<QuestState>("QuestState", this.QuestState);
 		this.Steps = serializer.SerializeElement<QuestStep>("Steps", this.Steps, "Step");
+		foreach (QuestStep step in this.Steps) {
+			step.Load(this.QuestDefinition.GetStepDefinitionByName(step.Name));
+		}
 	}
 }

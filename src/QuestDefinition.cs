@@ -21,4 +21,8 @@ public class QuestDefinition : DatatableElement {
 
 	[XmlElement("Step")]
 	public QuestStepDefinition[] Steps { get; set; }
+
+	public QuestStepDefinition GetStepDefinitionByName(string name) {
+		return System.Array.Find(this.Steps, step => step.Name == name);
+	}
 }

@@ -1,5 +1,6 @@
 using Amplitude;
 using Amplitude.Serialization;
+using Amplitude.Unity.Event;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Simulation;
 using System;
@@ -11,8 +12,9 @@ using System.Linq;
 /// The quests of the game's empires and the effects that they put on the game. At the beginning of
 /// each turn, a quest starts for each major empire for which its definition's trigger holds, once;
 /// each of its steps lasts the turns that its definition gives, starting its effect, if any, on the
-/// entity that a variable of the quest holds, and the end of its last step completes it with its
-/// reward. The effects count down as each turn ends, and end when no turn remains.
+/// entity that a variable of the quest holds and its objective set; a step with a choice waits for
+/// the player to prepare, then validate, an item of it. The end of its last step completes it with
+/// its reward. The effects count down as each turn ends, and end when no turn remains.
 /// </summary>
 public partial class QuestManager : IGameStateUpdatable<GameServerState_Turn_Main>, IGameStateUpdatable<GameServerState_Turn_Finished>
 {
@@ -183,7 +185,7 @@ public partial class QuestManager : IGameStateUpdatable<GameServerState_Turn_Mai
     /// </summary>
     private IEnumerator UpdateQuests(string context, string name)
     {
-        foreach (Quest quest in this.quests.Values.Where(quest => quest.QuestState == QuestState.InProgress).ToArray())
+        foreach (Quest quest in this.quests.Values.Where(quest => quest.QuestState == QuestState.InProgress && !quest.IsInChoice()).ToArray())
         {
             QuestStepDefinition stepDefinition = quest.QuestDefinition.Steps[quest.Steps.Count - 1];
             if (this.Game.Turn - quest.GetCurrentStep().BeginTurn >= stepDefinition.Turns)
@@ -218,12 +220,30 @@ public partial class QuestManager : IGameStateUpdatable<GameServerState_Turn_Mai
         quest.Variables.Add(new QuestVariable(QuestManager.EmpireVarName, empire));
         this.Register(quest);
         this.BeginStep(quest);
+        Services.GetService<IEventService>().Notify(new EventQuestBegun(empire, quest));
     }
 
     private void BeginStep(Quest quest)
     {
         QuestStepDefinition stepDefinition = quest.QuestDefinition.Steps[quest.Steps.Count];
-        quest.Steps.Add(new QuestStep(stepDefinition.Name, this.Game.Turn));
+        QuestStep step = new QuestStep(stepDefinition.Name, this.Game.Turn);
+        step.Load(stepDefinition);
+        quest.Steps.Add(step);
+        if (stepDefinition.Choice == null)
+        {
+            this.StartObjectiveSet(quest, step.GetOwnObjectiveSet());
+        }
+        else
+        {
+            // A choice with one available item is forced: it is made at once.
+            PrerequisiteContext context = new PrerequisiteContext(this.Game.Empires[quest.EmpireIndex].SimulationObject);
+            step.ChoicesAvailability = stepDefinition.Choice.ChoiceItems.Select(item => item.Condition == null || item.Condition.Check(context)).ToArray();
+            if (step.AvailableChoiceCount == 1)
+            {
+                step.ForcedChoice = true;
+                this.ChooseObjectiveSet(quest, stepDefinition.Choice.ChoiceItems[Array.IndexOf(step.ChoicesAvailability, true)].ObjectiveSetIndex);
+            }
+        }
         if (!string.IsNullOrEmpty(stepDefinition.Effect))
         {
             this.processedQuest = quest;
@@ -235,17 +255,64 @@ public partial class QuestManager : IGameStateUpdatable<GameServerState_Turn_Mai
         }
     }
 
-    private void CompleteQuest(Quest quest)
+    /// <summary>The player picks an available item of the current step's choice, to be validated.</summary>
+    public bool Execute(OrderPrepareQuestChoice order)
     {
-        quest.QuestState = QuestState.Completed;
-        Droplist reward;
-        if (!string.IsNullOrEmpty(quest.QuestDefinition.Reward) && this.Droplists.TryGetValue(quest.QuestDefinition.Reward, out reward))
+        Quest quest;
+        if (!this.quests.TryGetValue(order.QuestGUID, out quest) || !quest.IsWaitingForUserChoice() || quest.GetCurrentStep().Name != order.StepName)
         {
-            foreach (DroppableResource droppable in reward.Droppables)
+            return false;
+        }
+        QuestStepChoiceItemDefinition[] items = quest.QuestDefinition.GetStepDefinitionByName(order.StepName).Choice.ChoiceItems;
+        int itemIndex = Array.FindIndex(items, item => item.ObjectiveSetIndex == order.ObjectiveSetIndex);
+        if (itemIndex < 0 || !quest.GetCurrentStep().ChoicesAvailability[itemIndex])
+        {
+            return false;
+        }
+        quest.GetCurrentStep().PreparedObjectiveSetIndex = order.ObjectiveSetIndex;
+        return true;
+    }
+
+    /// <summary>The prepared item becomes the step's choice, and its objective set starts.</summary>
+    public bool Execute(OrderValidateQuestChoice order)
+    {
+        Quest quest;
+        if (!this.quests.TryGetValue(order.QuestGUID, out quest) || !quest.IsWaitingForUserChoice() || quest.GetCurrentStep().Name != order.StepName || quest.GetCurrentStep().PreparedObjectiveSetIndex < 0)
+        {
+            return false;
+        }
+        this.ChooseObjectiveSet(quest, quest.GetCurrentStep().PreparedObjectiveSetIndex);
+        return true;
+    }
+
+    private void ChooseObjectiveSet(Quest quest, int objectiveSetIndex)
+    {
+        quest.GetCurrentStep().ChosenObjectiveSetIndex = objectiveSetIndex;
+        this.StartObjectiveSet(quest, quest.GetCurrentStep().GetOwnObjectiveSet());
+    }
+
+    private void StartObjectiveSet(Quest quest, QuestObjectiveSet objectiveSet)
+    {
+        this.Drop(quest, objectiveSet.Definition.Reward);
+    }
+
+    private void Drop(Quest quest, string droplistName)
+    {
+        Droplist droplist;
+        if (!string.IsNullOrEmpty(droplistName) && this.Droplists.TryGetValue(droplistName, out droplist))
+        {
+            foreach (DroppableResource droppable in droplist.Droppables)
             {
                 droppable.Drop(this.Game.Empires[quest.EmpireIndex]);
             }
         }
+    }
+
+    private void CompleteQuest(Quest quest)
+    {
+        quest.QuestState = QuestState.Completed;
+        this.Drop(quest, quest.QuestDefinition.Reward);
+        Services.GetService<IEventService>().Notify(new EventQuestCompleted(this.Game.Empires[quest.EmpireIndex], quest));
     }
 
     private IEnumerator CountQuestEffectsDown(string context, string name)

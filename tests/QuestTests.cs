@@ -31,10 +31,10 @@ public class QuestTests {
 		Assert.Equal(QuestState.InProgress, quest.QuestState);
 		QuestTests.PlayTurn(game, 3);
 		Assert.Equal(QuestState.Completed, quest.QuestState);
-		Assert.Empty(quests.GetCurrentEvents(0));
+		Assert.DoesNotContain(quest, quests.GetCurrentEvents(0));
 		Assert.Equal(50f, game.Empires[0].GetPropertyValue("Prestige"));
 		// It started once.
-		Assert.Single(quests);
+		Assert.Single(quests, other => other.QuestDefinition == quest.QuestDefinition);
 		TestSetup.EndGame();
 	}
 

@@ -89,8 +89,9 @@ namespace Amplitude.Unity.Gui {
 				yield return null;
 			}
 			if (!window.Visible) {
+				int refreshCount = window.RefreshCount;
 				window.Show(instant);
-				if (!window.Dirty && window.Visible) {
+				if (!window.Dirty && window.Visible && window.RefreshCount == refreshCount) {
 					GuiManager.Render(window);
 				}
 			}

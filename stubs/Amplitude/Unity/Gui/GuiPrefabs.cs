@@ -2,7 +2,8 @@
 // here is a blank placeholder whose unset control fields (public or serialized) get fresh controls,
 // as its children, and whose prefab fields get a blank placeholder object. Asked for a GUI
 // component that it lacks, a placeholder object takes a fresh one; an instance of a placeholder
-// prefab is a placeholder too.
+// prefab is a placeholder too. A fresh button of a field named XButton sends the owner's OnXCb, as
+// the prefab would have it.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -33,7 +34,13 @@ namespace Amplitude.Unity.Gui {
 						continue;
 					}
 					if (GuiPrefabs.IsGuiComponent(field.FieldType)) {
-						field.SetValue(component, GuiPrefabs.CreateControl(field.FieldType, field.Name, component.transform));
+						Component control = GuiPrefabs.CreateControl(field.FieldType, field.Name, component.transform);
+						MethodInfo callback = field.Name.EndsWith("Button") ? component.GetType().GetMethod("On" + field.Name.Substring(0, field.Name.Length - "Button".Length) + "Cb", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;
+						if (control is AgeControlButton && callback != null) {
+							((AgeControlButton)control).OnActivateObject = component.gameObject;
+							((AgeControlButton)control).OnActivateMethod = callback.Name;
+						}
+						field.SetValue(component, control);
 					} else if (field.FieldType.IsArray && GuiPrefabs.IsGuiComponent(field.FieldType.GetElementType())) {
 						field.SetValue(component, Array.CreateInstance(field.FieldType.GetElementType(), 0));
 					} else if (field.FieldType == typeof(Transform)) {

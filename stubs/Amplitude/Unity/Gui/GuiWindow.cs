@@ -20,7 +20,11 @@ namespace Amplitude.Unity.Gui {
 
 		public bool IsLoaded { get; internal set; }
 
+		/// <summary>How many times it has refreshed.</summary>
+		internal int RefreshCount { get; private set; }
+
 		public void RefreshNow() {
+			this.RefreshCount++;
 			this.Dirty = false;
 			this.Refresh();
 			GuiManager.Render(this);
