@@ -74,3 +74,63 @@ namespace Amplitude.Unity.Gui.Reports {
 	internal static class NamespaceMarker {
 	}
 }
+
+namespace Amplitude.Graphics {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.Graphics.Camera {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.Graphics.Content {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.Graphics.Maps {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.Graphics.Overlays {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.Graphics.Paths {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.Graphics.Scene {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.Graphics.Settings {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.Graphics.Walls {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.Mathematics {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.Mathematics.Intersection {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.Unity.Xml.Parsers {
+	internal static class NamespaceMarker {
+	}
+}

@@ -14,5 +14,10 @@ namespace UnityEngine {
 		public T[] GetComponentsInChildren<T>() {
 			return this.gameObject.GetComponentsInChildren<T>();
 		}
+
+		public T GetComponentInChildren<T>() {
+			T[] components = this.gameObject.GetComponentsInChildren<T>();
+			return components.Length > 0 ? components[0] : default(T);
+		}
 	}
 }

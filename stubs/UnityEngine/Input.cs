@@ -1,7 +1,15 @@
 // Stand-in for the engine's UnityEngine.Input: there is no mouse; the position is what the host
-// sets.
+// sets. There is no keyboard either: the keys held are those that the host sets.
+using System.Collections.Generic;
+
 namespace UnityEngine {
 	public static class Input {
 		public static Vector3 mousePosition { get; set; }
+
+		public static HashSet<KeyCode> HeldKeys { get; } = new HashSet<KeyCode>();
+
+		public static bool GetKey(KeyCode key) {
+			return Input.HeldKeys.Contains(key);
+		}
 	}
 }

@@ -6,5 +6,12 @@ namespace Amplitude.Unity.Gui {
 		public Texture2D Image { get; set; }
 
 		public Texture Texture { get; set; }
+
+		public Color TintColor { get; set; } = Color.white;
+
+		public bool Visible {
+			get { return this.AgeTransform.Visible; }
+			set { this.AgeTransform.Visible = value; }
+		}
 	}
 }

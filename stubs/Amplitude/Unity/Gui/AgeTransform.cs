@@ -16,9 +16,19 @@ namespace Amplitude.Unity.Gui {
 
 		public float X { get; set; }
 
+		public float Y { get; set; }
+
 		public float Width { get; set; }
 
 		public float Height { get; set; }
+
+		/// <summary>The room between two children that ArrangeChildren stacks.</summary>
+		public float VerticalSpacing { get; set; }
+
+		/// <summary>Where the node begins and ends across its parent, in percent of its width.</summary>
+		public float PercentLeft { get; set; }
+
+		public float PercentRight { get; set; } = 100f;
 
 		public bool CoversMouse { get; set; }
 
@@ -61,6 +71,16 @@ namespace Amplitude.Unity.Gui {
 
 		public IEnumerable<T> GetChildren<T>(bool visibleOnly) {
 			return this.Children.Where(child => !visibleOnly || child.Visible).Select(child => child.GetComponent<T>()).Where(component => component != null);
+		}
+
+		/// <summary>Stacks the visible children from the top, spaced, and takes their height.</summary>
+		public void ArrangeChildren() {
+			float y = 0f;
+			foreach (AgeTransform child in this.Children.Where(child => child.Visible)) {
+				child.Y = y;
+				y += child.Height + this.VerticalSpacing;
+			}
+			this.Height = System.Math.Max(0f, y - this.VerticalSpacing);
 		}
 
 		/// <summary>Has at least count children made from the prefab, and shows the first count.</summary>
