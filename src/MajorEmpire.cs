@@ -15,6 +15,7 @@ public class MajorEmpire : Empire {
 		this.AddAgency(new DepartmentOfCommerce(this));
 		this.AddAgency(new DepartmentOfTheTreasury(this));
 		this.AddAgency(new DepartmentOfTransportation(this));
+		this.AddAgency(new DepartmentOfEducation(this));
 	}
 
 	public bool IsEliminated {

@@ -255,6 +255,13 @@ public class GameServer {
 		foreach (XElement fleet in element.Elements("Fleet")) {
 			empire.GetAgency<DepartmentOfDefense>().AddFleet(new Fleet((string)fleet.Attribute("Name"), empire, this.FindStarSystem(galaxy, (string)fleet.Attribute("StarSystem"))));
 		}
+		foreach (XElement heroElement in element.Elements("Hero")) {
+			Hero hero = new Hero((string)heroElement.Attribute("Name"), empire);
+			foreach (XElement skill in heroElement.Elements("Skill")) {
+				hero.Skills.Add(new HeroSkill(Databases.GetDatabase<HeroSkillDefinition>().GetValue((string)skill.Attribute("Name")), (int)skill.Attribute("Level")));
+			}
+			empire.GetAgency<DepartmentOfEducation>().Heroes.Add(hero);
+		}
 		empire.Refresh(true);
 		return empire;
 	}

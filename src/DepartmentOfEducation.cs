@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// The department that holds an empire's heroes.
+/// </summary>
+public class DepartmentOfEducation : Agency {
+	public DepartmentOfEducation(Empire empire) : base(empire) {
+		this.Heroes = new List<Hero>();
+	}
+
+	public List<Hero> Heroes { get; private set; }
+}
