@@ -27,6 +27,8 @@ public class ColonizedStarSystem : SimulationObjectWrapper, IGameEntity {
 
 	public event EventHandler<StarSystemStateChangedEventArgs> OnStarSystemStateChanged;
 
+	public event PropertiesRefreshedEventHandler OnRebellionValueChanged;
+
 	public GameEntityGUID GUID { get; private set; }
 
 	public Empire Empire { get; private set; }
@@ -67,6 +69,38 @@ public class ColonizedStarSystem : SimulationObjectWrapper, IGameEntity {
 	public bool CanMovePopulation {
 		get { return this.State != StarSystemState.Lost; }
 	}
+
+	/// <summary>The rebellion of the system's empire, which its department of the interior moves.</summary>
+	public float RebellionValue {
+		get { return this.Empire.GetAgency<DepartmentOfTheInterior>().RebellionValue; }
+	}
+
+	/// <summary>The status of the highest threshold that the system's happiness reaches, if any.</summary>
+	public HappinessStatusDefinition CurrentHappinessStatus {
+		get {
+			float happiness = this.GetPropertyValue(SimulationProperties.StarSystem.Happiness);
+			return Databases.GetDatabase<HappinessStatusDefinition>().GetValues().Where(status => status.Threshold <= happiness).OrderByDescending(status => status.Threshold).FirstOrDefault();
+		}
+	}
+
+	/// <summary>The system whither its population leaves, and in how many turns; none by default.</summary>
+	public ColonizedStarSystem MigrationDestinationSystem { get; set; }
+
+	public int TurnsBeforeMigrationDeparture { get; set; }
+
+	public bool IsPopulationEmigrating {
+		get { return this.MigrationDestinationSystem != null; }
+	}
+
+	/// <summary>The systems whence population comes to this one.</summary>
+	public List<ColonizedStarSystem> MigrationSourceSystems { get; } = new List<ColonizedStarSystem>();
+
+	public bool IsPopulationImmigrating {
+		get { return this.MigrationSourceSystems.Count > 0; }
+	}
+
+	/// <summary>The outposts whither population leaves this system.</summary>
+	public List<ColonizedStarSystem> OutpostMigrationDestinationSystems { get; } = new List<ColonizedStarSystem>();
 
 	public ColonizedPlanet ColonizePlanet(Planet planet) {
 		ColonizedPlanet colonizedPlanet = new ColonizedPlanet(Services.GetService<IGameEntityRepositoryService>().GenerateGUID(), this, planet);
@@ -162,13 +196,30 @@ public class ColonizedStarSystem : SimulationObjectWrapper, IGameEntity {
 			this.SetState(StarSystemState.Colony);
 			return;
 		}
-		// The population that grows is the one with the best growth score.
-		DepartmentOfTheInterior departmentOfTheInterior = this.Empire.GetAgency<DepartmentOfTheInterior>();
-		Population growing = this.populationsByAffinity.Values.Where(population => population.ShouldGrow)
-			.OrderByDescending(population => (departmentOfTheInterior.GetPopulationByAffinity(population.Affinity) ?? population).GetPropertyValue(SimulationProperties.Population.GrowthScore))
-			.FirstOrDefault();
+		Population growing = this.GetPopulationsByGrowthScore().FirstOrDefault();
 		if (growing != null) {
 			this.AddPopulation(growing.Affinity, 1, null, true, false);
+		}
+	}
+
+	/// <summary>
+	/// The populations of the system that can grow, from the best growth score (that of their
+	/// empire's population) to the worst: the first grows next.
+	/// </summary>
+	public IEnumerable<Population> GetPopulationsByGrowthScore() {
+		DepartmentOfTheInterior departmentOfTheInterior = this.Empire.GetAgency<DepartmentOfTheInterior>();
+		return this.populationsByAffinity.Values.Where(population => population.ShouldGrow)
+			.OrderByDescending(population => (departmentOfTheInterior.GetPopulationByAffinity(population.Affinity) ?? population).GetPropertyValue(SimulationProperties.Population.GrowthScore));
+	}
+
+	/// <summary>The population that the system gives up first: the one of the worst growth score.</summary>
+	public Population GetPopulationToRemoveFirst() {
+		return this.GetPopulationsByGrowthScore().LastOrDefault();
+	}
+
+	public void NotifyRebellionValueChanged() {
+		if (this.OnRebellionValueChanged != null) {
+			this.OnRebellionValueChanged(this);
 		}
 	}
 

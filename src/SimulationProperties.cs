@@ -11,6 +11,8 @@ public static class SimulationProperties {
 		public static readonly StaticString RebellionTriggerValue = "RebellionTriggerValue";
 		public static readonly StaticString TradingRouteBlockadePowerMultiplier = "TradingRouteBlockadePowerMultiplier";
 		public static readonly StaticString ProbeBaseLifetime = "ProbeBaseLifetime";
+		public static readonly StaticString CanBuyOutposts = "CanBuyOutposts";
+		public static readonly StaticString HasSuperColonizer = "HasSuperColonizer";
 	}
 
 	public static class Fleet {
@@ -35,6 +37,10 @@ public static class SimulationProperties {
 		public static readonly StaticString OutpostToColonyProduction = "OutpostToColonyProduction";
 		public static readonly StaticString PoliticalOpposition = "PoliticalOpposition";
 		public static readonly StaticString BlockadeOrbitingMilitaryPower = "BlockadeOrbitingMilitaryPower";
+		public static readonly StaticString Happiness = "Happiness";
+		public static readonly StaticString Defense = "Defense";
+		public static readonly StaticString MaximumDefense = "MaximumDefense";
+		public static readonly StaticString NetDefense = "NetDefense";
 	}
 
 	public static class Planet {
