@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Amplitude;
 using Amplitude.Unity.Framework;
+using Amplitude.Unity.Simulation;
 
 /// <summary>
 /// The department that holds an empire's diplomatic relation with every other empire of the game.
@@ -42,6 +43,11 @@ public class DepartmentOfForeignAffairs : Agency {
 		DiplomaticRelation diplomaticRelation;
 		this.diplomaticRelations.TryGetValue(otherEmpireIndex, out diplomaticRelation);
 		return diplomaticRelation;
+	}
+
+	/// <summary>The simulation of the empire's diplomacy toward the other: its relation's.</summary>
+	public SimulationObjectWrapper GetDiplomaticEmpireSimulationObject(int otherEmpireIndex) {
+		return this.GetDiplomaticRelation(otherEmpireIndex);
 	}
 
 	public bool Execute(OrderChangeDiplomaticRelationState order) {

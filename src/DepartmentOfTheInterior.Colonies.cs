@@ -1,4 +1,5 @@
 using Amplitude;
+using Amplitude.Collections;
 using Amplitude.Unity.Event;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Simulation;
@@ -128,6 +129,36 @@ public partial class DepartmentOfTheInterior
 		colonizedPlanet.SetPropertyBaseValue(SimulationProperties.Planet.PopulationReserve, Math.Max(0, colonizedPlanet.MaxPopulation - colonizedPlanet.PopulationCount));
 	}
 
+	/// <summary>Whether the empire can buy outposts rather than found them with a ship.</summary>
+	public bool CanBuyOutposts
+	{
+		get
+		{
+			return this.empire.GetPropertyValue(SimulationProperties.Empire.CanBuyOutposts) > 0f;
+		}
+	}
+
+	/// <summary>Whether the empire founds its colonies with a super colonizer.</summary>
+	public bool HasSuperColonizer
+	{
+		get
+		{
+			return this.empire.GetPropertyValue(SimulationProperties.Empire.HasSuperColonizer) > 0f;
+		}
+	}
+
+	/// <summary>Whether the empire spreads through space roots: it has grown some.</summary>
+	public bool CanUseRoots()
+	{
+		return this.spaceRoots.Count > 0;
+	}
+
+	/// <summary>What the decolonization of the star system gives back: each refund, once a population unit.</summary>
+	public Pair<StaticString, float>[] ComputeResourceAmounts(StarSystemDecolonizeImprovementDefinition definition, ColonizedStarSystem colonizedStarSystem)
+	{
+		return (definition.RefundsPerPopulation ?? new EntityActionCost[0]).Select(refund => new Pair<StaticString, float> { First = refund.ResourceName, Second = refund.Value * colonizedStarSystem.PopulationCount }).ToArray();
+	}
+
 	public float GetRebellionProgressPerTurn()
 	{
 		return this.empire.GetPropertyValue(SimulationProperties.Empire.RebellionProgressPerTurn);
@@ -141,11 +172,13 @@ public partial class DepartmentOfTheInterior
 	public void Register(SpaceRoots instance)
 	{
 		this.spaceRoots.Add(instance);
+		instance.Node.Roots = instance;
 	}
 
 	public void Unregister(SpaceRoots instance)
 	{
 		this.spaceRoots.Remove(instance);
+		instance.Node.Roots = null;
 	}
 
 	public IEnumerator<SpaceRoots> GetEnumerator()
@@ -193,10 +226,14 @@ public partial class DepartmentOfTheInterior
 		return true;
 	}
 
-	/// <summary>The rebellion moves on as a turn begins.</summary>
+	/// <summary>The rebellion moves on as a turn begins, and the colonies tell of it.</summary>
 	public void UpdateGameState(GameServerState_Turn_Main gameState)
 	{
 		this.RebellionValue += this.GetRebellionProgressPerTurn();
+		foreach (ColonizedStarSystem colonizedStarSystem in this.starSystems)
+		{
+			colonizedStarSystem.NotifyRebellionValueChanged();
+		}
 	}
 
 	/// <summary>The collection bonuses follow the populations that the turn's end changed.</summary>

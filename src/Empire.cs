@@ -22,6 +22,9 @@ public class Empire : SimulationObjectWrapper, IGameEntity, IEntityActionInitiat
 
 	public Faction Faction { get; set; }
 
+	/// <summary>The colour in which the GUI shows the empire.</summary>
+	public UnityEngine.Color Color { get; set; }
+
 	public GameEntityGUID GUID { get; internal set; }
 
 	/// <summary>The controllers that post the empire's orders: its player's, and the server's.</summary>

@@ -1,9 +1,9 @@
 using System.Xml.Serialization;
 
 /// <summary>
-/// An amount of a resource that an entity action costs.
+/// An amount of a resource that an entity action, a module or a slot costs.
 /// </summary>
-public class EntityActionCost {
+public class EntityActionCost : ICost {
 	[XmlAttribute]
 	public string ResourceName { get; set; }
 

@@ -9,7 +9,14 @@ public class FailureInfo {
 		this.Flag = flag;
 	}
 
+	/// <summary>A reason with a value that it tells, such as the turns left before it is gone.</summary>
+	public FailureInfo(StaticString flag, float value) : this(flag) {
+		this.Value = value;
+	}
+
 	public StaticString Flag { get; private set; }
+
+	public float Value { get; private set; }
 
 	/// <summary>Adds the reason to the list, when there is a list to add it to.</summary>
 	public static void Add(StaticString flag, List<FailureInfo> failureInfos) {

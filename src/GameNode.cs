@@ -48,6 +48,11 @@ public abstract class GameNode : SimulationObjectWrapper, IGameEntity {
 
 	public float GuardingEmpireFleetBlockadePower { get; set; }
 
+	/// <summary>The space roots that an empire has grown at the node, if any.</summary>
+	public SpaceRoots Roots { get; set; }
+
+	public bool IsBeingUnrooted { get; set; }
+
 	public void NotifyTradingRoutesIncomeRefreshed() {
 		if (this.TradingRoutesIncomeRefreshed != null) {
 			this.TradingRoutesIncomeRefreshed(this, EventArgs.Empty);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Amplitude;
 using Amplitude.Unity.Framework;
@@ -38,6 +39,15 @@ public static class Gui {
 		return database != null ? database.GetValue(name) : null;
 	}
 
+	public static string GetTitle(StaticString guiElementName) {
+		GuiElement guiElement = Gui.GetGuiElement(guiElementName);
+		return guiElement != null ? guiElement.Title : (string)guiElementName;
+	}
+
+	public static string GetLocalizedTitle(StaticString guiElementName) {
+		return Gui.Localize(Gui.GetTitle(guiElementName));
+	}
+
 	public static string GetDescription(StaticString guiElementName) {
 		GuiElement guiElement = Gui.GetGuiElement(guiElementName);
 		return guiElement != null ? guiElement.Description : (string)guiElementName;
@@ -48,9 +58,40 @@ public static class Gui {
 		return Texture2D.whiteTexture;
 	}
 
+	public static Texture2D GetTexture(StaticString guiElementName, StaticString size) {
+		return Gui.GetTexture(Gui.GetGuiElement(guiElementName), size, null);
+	}
+
+	/// <summary>The colour of a thing of the game is art too: the blank placeholder's white.</summary>
+	public static Color GetColor(StaticString guiElementName, bool alternative) {
+		return Color.white;
+	}
+
 	/// <summary>There are no localization tables: the localizer gives back the key it is given.</summary>
 	public static string Localize(string key) {
 		return key;
+	}
+
+	/// <summary>The key, with its arguments put in the places that it numbers.</summary>
+	public static string Localize(string key, params object[] args) {
+		return string.Format(key, args);
+	}
+
+	/// <summary>What the player holds over the galaxy view, such as a tool's cursor; none by default.</summary>
+	public static object Cursor { get; set; }
+
+	public static object GetCursor() {
+		return Gui.Cursor;
+	}
+
+	/// <summary>A cost as the GUI writes it: its amount, then its resource (whose icon is art).</summary>
+	public static string FormatCost(ICost cost, Empire empire, string prefix, bool withIcon, Rounding rounding) {
+		return Gui.FormatCosts(null, null, prefix, new[] { cost }, 1f, null, rounding);
+	}
+
+	/// <summary>Costs as the GUI writes them, each times the multiplier and, if given, its own.</summary>
+	public static string FormatCosts(IConstructible constructible, ICostResolutionContext context, string prefix, ICost[] costs, float multiplier, List<float> multipliers, Rounding rounding) {
+		return prefix + string.Join(", ", costs.Select((cost, index) => string.Format("{0} {1}", cost.Value * multiplier * (multipliers != null ? multipliers[index] : 1f), cost.ResourceName)));
 	}
 
 	public static string ColorizeText(string text, string color) {
@@ -67,6 +108,10 @@ public static class Gui {
 
 	public static void LogWarning(string format, params object[] args) {
 		Diagnostics.LogWarning("[Gui] " + format, args);
+	}
+
+	public enum Rounding {
+		None,
 	}
 
 	public static class ImageSize {

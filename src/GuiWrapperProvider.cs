@@ -1,9 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
+using Amplitude;
 using Amplitude.Unity.Framework;
 
 /// <summary>
-/// The application's provider of GUI wrappers: it keeps the end-game summaries that the GUI lists.
+/// The application's provider of GUI wrappers: it keeps the end-game summaries that the GUI lists,
+/// and wraps the empires and populations that the GUI shows.
 /// </summary>
 public class GuiWrapperProvider : Manager, IGuiWrapperProviderService {
 	private readonly List<EndGameSummary> guiEndGameSummaries = new List<EndGameSummary>();
@@ -23,6 +25,14 @@ public class GuiWrapperProvider : Manager, IGuiWrapperProviderService {
 
 	public void RemoveGuiEndGameSummary(EndGameSummary endGameSummary) {
 		this.guiEndGameSummaries.Remove(endGameSummary);
+	}
+
+	public GuiEmpire GetGuiEmpire(Empire empire) {
+		return new GuiEmpire(empire);
+	}
+
+	public GuiPopulationDefinition GetGuiPopulationDefinition(StaticString populationName) {
+		return new GuiPopulationDefinition(populationName);
 	}
 
 	protected override void Releasing() {

@@ -1,3 +1,5 @@
+using Amplitude;
+
 /// <summary>
 /// Provides the GUI's wrappers of the game's objects.
 /// </summary>
@@ -5,4 +7,8 @@ public interface IGuiWrapperProviderService {
 	void AddGuiEndGameSummary(EndGameSummary endGameSummary);
 
 	void RemoveGuiEndGameSummary(EndGameSummary endGameSummary);
+
+	GuiEmpire GetGuiEmpire(Empire empire);
+
+	GuiPopulationDefinition GetGuiPopulationDefinition(StaticString populationName);
 }

@@ -31,6 +31,10 @@ public abstract class Population : SimulationObjectWrapper {
 
 	public StaticString Affinity { get; private set; }
 
+	public StaticString AffinityName {
+		get { return this.Affinity; }
+	}
+
 	public PopulationDefinition PopulationDefinition { get; private set; }
 
 	public abstract int Count { get; }

@@ -22,6 +22,11 @@ public class Ship : SimulationObjectWrapper, IGameEntity, ICostResolutionContext
 
 	public Fleet Fleet { get; internal set; }
 
+	public ShipDesign ShipDesign { get; set; }
+
+	/// <summary>The sections of the ship's hull, with their modules; none until it is fitted.</summary>
+	public ShipSection[] Sections { get; set; } = new ShipSection[0];
+
 	public float SpentMovement {
 		get { return this.GetPropertyValue(SimulationProperties.Ship.SpentMovement); }
 	}

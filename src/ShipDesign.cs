@@ -13,4 +13,6 @@ public class ShipDesign : IConstructible {
 	public StaticString Name { get; private set; }
 
 	public List<StaticString> ModuleNames { get; private set; }
+
+	public HullDefinition Hull { get; set; }
 }

@@ -22,6 +22,9 @@ public class StarSystemNode : GameNode {
 
 	public IList<Planet> Planets { get; private set; }
 
+	/// <summary>The kind of the star, by the name of its GUI element.</summary>
+	public StaticString Type { get; set; }
+
 	public void NotifyColonizationChanged() {
 		if (this.OnColonizationChanged != null) {
 			this.OnColonizationChanged(this);

@@ -1,0 +1,5 @@
+/// <summary>
+/// A wrapper that lists the descriptors whose effects the GUI tells of.
+/// </summary>
+public interface IDescriptorEffectProvider {
+}

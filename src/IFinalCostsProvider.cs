@@ -1,0 +1,5 @@
+/// <summary>
+/// A wrapper that tells what it finally costs, in a context.
+/// </summary>
+public interface IFinalCostsProvider {
+}

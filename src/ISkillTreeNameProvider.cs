@@ -1,0 +1,5 @@
+/// <summary>
+/// A wrapper that tells which skill tree it belongs to.
+/// </summary>
+public interface ISkillTreeNameProvider {
+}
