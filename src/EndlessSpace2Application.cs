@@ -73,14 +73,55 @@ public class EndlessSpace2Application : MonoBehaviour {
 
 	/// <summary>Opens a window as the player's click would, and waits until it has shown.</summary>
 	private IEnumerator OpenWindow(string windowName) {
+		if (windowName == typeof(SkillTreeCompletionLine).Name) {
+			yield return this.ShowSkillTreeCompletionLines();
+			yield break;
+		}
 		Type type = typeof(EndlessSpace2Application).Assembly.GetTypes().FirstOrDefault(candidate => candidate.Name == windowName && candidate.IsSubclassOf(typeof(GuiWindow)));
 		if (type == null) {
 			Diagnostics.LogError("No window is named '{0}'.", windowName);
 			yield break;
 		}
 		GuiWindow window = Services.GetService<IGuiService>().GetWindow(type, true);
+		if (window is SidePanel) {
+			this.BindSidePanel((SidePanel)window);
+		}
 		Services.GetService<IGuiService>().ShowWindow(window, false);
 		while (!window.Visible || window.Dirty) {
+			yield return null;
+		}
+	}
+
+	/// <summary>
+	/// A side panel shows in the side panels window, bound to what the player looks at: the colony
+	/// panel to the player's first colony.
+	/// </summary>
+	private void BindSidePanel(SidePanel sidePanel) {
+		if (sidePanel is ColonyPopulationSidePanel) {
+			ColonizedStarSystem colonizedStarSystem = Gui.PlayerEmpire.GetAgency<DepartmentOfTheInterior>().ColonizedStarSystems[0];
+			((ColonyPopulationSidePanel)sidePanel).Bind(colonizedStarSystem.Node, colonizedStarSystem);
+		}
+		sidePanel.Dirty = true;
+		SidePanelsWindow sidePanelsWindow = Gui.GuiService.GetWindow<SidePanelsWindow>(true);
+		Gui.GuiService.ShowWindow(sidePanelsWindow, false);
+		sidePanelsWindow.ShowSidePanel(sidePanel);
+	}
+
+	/// <summary>
+	/// The player looks at the skill trees of the player's first hero: a completion line each, in
+	/// the side panels window, which shows them.
+	/// </summary>
+	private IEnumerator ShowSkillTreeCompletionLines() {
+		Hero hero = Gui.PlayerEmpire.GetAgency<DepartmentOfEducation>().Heroes[0];
+		SidePanelsWindow sidePanelsWindow = Gui.GuiService.GetWindow<SidePanelsWindow>(true);
+		GameObject table = new GameObject("SkillTrees");
+		table.transform.parent = sidePanelsWindow.transform;
+		AgeTransform lines = table.AddComponent<AgeTransform>();
+		lines.ReserveChildren(hero.SkillTrees.Length, table.transform, "SkillTreeCompletionLine");
+		lines.RefreshChildrenArray(hero.SkillTrees, (line, skillTree, index) => line.GetComponent<SkillTreeCompletionLine>().Refresh(new GuiHero(hero), skillTree));
+		sidePanelsWindow.Dirty = true;
+		Gui.GuiService.ShowWindow(sidePanelsWindow, false);
+		while (!sidePanelsWindow.Visible || sidePanelsWindow.Dirty) {
 			yield return null;
 		}
 	}

@@ -1,5 +1,6 @@
 using Amplitude;
 using Amplitude.Unity.Framework;
+using Amplitude.Unity.Gui;
 using Amplitude.Unity.Simulation;
 using System.Collections.Generic;
 using UnityEngine;

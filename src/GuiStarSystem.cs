@@ -1,5 +1,6 @@
 using Amplitude;
 using Amplitude.Unity.Framework;
+using Amplitude.Unity.Gui;
 using Amplitude.Unity.Simulation;
 using System.Collections.Generic;
 using UnityEngine;
@@ -313,7 +314,7 @@ public class GuiStarSystem : GuiWrapper, ISimulationObjectProvider, ISystemGrowt
     #region PopulationCount
 
     public int GetVisiblePopulationCount(Empire empire) {
-        if (this.ColonizedStarSystem != null && this.ColonizedStarSystem.Empire == Gui.PlayerEmpire) {
+        if (this.ColonizedStarSystem != null && this.ColonizedStarSystem.Empire == empire) {
             if (this.ColonizedStarSystem is ExploitedStarSystem) {
                 // Exploited systems report their mothership's population instead of their own.
                 return (this.ColonizedStarSystem as ExploitedStarSystem).Mothership.PopulationCount;

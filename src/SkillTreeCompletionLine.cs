@@ -25,7 +25,7 @@ public class SkillTreeCompletionLine : GuiBehaviour
 		this.Stock.AgeTransform.PercentRight = num2 * 100f;
 		this.Stock.TintColor = Gui.GetColor(skillTree.Name, false);
 		this.Background.PercentLeft = num2 * 100f;
-		// num2 is a 0 to 1 fraction, so it is always below 100 and the background is always shown.
-		this.Background.Visible = (num2 < 100f);
+		// The background shows until the tree is complete.
+		this.Background.Visible = (num2 < 1f);
 	}
 }

@@ -1,0 +1,9 @@
+using Amplitude.Unity.Gui;
+
+/// <summary>
+/// The base of the side panels: a window of the GUI service that shows in its screen's side panels
+/// window, below the others, with its content stacked in its content group.
+/// </summary>
+public abstract class SidePanel : GuiWindow {
+	public AgeTransform ContentGroup;
+}
