@@ -14,9 +14,10 @@ public static class TestSetup {
 
 	/// <summary>
 	/// Does the engine's part for the shipped scenario: creates the application, then plays frames
-	/// until its game is loaded, and returns that game.
+	/// until its game is loaded, and returns that game. The player opens the windows named after
+	/// the last turn.
 	/// </summary>
-	public static Game StartGame(int turns) {
+	public static Game StartGame(int turns, params string[] windows) {
 		// A test that failed may have left its application running.
 		if (TestSetup.applicationObject != null) {
 			TestSetup.EndGame();
@@ -25,6 +26,7 @@ public static class TestSetup {
 		EndlessSpace2Application application = TestSetup.applicationObject.AddComponent<EndlessSpace2Application>();
 		application.ScenarioFile = "Public/Scenarios/TwoEmpires.xml";
 		application.Turns = turns;
+		application.Windows = windows;
 		Game game = null;
 		TestSetup.PlayUntil(() => {
 			IGameService gameService = Services.GetService<IGameService>();
