@@ -3,10 +3,6 @@ using Amplitude.Unity.Framework;
 using Xunit;
 
 public class ColonyPanelTests {
-	private static ColonizedStarSystem Colony(Game game, int empireIndex, string name) {
-		return game.Empires[empireIndex].GetAgency<DepartmentOfTheInterior>().ColonizedStarSystems.First(colony => colony.LocalizedName == name);
-	}
-
 	private static T ShownWindow<T>() where T : Amplitude.Unity.Gui.GuiWindow {
 		T window = null;
 		TestSetup.PlayUntil(() => {
@@ -21,7 +17,7 @@ public class ColonyPanelTests {
 		Game game = TestSetup.StartGame(3, "ColonyPopulationSidePanel");
 		ColonyPopulationSidePanel panel = ColonyPanelTests.ShownWindow<ColonyPopulationSidePanel>();
 
-		Assert.Same(ColonyPanelTests.Colony(game, 0, "Deneb"), panel.ColonizedStarSystem);
+		Assert.Same(ColonyTests.Colony(game, 0, "Deneb"), panel.ColonizedStarSystem);
 		Assert.Equal(new[] { "AffinityUnitedEmpire: 4", "AffinityGuardians: 1" }, panel.StarSystemPopulationDetails.AgeTransform.Children.Where(line => line.Visible).Select(line => line.GetComponent<Amplitude.Unity.Gui.AgePrimitiveLabel>().Text));
 		Assert.Equal("Population 5 / 7", panel.GrowthGaugeItem.PopulationLabel.Text);
 		// The stock (310 at turn 3) lies 20 above the limit of 5 population (290), 110 below that of
@@ -41,7 +37,7 @@ public class ColonyPanelTests {
 	public void PanelBoundToAnotherEmpiresColonyShowsNoGrowthFigures() {
 		Game game = TestSetup.StartGame(0, "ColonyPopulationSidePanel");
 		ColonyPopulationSidePanel panel = ColonyPanelTests.ShownWindow<ColonyPopulationSidePanel>();
-		ColonizedStarSystem vega = ColonyPanelTests.Colony(game, 1, "Vega");
+		ColonizedStarSystem vega = ColonyTests.Colony(game, 1, "Vega");
 
 		panel.Bind(vega.Node, vega);
 		panel.RefreshNow();
@@ -58,8 +54,8 @@ public class ColonyPanelTests {
 	public void SystemWrapperGivesItsTitlePopulationCountAndDefense() {
 		Game game = TestSetup.StartGame(3);
 		TestSetup.PlayUntil(() => game.Turn == 2 && Services.GetService<IEndTurnService>().CanEndTurn());
-		ColonizedStarSystem deneb = ColonyPanelTests.Colony(game, 0, "Deneb");
-		ColonizedStarSystem vega = ColonyPanelTests.Colony(game, 1, "Vega");
+		ColonizedStarSystem deneb = ColonyTests.Colony(game, 0, "Deneb");
+		ColonizedStarSystem vega = ColonyTests.Colony(game, 1, "Vega");
 
 		GuiStarSystem guiDeneb = new GuiStarSystem(deneb.Node, deneb);
 		Assert.Equal("Deneb - %EmpireYouTitle", guiDeneb.Title);

@@ -4,7 +4,7 @@ using Amplitude.Unity.Framework;
 using Xunit;
 
 public class ColonyTests {
-	private static ColonizedStarSystem Colony(Game game, int empireIndex, string name) {
+	internal static ColonizedStarSystem Colony(Game game, int empireIndex, string name) {
 		return game.Empires[empireIndex].GetAgency<DepartmentOfTheInterior>().ColonizedStarSystems.First(colony => colony.LocalizedName == name);
 	}
 
