@@ -8,6 +8,9 @@ namespace Amplitude.Serialization {
 			this.Version = version;
 		}
 
+		public SerializationVersionAttribute(uint version) : this((int)version) {
+		}
+
 		public int Version { get; private set; }
 	}
 }

@@ -17,6 +17,10 @@ namespace Amplitude.Unity.Framework {
 			this.registered.Remove(key);
 		}
 
+		public void Clear() {
+			this.registered.Clear();
+		}
+
 		public bool TryGetValue(StaticString key, out object value) {
 			return this.registered.TryGetValue(key, out value);
 		}
