@@ -35,6 +35,11 @@ public class ColonizedStarSystemRepository : GameAncillary, IColonizedStarSystem
 		return this.colonizedStarSystems.Where(colonizedStarSystem => colonizedStarSystem.Node.NodePosition == nodePosition).ToArray();
 	}
 
+	/// <summary>The colonized star systems of the other nodes of the node's constellation: its neighbours and those close to it.</summary>
+	public IEnumerable<ColonizedStarSystem> GetNeighboursAndCloseSystems(StarSystemNode node) {
+		return this.colonizedStarSystems.Where(colonizedStarSystem => colonizedStarSystem.Node != node && colonizedStarSystem.Node.Constellation == node.Constellation).ToArray();
+	}
+
 	public void Register(ColonizedStarSystem colonizedStarSystem) {
 		this.colonizedStarSystems.Add(colonizedStarSystem);
 		colonizedStarSystem.OnStarSystemStateChanged += this.ColonizedStarSystem_OnStarSystemStateChanged;

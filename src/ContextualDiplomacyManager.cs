@@ -982,12 +982,12 @@ public class ContextualDiplomacyManager : GameAncillary, IContextualDiplomacySer
     private void InfluenceService_InfluenceUpdated(object sender, InfluenceUpdatedEventArgs e)
     {
         ClientCancelInvalidExchanges();
-        // Marks every relation toward index i dirty for each entry in the changed array.
+        // Marks every relation toward each empire of the changed array dirty.
         for (int i = 0; i < e.EmpiresFleetWhoseInfluenceChanged.Length; i++)
         {
             for (int j = 0; j < diplomaticRelations.Length; j++)
             {
-                ((IContextualDiplomacyService)this).NotifyContextUpdated(j, i, ContextualDiplomacyFlag.FleetInfluenceChanged);
+                ((IContextualDiplomacyService)this).NotifyContextUpdated(j, e.EmpiresFleetWhoseInfluenceChanged[i], ContextualDiplomacyFlag.FleetInfluenceChanged);
             }
         }
     }

@@ -190,6 +190,7 @@ public partial class DepartmentOfTheInterior
 			colonizedStarSystem.ColonizePlanet(planet);
 		}
 		this.empire.Refresh(false);
+		Services.GetService<IContextualDiplomacyService>().NotifySystemColonized(colonizedStarSystem);
 		return true;
 	}
 

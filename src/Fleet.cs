@@ -66,7 +66,7 @@ public class Fleet : SimulationObjectWrapper, IEntityActionInitiator {
 	}
 
 	public FleetPosition Position {
-		get { return new FleetPosition(this.gameNode != null); }
+		get { return new FleetPosition(this.gameNode != null, this.StarSystemNode.NodePosition); }
 	}
 
 	public Vector3 GalaxyPosition {

@@ -16,6 +16,7 @@ public abstract class GameState {
 	}
 
 	public IEnumerator Run(Game game) {
+		this.Begin();
 		IEnumerable<object> participants = game.Ancillaries.Cast<object>().Concat(game.Empires.SelectMany(empire => empire.Agencies));
 		foreach (object participant in participants.ToArray()) {
 			this.Update(participant);
@@ -23,6 +24,10 @@ public abstract class GameState {
 		foreach (KeyValuePair<string, Func<string, string, IEnumerator>> step in this.steps) {
 			yield return step.Value(this.GetType().Name, step.Key);
 		}
+	}
+
+	/// <summary>What the state does first, before it calls the participants.</summary>
+	protected virtual void Begin() {
 	}
 
 	protected abstract void Update(object participant);

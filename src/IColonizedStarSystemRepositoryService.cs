@@ -13,4 +13,6 @@ public interface IColonizedStarSystemRepositoryService : IRepositoryService<Colo
 	IEnumerable<ColonizedStarSystem> GetValues();
 
 	IEnumerable<ColonizedStarSystem> GetValues(NodePosition nodePosition);
+
+	IEnumerable<ColonizedStarSystem> GetNeighboursAndCloseSystems(StarSystemNode node);
 }

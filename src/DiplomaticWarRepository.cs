@@ -1,0 +1,44 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+
+/// <summary>
+/// Holds the wars of the game. A relation that takes the war ability starts a war, which the empire
+/// whose order changed it declared; one that loses it ends the war between the two empires.
+/// </summary>
+public class DiplomaticWarRepository : ServiceGameAncillary<IDiplomaticWarRepositoryService>, IDiplomaticWarRepositoryService {
+	private readonly List<WarInstance> wars = new List<WarInstance>();
+
+	public event CollectionChangeEventHandler OnWarCollectionChange;
+
+	public override IEnumerator LoadGame(Game game) {
+		yield return base.LoadGame(game);
+		foreach (MajorEmpire empire in game.EnumerableMajorEmpires) {
+			empire.GetAgency<DepartmentOfForeignAffairs>().DiplomaticRelationStateChange += this.DepartmentOfForeignAffairs_DiplomaticRelationStateChange;
+		}
+	}
+
+	protected override void Releasing() {
+		this.wars.Clear();
+		base.Releasing();
+	}
+
+	private void DepartmentOfForeignAffairs_DiplomaticRelationStateChange(object sender, DiplomaticRelationStateChangeEventArgs e) {
+		Empire[] empires = new Empire[] { e.Empire, e.EmpireWithWhichTheStatusChange };
+		WarInstance war = this.wars.FirstOrDefault(candidate => empires.Contains(candidate.AttackerGroup[0].Empire) && empires.Contains(candidate.DefenderGroup[0].Empire));
+		bool atWar = e.State.HasAbility(DiplomaticAbilityDefinition.Names.War);
+		if (atWar == (war != null)) {
+			return;
+		}
+		war = war ?? new WarInstance(e.Empire, e.EmpireWithWhichTheStatusChange);
+		if (atWar) {
+			this.wars.Add(war);
+		} else {
+			this.wars.Remove(war);
+		}
+		if (this.OnWarCollectionChange != null) {
+			this.OnWarCollectionChange(this, new CollectionChangeEventArgs(atWar ? CollectionChangeAction.Add : CollectionChangeAction.Remove, war));
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using System.ComponentModel;
+
+/// <summary>
+/// The wars between the empires, and the changes of their collection: a war is added when it is
+/// declared, and removed when it ends.
+/// </summary>
+public interface IDiplomaticWarRepositoryService {
+	event CollectionChangeEventHandler OnWarCollectionChange;
+}
