@@ -57,6 +57,7 @@ public static class Program {
 				Console.WriteLine("  Empire #{0} {1}: {2} player, {3} fleet(s)", empire.Index, empire.Name, player.Type, empire.GetAgency<DepartmentOfDefense>().Fleets.Count);
 				Program.PrintEmpireAffairs(game, empire);
 				Program.PrintQuests(game, empire);
+				Program.PrintContextualDiplomacy(empire);
 				Snapshot statistics;
 				if (turnSnapshot != null && turnSnapshot.TryGetSnapshot((string)empire.Name, out statistics)) {
 					foreach (KeyValuePair<string, float> statistic in statistics.KeyValuePairs) {
@@ -97,6 +98,19 @@ public static class Program {
 			foreach (QuestEffect effect in questManager.QuestEffects.Where(effect => effect.QuestInstanceID == quest.GUID)) {
 				Console.WriteLine("      Effect {0}: {1} turn(s) left", effect.EffectDefinition.Name, effect.RemainingTurns);
 			}
+		}
+	}
+
+	/// <summary>
+	/// Prints the contextual diplomatic exchanges that await the empire's answer, or that came back
+	/// to it answered, and its contextual diplomacy effects with their remaining turns.
+	/// </summary>
+	private static void PrintContextualDiplomacy(Empire empire) {
+		foreach (ContextualDiplomaticExchange exchange in Services.GetService<IContextualDiplomacyService>().GetExchanges(empire)) {
+			Console.WriteLine("    Exchange {0} from {1} to {2}: {3}", exchange.FirstTermName, exchange.FirstEmpire, exchange.SecondEmpire, exchange.CurrentTermDefinition != null ? "awaits the answer of " + empire : (exchange.LastAnswerIsPositive ? "accepted" : "refused"));
+		}
+		foreach (ActiveContextualDiplomacyEffect effect in empire.GetAgency<DepartmentOfForeignAffairs>().ActiveContextualDiplomacyEffects) {
+			Console.WriteLine("    Contextual effect {0} with {1}: {2} turn(s) left", effect.GetLocalizedContent(), effect.OtherEmpire, effect.Duration);
 		}
 	}
 

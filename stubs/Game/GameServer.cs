@@ -156,6 +156,11 @@ public class GameServer {
 				return new OrderColonizeStarSystem(empireIndex, this.FindStarSystem(game.Galaxy, (string)element.Attribute("StarSystem")));
 			case "OrderEntityAction":
 				return this.CreateOrderEntityAction(element, game, empireIndex);
+			case "OrderStartContextualDiplomaticExchange":
+				return new OrderStartContextualDiplomaticExchange(empireIndex, this.FindEmpire(game, (string)element.Attribute("OtherEmpire")).Index, (string)element.Attribute("Term"));
+			case "OrderRespondToContextualDiplomaticExchange":
+				// The answer goes to the exchange that awaits the empire's answer.
+				return new OrderRespondToContextualDiplomaticExchange(empireIndex, Services.GetService<IContextualDiplomacyService>().GetExchanges(game.Empires[empireIndex]).First().GUID, (string)element.Attribute("Choice"));
 			default:
 				throw new InvalidOperationException(string.Format("The scenario schedules an unknown order '{0}'.", element.Attribute("Type")));
 		}
