@@ -223,6 +223,7 @@ public partial class DepartmentOfTheInterior
 			colonizedStarSystem.ColonizePlanet(planet);
 		}
 		this.empire.Refresh(false);
+		Services.GetService<IContextualDiplomacyService>().NotifySystemColonized(colonizedStarSystem);
 		return true;
 	}
 

@@ -1,8 +1,12 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 
 /// <summary>
-/// Every time bubble of the game, by the node where it stands.
+/// The time bubbles that the empires hold over the galaxy's nodes, by node, and the changes of their
+/// collection.
 /// </summary>
 public interface ITimeBubbleRepositoryService {
+	event CollectionChangeEventHandler TimeBubblesCollectionChange;
+
 	IEnumerable<TimeBubble> GetTimeBubbles(NodePosition nodePosition);
 }
