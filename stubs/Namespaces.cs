@@ -74,3 +74,23 @@ namespace Amplitude.Unity.Gui.Reports {
 	internal static class NamespaceMarker {
 	}
 }
+
+namespace Amplitude.Unity.Gui.Tooltip {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.Unity.Gui.WeGo {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.Localization {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.Unity.Simulation.Advanced.DepartmentOfDefenseInternal {
+	internal static class NamespaceMarker {
+	}
+}

@@ -14,5 +14,9 @@ namespace UnityEngine {
 		public T[] GetComponentsInChildren<T>() {
 			return this.gameObject.GetComponentsInChildren<T>();
 		}
+
+		public void SendMessage(string methodName, object value) {
+			this.gameObject.SendMessage(methodName, value);
+		}
 	}
 }

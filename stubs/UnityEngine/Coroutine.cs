@@ -19,6 +19,10 @@ namespace UnityEngine {
 			get { return this.stack.Count == 0; }
 		}
 
+		internal void Stop() {
+			this.stack.Clear();
+		}
+
 		internal void Step() {
 			while (this.stack.Count > 0) {
 				if (this.waitedFor != null && !this.waitedFor.IsDone) {

@@ -24,5 +24,26 @@ namespace UnityEngine {
 		public static float Sign(float value) {
 			return value >= 0f ? 1f : -1f;
 		}
+
+		public static float Abs(float value) {
+			return System.Math.Abs(value);
+		}
+
+		public static int Min(int a, int b) {
+			return System.Math.Min(a, b);
+		}
+
+		public static float Min(params float[] values) {
+			return System.Linq.Enumerable.Min(values);
+		}
+
+		public static float Max(params float[] values) {
+			return System.Linq.Enumerable.Max(values);
+		}
+
+		/// <summary>The value a fraction t (clamped to 0..1) of the way from a to b.</summary>
+		public static float Lerp(float a, float b, float t) {
+			return a + (b - a) * Mathf.Clamp(t, 0f, 1f);
+		}
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the engine's UnityEngine.MonoBehaviour: a script component whose coroutines the
-// engine loop (EngineLoop) steps once a frame.
+// engine loop (EngineLoop) steps once a frame, until they end or are stopped.
 using System.Collections;
 
 namespace UnityEngine {
@@ -13,6 +13,10 @@ namespace UnityEngine {
 				EngineLoop.Coroutines.Add(coroutine);
 			}
 			return coroutine;
+		}
+
+		public void StopCoroutine(Coroutine coroutine) {
+			coroutine.Stop();
 		}
 	}
 }

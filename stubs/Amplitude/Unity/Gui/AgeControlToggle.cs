@@ -10,6 +10,11 @@ namespace Amplitude.Unity.Gui {
 
 		public bool State { get; set; }
 
+		public bool Visible {
+			get { return this.AgeTransform.Visible; }
+			set { this.AgeTransform.Visible = value; }
+		}
+
 		/// <summary>The player's click: it reaches the method only on a shown, enabled toggle.</summary>
 		public bool Switch() {
 			if (!this.AgeTransform.VisibleInHierarchy || !this.AgeTransform.Enable || this.OnSwitchObject == null) {

@@ -1,18 +1,23 @@
 // Stand-in for the GUI framework's AgeModifierSet: the animations of a GUI element. Nothing is
 // drawn, so a set plays to its end (or back to its start) at once; a set that its prefab would
-// have given holds one blank modifier.
-using System.Collections.Generic;
+// have given holds one blank modifier. Animating a control's property to a value sets it at once.
 using UnityEngine;
 
 namespace Amplitude.Unity.Gui {
 	public class AgeModifierSet : MonoBehaviour {
-		public List<AgeModifierItem> ModifierItems { get; private set; } = new List<AgeModifierItem> { new AgeModifierItem() };
+		public AgeModifierItem[] ModifierItems { get; private set; } = { new AgeModifierItem() };
 
 		/// <summary>Whether the set last played forward, to its end.</summary>
 		public bool AtEnd { get; private set; }
 
 		public void Play(bool forward) {
 			this.AtEnd = forward;
+		}
+
+		/// <summary>Sets the property of the control of this object whose class is named.</summary>
+		public void AnimateTo(string componentName, string propertyName, object value) {
+			Component component = this.gameObject.Components.Find(candidate => candidate.GetType().Name == componentName);
+			component.GetType().GetProperty(propertyName).SetValue(component, value);
 		}
 	}
 }

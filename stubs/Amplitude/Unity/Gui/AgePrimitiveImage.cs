@@ -2,8 +2,8 @@
 using UnityEngine;
 
 namespace Amplitude.Unity.Gui {
-	public class AgePrimitiveImage : AgeComponent {
-		public Texture2D Image { get; set; }
+	public class AgePrimitiveImage : AgePrimitive {
+		public Texture Image { get; set; }
 
 		public Texture Texture { get; set; }
 	}

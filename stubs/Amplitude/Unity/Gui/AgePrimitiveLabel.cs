@@ -3,7 +3,7 @@
 using System.Linq;
 
 namespace Amplitude.Unity.Gui {
-	public class AgePrimitiveLabel : AgeComponent {
+	public class AgePrimitiveLabel : AgePrimitive {
 		public string Text { get; set; }
 
 		public int CurrentLine { get; set; } = -1;

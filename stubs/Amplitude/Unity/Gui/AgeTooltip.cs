@@ -1,9 +1,16 @@
-// Stand-in for the GUI framework's AgeTooltip: the text that a GUI element shows on hover.
+// Stand-in for the GUI framework's AgeTooltip: the text that a GUI element shows on hover, the class
+// of tooltip that shows it, what it tells of, and where it stands.
 using UnityEngine;
 
 namespace Amplitude.Unity.Gui {
 	public class AgeTooltip : MonoBehaviour {
 		public string Content { get; set; }
+
+		public string Class { get; set; }
+
+		public object Target { get; set; }
+
+		public AgeTooltipAnchorMode AnchorMode { get; set; }
 
 		public void ReleaseData() {
 			this.Content = null;

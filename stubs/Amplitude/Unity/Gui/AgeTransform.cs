@@ -1,7 +1,7 @@
 // Stand-in for the GUI framework's AgeTransform: the layout node of a GUI element. It keeps its
 // visibility, enabling, size and place; its children are the layout nodes of its game object's
-// child objects. Tables reserve children from a prefab and refresh each with one item. Modifiers
-// (animations) reach their end at once, since nothing is drawn.
+// child objects. Tables reserve children from a prefab and refresh each with one item, and lay
+// them side by side. Modifiers (animations) reach their end at once, since nothing is drawn.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -21,6 +21,33 @@ namespace Amplitude.Unity.Gui {
 		public float Height { get; set; }
 
 		public bool CoversMouse { get; set; }
+
+		public float Y { get; set; }
+
+		public float PixelMarginLeft { get; set; }
+
+		public float PixelMarginTop { get; set; }
+
+		public float PixelMarginBottom { get; set; }
+
+		/// <summary>Where the node begins and ends across its parent, in percent of its size.</summary>
+		public float PercentLeft { get; set; }
+
+		public float PercentRight { get; set; } = 100f;
+
+		public float PercentTop { get; set; }
+
+		public float TiltAngle { get; set; }
+
+		public bool AttachLeft { get; set; }
+
+		public bool AttachRight { get; set; }
+
+		public AgePivotMode PivotMode { get; set; }
+
+		public bool IsTable { get; set; }
+
+		public AgeTableSortOrder FirstOrder { get; set; }
 
 		/// <summary>Whether the layout takes only the visible children.</summary>
 		public bool StrictVisibility { get; set; }
@@ -75,15 +102,44 @@ namespace Amplitude.Unity.Gui {
 			}
 		}
 
-		/// <summary>Refreshes a child with each item, and hides the children left over.</summary>
+		/// <summary>A new child made from the prefab, and its component of the type.</summary>
+		public T InstantiateChild<T>(Transform prefab, string name) {
+			GameObject child = GuiPrefabs.Instantiate(prefab.gameObject, name);
+			child.transform.parent = this.transform;
+			return child.GetComponent<T>();
+		}
+
 		public void RefreshChildrenArray<T>(T[] items, RefreshTableItem<T> refreshItem) {
+			this.RefreshChildrenIList(items, refreshItem);
+		}
+
+		/// <summary>Refreshes a child with each item, and hides the children left over.</summary>
+		public void RefreshChildrenIList<T>(IList<T> items, RefreshTableItem<T> refreshItem) {
 			List<AgeTransform> children = this.Children;
 			for (int index = 0; index < children.Count; index++) {
-				children[index].Visible = index < items.Length;
-				if (index < items.Length) {
+				children[index].Visible = index < items.Count;
+				if (index < items.Count) {
 					refreshItem(children[index], items[index], index);
 				}
 			}
+		}
+
+		/// <summary>Lays the visible children side by side, in the first order, and takes their width.</summary>
+		public void ArrangeChildren(bool instant) {
+			IEnumerable<AgeTransform> children = this.Children.Where(child => child.Visible);
+			this.Width = 0f;
+			foreach (AgeTransform child in this.FirstOrder == AgeTableSortOrder.Descending ? children.Reverse() : children) {
+				child.X = this.Width;
+				this.Width += child.Width;
+			}
+		}
+
+		public void CenterOnParentHorizontally() {
+			this.X = (this.transform.parent.gameObject.GetComponent<AgeTransform>().Width - this.Width) * 0.5f;
+		}
+
+		public void CenterOnParentVertically() {
+			this.Y = (this.transform.parent.gameObject.GetComponent<AgeTransform>().Height - this.Height) * 0.5f;
 		}
 
 		public void StartAllModifiers(bool forward, bool resetFirst) {

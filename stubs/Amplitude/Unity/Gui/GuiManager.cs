@@ -2,7 +2,8 @@
 // (from blank placeholder prefabs), loads them, shows and hides them, refreshes the shown windows
 // that are dirty each frame, and tells them of the game's creation and release. Nothing is drawn:
 // when a window has shown or refreshed, it prints the window's name and the text of each visible
-// label in it, one line each, indented.
+// label in it, one line each, indented. It keeps the item that the player drags (none: there is no
+// mouse) and the delay of the tooltips.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,9 +13,13 @@ using Amplitude.Unity.Game;
 using UnityEngine;
 
 namespace Amplitude.Unity.Gui {
-	public class GuiManager : Manager, IGuiService {
+	public class GuiManager : Manager, IGuiService, IGuiTooltipDelayProvider {
 		private readonly List<GuiWindow> windows = new List<GuiWindow>();
 		private IGameService gameService;
+
+		public DraggableItem ActiveDraggableItem { get; set; }
+
+		public float TooltipDelay { get; set; } = 0.5f;
 
 		public static void Render(GuiWindow window) {
 			Console.WriteLine(window.GetType().Name);

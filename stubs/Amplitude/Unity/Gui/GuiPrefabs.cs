@@ -1,6 +1,7 @@
 // Stand-in for the GUI's prefabs, which are engine data and are not written: a GUI object made
 // here is a blank placeholder whose unset control fields (public or serialized) get fresh controls,
-// as its children, and whose prefab fields get a blank placeholder object. Asked for a GUI
+// as its children (an array of controls, one), and whose prefab fields get a blank placeholder
+// object. Asked for a GUI
 // component that it lacks, a placeholder object takes a fresh one; an instance of a placeholder
 // prefab is a placeholder too.
 using System;
@@ -35,7 +36,9 @@ namespace Amplitude.Unity.Gui {
 					if (GuiPrefabs.IsGuiComponent(field.FieldType)) {
 						field.SetValue(component, GuiPrefabs.CreateControl(field.FieldType, field.Name, component.transform));
 					} else if (field.FieldType.IsArray && GuiPrefabs.IsGuiComponent(field.FieldType.GetElementType())) {
-						field.SetValue(component, Array.CreateInstance(field.FieldType.GetElementType(), 0));
+						Array controls = Array.CreateInstance(field.FieldType.GetElementType(), 1);
+						controls.SetValue(GuiPrefabs.CreateControl(field.FieldType.GetElementType(), field.Name + "0", component.transform), 0);
+						field.SetValue(component, controls);
 					} else if (field.FieldType == typeof(Transform)) {
 						field.SetValue(component, GuiPrefabs.CreatePlaceholder(field.Name).transform);
 					} else if (field.FieldType == typeof(GameObject)) {

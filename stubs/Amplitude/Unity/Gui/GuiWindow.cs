@@ -1,6 +1,6 @@
 // Stand-in for the GUI framework's GuiWindow: a window that the GUI service loads, shows, refreshes
 // while dirty, hides and unloads, and tells of the game's creation and release, through the
-// methods that the game's windows override.
+// methods that the game's windows override; a window hidden as it begins to show ends no show.
 using System;
 using System.Collections;
 
@@ -15,6 +15,11 @@ namespace Amplitude.Unity.Gui {
 		}
 
 		public bool Showing { get; private set; }
+
+		/// <summary>Whether the window is shown, from the beginning of its show to that of its hide.</summary>
+		public bool Shown {
+			get { return this.Visible && !this.Hiding; }
+		}
 
 		public bool Hiding { get; private set; }
 
@@ -36,7 +41,10 @@ namespace Amplitude.Unity.Gui {
 			this.Showing = true;
 			this.OnBeginShow(instant);
 			this.Showing = false;
-			this.OnEndShow();
+			// A window that hid itself as it began to show does not end its show.
+			if (this.Visible) {
+				this.OnEndShow();
+			}
 		}
 
 		internal void Hide(bool instant) {

@@ -1,4 +1,5 @@
-// Stand-in for the GUI framework's IGuiService: the windows, by type, and showing and hiding them.
+// Stand-in for the GUI framework's IGuiService: the windows, by type, and showing and hiding them;
+// the item that the player drags.
 using System;
 
 namespace Amplitude.Unity.Gui {
@@ -10,5 +11,7 @@ namespace Amplitude.Unity.Gui {
 		void ShowWindow(GuiWindow window, bool instant);
 
 		void HideWindow(GuiWindow window, bool instant);
+
+		DraggableItem ActiveDraggableItem { get; }
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for the framework's registry: the settings by path ("Gameplay/.../Name"), read from an
-// XML file whose elements nest as the parts of the path; a path that is not there gives the
-// caller's default.
+// XML file whose elements nest as the parts of the path (or from none: an empty registry); a path
+// that is not there gives the caller's default. A value set is kept at its path.
 using System;
 using System.Globalization;
 using System.Xml.Linq;
@@ -11,6 +11,21 @@ namespace Amplitude.Unity.Runtime {
 
 		public Registry(string file) {
 			this.root = XDocument.Load(file).Root;
+		}
+
+		public Registry() {
+			this.root = new XElement("Registry");
+		}
+
+		public void SetValue<T>(StaticString path, T value) {
+			XElement element = this.root;
+			foreach (string part in ((string)path).Split('/')) {
+				if (element.Element(part) == null) {
+					element.Add(new XElement(part));
+				}
+				element = element.Element(part);
+			}
+			element.Value = Convert.ToString(value, CultureInfo.InvariantCulture);
 		}
 
 		public T GetValue<T>(StaticString path, T defaultValue) {

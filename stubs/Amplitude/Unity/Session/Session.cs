@@ -1,4 +1,5 @@
-// Stand-in for the framework's Session: the session that the game is played in.
+// Stand-in for the framework's Session: the session that the game is played in. A session on this
+// machine alone has no lobby: each lobby datum is the caller's default.
 namespace Amplitude.Unity.Session {
 	public class Session {
 		public Session(SessionMode sessionMode) {
@@ -6,5 +7,9 @@ namespace Amplitude.Unity.Session {
 		}
 
 		public SessionMode SessionMode { get; private set; }
+
+		public T GetLobbyData<T>(StaticString key, T defaultValue) {
+			return defaultValue;
+		}
 	}
 }

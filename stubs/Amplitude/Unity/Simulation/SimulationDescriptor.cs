@@ -1,7 +1,9 @@
 // Stand-in for the framework's SimulationDescriptor: an element of the descriptor datatable, of a
-// type, whose modifiers change the properties of the objects that it reaches.
+// type, whose modifiers (each a single modifier) change the properties of the objects that it
+// reaches.
 using System.Xml.Serialization;
 using Amplitude.Unity.Framework;
+using Amplitude.Unity.Simulation.SimulationModifierDescriptors;
 
 namespace Amplitude.Unity.Simulation {
 	public class SimulationDescriptor : DatatableElement {
@@ -14,7 +16,7 @@ namespace Amplitude.Unity.Simulation {
 		[XmlIgnore]
 		public StaticString Type { get; set; }
 
-		[XmlElement("Modifier")]
+		[XmlElement("Modifier", typeof(SingleSimulationModifierDescriptor))]
 		public SimulationModifierDescriptor[] SimulationModifierDescriptors { get; set; }
 	}
 }

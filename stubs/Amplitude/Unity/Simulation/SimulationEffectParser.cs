@@ -1,11 +1,17 @@
-// Stand-in for the framework's SimulationEffectParser: turns the modifiers of a descriptor into
-// effect descriptions for the GUI.
+// Stand-in for the framework's SimulationEffectParser: turns the modifiers of a descriptor, or of
+// several, into effect descriptions for the GUI.
 using System.Collections.Generic;
 using System.Globalization;
 using Amplitude.Unity.Gui.SimulationEffect;
 
 namespace Amplitude.Unity.Simulation {
 	public class SimulationEffectParser {
+		public void ParseSimulationDescriptors(IEnumerable<SimulationDescriptor> descriptors, ref List<EffectDescription> effectDescriptions, StaticString simulationClass, SimulationContext context, List<OrPathParser.ModifierPathEvaluation> pathEvaluations, bool describePath, bool isPercent, int turns, float multiplier) {
+			foreach (SimulationDescriptor descriptor in descriptors) {
+				this.ParseSimulationDescriptor(descriptor, ref effectDescriptions, simulationClass, null, false, null, describePath, isPercent, turns, multiplier);
+			}
+		}
+
 		public void ParseSimulationDescriptor(SimulationDescriptor descriptor, ref List<EffectDescription> effectDescriptions, StaticString simulationClass, Tags tags, bool hideNegative, SimulationObject context, bool describePath, bool isPercent, int turns, float multiplier) {
 			if (descriptor.SimulationModifierDescriptors == null) {
 				return;

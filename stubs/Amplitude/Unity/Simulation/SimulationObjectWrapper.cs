@@ -44,6 +44,12 @@ namespace Amplitude.Unity.Simulation {
 			return this.SimulationObject.DescriptorHolders;
 		}
 
+		/// <summary>The name of its first descriptor of the type, or null.</summary>
+		public StaticString GetDescriptorNameFromType(StaticString descriptorType) {
+			SimulationDescriptor descriptor = this.SimulationObject.DescriptorHolders.FirstOrDefault(held => held.Type == descriptorType);
+			return descriptor != null ? descriptor.Name : null;
+		}
+
 		public virtual void AddDescriptor(SimulationDescriptor descriptor, bool silent = false) {
 			this.SimulationObject.AddDescriptor(descriptor);
 		}

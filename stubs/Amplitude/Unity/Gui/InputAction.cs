@@ -1,5 +1,5 @@
 // Stand-in for the framework's InputAction: the names of the player's input actions.
-namespace Amplitude.Unity.Input {
+namespace Amplitude.Unity.Gui {
 	public static class InputAction {
 		public static readonly StaticString RightClick = "RightClick";
 		public static readonly StaticString Exit = "Exit";

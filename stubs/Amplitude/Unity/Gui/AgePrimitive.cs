@@ -1,0 +1,14 @@
+// Stand-in for the GUI framework's AgePrimitive: the base of the drawn controls, with their tint;
+// their visibility is their layout node's.
+using UnityEngine;
+
+namespace Amplitude.Unity.Gui {
+	public abstract class AgePrimitive : AgeComponent {
+		public Color TintColor { get; set; } = Color.white;
+
+		public bool Visible {
+			get { return this.AgeTransform.Visible; }
+			set { this.AgeTransform.Visible = value; }
+		}
+	}
+}

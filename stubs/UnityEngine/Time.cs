@@ -1,0 +1,9 @@
+// Stand-in for the engine's UnityEngine.Time: the frame loop keeps no clock, so a frame lasts a
+// sixtieth of a second of the game's time.
+namespace UnityEngine {
+	public static class Time {
+		public static float deltaTime {
+			get { return 1f / 60f; }
+		}
+	}
+}
