@@ -147,9 +147,7 @@ public class AdvancedEncounterPlayModalWindow : GuiModalWindow, ISelectedEncount
 	{
 		get
 		{
-			// The index is the position in availablePlays, which skips null definitions, and is
-			// used here directly on AvailablePlays.
-			return this.PlayerEncounterGroup.AvailablePlays[this.selectedPlayerPlayIndex];
+			return this.availablePlaysForPlayer[this.selectedPlayerPlayIndex].GuiBattlePlayCard.EncounterPlayDefinition;
 		}
 	}
 
@@ -387,7 +385,7 @@ public class AdvancedEncounterPlayModalWindow : GuiModalWindow, ISelectedEncount
 	protected override void OnBeginHide(bool instant)
 	{
 		// Matches the subscription made in OnBeginShow.
-		this.PlayerEncounterGroup.Encounter.BattleAutoStart -= this.EncounterContender_BattleAutoStart;
+		this.PlayerEncounterGroup?.Encounter.BattleAutoStart -= this.EncounterContender_BattleAutoStart;
 
 		base.OnBeginHide(instant);
 		if (!instant)
@@ -478,15 +476,15 @@ public class AdvancedEncounterPlayModalWindow : GuiModalWindow, ISelectedEncount
 		Color enemyColor = this.EnemyLeaderEmpire.Color;
 
 		// Compute player and enemy ratio for short range power
-		float shortRangeMaxRatio = (shortRangeSum - minValue) / (maxValue - minValue);
+		float shortRangeMaxRatio = (maxValue > minValue) ? (shortRangeSum - minValue) / (maxValue - minValue) : 0.5f;
 		this.ShortRangePowerGauge.Refresh(averageShortRangePlayer, playerColor, averageShortRangeEnemy, enemyColor, shortRangeMaxRatio, false);
 
 		// Compute player and enemy ratio for medium range power
-		float mediumRangeMaxRatio = (mediumRangeSum - minValue) / (maxValue - minValue);
+		float mediumRangeMaxRatio = (maxValue > minValue) ? (mediumRangeSum - minValue) / (maxValue - minValue) : 0.5f;
 		this.MediumRangePowerGauge.Refresh(averageMediumRangePlayer, playerColor, averageMediumRangeEnemy, enemyColor, mediumRangeMaxRatio, false);
 
 		// Compute player and enemy ratio for long range power
-		float longRangeMaxRatio = (longRangeSum - minValue) / (maxValue - minValue);
+		float longRangeMaxRatio = (maxValue > minValue) ? (longRangeSum - minValue) / (maxValue - minValue) : 0.5f;
 		this.LongRangePowerGauge.Refresh(averageLongRangePlayer, playerColor, averageLongRangeEnemy, enemyColor, longRangeMaxRatio, false);
 	}
 
@@ -615,7 +613,7 @@ public class AdvancedEncounterPlayModalWindow : GuiModalWindow, ISelectedEncount
 			selectedPlayIndex = 0;
 			for (int i = 0; i < availablePlays.Count; i++)
 			{
-				if (this.PlayerEncounterGroup.Setup.PlayDefinition.Name == availablePlays[i].GuiBattlePlayCard.Name)
+				if (this.PlayerEncounterGroup.Setup.PlayDefinition != null && this.PlayerEncounterGroup.Setup.PlayDefinition.Name == availablePlays[i].GuiBattlePlayCard.Name)
 				{
 					selectedPlayIndex = i;
 					break;
@@ -751,7 +749,7 @@ public class AdvancedEncounterPlayModalWindow : GuiModalWindow, ISelectedEncount
 		IEventService eventService = Services.GetService<IEventService>();
 		if (eventService != null)
 		{
-			eventService.Notify(new EventTutorial_AdvancedBattleSetupElementSelected(Amplitude.Unity.Gui.Gui.PlayerEmpire, EventTutorial_AdvancedBattleSetupElementSelected.ElementName.BattlePlan));
+			eventService.Notify(new EventTutorial_AdvancedBattleSetupElementSelected(Gui.PlayerEmpire, EventTutorial_AdvancedBattleSetupElementSelected.ElementName.BattlePlan));
 		}
 
 		this.Dirty = true;
@@ -769,7 +767,7 @@ public class AdvancedEncounterPlayModalWindow : GuiModalWindow, ISelectedEncount
 			IEventService eventService = Services.GetService<IEventService>();
 			if (eventService != null)
 			{
-				eventService.Notify(new EventTutorial_AdvancedBattleSetupElementSelected(Amplitude.Unity.Gui.Gui.PlayerEmpire, EventTutorial_AdvancedBattleSetupElementSelected.ElementName.Reinforcements));
+				eventService.Notify(new EventTutorial_AdvancedBattleSetupElementSelected(Gui.PlayerEmpire, EventTutorial_AdvancedBattleSetupElementSelected.ElementName.Reinforcements));
 			}
 		}
 		else
@@ -786,7 +784,7 @@ public class AdvancedEncounterPlayModalWindow : GuiModalWindow, ISelectedEncount
 			IEventService eventService = Services.GetService<IEventService>();
 			if (eventService != null)
 			{
-				eventService.Notify(new EventTutorial_AdvancedBattleSetupElementSelected(Amplitude.Unity.Gui.Gui.PlayerEmpire, EventTutorial_AdvancedBattleSetupElementSelected.ElementName.EnemyFleets));
+				eventService.Notify(new EventTutorial_AdvancedBattleSetupElementSelected(Gui.PlayerEmpire, EventTutorial_AdvancedBattleSetupElementSelected.ElementName.EnemyFleets));
 			}
 		}
 		else
@@ -823,7 +821,7 @@ public class AdvancedEncounterPlayModalWindow : GuiModalWindow, ISelectedEncount
 		IEventService eventService = Services.GetService<IEventService>();
 		if (eventService != null)
 		{
-			eventService.Notify(new EventTutorial_AdvancedBattleSetupElementSelected(Amplitude.Unity.Gui.Gui.PlayerEmpire, EventTutorial_AdvancedBattleSetupElementSelected.ElementName.Sorting));
+			eventService.Notify(new EventTutorial_AdvancedBattleSetupElementSelected(Gui.PlayerEmpire, EventTutorial_AdvancedBattleSetupElementSelected.ElementName.Sorting));
 		}
 	}
 
@@ -837,7 +835,7 @@ public class AdvancedEncounterPlayModalWindow : GuiModalWindow, ISelectedEncount
 		IEventService eventService = Services.GetService<IEventService>();
 		if (eventService != null)
 		{
-			eventService.Notify(new EventTutorial_AdvancedBattleSetupElementSelected(Amplitude.Unity.Gui.Gui.PlayerEmpire, EventTutorial_AdvancedBattleSetupElementSelected.ElementName.Sorting));
+			eventService.Notify(new EventTutorial_AdvancedBattleSetupElementSelected(Gui.PlayerEmpire, EventTutorial_AdvancedBattleSetupElementSelected.ElementName.Sorting));
 		}
 	}
 
@@ -851,7 +849,7 @@ public class AdvancedEncounterPlayModalWindow : GuiModalWindow, ISelectedEncount
 		IEventService eventService = Services.GetService<IEventService>();
 		if (eventService != null)
 		{
-			eventService.Notify(new EventTutorial_AdvancedBattleSetupElementSelected(Amplitude.Unity.Gui.Gui.PlayerEmpire, EventTutorial_AdvancedBattleSetupElementSelected.ElementName.Sorting));
+			eventService.Notify(new EventTutorial_AdvancedBattleSetupElementSelected(Gui.PlayerEmpire, EventTutorial_AdvancedBattleSetupElementSelected.ElementName.Sorting));
 		}
 	}
 
@@ -865,7 +863,7 @@ public class AdvancedEncounterPlayModalWindow : GuiModalWindow, ISelectedEncount
 		IEventService eventService = Services.GetService<IEventService>();
 		if (eventService != null)
 		{
-			eventService.Notify(new EventTutorial_AdvancedBattleSetupElementSelected(Amplitude.Unity.Gui.Gui.PlayerEmpire, EventTutorial_AdvancedBattleSetupElementSelected.ElementName.Sorting));
+			eventService.Notify(new EventTutorial_AdvancedBattleSetupElementSelected(Gui.PlayerEmpire, EventTutorial_AdvancedBattleSetupElementSelected.ElementName.Sorting));
 		}
 	}
 
@@ -928,7 +926,7 @@ public class AdvancedEncounterPlayModalWindow : GuiModalWindow, ISelectedEncount
 			IEventService eventService = Services.GetService<IEventService>();
 			if (eventService != null)
 			{
-				eventService.Notify(new EventTutorial_AdvancedBattleSetupElementSelected(Amplitude.Unity.Gui.Gui.PlayerEmpire, EventTutorial_AdvancedBattleSetupElementSelected.ElementName.Stats));
+				eventService.Notify(new EventTutorial_AdvancedBattleSetupElementSelected(Gui.PlayerEmpire, EventTutorial_AdvancedBattleSetupElementSelected.ElementName.Stats));
 			}
 		}
 

@@ -127,7 +127,7 @@ public class BattlePlayCard : GuiBehaviour, IDragDropItem
       ((AgePrimitive) this.FamilyIcon).AgeTransform.AgeTooltip.Content = Gui.GetLocalizedDescription((Amplitude.StaticString) ("Play" + (string) this.GuiBattlePlaySlot.GuiCard.EncounterPlayDefinition.FamilyName));
     if ((UnityEngine.Object) this.EffectsBackground != (UnityEngine.Object) null)
       this.EffectsBackground.Image = this.GuiBattlePlaySlot.GetImage(Gui.ImageSize.Medium);
-    List<SimulationEffect.EffectDescription> effects = new List<SimulationEffect.EffectDescription>();
+    List<EffectDescription> effects = new List<EffectDescription>();
     new SimulationEffectParser().ParseSimulationDescriptors((IEnumerable<SimulationDescriptor>) this.GuiBattlePlaySlot.GuiCard.EncounterPlayDefinition.GetEstimatedModifiersFromEnemyPlay((string) null), ref effects, (Amplitude.StaticString) "ClassEmpire", (Amplitude.Unity.Simulation.SimulationContext) null, (List<OrPathParser.ModifierPathEvaluation>) null, true, false, 0, 1f);
     if (effects.Count > 0)
     {
@@ -170,14 +170,14 @@ public class BattlePlayCard : GuiBehaviour, IDragDropItem
         DepartmentOfDefense agency = this.Empire.GetAgency<DepartmentOfDefense>();
         float selectionsCount = agency.GetPlaySelectionsCount(this.GuiBattlePlaySlot.GuiCard.EncounterPlayDefinition.Name);
         float selectionsCountOverall = agency.PlaySelectionsCountOverall;
-        // The ratio is guarded against an overall count of zero, which gives 0. Mathf.Round rounds
-        // the ratio itself, so it ends up as 0 or 1, for example 3 out of 10 gives 0.
-        float selectionRate = (double) selectionsCountOverall > 0.0 ? Mathf.Round(selectionsCount / selectionsCountOverall) : 0.0f;
+        // The ratio is guarded against an overall count of zero, which gives 0. It is shown as a
+        // percentage, for example 3 out of 10 gives 30%.
+        float selectionRate = (double) selectionsCountOverall > 0.0 ? selectionsCount / selectionsCountOverall : 0.0f;
         if (this.OpposingEmpire != null)
         {
           float selectionsCountAgainstEmpire = agency.GetPlaySelectionsCountAgainstEmpire(this.GuiBattlePlaySlot.GuiCard.EncounterPlayDefinition.Name, this.OpposingEmpire.Index);
           float overallAgainstEmpire = agency.GetPlaySelectionsCountOverallAgainstEmpire(this.OpposingEmpire.Index);
-          float selectionRateAgainstEmpire = (double) overallAgainstEmpire > 0.0 ? Mathf.Round(selectionsCountAgainstEmpire / overallAgainstEmpire) : 0.0f;
+          float selectionRateAgainstEmpire = (double) overallAgainstEmpire > 0.0 ? selectionsCountAgainstEmpire / overallAgainstEmpire : 0.0f;
           // For an enemy card only the rate against the opposing empire is shown; the player's
           // card shows both its overall rate and its rate against that empire.
           content = this.Empire != Gui.PlayerEmpire ? Gui.Localize("%AdvancedPlayEnemySelectionRateTitle", (object) selectionRateAgainstEmpire.ToString(0, true, false)) : Gui.Localize("%AdvancedPlayPlayerAgainstEmpireSelectionRateTitle", (object) selectionRate.ToString(0, true, false), (object) selectionRateAgainstEmpire.ToString(0, true, false));

@@ -17,7 +17,7 @@ public class BattlePlayCardRangeIndicator : GuiBehaviour
   /// </summary>
   private string[] rangeNames = new string[3]{ GuiShip.ShipEfficiencyRange.Long.ToString(), GuiShip.ShipEfficiencyRange.Medium.ToString(), GuiShip.ShipEfficiencyRange.Short.ToString() };
 
-  public void Refresh(int optimalRangeIndex, Amplitude.Unity.Simulation.Empire empire, EncounterFlotillaSetup flotillaSetup)
+  public void Refresh(int optimalRangeIndex, Empire empire, EncounterFlotillaSetup flotillaSetup)
   {
     // An index outside the dashes hides the whole indicator rather than throwing.
     if (optimalRangeIndex >= this.Dashes.Children.Count || optimalRangeIndex < 0)

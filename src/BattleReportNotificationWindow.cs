@@ -389,6 +389,7 @@ public class BattleReportNotificationWindow : BattleCommonNotificationWindow, IS
 		{
 			float num = remainingTime / totalReplayTime;
 			ReplayTimerSector.MaxAngle = 360f * num;
+			remainingTime -= Time.deltaTime;
 			yield return null;
 		}
 		// When the countdown ends the replay can no longer be requested.

@@ -2,10 +2,11 @@ using System.Collections.Generic;
 using System.Linq;
 using Amplitude;
 using Amplitude.Unity.Simulation;
+using UnityEngine;
 
 /// <summary>
-/// An empire of the game: its index in the game's empire array, its name and faction, and its
-/// agencies. Its simulation object holds its properties; its colonies and populations are its
+/// An empire of the game: its index in the game's empire array, its name, colour and faction, and
+/// its agencies. Its simulation object holds its properties; its colonies and populations are its
 /// children there.
 /// </summary>
 public class Empire : SimulationObjectWrapper, IGameEntity, IEntityActionInitiator {
@@ -21,6 +22,8 @@ public class Empire : SimulationObjectWrapper, IGameEntity, IEntityActionInitiat
 	public StaticString Name { get; private set; }
 
 	public Faction Faction { get; set; }
+
+	public Color Color { get; set; }
 
 	public GameEntityGUID GUID { get; internal set; }
 

@@ -1,11 +1,12 @@
 using Amplitude;
 
 /// <summary>
-/// The reasons why an entity action cannot be executed.
+/// The reasons why an entity action cannot be executed, or a battle has no advanced report.
 /// </summary>
 public static class FailureFlags {
 	public static readonly StaticString FleetNotInOrbit = "FleetNotInOrbit";
 	public static readonly StaticString EntityActionAlreadyInProgress = "EntityActionAlreadyInProgress";
 	public static readonly StaticString NotEnoughResources = "NotEnoughResources";
 	public static readonly StaticString NoChargedDestructionWeapon = "NoChargedDestructionWeapon";
+	public static readonly StaticString ContenderHasRetreated = "ContenderHasRetreated";
 }

@@ -9,7 +9,7 @@ using UnityEngine;
 /// A fleet of an empire, at a star system.
 /// Its ships are its children in the simulation, which give it its powers; it is docked at a node,
 /// whence it leaves for another, and it initiates fleet actions. A guard of another empire may
-/// intercept it.
+/// intercept it. A fleet that loses its last ship is gone.
 /// </summary>
 public class Fleet : SimulationObjectWrapper, IEntityActionInitiator {
 	private readonly List<Ship> ships = new List<Ship>();
@@ -80,6 +80,18 @@ public class Fleet : SimulationObjectWrapper, IEntityActionInitiator {
 		this.Refresh(false);
 		if (this.CompositionChanged != null) {
 			this.CompositionChanged(this, EventArgs.Empty);
+		}
+	}
+
+	public void RemoveShip(Ship ship) {
+		this.ships.Remove(ship);
+		this.RemoveChild(ship);
+		this.Refresh(false);
+		if (this.CompositionChanged != null) {
+			this.CompositionChanged(this, EventArgs.Empty);
+		}
+		if (this.IsEmpty) {
+			this.Empire.GetAgency<DepartmentOfDefense>().RemoveFleet(this);
 		}
 	}
 

@@ -6,7 +6,8 @@ using UnityEngine;
 
 /// <summary>
 /// The GUI's shortcuts to its services, the player's empire and controller, the GUI elements and
-/// their images, the localizer, and its log category.
+/// their images and colours, the localizer, the failures as the GUI tells of them, and its log
+/// category.
 /// </summary>
 public static class Gui {
 	public static IGuiWrapperProviderService GuiWrapperProviderService {
@@ -28,6 +29,10 @@ public static class Gui {
 		}
 	}
 
+	public static GuiEmpire PlayerGuiEmpire {
+		get { return Gui.GuiWrapperProviderService.GetGuiEmpire(Gui.PlayerEmpire); }
+	}
+
 	public static PlayerController GetActivePlayerController() {
 		IPlayerControllerRepositoryService playerControllerRepositoryService = Services.GetService<IPlayerControllerRepositoryService>();
 		return playerControllerRepositoryService != null ? playerControllerRepositoryService.ActivePlayerController : null;
@@ -43,14 +48,58 @@ public static class Gui {
 		return guiElement != null ? guiElement.Description : (string)guiElementName;
 	}
 
+	public static string GetTitle(StaticString guiElementName) {
+		GuiElement guiElement = Gui.GetGuiElement(guiElementName);
+		return guiElement != null ? guiElement.Title : (string)guiElementName;
+	}
+
+	public static string GetLocalizedTitle(StaticString guiElementName) {
+		return Gui.Localize(Gui.GetTitle(guiElementName));
+	}
+
+	public static string GetLocalizedDescription(StaticString guiElementName) {
+		return Gui.Localize(Gui.GetDescription(guiElementName));
+	}
+
+	public static ExtendedGuiElement GetExtendedGuiElement(StaticString guiElementName) {
+		return Gui.GetGuiElement(guiElementName) as ExtendedGuiElement;
+	}
+
+	/// <summary>The colour of the GUI element of the name; white when there is none (logged if asked).</summary>
+	public static Color GetColor(StaticString guiElementName, bool logIfMissing) {
+		ExtendedGuiElement guiElement = Gui.GetExtendedGuiElement(guiElementName);
+		if (guiElement == null && logIfMissing) {
+			Gui.LogWarning("No colour is named '{0}'.", guiElementName);
+		}
+		return guiElement != null ? guiElement.Color : Color.white;
+	}
+
 	/// <summary>The art of the GUI is not in this code: every image is a blank placeholder.</summary>
-	public static Texture2D GetTexture(GuiElement guiElement, StaticString size, string suffix) {
+	public static Texture2D GetTexture(GuiElement guiElement, StaticString size, string suffix = null) {
 		return Texture2D.whiteTexture;
+	}
+
+	public static Texture2D GetTexture(StaticString guiElementName, StaticString size, Texture2D defaultTexture = null) {
+		return Gui.GetTexture(Gui.GetGuiElement(guiElementName), size);
+	}
+
+	/// <summary>There is no audio: no sound is played.</summary>
+	public static void PlaySound(uint soundId) {
 	}
 
 	/// <summary>There are no localization tables: the localizer gives back the key it is given.</summary>
 	public static string Localize(string key) {
 		return key;
+	}
+
+	/// <summary>Without tables, the key is followed by its arguments.</summary>
+	public static string Localize(string key, params object[] arguments) {
+		return key + ": " + string.Join(", ", arguments);
+	}
+
+	/// <summary>The description, then that of the failure.</summary>
+	public static string FormatFailure(string description, StaticString failureFlag, object context, object target, object value, Gui.Rounding rounding) {
+		return Gui.Localize(description) + "\n" + Gui.GetLocalizedDescription("Failure" + failureFlag);
 	}
 
 	public static string ColorizeText(string text, string color) {
@@ -69,7 +118,12 @@ public static class Gui {
 		Diagnostics.LogWarning("[Gui] " + format, args);
 	}
 
+	public enum Rounding {
+		None,
+	}
+
 	public static class ImageSize {
+		public static readonly StaticString Small = "Small";
 		public static readonly StaticString Medium = "Medium";
 		public static readonly StaticString Mood = "Mood";
 	}

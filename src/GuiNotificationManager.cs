@@ -17,6 +17,8 @@ public class GuiNotificationManager : Manager, IGuiNotificationService {
 	private readonly Dictionary<Type, Func<GameEvent, GuiNotification>> notificationFactories = new Dictionary<Type, Func<GameEvent, GuiNotification>> {
 		{ typeof(EventNewDownloadableContent), raisedEvent => new NotificationNewDownloadableContent((EventNewDownloadableContent)raisedEvent) },
 		{ typeof(EventNewUnlockedContent), raisedEvent => new NotificationNewUnlockedContent((EventNewUnlockedContent)raisedEvent) },
+		{ typeof(EventBattleSetup), raisedEvent => new NotificationBattleSetup((EventBattleSetup)raisedEvent) },
+		{ typeof(EventBattleReport), raisedEvent => new NotificationBattleReport((EventBattleReport)raisedEvent) },
 	};
 	private IEventService eventService;
 

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using Amplitude.Unity.Framework;
 
 /// <summary>
-/// The application's provider of GUI wrappers: it keeps the end-game summaries that the GUI lists.
+/// The application's provider of GUI wrappers: it keeps the end-game summaries that the GUI lists,
+/// and wraps battle plans and empires.
 /// </summary>
 public class GuiWrapperProvider : Manager, IGuiWrapperProviderService {
 	private readonly List<EndGameSummary> guiEndGameSummaries = new List<EndGameSummary>();
@@ -23,6 +24,18 @@ public class GuiWrapperProvider : Manager, IGuiWrapperProviderService {
 
 	public void RemoveGuiEndGameSummary(EndGameSummary endGameSummary) {
 		this.guiEndGameSummaries.Remove(endGameSummary);
+	}
+
+	public GuiBattlePlayCard GetGuiBattlePlayCard(EncounterPlayDefinition encounterPlayDefinition) {
+		return new GuiBattlePlayCard(encounterPlayDefinition);
+	}
+
+	public GuiBattlePlayCard GetGuiBattlePlayCard(Amplitude.StaticString encounterPlayDefinitionName) {
+		return new GuiBattlePlayCard(Databases.GetDatabase<EncounterPlayDefinition>().GetValue(encounterPlayDefinitionName));
+	}
+
+	public GuiEmpire GetGuiEmpire(Empire empire) {
+		return new GuiEmpire(empire);
 	}
 
 	protected override void Releasing() {

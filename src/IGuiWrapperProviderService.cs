@@ -5,4 +5,10 @@ public interface IGuiWrapperProviderService {
 	void AddGuiEndGameSummary(EndGameSummary endGameSummary);
 
 	void RemoveGuiEndGameSummary(EndGameSummary endGameSummary);
+
+	GuiBattlePlayCard GetGuiBattlePlayCard(EncounterPlayDefinition encounterPlayDefinition);
+
+	GuiBattlePlayCard GetGuiBattlePlayCard(Amplitude.StaticString encounterPlayDefinitionName);
+
+	GuiEmpire GetGuiEmpire(Empire empire);
 }

@@ -1,16 +1,26 @@
+using System.Linq;
 using Amplitude;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Simulation;
 
 /// <summary>
 /// A ship of a fleet, of a design: the simulation descriptor named after its design gives its
-/// movement, its powers and its weapons. It spends movement and pays costs from its empire's
-/// stock; its planet destruction weapon charges for a number of turns from the turn its charge
-/// restarted.
+/// movement, its powers and its weapons, and so do the modules of its design, in its one section.
+/// It spends movement and pays costs from its empire's stock; its planet destruction weapon
+/// charges for a number of turns from the turn its charge restarted. Its health is its maximum
+/// less the damage that it took.
 /// </summary>
 public class Ship : SimulationObjectWrapper, IGameEntity, ICostResolutionContext {
 	public Ship(GameEntityGUID guid, StaticString designName) : base("Ship#" + guid) {
 		this.GUID = guid;
+		this.DesignName = designName;
+		ShipSection section = new ShipSection();
+		foreach (StaticString moduleName in Services.GetService<IShipDesignRepositoryService>().GetValues().First(shipDesign => shipDesign.Name == designName).ModuleNames) {
+			Module module = new Module(moduleName);
+			section.Modules.Add(module);
+			this.AddChild(module);
+		}
+		this.Sections = new ShipSection[] { section };
 		SimulationDescriptor design;
 		if (Databases.GetDatabase<SimulationDescriptor>().TryGetValue(designName, out design)) {
 			this.AddDescriptor(design, false);
@@ -21,6 +31,22 @@ public class Ship : SimulationObjectWrapper, IGameEntity, ICostResolutionContext
 	public GameEntityGUID GUID { get; private set; }
 
 	public Fleet Fleet { get; internal set; }
+
+	public StaticString DesignName { get; private set; }
+
+	public ShipSection[] Sections { get; private set; }
+
+	public float MaximumHealth {
+		get { return this.GetPropertyValue(SimulationProperties.Ship.MaximumHealth); }
+	}
+
+	public float Health {
+		get { return System.Math.Max(0f, this.MaximumHealth - this.GetPropertyValue(SimulationProperties.Ship.Damage)); }
+	}
+
+	public bool CanBeCapturedAfterEncounter {
+		get { return this.GetPropertyValue(SimulationProperties.Ship.CanBeCapturedAfterEncounter) > 0f; }
+	}
 
 	public float SpentMovement {
 		get { return this.GetPropertyValue(SimulationProperties.Ship.SpentMovement); }

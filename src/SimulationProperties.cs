@@ -11,6 +11,7 @@ public static class SimulationProperties {
 		public static readonly StaticString RebellionTriggerValue = "RebellionTriggerValue";
 		public static readonly StaticString TradingRouteBlockadePowerMultiplier = "TradingRouteBlockadePowerMultiplier";
 		public static readonly StaticString ProbeBaseLifetime = "ProbeBaseLifetime";
+		public static readonly StaticString GameSpeedMultiplier = "GameSpeedMultiplier";
 	}
 
 	public static class Fleet {
@@ -24,6 +25,23 @@ public static class SimulationProperties {
 		public static readonly StaticString PlanetDestructionWeapons = "PlanetDestructionWeapons";
 		public static readonly StaticString DestructionChargeDuration = "DestructionChargeDuration";
 		public static readonly StaticString DestructionChargeStartTurn = "DestructionChargeStartTurn";
+		public static readonly StaticString OffensiveMilitaryPower = "OffensiveMilitaryPower";
+		public static readonly StaticString DefensiveMilitaryPower = "DefensiveMilitaryPower";
+		public static readonly StaticString MaximumHealth = "MaximumHealth";
+		public static readonly StaticString Damage = "Damage";
+		public static readonly StaticString FighterUnitsCount = "FighterUnitsCount";
+		public static readonly StaticString Camouflage = "Camouflage";
+		public static readonly StaticString CanBeCapturedAfterEncounter = "CanBeCapturedAfterEncounter";
+
+		/// <summary>The ship's efficiency at the range (Long, Medium or Short).</summary>
+		public static StaticString RangeEfficiency(object range) {
+			return range + "RangeEfficiency";
+		}
+	}
+
+	public static class EncounterGroup {
+		public static readonly StaticString FightersWithOffensiveStanceRatio = "FightersWithOffensiveStanceRatio";
+		public static readonly StaticString FightersWithDefensiveStanceRatio = "FightersWithDefensiveStanceRatio";
 	}
 
 	public static class StarSystem {

@@ -6,6 +6,7 @@
 // posts, as a turn begins, the orders that the scenario gives the empires for that turn: the
 // decisions of the other players and the AI. It places the star systems, makes the galaxy, the
 // empires, their fleets and ships entities of the game, and gives the empires their trading routes.
+// An empire's colour and a ship design's modules come from the scenario too.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -69,7 +70,9 @@ public class GameServer {
 				((IPlayerControllerRepositoryControl)playerControllerRepositoryService).SetActivePlayerController(playerController);
 			}
 			foreach (XElement shipDesign in element.Elements("ShipDesign")) {
-				Services.GetService<IShipDesignRepositoryService>().Register(new ShipDesign((string)shipDesign.Attribute("Name")));
+				ShipDesign design = new ShipDesign((string)shipDesign.Attribute("Name"));
+				design.ModuleNames.AddRange(shipDesign.Elements("Module").Select(module => (StaticString)(string)module.Attribute("Name")));
+				Services.GetService<IShipDesignRepositoryService>().Register(design);
 			}
 			empire.GetAgency<DepartmentOfForeignAffairs>().CreateDiplomaticRelations(game.Empires);
 		}
@@ -156,6 +159,8 @@ public class GameServer {
 				return new OrderColonizeStarSystem(empireIndex, this.FindStarSystem(game.Galaxy, (string)element.Attribute("StarSystem")));
 			case "OrderEntityAction":
 				return this.CreateOrderEntityAction(element, game, empireIndex);
+			case "OrderMoveFleet":
+				return new OrderMoveFleet(empireIndex, this.FindFleet(game, empireIndex, element), this.FindStarSystem(game.Galaxy, (string)element.Attribute("StarSystem")));
 			default:
 				throw new InvalidOperationException(string.Format("The scenario schedules an unknown order '{0}'.", element.Attribute("Type")));
 		}
@@ -166,7 +171,7 @@ public class GameServer {
 	/// scenario names, or toward its vector (x,y,z).
 	/// </summary>
 	private Order CreateOrderEntityAction(XElement element, Game game, int empireIndex) {
-		Fleet fleet = game.Empires[empireIndex].GetAgency<DepartmentOfDefense>().Fleets.First(candidate => (string)candidate.Name == (string)element.Attribute("Fleet"));
+		Fleet fleet = this.FindFleet(game, empireIndex, element);
 		EntityActionDefinition definition = EntityActionDefinition.GetEntityActionDefinition((string)element.Attribute("Definition"));
 		object target;
 		if (element.Attribute("StarSystem") != null) {
@@ -249,6 +254,7 @@ public class GameServer {
 	private Empire CreateEmpire(XElement element, int index, Galaxy galaxy) {
 		MajorEmpire empire = new MajorEmpire(index, (string)element.Attribute("Name"));
 		empire.Faction = Databases.GetDatabase<Faction>().GetValue((string)element.Attribute("Faction"));
+		empire.Color = ExtendedGuiElement.ParseColor((string)element.Attribute("Color"));
 		foreach (XElement property in element.Elements("Property")) {
 			empire.SetPropertyBaseValue((string)property.Attribute("Name"), (float)property.Attribute("Value"));
 		}
@@ -281,6 +287,10 @@ public class GameServer {
 			departmentOfTheInterior.Register(new SpaceRoots(Services.GetService<IGameEntityRepositoryService>().GenerateGUID(), empire, this.FindStarSystem(galaxy, (string)spaceRoots.Attribute("StarSystem"))));
 		}
 		empire.Refresh(false);
+	}
+
+	private Fleet FindFleet(Game game, int empireIndex, XElement element) {
+		return game.Empires[empireIndex].GetAgency<DepartmentOfDefense>().Fleets.First(candidate => (string)candidate.Name == (string)element.Attribute("Fleet"));
 	}
 
 	private StarSystemNode FindStarSystem(Galaxy galaxy, string name) {

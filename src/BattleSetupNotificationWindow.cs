@@ -1,0 +1,16 @@
+using Amplitude;
+
+/// <summary>
+/// The window of a battle set up for the player's fleets: it tells of the battle and opens the plan
+/// window for it. The choice to watch space battles is kept in the application's registry.
+/// </summary>
+public class BattleSetupNotificationWindow : NotificationWindow {
+	public static readonly StaticString WatchSpaceBattleToggleRegistryPath = "Settings/Game/WatchSpaceBattle";
+
+	protected override void OnBeginShow(bool instant) {
+		base.OnBeginShow(instant);
+		AdvancedEncounterPlayModalWindow window = Gui.GuiService.GetWindow<AdvancedEncounterPlayModalWindow>(true);
+		window.NotificationBattleSetup = (NotificationBattleSetup)this.GuiNotification;
+		Gui.GuiService.ShowWindow(window, false);
+	}
+}

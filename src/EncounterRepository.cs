@@ -1,0 +1,74 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using Amplitude.Unity.Event;
+using Amplitude.Unity.Framework;
+
+/// <summary>
+/// Holds the game's encounters. As the player's turn begins, the fleets of two empires at war that
+/// are at the same star system meet in an encounter, which each of the two empires is told of; as
+/// the turn ends, each encounter set up is fought, and each empire is told of its result. A
+/// finished encounter stays while its report is read, until the end of the next turn.
+/// </summary>
+public class EncounterRepository : GameAncillary, IEncounterRepositoryService, IGameStateUpdatable<GameClientState_Turn_Main>, IGameStateUpdatable<GameServerState_Turn_Finished> {
+	private readonly List<Encounter> encounters = new List<Encounter>();
+
+	public event EventHandler<EncounterRepositoryChangeEventArgs> EncounterRepositoryChange;
+
+	public override IEnumerator BindServices(IServiceContainer serviceContainer) {
+		yield return base.BindServices(serviceContainer);
+		serviceContainer.AddService<IEncounterRepositoryService>(this);
+	}
+
+	public override void UnbindServices(IServiceContainer serviceContainer) {
+		serviceContainer.RemoveService<IEncounterRepositoryService>();
+		base.UnbindServices(serviceContainer);
+	}
+
+	public bool TryGetValue(GameEntityGUID guid, out Encounter encounter) {
+		encounter = this.encounters.FirstOrDefault(candidate => candidate.GUID == guid);
+		return encounter != null;
+	}
+
+	public void UpdateGameState(GameClientState_Turn_Main gameState) {
+		IDiplomaticWarRepositoryService warRepository = Services.GetService<IDiplomaticWarRepositoryService>();
+		foreach (StarSystemNode node in this.Game.Galaxy.Constellations.SelectMany(constellation => constellation.StarSystems)) {
+			IGrouping<Empire, Fleet>[] fleetsByEmpire = node.DockedEntities.Where(fleet => !fleet.IsEmpty).GroupBy(fleet => fleet.Empire).ToArray();
+			IGrouping<Empire, Fleet>[] enemies = fleetsByEmpire.SelectMany(fleets => fleetsByEmpire.Where(others => fleets.Key.Index < others.Key.Index && warRepository.TryGetWarInstanceOpposingEmpires(fleets.Key, others.Key, out _)).Select(others => new[] { fleets, others })).FirstOrDefault();
+			if (enemies != null && !this.encounters.Any(encounter => encounter.StarSystemNode == node && encounter.State == EncounterState.Setup)) {
+				Encounter encounter = new Encounter(Services.GetService<IGameEntityRepositoryService>().GenerateGUID(), node, enemies);
+				this.encounters.Add(encounter);
+				this.OnEncounterRepositoryChange(CollectionChangeAction.Add, encounter);
+				foreach (EncounterGroup group in encounter.Groups) {
+					Services.GetService<IEventService>().Notify(new EventBattleSetup(group.Leader.Empire, encounter));
+				}
+			}
+		}
+	}
+
+	public void UpdateGameState(GameServerState_Turn_Finished gameState) {
+		foreach (Encounter encounter in this.encounters.Where(encounter => encounter.State == EncounterState.Finished).ToArray()) {
+			this.encounters.Remove(encounter);
+			this.OnEncounterRepositoryChange(CollectionChangeAction.Remove, encounter);
+		}
+		foreach (Encounter encounter in this.encounters) {
+			encounter.Resolve();
+			foreach (EncounterGroup group in encounter.Groups) {
+				Services.GetService<IEventService>().Notify(new EventBattleReport(group.Leader.Empire, encounter));
+			}
+		}
+	}
+
+	protected override void Releasing() {
+		this.encounters.Clear();
+		base.Releasing();
+	}
+
+	private void OnEncounterRepositoryChange(CollectionChangeAction action, Encounter encounter) {
+		if (this.EncounterRepositoryChange != null) {
+			this.EncounterRepositoryChange(this, new EncounterRepositoryChangeEventArgs(action, encounter));
+		}
+	}
+}

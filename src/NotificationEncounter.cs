@@ -1,0 +1,26 @@
+using Amplitude.Unity.Framework;
+
+/// <summary>
+/// A notification of an encounter of the player's: its groups, the player's on the left, and the
+/// encounter while the repository holds it.
+/// </summary>
+public abstract class NotificationEncounter : GuiNotification {
+	protected NotificationEncounter(EventEncounter raisedEvent) : base(raisedEvent.Empire) {
+		this.Encounter = raisedEvent.Encounter;
+		this.LeftEmpireGroupIndex = this.Encounter.Groups[0].Leader.Empire == raisedEvent.Empire ? 0 : 1;
+		this.RightEmpireGroupIndex = 1 - this.LeftEmpireGroupIndex;
+	}
+
+	public Encounter Encounter { get; private set; }
+
+	public int LeftEmpireGroupIndex { get; private set; }
+
+	public int RightEmpireGroupIndex { get; private set; }
+
+	/// <summary>The encounter, or null once the repository no longer holds it.</summary>
+	public Encounter GetEncounter() {
+		IEncounterRepositoryService encounterRepositoryService = Services.GetService<IEncounterRepositoryService>();
+		Encounter encounter;
+		return encounterRepositoryService != null && encounterRepositoryService.TryGetValue(this.Encounter.GUID, out encounter) ? encounter : null;
+	}
+}
