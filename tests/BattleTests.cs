@@ -1,0 +1,104 @@
+using System.IO;
+using System.Linq;
+using Amplitude.Unity.Framework;
+using Amplitude.Unity.Gui;
+using Xunit;
+
+public class BattleTests {
+	/// <summary>Plays until the turn has begun, and the player can end it.</summary>
+	private static void PlayTurn(Game game, int turn) {
+		TestSetup.PlayUntil(() => game.Turn == turn && Services.GetService<IEndTurnService>().CanEndTurn());
+	}
+
+	private static T Window<T>() where T : GuiWindow {
+		return Services.GetService<IGuiService>().GetWindow<T>(false);
+	}
+
+	/// <summary>The player's click on the plan's card of the plan window.</summary>
+	private static void ClickPlay(AdvancedEncounterPlayModalWindow window, string playName) {
+		window.PlayerPlaySelectionTable.Children.Select(card => card.GetComponent<BattlePlayCard>()).First(card => card.GuiBattlePlaySlot.GuiCard.Name == playName).SendMessage("OnClickCb", null);
+	}
+
+	[Fact]
+	public void FleetsAtWarMeetingAtANodeOpenThePlanWindowWithEachSidesPower() {
+		Game game = TestSetup.StartGame(2);
+		BattleTests.PlayTurn(game, 1);
+
+		// The war began, and the Sophons' raiders came to Deneb, where the home guard is.
+		AdvancedEncounterPlayModalWindow window = BattleTests.Window<AdvancedEncounterPlayModalWindow>();
+		Assert.True(window.Visible);
+		Assert.Equal("Deneb", window.Encounter.StarSystemNode.LocalizedName);
+		Assert.Same(game.Empires[0], window.PlayerEncounterGroup.Leader.Empire);
+		Assert.Equal("Raiders", (string)window.EnemyEncounterGroup.Leader.Fleet.Name);
+		// Two scouts (a laser of 10 and a deflector of 10 each) against a corvette (12 and 6).
+		Assert.Equal("Home Guard (2 ship(s)), military power 40", window.PlayerBattleGroupInfoPanel.FleetsLabel.Text);
+		Assert.Equal("Raiders (1 ship(s)), military power 18", window.EnemyBattleGroupInfoPanel.FleetsLabel.Text);
+		Assert.Equal(360f * 40f / 58f - 1f, window.BattlePowerGauge.LeftPowerGauge.MaxAngle, 3);
+		Assert.Equal(360f * 18f / 58f - 1f, window.BattlePowerGauge.RightPowerGauge.MaxAngle, 3);
+		// The player chooses among the three plans; the enemy, which chose none, takes the first.
+		Assert.Equal(new[] { "PlayAssault", "PlayShield", "PlayBarrage" }, window.PlayerPlaySelectionTable.Children.Select(card => (string)card.GetComponent<BattlePlayCard>().GuiBattlePlaySlot.GuiCard.Name));
+		Assert.Null(window.PlayerEncounterGroup.Setup.PlayDefinition);
+		Assert.Equal("PlayAssault", (string)window.EnemyEncounterGroup.Setup.PlayDefinition.Name);
+		TestSetup.EndGame();
+	}
+
+	[Fact]
+	public void ChoosingAPlanAndResolvingShowsTheReportWithTheResultTheEncounterComputed() {
+		Game game = TestSetup.StartGame(3);
+		BattleTests.PlayTurn(game, 1);
+		AdvancedEncounterPlayModalWindow window = BattleTests.Window<AdvancedEncounterPlayModalWindow>();
+		Encounter encounter = window.Encounter;
+		BattleTests.ClickPlay(window, "PlayBarrage");
+		Assert.Equal("PlayBarrage", (string)window.SelectedPlayerPlayDefinition.Name);
+		window.SendMessage("OnStartBattleCb", null);
+		Assert.False(window.Visible);
+
+		// The barrage (25) strikes the corvette's 3 defense; the enemy's assault, which counters it
+		// (12 * 1.5 * 1.5), strikes the home guard's 20: the corvette keeps 3 of its 25 health.
+		BattleTests.PlayTurn(game, 2);
+		BattleReportNotificationWindow report = BattleTests.Window<BattleReportNotificationWindow>();
+		Assert.True(report.Visible);
+		Assert.Equal(EncounterState.Finished, encounter.State);
+		Assert.Equal(7f, encounter.Groups[0].DamageReceived);
+		Assert.Equal("Victory", report.BattleTitle.Text);
+		Assert.Equal("PlayBarrage", (string)report.PlayerBattlePlayCard.GuiBattlePlaySlot.GuiCard.Name);
+		Assert.Equal("0 of 1 ship(s) destroyed, 22 damage taken", report.RightBattleGroupReportPanel.LossesLabel.Text);
+		report.SendMessage("OnDismissCb", null);
+
+		// The raiders met the home guard again; the shield wall counters their assault.
+		Assert.NotSame(encounter, window.Encounter);
+		BattleTests.ClickPlay(window, "PlayShield");
+		window.SendMessage("OnStartBattleCb", null);
+		BattleTests.PlayTurn(game, 3);
+		Assert.Equal("1 of 1 ship(s) destroyed, 3 damage taken", report.RightBattleGroupReportPanel.LossesLabel.Text);
+		Assert.DoesNotContain(game.Empires[1].GetAgency<DepartmentOfDefense>().Fleets, fleet => (string)fleet.Name == "Raiders");
+		// The player played the shield wall in one of its two battles against the Sophons.
+		Assert.Equal("%AdvancedPlayPlayerAgainstEmpireSelectionRateTitle: 50%, 50%", report.PlayerBattlePlayCard.Tooltip.Content);
+		TestSetup.EndGame();
+	}
+
+	[Fact]
+	public void EitherWindowShownWithoutAnEncounterHidesItselfAndLogs() {
+		Game game = TestSetup.StartGame(3);
+		BattleTests.PlayTurn(game, 3);
+		// The battle of turn 1 is over since the end of turn 2.
+		IGuiNotificationService notifications = Services.GetService<IGuiNotificationService>();
+		NotificationBattleSetup setup = notifications.PlayerEmpireNotifications.OfType<NotificationBattleSetup>().Single();
+		NotificationBattleReport battleReport = notifications.PlayerEmpireNotifications.OfType<NotificationBattleReport>().Single();
+		Assert.Null(battleReport.GetEncounter());
+		BattleReportNotificationWindow report = BattleTests.Window<BattleReportNotificationWindow>();
+		Services.GetService<IGuiService>().HideWindow(report, true);
+
+		TextWriter error = System.Console.Error;
+		StringWriter log = new StringWriter();
+		System.Console.SetError(log);
+		notifications.ToggleGuiNotification(setup, false);
+		notifications.ToggleGuiNotification(battleReport, false);
+		System.Console.SetError(error);
+		Assert.False(BattleTests.Window<AdvancedEncounterPlayModalWindow>().Visible);
+		Assert.False(report.Visible);
+		Assert.Contains("Trying to show a BattleSetupNotificationWindow without any encounter.", log.ToString());
+		Assert.Contains("Trying to show a BattleReportNotificationWindow without any encounter.", log.ToString());
+		TestSetup.EndGame();
+	}
+}
