@@ -19,14 +19,19 @@ public class DiplomaticWarRepository : ServiceGameAncillary<IDiplomaticWarReposi
 		}
 	}
 
+	public bool TryGetWarInstanceOpposingEmpires(Empire empire, Empire otherEmpire, out WarInstance warInstance) {
+		warInstance = this.wars.FirstOrDefault(candidate => candidate.Opposes(empire, otherEmpire));
+		return warInstance != null;
+	}
+
 	protected override void Releasing() {
 		this.wars.Clear();
 		base.Releasing();
 	}
 
 	private void DepartmentOfForeignAffairs_DiplomaticRelationStateChange(object sender, DiplomaticRelationStateChangeEventArgs e) {
-		Empire[] empires = new Empire[] { e.Empire, e.EmpireWithWhichTheStatusChange };
-		WarInstance war = this.wars.FirstOrDefault(candidate => empires.Contains(candidate.AttackerGroup[0].Empire) && empires.Contains(candidate.DefenderGroup[0].Empire));
+		WarInstance war;
+		this.TryGetWarInstanceOpposingEmpires(e.Empire, e.EmpireWithWhichTheStatusChange, out war);
 		bool atWar = e.State.HasAbility(DiplomaticAbilityDefinition.Names.War);
 		if (atWar == (war != null)) {
 			return;

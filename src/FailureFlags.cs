@@ -1,7 +1,8 @@
 using Amplitude;
 
 /// <summary>
-/// The reasons why an entity action, or what the cursor would do, cannot be done.
+/// The reasons why an entity action, or what the cursor would do, cannot be done, or a battle has
+/// no advanced report.
 /// </summary>
 public static class FailureFlags {
 	public static readonly StaticString FleetNotInOrbit = "FleetNotInOrbit";
@@ -9,4 +10,5 @@ public static class FailureFlags {
 	public static readonly StaticString NotEnoughResources = "NotEnoughResources";
 	public static readonly StaticString NoChargedDestructionWeapon = "NoChargedDestructionWeapon";
 	public static readonly StaticString TimeBubbleCannotBePlacedBecauseContextualDiplomacy = "TimeBubbleCannotBePlacedBecauseContextualDiplomacy";
+	public static readonly StaticString ContenderHasRetreated = "ContenderHasRetreated";
 }

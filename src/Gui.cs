@@ -7,7 +7,8 @@ using UnityEngine;
 
 /// <summary>
 /// The GUI's shortcuts to its services, the player's empire and controller, the GUI elements and
-/// their images, the localizer, and its log category.
+/// their images and colours, the localizer, the failures as the GUI tells of them, and its log
+/// category.
 /// </summary>
 public static class Gui {
 	public static IGuiWrapperProviderService GuiWrapperProviderService {
@@ -27,6 +28,10 @@ public static class Gui {
 			PlayerController playerController = Gui.GetActivePlayerController();
 			return playerController != null ? playerController.Empire : null;
 		}
+	}
+
+	public static GuiEmpire PlayerGuiEmpire {
+		get { return Gui.GuiWrapperProviderService.GetGuiEmpire(Gui.PlayerEmpire); }
 	}
 
 	public static PlayerController GetActivePlayerController() {
@@ -53,18 +58,34 @@ public static class Gui {
 		return guiElement != null ? guiElement.Description : (string)guiElementName;
 	}
 
+	public static string GetLocalizedDescription(StaticString guiElementName) {
+		return Gui.Localize(Gui.GetDescription(guiElementName));
+	}
+
+	public static ExtendedGuiElement GetExtendedGuiElement(StaticString guiElementName) {
+		return Gui.GetGuiElement(guiElementName) as ExtendedGuiElement;
+	}
+
+	/// <summary>The colour of the GUI element of the name; white when there is none (logged if asked).</summary>
+	public static Color GetColor(StaticString guiElementName, bool logIfMissing) {
+		ExtendedGuiElement guiElement = Gui.GetExtendedGuiElement(guiElementName);
+		if (guiElement == null && logIfMissing) {
+			Gui.LogWarning("No colour is named '{0}'.", guiElementName);
+		}
+		return guiElement != null ? guiElement.Color : Color.white;
+	}
+
 	/// <summary>The art of the GUI is not in this code: every image is a blank placeholder.</summary>
-	public static Texture2D GetTexture(GuiElement guiElement, StaticString size, string suffix) {
+	public static Texture2D GetTexture(GuiElement guiElement, StaticString size, string suffix = null) {
 		return Texture2D.whiteTexture;
 	}
 
-	public static Texture2D GetTexture(StaticString guiElementName, StaticString size) {
-		return Gui.GetTexture(Gui.GetGuiElement(guiElementName), size, null);
+	public static Texture2D GetTexture(StaticString guiElementName, StaticString size, Texture2D defaultTexture = null) {
+		return Gui.GetTexture(Gui.GetGuiElement(guiElementName), size);
 	}
 
-	/// <summary>The colour of a thing of the game is art too: the blank placeholder's white.</summary>
-	public static Color GetColor(StaticString guiElementName, bool alternative) {
-		return Color.white;
+	/// <summary>There is no audio: no sound is played.</summary>
+	public static void PlaySound(uint soundId) {
 	}
 
 	/// <summary>There are no localization tables: the localizer gives back the key it is given.</summary>
@@ -72,9 +93,17 @@ public static class Gui {
 		return key;
 	}
 
-	/// <summary>The key, with its arguments put in the places that it numbers.</summary>
-	public static string Localize(string key, params object[] args) {
-		return string.Format(key, args);
+	/// <summary>
+	/// Without tables, a key that numbers the places of its arguments takes them there; any other
+	/// is followed by its arguments.
+	/// </summary>
+	public static string Localize(string key, params object[] arguments) {
+		return key.Contains("{0}") ? string.Format(key, arguments) : key + ": " + string.Join(", ", arguments);
+	}
+
+	/// <summary>The description, then that of the failure.</summary>
+	public static string FormatFailure(string description, StaticString failureFlag, object context, object target, object value, Gui.Rounding rounding) {
+		return Gui.Localize(description) + "\n" + Gui.GetLocalizedDescription("Failure" + failureFlag);
 	}
 
 	/// <summary>What the player holds over the galaxy view, such as a tool's cursor; none by default.</summary>
@@ -115,6 +144,7 @@ public static class Gui {
 	}
 
 	public static class ImageSize {
+		public static readonly StaticString Small = "Small";
 		public static readonly StaticString Medium = "Medium";
 		public static readonly StaticString Mood = "Mood";
 	}

@@ -1,7 +1,10 @@
 using Amplitude;
+using Amplitude.Unity.Framework;
+using UnityEngine;
 
 /// <summary>
-/// What the GUI shows of an empire: the name of its leader, which its own player reads as "you".
+/// What the GUI shows of an empire: its colour, its image, the name of its leader, which its own
+/// player reads as "you", and the war exhaust trend of its war with another empire.
 /// </summary>
 public class GuiEmpire {
 	public GuiEmpire(Empire empire) {
@@ -9,6 +12,23 @@ public class GuiEmpire {
 	}
 
 	public Empire Empire { get; private set; }
+
+	public Color Color {
+		get { return this.Empire.Color; }
+	}
+
+	public Texture2D GetImageTexture(StaticString size, Empire viewingEmpire) {
+		return Gui.GetTexture(this.Empire.Faction.Name, size);
+	}
+
+	/// <summary>The trend, as a fraction a turn on the empire's side, of its war with the other; 0 at peace.</summary>
+	public float GetExhaustTrendWith(Empire otherEmpire) {
+		WarInstance warInstance;
+		if (!Services.GetService<IDiplomaticWarRepositoryService>().TryGetWarInstanceOpposingEmpires(this.Empire, otherEmpire, out warInstance)) {
+			return 0f;
+		}
+		return warInstance.GetRole(this.Empire) == WarGroup.Role.Attacker ? warInstance.ExhaustTrend : -warInstance.ExhaustTrend;
+	}
 
 	/// <summary>The leader's name as the entity of the empire shows it to the observer.</summary>
 	public string GetLeaderName(GameEntityGUID entityGUID, Empire observer, bool colorized, bool useYouTitle, bool shortName, string youTitle) {

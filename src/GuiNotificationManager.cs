@@ -20,6 +20,8 @@ public class GuiNotificationManager : Manager, IGuiNotificationService {
 		{ typeof(EventOutpostToColony), raisedEvent => new NotificationOutpostToColony((EventOutpostToColony)raisedEvent) },
 		{ typeof(EventQuestBegun), raisedEvent => ((EventQuestBegun)raisedEvent).Quest.QuestDefinition.Category == QuestDefinition.CategoryNarrativeEvent ? new NotificationNarrativeEventBegun((EventQuestBegun)raisedEvent) : null },
 		{ typeof(EventQuestCompleted), raisedEvent => ((EventQuestCompleted)raisedEvent).Quest.QuestDefinition.Category == QuestDefinition.CategoryNarrativeEvent ? new NotificationNarrativeEventCompleted((EventQuestCompleted)raisedEvent) : null },
+		{ typeof(EventBattleSetup), raisedEvent => new NotificationBattleSetup((EventBattleSetup)raisedEvent) },
+		{ typeof(EventBattleReport), raisedEvent => new NotificationBattleReport((EventBattleReport)raisedEvent) },
 	};
 	private IEventService eventService;
 

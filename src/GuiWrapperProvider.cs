@@ -5,7 +5,7 @@ using Amplitude.Unity.Framework;
 
 /// <summary>
 /// The application's provider of GUI wrappers: it keeps the end-game summaries that the GUI lists,
-/// and wraps the empires and populations that the GUI shows.
+/// and wraps the empires, populations and battle plans that the GUI shows.
 /// </summary>
 public class GuiWrapperProvider : Manager, IGuiWrapperProviderService {
 	private readonly List<EndGameSummary> guiEndGameSummaries = new List<EndGameSummary>();
@@ -25,6 +25,14 @@ public class GuiWrapperProvider : Manager, IGuiWrapperProviderService {
 
 	public void RemoveGuiEndGameSummary(EndGameSummary endGameSummary) {
 		this.guiEndGameSummaries.Remove(endGameSummary);
+	}
+
+	public GuiBattlePlayCard GetGuiBattlePlayCard(EncounterPlayDefinition encounterPlayDefinition) {
+		return new GuiBattlePlayCard(encounterPlayDefinition);
+	}
+
+	public GuiBattlePlayCard GetGuiBattlePlayCard(Amplitude.StaticString encounterPlayDefinitionName) {
+		return new GuiBattlePlayCard(Databases.GetDatabase<EncounterPlayDefinition>().GetValue(encounterPlayDefinitionName));
 	}
 
 	public GuiEmpire GetGuiEmpire(Empire empire) {

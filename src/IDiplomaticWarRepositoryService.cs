@@ -6,4 +6,6 @@ using System.ComponentModel;
 /// </summary>
 public interface IDiplomaticWarRepositoryService {
 	event CollectionChangeEventHandler OnWarCollectionChange;
+
+	bool TryGetWarInstanceOpposingEmpires(Empire empire, Empire otherEmpire, out WarInstance warInstance);
 }

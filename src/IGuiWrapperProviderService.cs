@@ -11,4 +11,8 @@ public interface IGuiWrapperProviderService {
 	GuiEmpire GetGuiEmpire(Empire empire);
 
 	GuiPopulationDefinition GetGuiPopulationDefinition(StaticString populationName);
+
+	GuiBattlePlayCard GetGuiBattlePlayCard(EncounterPlayDefinition encounterPlayDefinition);
+
+	GuiBattlePlayCard GetGuiBattlePlayCard(Amplitude.StaticString encounterPlayDefinitionName);
 }

@@ -1,15 +1,20 @@
+using Amplitude;
+using Amplitude.Unity.Framework;
 using Amplitude.Unity.Simulation;
 
 /// <summary>
-/// A module of a ship's section, in its slot, of its definition.
+/// A module of a ship, in a slot of its section: the simulation descriptor of its name gives its own
+/// powers (such as a weapon's, and its kind), and what it adds to its ship; the module datatable may
+/// define it for the ship designs' slots.
 /// </summary>
 public class Module : SimulationObjectWrapper {
-	public Module(Slot slot, ModuleDefinition moduleDefinition) : base(moduleDefinition.Name) {
-		this.Slot = slot;
-		this.ModuleDefinition = moduleDefinition;
+	public Module(StaticString name) : base(name) {
+		this.AddDescriptor(Databases.GetDatabase<SimulationDescriptor>().GetValue(name), false);
+		IDatabase<ModuleDefinition> moduleDefinitions = Databases.GetDatabase<ModuleDefinition>(false);
+		this.ModuleDefinition = moduleDefinitions != null ? moduleDefinitions.GetValue(name) : null;
 	}
 
-	public Slot Slot { get; private set; }
+	public Slot Slot { get; set; }
 
 	public ModuleDefinition ModuleDefinition { get; private set; }
 }

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// A section of a ship, with the modules in its slots.
+/// A section of a ship, with the modules that it holds.
 /// </summary>
 public class ShipSection {
 	public ShipSection() {

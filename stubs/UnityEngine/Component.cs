@@ -19,5 +19,9 @@ namespace UnityEngine {
 			T[] components = this.gameObject.GetComponentsInChildren<T>();
 			return components.Length > 0 ? components[0] : default(T);
 		}
+
+		public void SendMessage(string methodName, object value) {
+			this.gameObject.SendMessage(methodName, value);
+		}
 	}
 }
