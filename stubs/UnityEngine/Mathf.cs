@@ -1,6 +1,14 @@
 // Stand-in for the engine's UnityEngine.Mathf: the float helpers that the game uses.
 namespace UnityEngine {
 	public static class Mathf {
+		public const float Deg2Rad = (float)(System.Math.PI / 180.0);
+
+		public const float Rad2Deg = (float)(180.0 / System.Math.PI);
+
+		public static float Cos(float radians) {
+			return (float)System.Math.Cos(radians);
+		}
+
 		public static float Clamp(float value, float min, float max) {
 			return value < min ? min : value > max ? max : value;
 		}

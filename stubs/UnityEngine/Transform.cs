@@ -1,5 +1,5 @@
-// Stand-in for the engine's UnityEngine.Transform: keeps the position and facing it is given, and
-// its place in the hierarchy of transforms.
+// Stand-in for the engine's UnityEngine.Transform: keeps the position, facing, rotation and scale it
+// is given, and its place in the hierarchy of transforms.
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -10,6 +10,10 @@ namespace UnityEngine {
 		public Vector3 position { get; set; }
 
 		public Vector3 forward { get; set; } = new Vector3(0f, 0f, 1f);
+
+		public Quaternion rotation { get; set; } = Quaternion.identity;
+
+		public Vector3 localScale { get; set; } = new Vector3(1f, 1f, 1f);
 
 		public Transform parent {
 			get { return this.parentTransform; }

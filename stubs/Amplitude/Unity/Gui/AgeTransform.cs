@@ -55,6 +55,12 @@ namespace Amplitude.Unity.Gui {
 		/// <summary>Whether the layout takes only the visible children.</summary>
 		public bool StrictVisibility { get; set; }
 
+		/// <summary>Whether its place is rounded to whole pixels (nothing is drawn).</summary>
+		public bool PixelPerfect { get; set; } = true;
+
+		/// <summary>Whether its modifiers were started and not reset since: a looping animation runs on.</summary>
+		public bool ModifiersRunning { get; private set; }
+
 		/// <summary>Whether it and every node above it are visible.</summary>
 		public bool VisibleInHierarchy {
 			get {
@@ -157,10 +163,24 @@ namespace Amplitude.Unity.Gui {
 
 		public void StartAllModifiers(bool forward, bool resetFirst) {
 			this.AgeFirstModifierSet.Play(forward);
+			this.ModifiersRunning = true;
 		}
 
 		public void ResetAllModifiers(bool toStart, bool recursive, bool applyValues) {
 			this.AgeFirstModifierSet.Play(!toStart);
+			this.ModifiersRunning = false;
+		}
+
+		/// <summary>Readies the node: its modifiers back at their start.</summary>
+		public void Init() {
+			this.ResetAllModifiers(true, true, false);
+		}
+
+		/// <summary>Places it on a circle about its parent's center, the angle (in degrees) from the top, clockwise unless asked otherwise.</summary>
+		public void SetPolarCoordinates(float angle, float radius, bool counterClockwise) {
+			float radians = angle * Mathf.Deg2Rad * (counterClockwise ? -1f : 1f);
+			this.X = radius * (float)System.Math.Sin(radians);
+			this.Y = -radius * Mathf.Cos(radians);
 		}
 	}
 }
