@@ -11,7 +11,7 @@ public class BattleFlotillaCard : BattleEntityCardExtended
     GalaxyEncounterFlotilla encounterFlotilla = this.GuiBattleCardHolder as GalaxyEncounterFlotilla;
     if (encounterFlotilla == null)
     {
-      Gui.LogError("The BattleShipCardSimple's GuiBattleCardHolder is not a GalaxyEncounterShip.");
+      Gui.LogError("The BattleFlotillaCard's GuiBattleCardHolder is not a GalaxyEncounterFlotilla.");
       return;
     }
     // The index is zero-based, so it is shifted to show 1-based flotilla numbers.

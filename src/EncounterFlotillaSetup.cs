@@ -11,6 +11,9 @@ public class EncounterFlotillaSetup {
 
 	public List<EncounterShipSetup> Ships { get; private set; }
 
+	/// <summary>Its place among its group's flotillas, from 0.</summary>
+	public int Index { get; internal set; }
+
 	public GuiShip.ShipEfficiencyRange Range { get; internal set; }
 
 	public bool IsFlotillaValid {

@@ -73,6 +73,7 @@ public class EncounterGroup : SimulationObjectWrapper {
 			float taken = System.Math.Min(damage, ship.Ship.Health);
 			ship.Ship.SetPropertyBaseValue(SimulationProperties.Ship.Damage, ship.Ship.GetPropertyBaseValue(SimulationProperties.Ship.Damage) + taken);
 			this.DamageReceived += taken;
+			ship.DamageReceived = taken;
 			damage -= taken;
 			if (ship.IsDestroyed) {
 				ship.Ship.Fleet.RemoveShip(ship.Ship);

@@ -14,7 +14,7 @@ public class EncounterGroupSetup {
 	public EncounterGroupSetup(IList<EncounterContender> contenders) {
 		this.contenders = contenders;
 		this.Ships = contenders.SelectMany(contender => contender.Fleet.Ships).Select(ship => new EncounterShipSetup(ship)).ToList();
-		this.FlotillaSetups = Enumerable.Range(0, 3).Select(index => new EncounterFlotillaSetup()).ToList();
+		this.FlotillaSetups = Enumerable.Range(0, 3).Select(index => new EncounterFlotillaSetup { Index = index }).ToList();
 		this.ReorganizeAllFlotillas(true);
 	}
 

@@ -14,6 +14,13 @@ public class EncounterShipSetup : IEncounterShipRequestedData {
 		get { return this.Ship.Health <= 0f; }
 	}
 
+	public StaticString RoleName {
+		get { return this.Ship.GetDescriptorNameFromType("ShipRole"); }
+	}
+
+	/// <summary>The damage that it took in the encounter.</summary>
+	public float DamageReceived { get; internal set; }
+
 	public float GetPropertyValue(StaticString propertyName) {
 		return this.Ship.GetPropertyValue(propertyName);
 	}

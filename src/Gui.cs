@@ -139,6 +139,15 @@ public static class Gui {
 		Diagnostics.LogWarning("[Gui] " + format, args);
 	}
 
+	public static void LogError(string format, params object[] args) {
+		Diagnostics.LogError("[Gui] " + format, args);
+	}
+
+	/// <summary>A symbol is art of the GUI's font: the text names it in brackets, with or without its options.</summary>
+	public static string GetSymbolString(StaticString symbolName, bool colorize = false, bool tooltip = false) {
+		return StaticString.IsNullOrEmpty(symbolName) ? string.Empty : "[" + symbolName + "]";
+	}
+
 	public enum Rounding {
 		None,
 	}

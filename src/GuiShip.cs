@@ -44,7 +44,7 @@ public class GuiShip {
 	}
 
 	/// <summary>Its design's title and its id; nothing is drawn, so the label takes it whole.</summary>
-	public string GetFullTitle(AgePrimitiveLabel label) {
+	public string GetFullTitle(AgePrimitiveLabel label, bool wordWrap = false) {
 		return Gui.GetLocalizedTitle(this.Name) + " #" + this.Ship.GUID;
 	}
 

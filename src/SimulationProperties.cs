@@ -34,11 +34,28 @@ public static class SimulationProperties {
 		public static readonly StaticString FighterUnitsCount = "FighterUnitsCount";
 		public static readonly StaticString Camouflage = "Camouflage";
 		public static readonly StaticString CanBeCapturedAfterEncounter = "CanBeCapturedAfterEncounter";
+		public static readonly StaticString Shield = "Shield";
+		public static readonly StaticString ShipManpowerStock = "ShipManpowerStock";
 
 		/// <summary>The ship's efficiency at the range (Long, Medium or Short).</summary>
 		public static StaticString RangeEfficiency(object range) {
 			return range + "RangeEfficiency";
 		}
+	}
+
+	/// <summary>What a ship dealt, took and sent during a battle.</summary>
+	public static class EncounterShip {
+		public static readonly StaticString DamageApplied = "DamageApplied";
+		public static readonly StaticString DamageAppliedAbsorbedByShield = "DamageAppliedAbsorbedByShield";
+		public static readonly StaticString DamageAppliedAbsorbedByHullPlating = "DamageAppliedAbsorbedByHullPlating";
+		public static readonly StaticString DamageReceived = "DamageReceived";
+		public static readonly StaticString DamageReceivedAbsorbedByShield = "DamageReceivedAbsorbedByShield";
+		public static readonly StaticString DamageReceivedAbsorbedByHullPlating = "DamageReceivedAbsorbedByHullPlating";
+		public static readonly StaticString TotalShotSent = "TotalShotSent";
+		public static readonly StaticString TotalHitSent = "TotalHitSent";
+		public static readonly StaticString TotalShotReceived = "TotalShotReceived";
+		public static readonly StaticString TotalHitReceived = "TotalHitReceived";
+		public static readonly StaticString ActiveBoardingPodCount = "ActiveBoardingPodCount";
 	}
 
 	public static class EncounterGroup {
