@@ -27,9 +27,11 @@ public static class Program {
 		application.Windows = args.Skip(2).ToArray();
 		GameObject camera = new GameObject("MainCamera");
 		camera.AddComponent<CameraPosShaderExport>();
+		camera.AddComponent<GalaxyViewCamera>();
 		camera.transform.position = new Vector3(0f, 120f, -80f);
 		int printedTurn = -1;
 		EngineLoop.Run(() => {
+			Program.WatchBattle(camera.transform);
 			IGameService gameService = Services.GetService<IGameService>();
 			Game game = gameService != null ? gameService.Game as Game : null;
 			IEndTurnService endTurnService = Services.GetService<IEndTurnService>();
@@ -73,6 +75,27 @@ public static class Program {
 			Console.WriteLine("  {0}: {1} turn(s), played by {2}, {3}", summary.Name, summary.TurnNb, summary.PlayerEmpire.Name, summary.GameInProgress ? "unfinished" : "won by " + summary.AchievedVictory.Name);
 		}
 		return 0;
+	}
+
+	private static int battleViewStep;
+
+	/// <summary>
+	/// While the player watches a battle, the camera comes from 400 away halfway closer to it each
+	/// frame, and prints each card as the cards saw the camera: the card that shows over each
+	/// flotilla and ship, if any.
+	/// </summary>
+	private static void WatchBattle(Transform camera) {
+		GalaxyEncounter battle = UnityEngine.Object.FindObjectsOfType<GalaxyEncounter>().FirstOrDefault(candidate => candidate.IsWatching);
+		if (battle == null || Program.battleViewStep > 7) {
+			return;
+		}
+		if (Program.battleViewStep > 0) {
+			IEnumerable<string> flotillas = battle.FlotillaCardControllers.Select(controller => controller.BattleEntityCardHolder + (controller.BattleFlotillaCard.AgeTransform.Visible ? ": flotilla card" : ": no card"));
+			IEnumerable<string> ships = battle.ShipCardProviders.Select(provider => provider.GuiBattleCardHolder + ": " + provider.BattleEntityCards.Where(card => card.AgeTransform.Visible).Select(card => card.GetType().Name).DefaultIfEmpty("no card").First());
+			BattleFighterDuelCard duel = battle.FighterDuelCardController != null ? battle.FighterDuelCardController.BattleFighterDuelCard : null;
+			Console.WriteLine("  Battle seen {0} away: {1}{2}", Vector3.Distance(camera.position, battle.transform.position), string.Join("; ", flotillas.Concat(ships)), duel != null ? "; fighter duel card of scale " + duel.transform.localScale.x : string.Empty);
+		}
+		camera.position = battle.transform.position + new Vector3(0f, 0.6f, -0.8f) * (400 >> Program.battleViewStep++);
 	}
 
 	/// <summary>

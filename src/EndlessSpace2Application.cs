@@ -45,6 +45,8 @@ public class EndlessSpace2Application : MonoBehaviour {
 		AtlasManager atlasManager = galaxyView.AddComponent<AtlasManager>();
 		yield return atlasManager.BindServices(game);
 		yield return atlasManager.Load();
+		GalaxyEntityFactory galaxyEntityFactory = galaxyView.AddComponent<GalaxyEntityFactory>();
+		yield return galaxyEntityFactory.BindServices(game);
 		IEndTurnService endTurnService = Services.GetService<IEndTurnService>();
 		for (int turn = 0; turn <= this.Turns; turn++) {
 			// The player plays a frame of each turn before ending it.
@@ -63,6 +65,7 @@ public class EndlessSpace2Application : MonoBehaviour {
 		new EndGameSummary(game);
 		atlasManager.Unload();
 		atlasManager.UnbindServices(game);
+		galaxyEntityFactory.UnbindServices(game);
 		UnityEngine.Object.Destroy(galaxyView);
 		gameManager.ReleaseGame();
 		foreach (Manager manager in managers) {
@@ -75,6 +78,10 @@ public class EndlessSpace2Application : MonoBehaviour {
 	private IEnumerator OpenWindow(string windowName) {
 		if (windowName == typeof(SkillTreeCompletionLine).Name) {
 			yield return this.ShowSkillTreeCompletionLines();
+			yield break;
+		}
+		if (windowName == typeof(GalaxyEncounter).Name) {
+			yield return this.WatchBattle();
 			yield break;
 		}
 		Type type = typeof(EndlessSpace2Application).Assembly.GetTypes().FirstOrDefault(candidate => candidate.Name == windowName && candidate.IsSubclassOf(typeof(GuiWindow)));
@@ -122,6 +129,17 @@ public class EndlessSpace2Application : MonoBehaviour {
 		sidePanelsWindow.Dirty = true;
 		Gui.GuiService.ShowWindow(sidePanelsWindow, false);
 		while (!sidePanelsWindow.Visible || sidePanelsWindow.Dirty) {
+			yield return null;
+		}
+	}
+
+	/// <summary>
+	/// The player clicks the watch button of the battle report, and watches the battle in the galaxy
+	/// view to its end.
+	/// </summary>
+	private IEnumerator WatchBattle() {
+		Gui.GuiService.GetWindow<BattleReportNotificationWindow>(false).SendMessage("OnWatchCb", null);
+		while (UnityEngine.Object.FindObjectsOfType<GalaxyEncounter>().Any(galaxyEncounter => galaxyEncounter.IsWatching)) {
 			yield return null;
 		}
 	}
