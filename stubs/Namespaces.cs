@@ -80,6 +80,11 @@ namespace Amplitude.Graphics {
 	}
 }
 
+namespace Amplitude.Graphics.Text {
+	internal static class NamespaceMarker {
+	}
+}
+
 namespace Amplitude.Graphics.Camera {
 	internal static class NamespaceMarker {
 	}

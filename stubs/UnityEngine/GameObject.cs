@@ -59,6 +59,10 @@ namespace UnityEngine {
 			return found.ToArray();
 		}
 
+		public void SendMessage(string methodName) {
+			this.SendMessage(methodName, null);
+		}
+
 		public void SendMessage(string methodName, object value) {
 			foreach (Component component in this.Components.ToArray()) {
 				EngineLoop.SendMessage(component, methodName, value);

@@ -10,6 +10,9 @@ namespace Amplitude.Unity.Gui {
 
 		public object Target { get; set; }
 
+		/// <summary>What the target is told of for, such as the empire whose it is.</summary>
+		public object Context { get; set; }
+
 		public AgeTooltipAnchorMode AnchorMode { get; set; }
 
 		public void ReleaseData() {

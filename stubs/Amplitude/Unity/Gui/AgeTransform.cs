@@ -38,6 +38,11 @@ namespace Amplitude.Unity.Gui {
 
 		public float PixelMarginBottom { get; set; }
 
+		public float PixelMarginRight { get; set; }
+
+		/// <summary>Whether the node is placed in its parent's frame rather than the screen's.</summary>
+		public bool LocalMatrix { get; set; }
+
 		public float PercentTop { get; set; }
 
 		public float TiltAngle { get; set; }

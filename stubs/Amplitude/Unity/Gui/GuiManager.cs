@@ -3,7 +3,8 @@
 // that are dirty each frame, and tells them of the game's creation and release. Nothing is drawn:
 // when a window has shown or refreshed, it prints the window's name and the text of each visible
 // label in it, one line each, indented. It keeps the item that the player drags (none: there is no
-// mouse) and the delay of the tooltips.
+// mouse) and the delay of the tooltips. It asks the player questions in its message box, and new
+// names in its rename window.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -59,6 +60,26 @@ namespace Amplitude.Unity.Gui {
 			if (window.Visible) {
 				window.Hide(instant);
 			}
+		}
+
+		public void HideWindow<T>() where T : GuiWindow {
+			T window = this.GetWindow<T>(false);
+			if (window != null) {
+				this.HideWindow(window, false);
+			}
+		}
+
+		/// <summary>The message box asks the question; its look (the type) is art.</summary>
+		public void ShowMessage(string message, MessageBoxType type, MessageBoxResultEventArgs.EventHandler handler, string title, string okTitle, string cancelTitle) {
+			MessageBox messageBox = this.GetWindow<MessageBox>(true);
+			messageBox.Bind(message, handler, title, okTitle, cancelTitle);
+			this.ShowWindow(messageBox, false);
+		}
+
+		public void RequestNewName(string description, string currentName, int maxChars, RenameModalWindow.RenameInputChanged inputChanged, RenameModalWindow.RenameInputValidated inputValidated) {
+			RenameModalWindow renameModalWindow = this.GetWindow<RenameModalWindow>(true);
+			renameModalWindow.Bind(description, currentName, maxChars, inputChanged, inputValidated);
+			this.ShowWindow(renameModalWindow, false);
 		}
 
 		protected void Update() {

@@ -3,8 +3,8 @@
 // as its children (an array of controls, one), and whose prefab fields get a blank placeholder
 // object. Asked for a GUI
 // component that it lacks, a placeholder object takes a fresh one; an instance of a placeholder
-// prefab is a placeholder too. A fresh button of a field named XButton sends the owner's OnXCb, as
-// the prefab would have it.
+// prefab is a placeholder too. A fresh button of a field named XButton sends the owner's OnXCb (or
+// else its OnXButtonCb; a field named Button, its OnClickCb), as the prefab would have it.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -36,7 +36,7 @@ namespace Amplitude.Unity.Gui {
 					}
 					if (GuiPrefabs.IsGuiComponent(field.FieldType)) {
 						Component control = GuiPrefabs.CreateControl(field.FieldType, field.Name, component.transform);
-						MethodInfo callback = field.Name.EndsWith("Button") ? component.GetType().GetMethod("On" + field.Name.Substring(0, field.Name.Length - "Button".Length) + "Cb", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;
+						MethodInfo callback = field.Name.EndsWith("Button") ? component.GetType().GetMethod(field.Name == "Button" ? "OnClickCb" : "On" + field.Name.Substring(0, field.Name.Length - "Button".Length) + "Cb", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? component.GetType().GetMethod("On" + field.Name + "Cb", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;
 						if (control is AgeControlButton && callback != null) {
 							((AgeControlButton)control).OnActivateObject = component.gameObject;
 							((AgeControlButton)control).OnActivateMethod = callback.Name;

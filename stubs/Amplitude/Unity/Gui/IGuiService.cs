@@ -1,5 +1,5 @@
 // Stand-in for the GUI framework's IGuiService: the windows, by type, and showing and hiding them;
-// the item that the player drags.
+// the item that the player drags; the message box and the rename window.
 using System;
 
 namespace Amplitude.Unity.Gui {
@@ -8,10 +8,16 @@ namespace Amplitude.Unity.Gui {
 
 		GuiWindow GetWindow(Type type, bool createIfMissing);
 
-		void ShowWindow(GuiWindow window, bool instant);
+		void ShowWindow(GuiWindow window, bool instant = false);
 
 		void HideWindow(GuiWindow window, bool instant);
 
 		DraggableItem ActiveDraggableItem { get; }
+
+		void HideWindow<T>() where T : GuiWindow;
+
+		void ShowMessage(string message, MessageBoxType type, MessageBoxResultEventArgs.EventHandler handler, string title, string okTitle, string cancelTitle);
+
+		void RequestNewName(string description, string currentName, int maxChars, RenameModalWindow.RenameInputChanged inputChanged, RenameModalWindow.RenameInputValidated inputValidated);
 	}
 }

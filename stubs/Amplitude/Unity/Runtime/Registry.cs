@@ -28,6 +28,10 @@ namespace Amplitude.Unity.Runtime {
 			element.Value = Convert.ToString(value, CultureInfo.InvariantCulture);
 		}
 
+		public T GetValue<T>(StaticString path) {
+			return this.GetValue<T>(path, default(T));
+		}
+
 		public T GetValue<T>(StaticString path, T defaultValue) {
 			XElement element = this.root;
 			foreach (string part in ((string)path).Split('/')) {

@@ -1,0 +1,6 @@
+// Stand-in for the GUI framework's MessageBoxType: how a message box looks.
+namespace Amplitude.Unity.Gui {
+	public enum MessageBoxType {
+		IMPORTANT,
+	}
+}
