@@ -45,14 +45,14 @@ public static class Program {
 				Console.WriteLine("Ship skins of {0}: {1}", FactionTrait.AffinityMappingUnitedEmpire, string.Join(", ", contents.GetShipCustomSkins(FactionTrait.AffinityMappingUnitedEmpire)));
 				Console.WriteLine("Unlocks: {0}", string.Join(", ", Databases.GetDatabase<UnlockDatatableElement>().GetValues().Select(unlock => unlock.Name)));
 				Console.WriteLine("Constructibles: {0}", string.Join(", ", Services.GetService<IConstructibleRepositoryService>().GetValues().Select(constructible => constructible.Name)));
-				Array.ForEach(game.Empires, empire => empire.GetAgency<DepartmentOfLabour>().EntityActionsChanged += Program.PrintEntityAction);
+				Array.ForEach(game.EnumerableMajorEmpires.ToArray(), empire => empire.GetAgency<DepartmentOfLabour>().EntityActionsChanged += Program.PrintEntityAction);
 			}
 			printedTurn = game.Turn;
 			Console.WriteLine("Turn {0} (camera at {1})", game.Turn, Shader.GetGlobalVector("_CameraPos"));
 			IPlayerRepositoryService players = Services.GetService<IPlayerRepositoryService>();
 			Snapshot turnSnapshot;
 			Services.GetService<IGameStatisticsManagementService>().Snapshot.TryGetSnapshot(string.Format(GameStatisticsManager.TurnSnapshotId, game.Turn), out turnSnapshot);
-			foreach (Empire empire in game.Empires) {
+			foreach (Empire empire in game.EnumerableMajorEmpires) {
 				Player player = players.GetPlayerByEmpireIndex(empire.Index);
 				Console.WriteLine("  Empire #{0} {1}: {2} player, {3} fleet(s)", empire.Index, empire.Name, player.Type, empire.GetAgency<DepartmentOfDefense>().Fleets.Count);
 				Program.PrintEmpireAffairs(game, empire);

@@ -1,10 +1,12 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using Amplitude.Unity.Framework;
 
 /// <summary>
-/// Holds the alliances between empires.
+/// Holds the alliances between empires: it renames them, and lets empires leave them, an alliance
+/// that no empire is left in being dissolved.
 /// </summary>
 public class AllianceRepository : GameAncillary, IAllianceRepositoryService {
 	private readonly List<Alliance> alliances = new List<Alliance>();
@@ -25,11 +27,64 @@ public class AllianceRepository : GameAncillary, IAllianceRepositoryService {
 		base.UnbindServices(serviceContainer);
 	}
 
+	public void Register(Alliance alliance) {
+		this.ChangeAlliances(CollectionChangeAction.Add, alliance);
+	}
+
+	public Alliance FindAllianceOf(Empire empire) {
+		return this.alliances.FirstOrDefault(alliance => alliance.Any(allianceEmpire => allianceEmpire.Empire == empire));
+	}
+
+	/// <summary>An empty name is refused.</summary>
+	public bool Execute(OrderChangeAllianceName order) {
+		Alliance alliance = this.alliances.FirstOrDefault(candidate => candidate.GUID == order.AllianceGUID);
+		if (alliance == null || string.IsNullOrEmpty(order.Name)) {
+			return false;
+		}
+		alliance.Rename(order.Name);
+		return true;
+	}
+
+	/// <summary>
+	/// The empires leave their alliances, and may take the given relation with the members that
+	/// stay.
+	/// </summary>
+	public bool Execute(OrderLeaveAlliance order) {
+		Empire[] empires = Game.GetGame().Empires;
+		foreach (int empireIndex in order.EmpireIndexes) {
+			Alliance alliance = this.FindAllianceOf(empires[empireIndex]);
+			if (alliance == null) {
+				return false;
+			}
+			alliance.RemoveEmpire(empires[empireIndex]);
+			if (order.ChangeDiplomaticRelationState) {
+				foreach (AllianceEmpire allianceEmpire in alliance) {
+					empires[empireIndex].PlayerControllers.Server.PostOrder(new OrderChangeDiplomaticRelationState(empireIndex, allianceEmpire.Empire.Index, order.DiplomaticRelationStateName, order.Silent));
+				}
+			}
+			if (alliance.EmpireCount == 0) {
+				this.ChangeAlliances(CollectionChangeAction.Remove, alliance);
+			}
+		}
+		return true;
+	}
+
 	public IEnumerator<Alliance> GetEnumerator() {
 		return this.alliances.GetEnumerator();
 	}
 
 	IEnumerator IEnumerable.GetEnumerator() {
 		return this.GetEnumerator();
+	}
+
+	private void ChangeAlliances(CollectionChangeAction action, Alliance alliance) {
+		if (action == CollectionChangeAction.Add) {
+			this.alliances.Add(alliance);
+		} else {
+			this.alliances.Remove(alliance);
+		}
+		if (this.OnAllianceCollectionChange != null) {
+			this.OnAllianceCollectionChange(this, new CollectionChangeEventArgs(action, alliance));
+		}
 	}
 }

@@ -9,7 +9,8 @@ using Amplitude.Unity.Framework;
 /// <summary>
 /// The department that runs an empire's entity actions: it starts them from their orders, updates
 /// them in the turn's main state, ends the turn for them, and terminates them when they are over or
-/// canceled, telling its listeners of each action that starts or ends.
+/// canceled, telling its listeners of each action that starts or ends. As a turn ends, the turns
+/// before the empire's next free super colonization count down.
 /// </summary>
 public class DepartmentOfLabour : Agency, IGameStateUpdatable<GameClientState_Turn_Main>, IGameStateUpdatable<GameClientState_Turn_Finished> {
 	private readonly List<EntityAction> entityActions = new List<EntityAction>();
@@ -89,6 +90,11 @@ public class DepartmentOfLabour : Agency, IGameStateUpdatable<GameClientState_Tu
 
 	/// <summary>The running actions end their turn; those that wait for it get the signal that ends them.</summary>
 	public void UpdateGameState(GameClientState_Turn_Finished gameState) {
+		float turnsBeforeNextFreeSuperColonization = this.Empire.GetPropertyBaseValue(SimulationProperties.Empire.TurnsBeforeNextFreeSuperColonization);
+		if (turnsBeforeNextFreeSuperColonization > 0f) {
+			this.Empire.SetPropertyBaseValue(SimulationProperties.Empire.TurnsBeforeNextFreeSuperColonization, turnsBeforeNextFreeSuperColonization - 1f);
+			this.Empire.Refresh(false);
+		}
 		foreach (EntityAction entityAction in this.entityActions.ToArray()) {
 			if (entityAction.State == EntityActionState.Main) {
 				entityAction.ClientEndTurn();

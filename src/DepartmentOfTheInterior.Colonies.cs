@@ -138,6 +138,15 @@ public partial class DepartmentOfTheInterior
 		}
 	}
 
+	/// <summary>The node of the empire's home system: that of its first colony, if it holds one.</summary>
+	public StarSystemNode HomeSystemNode
+	{
+		get
+		{
+			return this.starSystems.Count > 0 ? this.starSystems[0].Node : null;
+		}
+	}
+
 	/// <summary>Whether the empire founds its colonies with a super colonizer.</summary>
 	public bool HasSuperColonizer
 	{

@@ -2,10 +2,21 @@ using Amplitude;
 using Amplitude.Unity.Simulation;
 
 /// <summary>
-/// The department that moves an empire's resources into and out of the stocks where they lie.
+/// The department that moves an empire's resources into and out of the stocks where they lie, and
+/// tells their amounts there.
 /// </summary>
 public class DepartmentOfTheTreasury : Agency {
 	public DepartmentOfTheTreasury(Empire empire) : base(empire) {
+	}
+
+	public bool TryGetResourceStockValue(SimulationObject location, StaticString resourceName, out float stock, bool silent) {
+		stock = location.GetPropertyValue(resourceName);
+		return true;
+	}
+
+	/// <summary>The empire's own stock takes the amount, unless it cannot pay it.</summary>
+	public bool Execute(OrderTransferResource order) {
+		return this.TryTransferResources(this.Empire.SimulationObject, order.ResourceName, order.Amount);
 	}
 
 	/// <summary>
@@ -19,5 +30,9 @@ public class DepartmentOfTheTreasury : Agency {
 		}
 		location.SetPropertyBaseValue(resourceName, stock);
 		return true;
+	}
+
+	public static class Resources {
+		public static readonly StaticString EmpireEmpirePoint = "EmpirePoint";
 	}
 }

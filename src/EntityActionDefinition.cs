@@ -9,7 +9,7 @@ using UnityEngine;
 
 /// <summary>
 /// The definition of an entity action, from the entity action datatable: its costs, whether the
-/// action ends as soon as it has started, the context that it builds from what the action is
+/// action ends as soon as it has started, the senate party that it pleases (its political impact), the context that it builds from what the action is
 /// about, and whether an initiator can execute it. The action's class is named after the
 /// definition's, without "Definition".
 /// </summary>
@@ -19,6 +19,12 @@ public abstract class EntityActionDefinition : DatatableElement {
 
 	[XmlElement("Cost")]
 	public EntityActionCost[] Costs { get; set; }
+
+	[XmlAttribute]
+	public string PoliticalParty { get; set; }
+
+	[XmlAttribute]
+	public float PoliticalImpact { get; set; }
 
 	public static EntityActionDefinition GetEntityActionDefinition(StaticString name) {
 		IDatabase<EntityActionDefinition> database = Databases.GetDatabase<EntityActionDefinition>();

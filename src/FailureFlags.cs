@@ -11,4 +11,14 @@ public static class FailureFlags {
 	public static readonly StaticString NoChargedDestructionWeapon = "NoChargedDestructionWeapon";
 	public static readonly StaticString TimeBubbleCannotBePlacedBecauseContextualDiplomacy = "TimeBubbleCannotBePlacedBecauseContextualDiplomacy";
 	public static readonly StaticString ContenderHasRetreated = "ContenderHasRetreated";
+	public static readonly StaticString Discard = "Discard";
+	public static readonly StaticString SuperColonizationNotFreeYet = "SuperColonizationNotFreeYet";
+	public static readonly StaticString StarSystemAlreadyColonized = "StarSystemAlreadyColonized";
+	public static readonly StaticString NoHomeSystemForAction = "NoHomeSystemForAction";
+	public static readonly StaticString NoMinorFactionQuestAvailable = "NoMinorFactionQuestAvailable";
+	public static readonly StaticString CannotAffordEmpirePoints = "CannotAffordEmpirePoints";
+	public static readonly StaticString OnlyOncePerTurn = "OnlyOncePerTurn";
+	public static readonly StaticString NotInStateTurnMain = "NotInStateTurnMain";
+	public static readonly StaticString FleetIsPrivateersButRegularFleetsAreGuarding = "FleetIsPrivateersButRegularFleetsAreGuarding";
+	public static readonly StaticString FleetIsNotPrivateersButPrivateersAreGuarding = "FleetIsNotPrivateersButPrivateersAreGuarding";
 }

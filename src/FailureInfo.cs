@@ -18,6 +18,10 @@ public class FailureInfo {
 
 	public float Value { get; private set; }
 
+	public static bool ContainsFlag(StaticString flag, List<FailureInfo> failureInfos) {
+		return failureInfos.Exists(failureInfo => failureInfo.Flag == flag);
+	}
+
 	/// <summary>Adds the reason to the list, when there is a list to add it to.</summary>
 	public static void Add(StaticString flag, List<FailureInfo> failureInfos) {
 		if (failureInfos != null) {

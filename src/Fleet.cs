@@ -69,6 +69,16 @@ public class Fleet : SimulationObjectWrapper, IEntityActionInitiator {
 		get { return new FleetPosition(this.gameNode != null, this.StarSystemNode.NodePosition); }
 	}
 
+	/// <summary>The node where the fleet is docked; none while it is in space.</summary>
+	public GameNode GetGameNode() {
+		return this.gameNode;
+	}
+
+	/// <summary>The position of the node where the fleet is docked, or one that no node has while it is in space.</summary>
+	public NodePosition NodePosition {
+		get { return this.gameNode != null ? this.gameNode.NodePosition : new NodePosition(-1); }
+	}
+
 	public Vector3 GalaxyPosition {
 		get { return this.StarSystemNode.GalaxyPosition; }
 	}

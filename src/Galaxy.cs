@@ -1,3 +1,5 @@
+using System.Linq;
+
 /// <summary>
 /// The galaxy of a game: its constellations, and the seed from which it was generated.
 /// </summary>
@@ -13,5 +15,9 @@ public class Galaxy : IPositioningService {
 
 	public float GetDistance(GameNode from, GameNode to) {
 		return UnityEngine.Vector3.Distance(from.GalaxyPosition, to.GalaxyPosition);
+	}
+
+	public GameNode GetGameNode(NodePosition nodePosition) {
+		return this.Constellations.SelectMany(constellation => constellation.StarSystems).FirstOrDefault(node => node.NodePosition == nodePosition);
 	}
 }

@@ -5,9 +5,9 @@ using Amplitude.Unity.Game;
 
 /// <summary>
 /// The game client, with its end-turn service. When a game has loaded, the server begins its first
-/// turn and the client enters the turn's main state, in which the player plays. Ending the turn
-/// wraps it up on the client, then on the server, which begins the next turn; the client then
-/// enters its main state again.
+/// turn and the client begins it, then enters the turn's main state, in which the player plays.
+/// Ending the turn wraps it up on the client, which then locks the player's actions, then on the
+/// server, which begins the next turn; the client then begins it and enters its main state again.
 /// </summary>
 public class GameClient : Manager, IEndTurnService {
 	private bool endingTurn = true;
@@ -53,12 +53,14 @@ public class GameClient : Manager, IEndTurnService {
 
 	private IEnumerator EndTurn(Game game, GameServer gameServer) {
 		yield return this.RunState(new GameClientState_Turn_Finished(), game);
+		yield return this.RunState(new GameClientState_Turn_FinishedAndLocked(), game);
 		yield return gameServer.EndTurn(game);
 		yield return this.BeginTurn(game, gameServer);
 	}
 
 	private IEnumerator BeginTurn(Game game, GameServer gameServer) {
 		yield return gameServer.BeginTurn(game);
+		yield return this.RunState(new GameClientState_Turn_Begin(), game);
 		yield return this.RunState(new GameClientState_Turn_Main(), game);
 		this.endingTurn = false;
 	}

@@ -16,6 +16,8 @@ public class MajorEmpire : Empire {
 		this.AddAgency(new DepartmentOfTheTreasury(this));
 		this.AddAgency(new DepartmentOfTransportation(this));
 		this.AddAgency(new DepartmentOfEducation(this));
+		this.AddAgency(new DepartmentOfDomesticAffairs(this));
+		this.AddAgency(new DepartmentOfInternalAffairs(this));
 	}
 
 	public bool IsEliminated {

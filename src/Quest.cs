@@ -6,7 +6,9 @@ using Amplitude.Unity.Framework;
 
 /// <summary>
 /// A quest of an empire, from its quest definition: the steps that it has begun, the last being the
-/// current one, its variables and its state. It is saved with the quest manager.
+/// current one, its variables and its state. It is saved with the quest manager. It tells when its
+/// log (its steps and their choices) moves on; its ongoing actions are the effects that it put on
+/// the game.
 /// </summary>
 public class Quest : ISerializable {
 	public Quest(GameEntityGUID guid, QuestDefinition questDefinition, int empireIndex) : this() {
@@ -20,11 +22,17 @@ public class Quest : ISerializable {
 		this.Variables = new List<QuestVariable>();
 	}
 
+	public event System.Action<Quest> LogChanged;
+
 	public GameEntityGUID GUID { get; private set; }
 
 	public QuestDefinition QuestDefinition { get; private set; }
 
 	public int EmpireIndex { get; private set; }
+
+	public string Category {
+		get { return this.QuestDefinition.Category; }
+	}
 
 	public QuestState QuestState { get; set; }
 
@@ -54,6 +62,17 @@ public class Quest : ISerializable {
 		Quest metaplot = questRepositoryService != null ? questRepositoryService.LastOrDefault(quest => quest.EmpireIndex == empire.Index && quest.QuestDefinition.Category == QuestDefinition.CategoryMetaplot) : null;
 		metaplotState = metaplot == null ? MetaplotState.None : (metaplot.QuestState == QuestState.Completed ? MetaplotState.Completed : MetaplotState.InProgress);
 		metaplotSuccess = metaplotState == MetaplotState.Completed;
+	}
+
+	public bool HasAnyOngoingActions() {
+		QuestManager questManager = Services.GetService<IQuestRepositoryService>() as QuestManager;
+		return questManager != null && questManager.QuestEffects.Any(effect => effect.QuestInstanceID == this.GUID);
+	}
+
+	public void NotifyLogChanged() {
+		if (this.LogChanged != null) {
+			this.LogChanged(this);
+		}
 	}
 
 	public QuestStep GetCurrentStep() {

@@ -14,12 +14,17 @@ using System.Linq;
 /// each of its steps lasts the turns that its definition gives, starting its effect, if any, on the
 /// entity that a variable of the quest holds and its objective set; a step with a choice waits for
 /// the player to prepare, then validate, an item of it. The end of its last step completes it with
-/// its reward. The effects count down as each turn ends, and end when no turn remains.
+/// its reward. The effects count down as each turn ends, and end when no turn remains. Each quest is
+/// written in its empire's journal as it starts and moves on. An empire may ask a minor faction for
+/// the first of the minor faction quests that it has not had.
 /// </summary>
 public partial class QuestManager : IGameStateUpdatable<GameServerState_Turn_Main>, IGameStateUpdatable<GameServerState_Turn_Finished>
 {
     /// <summary>The variable of each quest that holds its empire.</summary>
     public const string EmpireVarName = "Empire";
+
+    /// <summary>The variable of a minor faction's quest that holds the minor empire.</summary>
+    public const string MinorEmpireVarName = "MinorEmpire";
 
     /// <summary>The types of the values that quest variables save: the first that a value is of tells how.</summary>
     private static readonly Type[] VariableTypes = new Type[] { typeof(int), typeof(float), typeof(bool), typeof(ulong), typeof(string), typeof(StaticString), typeof(GameEntityGUID), typeof(Galaxy), typeof(ISerializable), typeof(IEnumerable) };
@@ -204,7 +209,7 @@ public partial class QuestManager : IGameStateUpdatable<GameServerState_Turn_Mai
         {
             foreach (QuestDefinition questDefinition in this.QuestDefinitions)
             {
-                if (!this.quests.Values.Any(quest => quest.EmpireIndex == empire.Index && quest.QuestDefinition == questDefinition) && questDefinition.Trigger.Check(new PrerequisiteContext(empire.SimulationObject)))
+                if (!this.quests.Values.Any(quest => quest.EmpireIndex == empire.Index && quest.QuestDefinition == questDefinition) && questDefinition.Trigger != null && questDefinition.Trigger.Check(new PrerequisiteContext(empire.SimulationObject)))
                 {
                     this.StartQuest(questDefinition, empire);
                 }
@@ -213,11 +218,29 @@ public partial class QuestManager : IGameStateUpdatable<GameServerState_Turn_Mai
         yield break;
     }
 
-    private void StartQuest(QuestDefinition questDefinition, Empire empire)
+    /// <summary>The first minor faction quest that the empire has not had, if any.</summary>
+    public QuestDefinition FindMinorFactionQuestDefinition(int empireIndex)
+    {
+        return this.QuestDefinitions.FirstOrDefault(questDefinition => questDefinition.Category == QuestDefinition.CategoryMinorFaction && !this.quests.Values.Any(quest => quest.EmpireIndex == empireIndex && quest.QuestDefinition == questDefinition));
+    }
+
+    public bool Execute(OrderCheckIfMinorQuestAvailable order)
+    {
+        order.QuestAvailable = this.FindMinorFactionQuestDefinition(order.EmpireIndex) != null;
+        return true;
+    }
+
+    public void StartMinorFactionQuest(Empire empire, MinorEmpire minorEmpire)
+    {
+        this.StartQuest(this.FindMinorFactionQuestDefinition(empire.Index), empire, new QuestVariable(QuestManager.MinorEmpireVarName, minorEmpire));
+    }
+
+    private void StartQuest(QuestDefinition questDefinition, Empire empire, params QuestVariable[] variables)
     {
         IGameEntityRepositoryService service = Services.GetService<IGameEntityRepositoryService>();
         Quest quest = new Quest(service.GenerateGUID(), questDefinition, empire.Index);
         quest.Variables.Add(new QuestVariable(QuestManager.EmpireVarName, empire));
+        quest.Variables.AddRange(variables);
         this.Register(quest);
         this.BeginStep(quest);
         Services.GetService<IEventService>().Notify(new EventQuestBegun(empire, quest));
@@ -253,6 +276,7 @@ public partial class QuestManager : IGameStateUpdatable<GameServerState_Turn_Mai
             IGameEntityRepositoryService service = Services.GetService<IGameEntityRepositoryService>();
             this.AddEffect(service.GenerateGUID(), quest.GUID, stepDefinition.Effect, new QuestEffectContextEntities(new GameEntityGUID[] { target.GUID }));
         }
+        this.WriteJournal(quest);
     }
 
     /// <summary>The player picks an available item of the current step's choice, to be validated.</summary>
@@ -289,6 +313,13 @@ public partial class QuestManager : IGameStateUpdatable<GameServerState_Turn_Mai
     {
         quest.GetCurrentStep().ChosenObjectiveSetIndex = objectiveSetIndex;
         this.StartObjectiveSet(quest, quest.GetCurrentStep().GetOwnObjectiveSet());
+        this.WriteJournal(quest);
+    }
+
+    private void WriteJournal(Quest quest)
+    {
+        quest.NotifyLogChanged();
+        this.Game.Empires[quest.EmpireIndex].GetAgency<DepartmentOfInternalAffairs>().QuestJournal.Write(quest);
     }
 
     private void StartObjectiveSet(Quest quest, QuestObjectiveSet objectiveSet)
@@ -312,6 +343,7 @@ public partial class QuestManager : IGameStateUpdatable<GameServerState_Turn_Mai
     {
         quest.QuestState = QuestState.Completed;
         this.Drop(quest, quest.QuestDefinition.Reward);
+        this.WriteJournal(quest);
         Services.GetService<IEventService>().Notify(new EventQuestCompleted(this.Game.Empires[quest.EmpireIndex], quest));
     }
 

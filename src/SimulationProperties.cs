@@ -14,6 +14,10 @@ public static class SimulationProperties {
 		public static readonly StaticString CanBuyOutposts = "CanBuyOutposts";
 		public static readonly StaticString HasSuperColonizer = "HasSuperColonizer";
 		public static readonly StaticString GameSpeedMultiplier = "GameSpeedMultiplier";
+		public static readonly StaticString SystemCount = "SystemCount";
+		public static readonly StaticString OverColonizationThreshold = "OverColonizationThreshold";
+		public static readonly StaticString OverColonizationConstant = "OverColonizationConstant";
+		public static readonly StaticString TurnsBeforeNextFreeSuperColonization = "TurnsBeforeNextFreeSuperColonization";
 	}
 
 	public static class Fleet {

@@ -49,7 +49,7 @@ public class GuardiansTests {
 		DepartmentOfTheInterior department = game.Empires[0].GetAgency<DepartmentOfTheInterior>();
 		ColonizedStarSystem deneb = department.ColonizedStarSystems[0];
 		// The guardian that appeared on Deneb II counts for every major empire.
-		Assert.All(game.Empires, empire => Assert.Equal(1f, empire.GetPropertyValue(SimulationProperties.Empire.GlobalGuardiansCount)));
+		Assert.All(game.EnumerableMajorEmpires, empire => Assert.Equal(1f, empire.GetPropertyValue(SimulationProperties.Empire.GlobalGuardiansCount)));
 
 		// A bonus on the count stays a bonus as the count changes.
 		SimulationDescriptor bonus = new SimulationDescriptor { Name = "GuardiansBonus", Type = "Test", SimulationModifierDescriptors = new[] { new SimulationModifierDescriptor { TargetProperty = SimulationProperties.Empire.GlobalGuardiansCount, Operation = SimulationModifierDescriptor.ModifierOperation.Addition, Value = "2" } } };

@@ -11,7 +11,7 @@ public class StartTests {
 		IPlayerRepositoryService players = Services.GetService<IPlayerRepositoryService>();
 		IPlayerControllerRepositoryService controllers = Services.GetService<IPlayerControllerRepositoryService>();
 
-		Assert.Equal(new[] { "UnitedEmpire", "Sophons" }, game.Empires.Select(empire => empire.LocalizedName));
+		Assert.Equal(new[] { "UnitedEmpire", "Sophons", "Lumeris" }, game.Empires.Select(empire => empire.LocalizedName));
 		Assert.Equal(new[] { PlayerType.Graphical, PlayerType.AI }, players.Select(player => player.Type));
 		Assert.Same(game.Empires[0], controllers.ActivePlayerController.Empire);
 		Assert.Equal("Vega", (string)game.Empires[1].GetAgency<DepartmentOfDefense>().Fleets[0].StarSystemNode.Name);

@@ -6,7 +6,8 @@
 // posts, as a turn begins, the orders that the scenario gives the empires for that turn: the
 // decisions of the other players and the AI. It places the star systems, makes the galaxy, the
 // empires, their fleets and ships entities of the game, and gives the empires their trading routes.
-// An empire's colour and a ship design's modules come from the scenario too.
+// An empire's colour and a ship design's modules come from the scenario too, and so do an empire's
+// government, the minor empires (entities of the game after the major ones) and the alliances.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -41,6 +42,7 @@ public class GameServer {
 				starSystem.Elements("Planet").Select((planet, index) => this.CreatePlanet(planet, index)).ToArray())).ToArray())).ToArray();
 		Galaxy galaxy = new Galaxy((int)this.scenario.Attribute("Seed"), constellations);
 		Empire[] empires = this.scenario.Elements("Empire").Select((element, index) => this.CreateEmpire(element, index, galaxy)).ToArray();
+		empires = empires.Concat(this.scenario.Elements("MinorEmpire").Select((element, index) => new MinorEmpire(empires.Length + index, (string)element.Attribute("Name")))).ToArray();
 		this.game = new Game(galaxy, empires);
 		this.game.GameDifficulty = (string)this.scenario.Attribute("GameDifficulty");
 		this.game.GameSpeed = (string)this.scenario.Attribute("GameSpeed");
@@ -77,6 +79,13 @@ public class GameServer {
 			empire.GetAgency<DepartmentOfForeignAffairs>().CreateDiplomaticRelations(game.Empires);
 		}
 		this.RegisterEntities(game);
+		foreach (XElement element in this.scenario.Elements("Alliance")) {
+			Alliance alliance = new Alliance(Services.GetService<IGameEntityRepositoryService>().GenerateGUID(), (string)element.Attribute("Name"));
+			foreach (XElement member in element.Elements("Member")) {
+				alliance.AddEmpire(this.FindEmpire(game, (string)member.Attribute("Empire")));
+			}
+			game.Ancillaries.OfType<AllianceRepository>().First().Register(alliance);
+		}
 		foreach (XElement element in this.scenario.Elements("Empire")) {
 			this.CreateColonies(element, this.FindEmpire(game, (string)element.Attribute("Name")), game.Galaxy);
 			this.CreateTradingRoutes(element, this.FindEmpire(game, (string)element.Attribute("Name")), game.Galaxy);
@@ -193,7 +202,7 @@ public class GameServer {
 	/// <summary>
 	/// Each star system takes its index among the galaxy's nodes and its position (X, Z), and is,
 	/// with its planets (which take their descriptors, such as their types), an entity of the game;
-	/// so are the empires, their fleets, and the ships that each fleet takes.
+	/// so are the empires, their fleets, the ships that each fleet takes, and the minor empires.
 	/// </summary>
 	private void RegisterEntities(Game game) {
 		IGameEntityRepositoryService repository = Services.GetService<IGameEntityRepositoryService>();
@@ -229,6 +238,10 @@ public class GameServer {
 				}
 			}
 		}
+		foreach (MinorEmpire minorEmpire in game.Empires.OfType<MinorEmpire>()) {
+			minorEmpire.GUID = repository.GenerateGUID();
+			repository.Register(minorEmpire);
+		}
 	}
 
 	/// <summary>
@@ -260,6 +273,7 @@ public class GameServer {
 		MajorEmpire empire = new MajorEmpire(index, (string)element.Attribute("Name"));
 		empire.Faction = Databases.GetDatabase<Faction>().GetValue((string)element.Attribute("Faction"));
 		empire.Color = ExtendedGuiElement.ParseColor((string)element.Attribute("Color"));
+		empire.GetAgency<DepartmentOfDomesticAffairs>().Senate.Government = new ActiveGovernment(Databases.GetDatabase<GovernmentDefinition>().GetValue((string)element.Attribute("Government")));
 		foreach (XElement property in element.Elements("Property")) {
 			empire.SetPropertyBaseValue((string)property.Attribute("Name"), (float)property.Attribute("Value"));
 		}
