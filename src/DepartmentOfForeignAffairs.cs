@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using Amplitude;
 using Amplitude.Serialization;
@@ -9,7 +10,8 @@ using Amplitude.Unity.Simulation;
 /// <summary>
 /// The department that holds an empire's diplomatic relation with every other empire of the game.
 /// The relations start in cold war; an order changes the state of a relation on both sides.
-/// Each diplomatic ability that the change gives or takes is told of.
+/// Each diplomatic ability that the change gives or takes is told of, and a faction pact's as a change
+/// of the empire's faction pacts.
 /// It proposes and answers the empire's contextual diplomatic exchanges, and holds, with its save,
 /// the contextual diplomacy effects of the empire, which count down as each turn ends.
 /// </summary>
@@ -25,6 +27,8 @@ public class DepartmentOfForeignAffairs : Agency, ISerializable, IGameStateUpdat
 	public event EventHandler<DiplomaticRelationStateChangeEventArgs> DiplomaticRelationStateChange;
 
 	public event EventHandler<DiplomaticAbilityChangeEventArgs> OnDiplomaticAbilityChanged;
+
+	public event CollectionChangeEventHandler FactionPactCollectionChanged;
 
 	public static bool HasDiplomaticAbility(Empire empire, Empire otherEmpire, StaticString abilityName) {
 		DepartmentOfForeignAffairs departmentOfForeignAffairs = empire.GetAgency<DepartmentOfForeignAffairs>();
@@ -133,6 +137,9 @@ public class DepartmentOfForeignAffairs : Agency, ISerializable, IGameStateUpdat
 		foreach (DiplomaticAbilityDefinition ability in Databases.GetDatabase<DiplomaticAbilityDefinition>()) {
 			if (this.OnDiplomaticAbilityChanged != null && previousState.HasAbility(ability.Name) != state.HasAbility(ability.Name)) {
 				this.OnDiplomaticAbilityChanged(this, new DiplomaticAbilityChangeEventArgs(ability));
+			}
+			if (this.FactionPactCollectionChanged != null && ability.Name == GuiDiplomaticAbility.FactionPactAbilityName && previousState.HasAbility(ability.Name) != state.HasAbility(ability.Name)) {
+				this.FactionPactCollectionChanged(this, new CollectionChangeEventArgs(state.HasAbility(ability.Name) ? CollectionChangeAction.Add : CollectionChangeAction.Remove, diplomaticRelation));
 			}
 		}
 	}

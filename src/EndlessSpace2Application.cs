@@ -73,7 +73,7 @@ public class EndlessSpace2Application : MonoBehaviour {
 	}
 
 	/// <summary>Opens a window as the player's click would, and waits until it has shown.</summary>
-	private IEnumerator OpenWindow(string windowName) {
+	public IEnumerator OpenWindow(string windowName) {
 		if (windowName == typeof(SkillTreeCompletionLine).Name) {
 			yield return this.ShowSkillTreeCompletionLines();
 			yield break;
@@ -87,6 +87,9 @@ public class EndlessSpace2Application : MonoBehaviour {
 		if (window is SidePanel) {
 			this.BindSidePanel((SidePanel)window);
 		}
+		if (window is MinorFactionDiplomacyModalWindow) {
+			((MinorFactionDiplomacyModalWindow)window).Bind(Gui.Game.Empires.OfType<MinorEmpire>().First());
+		}
 		Services.GetService<IGuiService>().ShowWindow(window, false);
 		while (!window.Visible || window.Dirty) {
 			yield return null;
@@ -95,12 +98,28 @@ public class EndlessSpace2Application : MonoBehaviour {
 
 	/// <summary>
 	/// A side panel shows in the side panels window, bound to what the player looks at: the colony
-	/// panel to the player's first colony.
+	/// panel to the player's first colony; the empire's panels to the player's empire, or to the first
+	/// other empire for the one that inspects the other empires' effects; the fleet's actions to the
+	/// player's first fleet.
 	/// </summary>
 	private void BindSidePanel(SidePanel sidePanel) {
 		if (sidePanel is ColonyPopulationSidePanel) {
 			ColonizedStarSystem colonizedStarSystem = Gui.PlayerEmpire.GetAgency<DepartmentOfTheInterior>().ColonizedStarSystems[0];
 			((ColonyPopulationSidePanel)sidePanel).Bind(colonizedStarSystem.Node, colonizedStarSystem);
+		}
+		Empire otherEmpire = Gui.Game.Empires.First(empire => empire != Gui.PlayerEmpire);
+		if (sidePanel is DiplomacyAllianceSidePanel) {
+			((DiplomacyAllianceSidePanel)sidePanel).Bind(Gui.PlayerGuiEmpire);
+		} else if (sidePanel is DiplomacyContextualEffectsSidePanel) {
+			((DiplomacyContextualEffectsSidePanel)sidePanel).Bind(Gui.GuiWrapperProviderService.GetGuiEmpire(otherEmpire));
+		} else if (sidePanel is EmpireDescriptionSidePanel) {
+			((EmpireDescriptionSidePanel)sidePanel).Bind(Gui.PlayerEmpire);
+		} else if (sidePanel is NextElectionSidePanel) {
+			((NextElectionSidePanel)sidePanel).Bind(Gui.PlayerEmpire.GetAgency<DepartmentOfDomesticAffairs>().Senate);
+		} else if (sidePanel is NarrativeEventsSidePanel) {
+			((NarrativeEventsSidePanel)sidePanel).BindInspectedEmpire(Gui.PlayerEmpire);
+		} else if (sidePanel is FleetActionsSidePanel) {
+			((FleetActionsSidePanel)sidePanel).Bind(Gui.PlayerEmpire.GetAgency<DepartmentOfDefense>().Fleets[0]);
 		}
 		sidePanel.Dirty = true;
 		SidePanelsWindow sidePanelsWindow = Gui.GuiService.GetWindow<SidePanelsWindow>(true);

@@ -31,6 +31,10 @@ public class Faction : DatatableElement {
 		get { return this.Traits.FirstOrDefault(trait => !string.IsNullOrEmpty(trait.Affinity)); }
 	}
 
+	public PopulationDefinition FindMajorPopulation() {
+		return Databases.GetDatabase<PopulationDefinition>().GetValue(this.MajorPopulationAffinity.Affinity);
+	}
+
 	public bool HasTrait(StaticString traitName) {
 		return this.TraitNames != null && this.TraitNames.Contains((string)traitName);
 	}

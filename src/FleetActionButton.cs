@@ -12,7 +12,7 @@ public abstract class FleetActionButton : FleetActionControl
 		this.fleetActionItem.Button.Visible = true;
 	}
 
-	public override void Bind(Amplitude.Unity.Game.IGameEntity entity, Amplitude.Unity.Game.Empire playerEmpire)
+	public override void Bind(IGameEntity entity, Empire playerEmpire)
 	{
 		base.Bind(entity, playerEmpire);
 		// Buttons show the action point group, not the execution stock group.

@@ -67,6 +67,10 @@ public class Game : IGame, IServiceContainer {
 		Diagnostics.LogError("[Game] " + format, args);
 	}
 
+	public static void LogException(Exception exception) {
+		Diagnostics.LogError("[Game] {0}", exception);
+	}
+
 	public static void Assert(bool condition, string format = "Assertion failed.", params object[] args) {
 		Diagnostics.Assert(condition, "[Game] " + format, args);
 	}

@@ -7,8 +7,8 @@ using UnityEngine;
 
 /// <summary>
 /// The GUI's shortcuts to its services, the player's empire and controller, the GUI elements and
-/// their images and colours, the localizer, the failures as the GUI tells of them, and its log
-/// category.
+/// their images and colours, the localizer, the failures as the GUI tells of them (and the hints of
+/// the buttons that they disable), the game, and its log category.
 /// </summary>
 public static class Gui {
 	public static IGuiWrapperProviderService GuiWrapperProviderService {
@@ -28,6 +28,10 @@ public static class Gui {
 			PlayerController playerController = Gui.GetActivePlayerController();
 			return playerController != null ? playerController.Empire : null;
 		}
+	}
+
+	public static Game Game {
+		get { return Game.GetGame(); }
 	}
 
 	public static GuiEmpire PlayerGuiEmpire {
@@ -106,6 +110,40 @@ public static class Gui {
 		return Gui.Localize(description) + "\n" + Gui.GetLocalizedDescription("Failure" + failureFlag);
 	}
 
+	/// <summary>The description, then that of the failure, if any.</summary>
+	public static string FormatFailureInfo(string description, FailureInfo failureInfo, Gui.Rounding rounding) {
+		return Gui.FormatFailureInfos(description, failureInfo != null ? new List<FailureInfo> { failureInfo } : new List<FailureInfo>(), rounding);
+	}
+
+	/// <summary>The description, then that of each failure.</summary>
+	public static string FormatFailureInfos(string description, List<FailureInfo> failureInfos, Gui.Rounding rounding) {
+		return failureInfos.Aggregate(Gui.Localize(description), (text, failureInfo) => Gui.FormatFailure(text, failureInfo.Flag, null, null, failureInfo.Value, rounding));
+	}
+
+	/// <summary>
+	/// A button's hint would lead the player to where its failures are mended; no screen of this
+	/// code mends one, so no hint is kept, and none is active.
+	/// </summary>
+	public static void FormatButtonHint(AgeTransform button, List<FailureInfo> failureInfos) {
+	}
+
+	public static bool IsHintActive(AgeTransform button) {
+		return false;
+	}
+
+	public static bool ActivateHint(AgeTransform button) {
+		return false;
+	}
+
+	public static string HighlightText(string text) {
+		return Gui.ColorizeText(text, "#HIGHLIGHT#");
+	}
+
+	/// <summary>The symbol of a resource in a text (an icon, which is art): its name between brackets.</summary>
+	public static string GetSymbolString(string resourceName) {
+		return "[" + resourceName + "]";
+	}
+
 	/// <summary>What the player holds over the galaxy view, such as a tool's cursor; none by default.</summary>
 	public static object Cursor { get; set; }
 
@@ -123,12 +161,21 @@ public static class Gui {
 		return prefix + string.Join(", ", costs.Select((cost, index) => string.Format("{0} {1}", cost.Value * multiplier * (multipliers != null ? multipliers[index] : 1f), cost.ResourceName)));
 	}
 
+	/// <summary>The costs, which are plain amounts here: neither the element nor the formulas' variables change them.</summary>
+	public static string FormatCosts(DatatableElement element, Empire empire, KeyValuePair<StaticString, object>[] costInterpreterVariables, ICost[] costs, float multiplier, List<float> multipliers, Rounding rounding) {
+		return Gui.FormatCosts(null, null, string.Empty, costs, multiplier, multipliers, rounding);
+	}
+
 	public static string ColorizeText(string text, string color) {
 		return color + text + "#REVERT#";
 	}
 
 	public static IGuiGameWindowService GuiGameWindowService {
 		get { return Services.GetService<IGuiGameWindowService>(); }
+	}
+
+	public static void Assert(bool condition) {
+		Diagnostics.Assert(condition, "[Gui] Assertion failed.");
 	}
 
 	public static void AssertNotNull(object value) {
@@ -145,6 +192,9 @@ public static class Gui {
 
 	public static class ImageSize {
 		public static readonly StaticString Small = "Small";
+		public static readonly StaticString Large = "Large";
+		public static readonly StaticString Leader = "Leader";
+		public static readonly StaticString Quest = "Quest";
 		public static readonly StaticString Medium = "Medium";
 		public static readonly StaticString Mood = "Mood";
 	}

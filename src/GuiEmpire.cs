@@ -1,10 +1,13 @@
+using System.Collections.Generic;
+using System.Linq;
 using Amplitude;
 using Amplitude.Unity.Framework;
 using UnityEngine;
 
 /// <summary>
 /// What the GUI shows of an empire: its colour, its image, the name of its leader, which its own
-/// player reads as "you", and the war exhaust trend of its war with another empire.
+/// player reads as "you", and the war exhaust trend of its war with another empire; its faction
+/// with the traits that it has, its alliance and its foreign affairs.
 /// </summary>
 public class GuiEmpire {
 	public GuiEmpire(Empire empire) {
@@ -12,6 +15,26 @@ public class GuiEmpire {
 	}
 
 	public Empire Empire { get; private set; }
+
+	public int Index {
+		get { return this.Empire.Index; }
+	}
+
+	public Alliance Alliance {
+		get { return Services.GetService<IAllianceRepositoryService>().FindAllianceOf(this.Empire); }
+	}
+
+	public DepartmentOfForeignAffairs DepartmentOfForeignAffairs {
+		get { return this.Empire.GetAgency<DepartmentOfForeignAffairs>(); }
+	}
+
+	public GuiFaction GuiFaction {
+		get { return new GuiFaction(this.Empire.Faction); }
+	}
+
+	public List<GuiFactionTrait> GetActiveTraits() {
+		return this.Empire.Faction.Traits.Select(trait => new GuiFactionTrait(trait.Name)).ToList();
+	}
 
 	public Color Color {
 		get { return this.Empire.Color; }

@@ -22,6 +22,10 @@ public class GuiGameWindowManager : Manager, IGuiGameWindowService {
 		Services.AddService<IGuiGameWindowService>(this);
 	}
 
+	public bool IsCurrentClientStateReady() {
+		return Services.GetService<IEndTurnService>().CanEndTurn();
+	}
+
 	public void DisableNotificationAutoPopupUntilNextGalaxyViewLevelChange() {
 		this.NotificationAutoPopupDisabled = true;
 	}

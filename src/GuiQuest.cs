@@ -1,8 +1,13 @@
+using Amplitude;
+using Amplitude.Unity.Gui;
+using UnityEngine;
+
 /// <summary>
-/// The GUI's wrapper of a quest: what it shows of the quest's current step.
+/// The GUI's wrapper of a quest: its title and image, and what it shows of the quest's current
+/// step.
 /// </summary>
 public class GuiQuest {
-	private GuiQuest(Quest quest) {
+	public GuiQuest(Quest quest) {
 		this.Quest = quest;
 		this.CurrentStepGuiElement = new StepGuiElement(quest, quest.GetCurrentStep());
 	}
@@ -11,8 +16,21 @@ public class GuiQuest {
 
 	public StepGuiElement CurrentStepGuiElement { get; private set; }
 
+	public string Title {
+		get { return this.Quest.Localize(Gui.GetTitle(this.Quest.GuiElementName)); }
+	}
+
 	public static GuiQuest Create(Quest quest) {
 		return new GuiQuest(quest);
+	}
+
+	public Texture2D GetImage(StaticString size) {
+		return Gui.GetTexture(this.Quest.GuiElementName, size);
+	}
+
+	/// <summary>The label shows the objective set's title, or the name of its step when it has none.</summary>
+	public void SetupObjectiveTitle(QuestObjectiveSet objectiveSet, AgePrimitiveLabel titleLabel, AgePrimitiveLabel label, AgePrimitiveImage image, bool withStep, bool localize) {
+		label.Text = this.Quest.Localize(objectiveSet.Definition.Title ?? this.Quest.GetCurrentStep().Name);
 	}
 
 	/// <summary>What the GUI shows of a quest step: the keys of its objective sets' texts.</summary>

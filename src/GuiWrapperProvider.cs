@@ -5,7 +5,8 @@ using Amplitude.Unity.Framework;
 
 /// <summary>
 /// The application's provider of GUI wrappers: it keeps the end-game summaries that the GUI lists,
-/// and wraps the empires, populations and battle plans that the GUI shows.
+/// and wraps the empires, populations, faction traits, governments and battle plans that the GUI
+/// shows.
 /// </summary>
 public class GuiWrapperProvider : Manager, IGuiWrapperProviderService {
 	private readonly List<EndGameSummary> guiEndGameSummaries = new List<EndGameSummary>();
@@ -37,6 +38,14 @@ public class GuiWrapperProvider : Manager, IGuiWrapperProviderService {
 
 	public GuiEmpire GetGuiEmpire(Empire empire) {
 		return new GuiEmpire(empire);
+	}
+
+	public GuiFactionTrait GetGuiFactionTrait(StaticString factionTraitName) {
+		return new GuiFactionTrait(factionTraitName);
+	}
+
+	public GuiGovernment GetGuiGovernment(StaticString governmentName) {
+		return new GuiGovernment(governmentName);
 	}
 
 	public GuiPopulationDefinition GetGuiPopulationDefinition(StaticString populationName) {

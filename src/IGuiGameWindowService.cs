@@ -9,4 +9,7 @@ public interface IGuiGameWindowService {
 	void DisableNotificationAutoPopupUntilNextGalaxyViewLevelChange();
 
 	void RequestStarSystemManagementViewLevel(GameEntityGUID starSystemGUID);
+
+	/// <summary>Whether the game client is ready for the player's actions: its turn can end.</summary>
+	bool IsCurrentClientStateReady();
 }

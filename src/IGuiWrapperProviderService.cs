@@ -12,6 +12,10 @@ public interface IGuiWrapperProviderService {
 
 	GuiPopulationDefinition GetGuiPopulationDefinition(StaticString populationName);
 
+	GuiFactionTrait GetGuiFactionTrait(StaticString factionTraitName);
+
+	GuiGovernment GetGuiGovernment(StaticString governmentName);
+
 	GuiBattlePlayCard GetGuiBattlePlayCard(EncounterPlayDefinition encounterPlayDefinition);
 
 	GuiBattlePlayCard GetGuiBattlePlayCard(Amplitude.StaticString encounterPlayDefinitionName);

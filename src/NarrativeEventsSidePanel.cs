@@ -1,6 +1,7 @@
 using Amplitude;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Game;
+using Amplitude.Unity.Gui;
 using Amplitude.Unity.Simulation;
 using System;
 using System.Linq;
@@ -167,9 +168,9 @@ public class NarrativeEventsSidePanel : SidePanel
 
     private void QuestJournal_JournalChange(object sender, QuestJournalChangeEventArgs e)
     {
-        // Journal changes mark the panel dirty only for hidden narrative events of this empire.
-        // Other changes reach the panel through the repository effects and quest log events.
-        if (this.InspectedEmpire != null && e.Quest.Category == QuestDefinition.CategoryNarrativeEvent && e.Quest.EmpireIndex == this.InspectedEmpire.Index && e.Quest.QuestDefinition.Hidden)
+        // Journal changes mark the panel dirty for the narrative events of this empire, such as one
+        // that has just begun and that no quest log event of the listed events tells of.
+        if (this.InspectedEmpire != null && e.Quest.Category == QuestDefinition.CategoryNarrativeEvent && e.Quest.EmpireIndex == this.InspectedEmpire.Index)
         {
             this.Dirty = true;
         }
