@@ -3,7 +3,7 @@ using Amplitude.Unity.Framework;
 using Xunit;
 
 public class ColonyPanelTests {
-	private static T ShownWindow<T>() where T : Amplitude.Unity.Gui.GuiWindow {
+	internal static T ShownWindow<T>() where T : Amplitude.Unity.Gui.GuiWindow {
 		T window = null;
 		TestSetup.PlayUntil(() => {
 			window = Gui.GuiService != null ? Gui.GuiService.GetWindow<T>(false) : null;

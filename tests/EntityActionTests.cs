@@ -142,4 +142,52 @@ public class EntityActionTests {
 		Assert.False(EntityActionTests.GameServer.HasPendingOrders);
 		TestSetup.EndGame();
 	}
+
+	/// <summary>The control of the item of a fleet action control, which the player clicks.</summary>
+	private static T Control<T>(FleetActionControl control) {
+		return control.GetComponentsInChildren<T>()[0];
+	}
+
+	[Fact]
+	public void AGuardToggleOnAFleetInSpaceTellsItIsNotInOrbitAndItsSwitchStartsTheGuard() {
+		Game game = TestSetup.StartGame(10);
+		FleetActionsSidePanel panel = TestSetup.OpenWindow<FleetActionsSidePanel>();
+		Amplitude.Unity.Gui.AgeControlToggle toggle = EntityActionTests.Control<Amplitude.Unity.Gui.AgeControlToggle>(panel.GuardToggle);
+		StarSystemNode sadr = EntityActionTests.Node(game, "Sadr");
+
+		// As the Home Guard leaves Deneb for Sadr, it is in space: no node is in its orbit.
+		string tooltipInSpace = null;
+		EntityActionTests.Node(game, "Deneb").OnDockedEntitiesCollectionChanged += (sender, e) => {
+			panel.GuardToggle.Refresh();
+			tooltipInSpace = toggle.Enable ? null : panel.GuardToggle.AgeTransform.AgeTooltip.Content;
+		};
+		panel.GuardToggle.Fleet.DockAt(sadr);
+		Assert.Contains("FailureFleetNotInOrbit", tooltipInSpace);
+
+		panel.GuardToggle.Refresh();
+		Assert.True(toggle.Switch());
+		TestSetup.PlayUntil(() => game.Empires[0].GetAgency<DepartmentOfLabour>().GetEmpireLocalActionOnNode(sadr) is GuardEmpireLocalAction);
+		TestSetup.EndGame();
+	}
+
+	[Fact]
+	public void TheSuperColonizeButtonColonizesTheFleetsStarSystemAndTheNextFreeOneWaits() {
+		Game game = TestSetup.StartGame(10);
+		Empire united = game.Empires[0];
+		StarSystemNode sheliak = EntityActionTests.Node(game, "Sheliak");
+		TestSetup.PlayUntil(() => game.Turn == 1 && Services.GetService<IEndTurnService>().CanEndTurn());
+		// The Sophons, who founded Sheliak at turn 1, lose it; the Home Guard docks there.
+		DepartmentOfTheInterior sophons = game.Empires[1].GetAgency<DepartmentOfTheInterior>();
+		sophons.RemoveColonizedStarSystemAndPlanets(sophons.ColonizedStarSystems.Single(colony => colony.Node == sheliak));
+		united.GetAgency<DepartmentOfDefense>().Fleets[0].DockAt(sheliak);
+		FleetActionsSidePanel panel = TestSetup.OpenWindow<FleetActionsSidePanel>();
+
+		Assert.True(EntityActionTests.Control<Amplitude.Unity.Gui.AgeControlButton>(panel.SuperColonizeButton).Activate());
+		TestSetup.PlayUntil(() => united.GetAgency<DepartmentOfTheInterior>().ColonizedStarSystems.Any(colony => colony.Node == sheliak));
+		Assert.Equal(5f, united.GetPropertyValue(SimulationProperties.Empire.TurnsBeforeNextFreeSuperColonization));
+		Assert.False(EntityActionTests.Control<Amplitude.Unity.Gui.AgeControlButton>(panel.SuperColonizeButton).Enable);
+		Assert.EndsWith("\n%SuperColonizeFleetActionDurationTitle: 5", panel.SuperColonizeButton.AgeTransform.AgeTooltip.Content);
+		TestSetup.PlayUntil(() => united.GetPropertyValue(SimulationProperties.Empire.TurnsBeforeNextFreeSuperColonization) == 4f);
+		TestSetup.EndGame();
+	}
 }

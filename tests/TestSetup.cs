@@ -36,6 +36,13 @@ public static class TestSetup {
 		return game;
 	}
 
+	/// <summary>The player opens the window during the game, as the start does after the last turn.</summary>
+	public static T OpenWindow<T>() where T : Amplitude.Unity.Gui.GuiWindow {
+		EndlessSpace2Application application = TestSetup.applicationObject.GetComponent<EndlessSpace2Application>();
+		application.StartCoroutine(application.OpenWindow(typeof(T).Name));
+		return ColonyPanelTests.ShownWindow<T>();
+	}
+
 	public static void PlayUntil(Func<bool> condition) {
 		for (int frame = 0; !condition(); frame++) {
 			Assert.True(frame < 100, "The condition was not met.");
