@@ -6,12 +6,5 @@ namespace Amplitude.Unity.Gui {
 		public Texture Image { get; set; }
 
 		public Texture Texture { get; set; }
-
-		public Color TintColor { get; set; } = Color.white;
-
-		public bool Visible {
-			get { return this.AgeTransform.Visible; }
-			set { this.AgeTransform.Visible = value; }
-		}
 	}
 }
