@@ -23,6 +23,7 @@ using Amplitude.Xml;
 using UnityEngine;
 using ReflectionHelper = Amplitude.Unity.Runtime.ReflectionHelper;
 using Object = System.Object;
+using Coroutine = UnityEngine.Coroutine;
 
 public class AdvancedEncounterPlayModalWindow : GuiModalWindow, ISelectedEncounterPlayProvider
 {

@@ -11,6 +11,7 @@ using Amplitude.Unity.Gui.WeGo;
 using Amplitude.Unity.Session;
 using UnityEngine;
 using Diagnostics = Amplitude.Diagnostics;
+using Coroutine = UnityEngine.Coroutine;
 
 public class BattleReportNotificationWindow : BattleCommonNotificationWindow, ISelectedEncounterPlayProvider
 {

@@ -6,6 +6,7 @@ using Amplitude.Unity.Framework;
 using Amplitude.Unity.Gui;
 using Amplitude.Unity.Session;
 using UnityEngine;
+using Coroutine = UnityEngine.Coroutine;
 
 /// <summary>
 /// The application, which the engine starts. It creates the application's managers, one of each

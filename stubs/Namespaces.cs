@@ -20,11 +20,6 @@ namespace Amplitude.AI.Loader {
 	}
 }
 
-namespace Amplitude.Unity.Localization {
-	internal static class NamespaceMarker {
-	}
-}
-
 namespace Amplitude.Unity.Math {
 	internal static class NamespaceMarker {
 	}
@@ -151,6 +146,11 @@ namespace Amplitude.Localization {
 }
 
 namespace Amplitude.Unity.Simulation.Advanced.DepartmentOfDefenseInternal {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.Unity.Client {
 	internal static class NamespaceMarker {
 	}
 }

@@ -10,6 +10,11 @@ namespace Amplitude.Unity.Gui {
 
 		public bool State { get; set; }
 
+		public bool Enable {
+			get { return this.AgeTransform.Enable; }
+			set { this.AgeTransform.Enable = value; }
+		}
+
 		public bool Visible {
 			get { return this.AgeTransform.Visible; }
 			set { this.AgeTransform.Visible = value; }

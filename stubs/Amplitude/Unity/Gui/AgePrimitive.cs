@@ -6,6 +6,10 @@ namespace Amplitude.Unity.Gui {
 	public abstract class AgePrimitive : AgeComponent {
 		public Color TintColor { get; set; } = Color.white;
 
+		public AgeModifierSet AgeModifierSet {
+			get { return this.AgeTransform.AgeFirstModifierSet; }
+		}
+
 		public bool Visible {
 			get { return this.AgeTransform.Visible; }
 			set { this.AgeTransform.Visible = value; }

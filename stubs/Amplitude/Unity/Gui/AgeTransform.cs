@@ -38,6 +38,23 @@ namespace Amplitude.Unity.Gui {
 
 		public float PixelMarginBottom { get; set; }
 
+		public float PixelOffsetBottom { get; set; }
+
+		public bool PixelPerfect { get; set; }
+
+		/// <summary>A table of children around a circle: the angle of the first, and between two.</summary>
+		public float PolarStartAngle { get; set; }
+
+		public float PolarSpacing { get; set; }
+
+		/// <summary>The angle at which it stands on its parent's circle.</summary>
+		public float PolarAngle { get; private set; }
+
+		/// <summary>Whether its first modifier set still plays.</summary>
+		public bool ModifiersRunning {
+			get { return this.AgeFirstModifierSet.ModifiersRunning; }
+		}
+
 		public float PercentTop { get; set; }
 
 		public float TiltAngle { get; set; }
@@ -153,6 +170,23 @@ namespace Amplitude.Unity.Gui {
 
 		public void CenterOnParentVertically() {
 			this.Y = (this.transform.parent.gameObject.GetComponent<AgeTransform>().Height - this.Height) * 0.5f;
+		}
+
+		public void SetPolarCoordinates(float angle) {
+			this.PolarAngle = angle;
+		}
+
+		/// <summary>Its place and size on the screen: its place adds up those of the nodes above it.</summary>
+		public Rect GetGlobalPosition() {
+			Rect position = new Rect(0f, 0f, this.Width, this.Height);
+			for (Transform node = this.transform; node != null; node = node.parent) {
+				AgeTransform ageTransform = node.gameObject.GetComponent<AgeTransform>();
+				if (ageTransform != null) {
+					position.x += ageTransform.X;
+					position.y += ageTransform.Y;
+				}
+			}
+			return position;
 		}
 
 		public void StartAllModifiers(bool forward, bool resetFirst) {

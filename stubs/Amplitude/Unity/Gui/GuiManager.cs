@@ -3,7 +3,8 @@
 // that are dirty each frame, and tells them of the game's creation and release. Nothing is drawn:
 // when a window has shown or refreshed, it prints the window's name and the text of each visible
 // label in it, one line each, indented. It keeps the item that the player drags (none: there is no
-// mouse) and the delay of the tooltips.
+// mouse) and the delay of the tooltips, shows its messages in its message box, and names the
+// registry paths of the GUI's options.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -55,6 +56,17 @@ namespace Amplitude.Unity.Gui {
 			this.StartCoroutine(this.Show(window, instant));
 		}
 
+		public void ShowWindow<T>(bool instant) where T : GuiWindow {
+			this.ShowWindow(this.GetWindow<T>(true), instant);
+		}
+
+		/// <summary>Shows the message in the message box, which answers the handler with the player's button.</summary>
+		public void ShowMessage(string message, MessageBoxType type, MessageBoxResultEventArgs.EventHandler handler, string title, string okLabel, string cancelLabel, object userData) {
+			MessageBox messageBox = this.GetWindow<MessageBox>(true);
+			messageBox.Bind(title, message, okLabel, cancelLabel, handler);
+			this.ShowWindow(messageBox, false);
+		}
+
 		public void HideWindow(GuiWindow window, bool instant) {
 			if (window.Visible) {
 				window.Hide(instant);
@@ -85,7 +97,7 @@ namespace Amplitude.Unity.Gui {
 		private IEnumerator Load(GuiWindow window) {
 			yield return window.LoadWindow();
 			if (this.gameService.Game != null) {
-				window.GameCreated();
+				yield return window.GameCreated();
 			}
 		}
 
@@ -105,11 +117,17 @@ namespace Amplitude.Unity.Gui {
 		private void GameService_GameChange(object sender, GameChangeEventArgs e) {
 			foreach (GuiWindow window in this.windows.Where(window => window.IsLoaded).ToArray()) {
 				if (e.Action == GameChangeAction.Load) {
-					window.GameCreated();
+					this.StartCoroutine(window.GameCreated());
 				} else if (e.Action == GameChangeAction.Releasing) {
 					window.GameReleasing();
 				}
 			}
+		}
+
+		/// <summary>The registry paths of the GUI's options.</summary>
+		public static class Registers {
+			public static readonly StaticString DisplayRealTimeClock = "Settings/Gui/DisplayRealTimeClock";
+			public static readonly StaticString RealTimeClockFormat = "Settings/Gui/RealTimeClockFormat";
 		}
 	}
 }

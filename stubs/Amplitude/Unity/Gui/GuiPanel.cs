@@ -8,6 +8,10 @@ namespace Amplitude.Unity.Gui {
 		public virtual void Unload() {
 		}
 
+		public bool Shown {
+			get { return this.AgeTransform.Visible; }
+		}
+
 		public void Show(bool instant = false) {
 			this.AgeTransform.Visible = true;
 			this.RefreshNow();

@@ -1,6 +1,7 @@
 // Stand-in for the GUI framework's GuiWindow: a window that the GUI service loads, shows, refreshes
 // while dirty, hides and unloads, and tells of the game's creation and release, through the
-// methods that the game's windows override; a window hidden as it begins to show ends no show.
+// methods that the game's windows override (each frame, a loaded window's own update); a window
+// hidden as it begins to show ends no show.
 using System;
 using System.Collections;
 
@@ -9,6 +10,12 @@ namespace Amplitude.Unity.Gui {
 		public event EventHandler VisibilityChange;
 
 		public bool Dirty { get; set; }
+
+		/// <summary>An AI's change makes the window dirty too.</summary>
+		public bool DirtyFromAI {
+			get { return this.Dirty; }
+			set { this.Dirty |= value; }
+		}
 
 		public bool Visible {
 			get { return this.AgeTransform.Visible; }
@@ -59,8 +66,8 @@ namespace Amplitude.Unity.Gui {
 			this.OnEndHide();
 		}
 
-		internal void GameCreated() {
-			this.OnGameCreated();
+		internal IEnumerator GameCreated() {
+			return this.OnGameCreated();
 		}
 
 		internal void GameReleasing() {
@@ -89,7 +96,9 @@ namespace Amplitude.Unity.Gui {
 		protected virtual void Unload() {
 		}
 
-		protected virtual void OnGameCreated() {
+		/// <summary>Runs as a coroutine, which may wait for the services that the window binds.</summary>
+		protected virtual IEnumerator OnGameCreated() {
+			yield break;
 		}
 
 		protected virtual void OnGameReleasing() {
@@ -108,6 +117,16 @@ namespace Amplitude.Unity.Gui {
 		}
 
 		protected virtual void Refresh() {
+		}
+
+		/// <summary>What a loaded window does at each frame.</summary>
+		protected virtual void SpecificUpdate() {
+		}
+
+		private void Update() {
+			if (this.IsLoaded) {
+				this.SpecificUpdate();
+			}
 		}
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the GUI framework's IGuiService: the windows, by type, and showing and hiding them;
-// the item that the player drags.
+// the item that the player drags; the messages that it shows.
 using System;
 
 namespace Amplitude.Unity.Gui {
@@ -10,7 +10,11 @@ namespace Amplitude.Unity.Gui {
 
 		void ShowWindow(GuiWindow window, bool instant);
 
+		void ShowWindow<T>(bool instant) where T : GuiWindow;
+
 		void HideWindow(GuiWindow window, bool instant);
+
+		void ShowMessage(string message, MessageBoxType type, MessageBoxResultEventArgs.EventHandler handler, string title, string okLabel, string cancelLabel, object userData);
 
 		DraggableItem ActiveDraggableItem { get; }
 	}

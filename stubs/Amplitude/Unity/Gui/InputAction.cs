@@ -5,5 +5,6 @@ namespace Amplitude.Unity.Gui {
 		public static readonly StaticString Exit = "Exit";
 		public static readonly StaticString Up = "Up";
 		public static readonly StaticString Down = "Down";
+		public static readonly StaticString EndTurn = "EndTurn";
 	}
 }

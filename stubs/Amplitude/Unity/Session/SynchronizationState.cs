@@ -2,5 +2,8 @@
 namespace Amplitude.Unity.Session {
 	public enum SynchronizationState {
 		Unset,
+		ChecksumMismatch,
+		ChecksumMismatchCoolingOffPeriod,
+		Rematch,
 	}
 }
