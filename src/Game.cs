@@ -10,6 +10,8 @@ using Amplitude.Unity.Game;
 /// of the build. It is the container in which the ancillaries publish their services.
 /// </summary>
 public class Game : IGame, IServiceContainer {
+	private static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+
 	public Game(Galaxy galaxy, Empire[] empires) {
 		this.Galaxy = galaxy;
 		this.Empires = empires;
@@ -42,6 +44,11 @@ public class Game : IGame, IServiceContainer {
 	}
 
 	public int Turn { get; private set; }
+
+	/// <summary>The game's time, in seconds since the program began.</summary>
+	public static double Time {
+		get { return Game.clock.Elapsed.TotalSeconds; }
+	}
 
 	public StaticString GameDifficulty { get; set; }
 

@@ -2,17 +2,24 @@ using System;
 using System.Collections;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Game;
+using Amplitude.Unity.Session;
 
 /// <summary>
-/// The game client, with its end-turn service. When a game has loaded, the server begins its first
-/// turn and the client enters the turn's main state, in which the player plays. Ending the turn
-/// wraps it up on the client, then on the server, which begins the next turn; the client then
-/// enters its main state again.
+/// The game client, with its end-turn service. When a game has loaded, the client is launched and
+/// ready, and the first turn begins: on the client, then on the server, and the client enters the
+/// turn's main state, in which the player plays. Ending the turn wraps it up on the client, then on
+/// the server, and the next turn begins in the same way. As the game is released, so is the client.
+/// It keeps the game's global timer, whose duration the session's lobby sets; a session on this
+/// machine alone sets no turn timer, so the end of the turn is never counted down.
 /// </summary>
 public class GameClient : Manager, IEndTurnService {
 	private bool endingTurn = true;
 
 	public event EventHandler<GameClientStateChangeEventArgs> GameClientStateChange;
+
+	public event EventHandler<EndTurnTimeChangedEventArgs> EndTurnTimeChanged;
+
+	public GameTimer GlobalGameTimer { get; private set; }
 
 	public int Turn {
 		get { return this.Game != null ? this.Game.Turn : 0; }
@@ -58,6 +65,7 @@ public class GameClient : Manager, IEndTurnService {
 	}
 
 	private IEnumerator BeginTurn(Game game, GameServer gameServer) {
+		yield return this.RunState(new GameClientState_Turn_Begin(), game);
 		yield return gameServer.BeginTurn(game);
 		yield return this.RunState(new GameClientState_Turn_Main(), game);
 		this.endingTurn = false;
@@ -72,7 +80,11 @@ public class GameClient : Manager, IEndTurnService {
 
 	private void GameService_GameChange(object sender, GameChangeEventArgs e) {
 		if (e.Action == GameChangeAction.Load) {
+			this.GlobalGameTimer = new GameTimer(Services.GetService<ISessionService>().Session.GetLobbyData(LobbyData.GameSettings.GlobalTimerDuration, 0.0));
+			this.StartCoroutine(this.RunState(new GameClientState_GameLaunchedAndReady(), (Game)e.Game));
 			this.StartCoroutine(this.BeginTurn((Game)e.Game, this.GameManager.GameServer));
+		} else if (e.Action == GameChangeAction.Releasing) {
+			this.StartCoroutine(this.RunState(new GameClientState_Release(), (Game)e.Game));
 		}
 	}
 }
