@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 
 /// <summary>
 /// An alliance of empires.
@@ -13,6 +14,11 @@ public class Alliance {
 
 	public int EmpireCount {
 		get { return this.allianceEmpires.Count; }
+	}
+
+	/// <summary>The ids of its empires, in the order that they joined it.</summary>
+	public GameEntityGUID[] AllianceEmpiresGuids {
+		get { return this.allianceEmpires.Select(allianceEmpire => allianceEmpire.Empire.GUID).ToArray(); }
 	}
 
 	public IEnumerator<AllianceEmpire> AllianceEmpires {

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using Amplitude.Unity.Framework;
 
 /// <summary>
@@ -23,6 +24,11 @@ public class AllianceRepository : GameAncillary, IAllianceRepositoryService {
 	public override void UnbindServices(IServiceContainer serviceContainer) {
 		serviceContainer.RemoveService<IAllianceRepositoryService>();
 		base.UnbindServices(serviceContainer);
+	}
+
+	/// <summary>The alliance that the empire is in, if any.</summary>
+	public Alliance FindAllianceOf(Empire empire) {
+		return this.alliances.Find(alliance => alliance.AllianceEmpiresGuids.Contains(empire.GUID));
 	}
 
 	public IEnumerator<Alliance> GetEnumerator() {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Amplitude;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using Amplitude.Unity.Framework;
 using UnityEngine;
 
@@ -28,8 +29,11 @@ public class DepartmentOfDefense : Agency {
 		get { return this.playSelections.Sum(counter => counter.Count); }
 	}
 
+	public event CollectionChangeEventHandler FleetsCollectionChange;
+
 	public void AddFleet(Fleet fleet) {
 		this.fleets.Add(fleet);
+		this.OnFleetsCollectionChange(CollectionChangeAction.Add, fleet);
 	}
 
 	/// <summary>The empire's fleet leaves its node for the order's star system.</summary>
@@ -47,6 +51,13 @@ public class DepartmentOfDefense : Agency {
 		fleet.StarSystemNode.Undock(fleet);
 		fleet.Dispose();
 		Services.GetService<IGameEntityRepositoryService>().Unregister(fleet);
+		this.OnFleetsCollectionChange(CollectionChangeAction.Remove, fleet);
+	}
+
+	private void OnFleetsCollectionChange(CollectionChangeAction action, Fleet fleet) {
+		if (this.FleetsCollectionChange != null) {
+			this.FleetsCollectionChange(this, new CollectionChangeEventArgs(action, fleet));
+		}
 	}
 
 	public void AddPlaySelection(StaticString playName, int opposingEmpireIndex) {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 
 /// <summary>
 /// The department that holds an empire's heroes.
@@ -7,6 +8,8 @@ public class DepartmentOfEducation : Agency {
 	public DepartmentOfEducation(Empire empire) : base(empire) {
 		this.Heroes = new List<Hero>();
 	}
+
+	public event CollectionChangeEventHandler ActiveHeroesCollectionChange;
 
 	public List<Hero> Heroes { get; private set; }
 }

@@ -5,6 +5,7 @@ using Amplitude.Unity.Audio;
 using Amplitude.Unity.Event;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Client;
+using Amplitude.Unity.Game.Orders;
 using Amplitude.Unity.Gui;
 using Amplitude.Unity.Localization;
 using Amplitude.Unity.Simulation;
@@ -683,7 +684,7 @@ public class EndTurnWindow : GuiWindow, Amplitude.Unity.Input.IInputHandler
 		
 		this.UpdateApplyMovementsButton(this.CanEndTurn());
 		// Turn is shown one-based.
-		this.TurnLabel.Text = "[currentTurn]" + (this.EndTurnService.Target.Turn + 1);
+		this.TurnLabel.Text = (this.EndTurnService.Target.Turn + 1).ToString();
 		this.TurnLabel.Visible = !Gui.GuiGameWindowService.IsSaving;
 
 		this.RefreshEndTurnTimer();
@@ -1533,10 +1534,6 @@ public class EndTurnWindow : GuiWindow, Amplitude.Unity.Input.IInputHandler
 	private void ISynchronizationService_SynchronizationStateChanged(object sender, SynchronizationStateChangedArgs e)
 	{
 		this.RefreshSyncState(e.SyncState);
-		if (e.SyncState == SynchronizationState.ChecksumMismatchCoolingOffPeriod)
-		{
-			throw new NotImplementedException(e.SyncState.ToString());
-		}
 	}
 
 	private void IPlayerRepositoryService_OnChange(object sender, PlayerRepositoryChangeEventArgs e)

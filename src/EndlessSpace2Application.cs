@@ -11,7 +11,7 @@ using Coroutine = UnityEngine.Coroutine;
 /// <summary>
 /// The application, which the engine starts. It creates the application's managers, one of each
 /// Manager class of the build, and binds their services; then it launches a game of the scenario
-/// with its galaxy view, ends its turns through the game client's end-turn service, opens the
+/// with its galaxy view, ends its turns with the end turn window's button, opens the
 /// windows that the player opens after the last turn, ends the game with its end-game summary, and
 /// at the end releases everything and quits.
 /// </summary>
@@ -39,6 +39,7 @@ public class EndlessSpace2Application : MonoBehaviour {
 		}
 		Services.GetService<IGameStatisticsManagementService>().LoadEndGameSummaries();
 		this.GetComponent<SessionManager>().OpenSession(SessionMode.Single);
+		this.GetComponent<SessionManager>().Session.GameClient = this.GetComponent<GameClient>();
 		GameManager gameManager = this.GetComponent<GameManager>();
 		yield return gameManager.LaunchGame(new GameServer(this.ScenarioFile));
 		Game game = (Game)gameManager.Game;
@@ -48,13 +49,13 @@ public class EndlessSpace2Application : MonoBehaviour {
 		yield return atlasManager.Load();
 		IEndTurnService endTurnService = Services.GetService<IEndTurnService>();
 		for (int turn = 0; turn <= this.Turns; turn++) {
-			// The player plays a frame of each turn before ending it.
+			// The player plays a frame of each turn; once the end turn window shows the turn, the
+			// player ends it with the window's button, which waits for the window while disabled.
+			EndTurnWindow endTurnWindow;
 			do {
 				yield return null;
-			} while (!endTurnService.CanEndTurn());
-			if (turn < this.Turns) {
-				endTurnService.TryToEndTurn();
-			}
+				endTurnWindow = Gui.GuiService.GetWindow<EndTurnWindow>(false);
+			} while (!endTurnService.CanEndTurn() || endTurnWindow == null || !endTurnWindow.Visible || endTurnWindow.Dirty || (turn < this.Turns && !endTurnWindow.EndTurnButton.Activate()));
 		}
 		foreach (string windowName in this.Windows) {
 			yield return this.OpenWindow(windowName);

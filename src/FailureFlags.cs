@@ -11,4 +11,5 @@ public static class FailureFlags {
 	public static readonly StaticString NoChargedDestructionWeapon = "NoChargedDestructionWeapon";
 	public static readonly StaticString TimeBubbleCannotBePlacedBecauseContextualDiplomacy = "TimeBubbleCannotBePlacedBecauseContextualDiplomacy";
 	public static readonly StaticString ContenderHasRetreated = "ContenderHasRetreated";
+	public static readonly StaticString RequestEmpireNotInAnAlliance = "RequestEmpireNotInAnAlliance";
 }

@@ -65,6 +65,10 @@ public class Fleet : SimulationObjectWrapper, IEntityActionInitiator {
 		get { return this.ships.Count == 0; }
 	}
 
+	public NodePosition NodePosition {
+		get { return this.StarSystemNode.NodePosition; }
+	}
+
 	public FleetPosition Position {
 		get { return new FleetPosition(this.gameNode != null, this.StarSystemNode.NodePosition); }
 	}

@@ -9,6 +9,9 @@ public class GalaxyView : MonoBehaviour {
 
 	public Ship DestroyingShip { get; private set; }
 
+	/// <summary>The level that the view shows: as it is not drawn, it stays at the galaxy's overview.</summary>
+	public object GalaxyViewLevelCurrent { get; private set; } = new GalaxyViewLevel_GalaxyOverview();
+
 	public void PlayPlanetDestruction(GalaxyPlanet galaxyPlanet, Ship ship) {
 		this.DestroyedPlanet = galaxyPlanet;
 		this.DestroyingShip = ship;

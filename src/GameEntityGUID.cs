@@ -25,6 +25,10 @@ public struct GameEntityGUID : IEquatable<GameEntityGUID> {
 		return new GameEntityGUID(value);
 	}
 
+	public int CompareTo(GameEntityGUID other) {
+		return this.value.CompareTo(other.value);
+	}
+
 	public static bool operator ==(GameEntityGUID left, GameEntityGUID right) {
 		return left.value == right.value;
 	}

@@ -1,8 +1,10 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Amplitude;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Gui;
+using Amplitude.Unity.Session;
 using UnityEngine;
 
 /// <summary>
@@ -137,6 +139,46 @@ public static class Gui {
 
 	public static void LogWarning(string format, params object[] args) {
 		Diagnostics.LogWarning("[Gui] " + format, args);
+	}
+
+	public static void Log(string format, params object[] args) {
+		Diagnostics.Log("[Gui] " + format, args);
+	}
+
+	public static void LogError(string format, params object[] args) {
+		Diagnostics.LogError("[Gui] " + format, args);
+	}
+
+	/// <summary>What a coroutine of the GUI that throws hands its exception to: the log.</summary>
+	public static void CoroutineExceptionCb(System.Exception exception) {
+		Gui.LogError("A coroutine failed: {0}", exception);
+	}
+
+	/// <summary>Waits until the service is published, then hands it to the action.</summary>
+	public static IEnumerator WaitForServiceThenAssign<T>(System.Action<T> assign) where T : class {
+		while (Services.GetService<T>() == null) {
+			yield return null;
+		}
+		assign(Services.GetService<T>());
+	}
+
+	/// <summary>Waits until the service is published, then hands a weak reference to it to the action.</summary>
+	public static IEnumerator WaitForServiceThenAssignWeakRef<T>(System.Action<Amplitude.WeakReference<T>> assign) where T : class {
+		return Gui.WaitForServiceThenAssign<T>(service => assign(new Amplitude.WeakReference<T>(service)));
+	}
+
+	/// <summary>The lobby slot of the player of this machine, in the session.</summary>
+	public static LobbySlot GetPlayerLobbySlot(Session session) {
+		return session != null ? session.LocalPlayerLobbySlot : null;
+	}
+
+	public static Color ColorFrom255Based(int red, int green, int blue) {
+		return new Color { r = red / 255f, g = green / 255f, b = blue / 255f, a = 1f };
+	}
+
+	/// <summary>The description of each failure, one a line.</summary>
+	public static string FormatFailureInfos(List<FailureInfo> failureInfos, Gui.Rounding rounding) {
+		return string.Join("\n", failureInfos.Select(failureInfo => Gui.GetLocalizedDescription("Failure" + failureInfo.Flag)));
 	}
 
 	public enum Rounding {

@@ -1,9 +1,15 @@
+using System;
 using System.Collections;
 using Amplitude.Unity.Framework;
+using Amplitude.Unity.Game;
+using UnityEngine;
 
 /// <summary>
 /// The GUI's game window: the galaxy view's level and the node that it looks at, and the pause of
 /// the notifications' popping up until the view changes its level.
+/// It keeps the game client's state, and tells whether the fleets screen covers the view (no game
+/// is saved here). When a game is created, it shows the end turn window, told of the player's
+/// empire, and the window stays up.
 /// </summary>
 public class GuiGameWindowManager : Manager, IGuiGameWindowService {
 	public enum ViewLevel {
@@ -17,8 +23,32 @@ public class GuiGameWindowManager : Manager, IGuiGameWindowService {
 
 	public bool NotificationAutoPopupDisabled { get; private set; }
 
+	public event EventHandler SavingStatusChanged;
+
+	public event EventHandler ScreenVisibilityChanged;
+
+	public Type CurrentGameClientStateType { get; private set; }
+
+	/// <summary>The player's shortcut ends the turn from the galaxy view, when no screen covers it.</summary>
+	public bool CanEndTurnByShortcut {
+		get { return !this.IsAnyScreenVisible; }
+	}
+
+	public bool IsAnyScreenVisible {
+		get {
+			FleetsScreen fleetsScreen = Gui.GuiService.GetWindow<FleetsScreen>(false);
+			return fleetsScreen != null && fleetsScreen.Visible;
+		}
+	}
+
+	public bool IsSaving {
+		get { return false; }
+	}
+
 	public override IEnumerator BindServices() {
 		yield return base.BindServices();
+		yield return this.BindService<IEndTurnService>(service => service.GameClientStateChange += this.EndTurnService_GameClientStateChange);
+		yield return this.BindService<IGameService>(service => service.GameChange += this.GameService_GameChange);
 		Services.AddService<IGuiGameWindowService>(this);
 	}
 
@@ -34,8 +64,33 @@ public class GuiGameWindowManager : Manager, IGuiGameWindowService {
 		}
 	}
 
+	public void RequestGalaxyOverviewViewLevel(Vector3 position) {
+		if (this.GalaxyViewLevel != ViewLevel.Galaxy) {
+			this.GalaxyViewLevel = ViewLevel.Galaxy;
+			this.NotificationAutoPopupDisabled = false;
+		}
+	}
+
 	protected override void Releasing() {
 		Services.RemoveService<IGuiGameWindowService>();
 		base.Releasing();
+	}
+
+	private void EndTurnService_GameClientStateChange(object sender, GameClientStateChangeEventArgs e) {
+		this.CurrentGameClientStateType = e.GameClientStateType;
+	}
+
+	private void GameService_GameChange(object sender, GameChangeEventArgs e) {
+		if (e.Action == GameChangeAction.Load) {
+			this.StartCoroutine(this.ShowEndTurnWindow());
+		}
+	}
+
+	/// <summary>A frame after the game's creation, once the GUI service has told its windows of it.</summary>
+	private IEnumerator ShowEndTurnWindow() {
+		yield return null;
+		EndTurnWindow endTurnWindow = Gui.GuiService.GetWindow<EndTurnWindow>(true);
+		endTurnWindow.gameObject.SendMessage("OnPlayerEmpireChanged", Gui.PlayerEmpire);
+		Gui.GuiService.ShowWindow(endTurnWindow, false);
 	}
 }

@@ -5,4 +5,6 @@ public interface IAllianceRepositoryService : IEnumerable<Alliance> {
 	event CollectionChangeEventHandler OnAllianceCollectionChange;
 
 	int AllianceCount { get; }
+
+	Alliance FindAllianceOf(Empire empire);
 }

@@ -1,12 +1,30 @@
+using System;
+using UnityEngine;
+
 /// <summary>
 /// The GUI's game window: the level and target of the galaxy view, and whether the notifications
 /// open by themselves.
+/// It also tells the game client's state, the screens that cover the view, and the game's saving.
 /// </summary>
 public interface IGuiGameWindowService {
+	event EventHandler SavingStatusChanged;
+
+	event EventHandler ScreenVisibilityChanged;
+
 	bool NotificationAutoPopupDisabled { get; }
+
+	Type CurrentGameClientStateType { get; }
+
+	bool CanEndTurnByShortcut { get; }
+
+	bool IsAnyScreenVisible { get; }
+
+	bool IsSaving { get; }
 
 	/// <summary>Notifications open by themselves again once the galaxy view changes its level.</summary>
 	void DisableNotificationAutoPopupUntilNextGalaxyViewLevelChange();
 
 	void RequestStarSystemManagementViewLevel(GameEntityGUID starSystemGUID);
+
+	void RequestGalaxyOverviewViewLevel(Vector3 position);
 }

@@ -22,6 +22,10 @@ public class MajorEmpire : Empire {
 		get { return this.GetAgency<DepartmentOfTheInterior>().ColonizedStarSystems.Count == 0; }
 	}
 
+	public bool HasBeenEliminated {
+		get { return this.IsEliminated; }
+	}
+
 	/// <summary>
 	/// Once the game has loaded, each population of the empire that the luxury boosts, and is not
 	/// boosted yet, takes one unit of the empire's stock of the luxury for a boost.

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// What the cursor can select in the galaxy view.
+/// </summary>
+public class CursorTarget : MonoBehaviour {
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// The galaxy view's own cursor, which selects what it points at.
+/// </summary>
+public class GalaxyCursor {
+}

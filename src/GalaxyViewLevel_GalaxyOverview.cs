@@ -1,0 +1,5 @@
+/// <summary>
+/// The galaxy view's level that overlooks the whole galaxy.
+/// </summary>
+public class GalaxyViewLevel_GalaxyOverview {
+}
