@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 
 /// <summary>
 /// An alliance of empires, by its id: its name, which its members may change, and its members,
@@ -25,6 +26,11 @@ public class Alliance : IEnumerable<AllianceEmpire> {
 
 	public int EmpireCount {
 		get { return this.allianceEmpires.Count; }
+	}
+
+	/// <summary>The ids of its empires, in the order that they joined it.</summary>
+	public GameEntityGUID[] AllianceEmpiresGuids {
+		get { return this.allianceEmpires.Select(allianceEmpire => allianceEmpire.Empire.GUID).ToArray(); }
 	}
 
 	public IEnumerator<AllianceEmpire> AllianceEmpires {

@@ -21,4 +21,5 @@ public static class FailureFlags {
 	public static readonly StaticString NotInStateTurnMain = "NotInStateTurnMain";
 	public static readonly StaticString FleetIsPrivateersButRegularFleetsAreGuarding = "FleetIsPrivateersButRegularFleetsAreGuarding";
 	public static readonly StaticString FleetIsNotPrivateersButPrivateersAreGuarding = "FleetIsNotPrivateersButPrivateersAreGuarding";
+	public static readonly StaticString RequestEmpireNotInAnAlliance = "RequestEmpireNotInAnAlliance";
 }

@@ -1,9 +1,24 @@
+using System;
+using UnityEngine;
+
 /// <summary>
-/// The GUI's game window: the level and target of the galaxy view, and whether the notifications
-/// open by themselves.
+/// The GUI's game window: the level and target of the galaxy view, whether the notifications open
+/// by themselves, the game client's state, the screens that cover the view, and the game's saving.
 /// </summary>
 public interface IGuiGameWindowService {
+	event EventHandler SavingStatusChanged;
+
+	event EventHandler ScreenVisibilityChanged;
+
 	bool NotificationAutoPopupDisabled { get; }
+
+	Type CurrentGameClientStateType { get; }
+
+	bool CanEndTurnByShortcut { get; }
+
+	bool IsAnyScreenVisible { get; }
+
+	bool IsSaving { get; }
 
 	/// <summary>Notifications open by themselves again once the galaxy view changes its level.</summary>
 	void DisableNotificationAutoPopupUntilNextGalaxyViewLevelChange();
@@ -12,4 +27,6 @@ public interface IGuiGameWindowService {
 
 	/// <summary>Whether the game client is ready for the player's actions: its turn can end.</summary>
 	bool IsCurrentClientStateReady();
+
+	void RequestGalaxyOverviewViewLevel(Vector3 position);
 }

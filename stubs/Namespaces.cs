@@ -20,11 +20,6 @@ namespace Amplitude.AI.Loader {
 	}
 }
 
-namespace Amplitude.Unity.Localization {
-	internal static class NamespaceMarker {
-	}
-}
-
 namespace Amplitude.Unity.Math {
 	internal static class NamespaceMarker {
 	}
@@ -161,6 +156,11 @@ namespace Amplitude.Unity.Simulation.Advanced.DepartmentOfDefenseInternal {
 }
 
 namespace Amplitude.Unity.Events {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Amplitude.Unity.Client {
 	internal static class NamespaceMarker {
 	}
 }

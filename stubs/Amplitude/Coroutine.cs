@@ -1,6 +1,7 @@
 // Stand-in for the framework's Coroutine: runs an enumerator of the game's outside the engine's
 // frames, entering the enumerators that it yields, to its end when asked; an exception that it
-// throws goes to the handler given, if any, and ends it.
+// throws goes to the handler given, if any, and ends it. A wait of some seconds lasts a frame, as
+// the engine's does, since the frame loop keeps no clock.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,6 +14,10 @@ namespace Amplitude {
 		private Coroutine(IEnumerator routine, Action<Exception> exceptionHandler) {
 			this.stack.Push(routine);
 			this.exceptionHandler = exceptionHandler;
+		}
+
+		public static object WaitForSeconds(float seconds) {
+			return new UnityEngine.WaitForSeconds(seconds);
 		}
 
 		public static Coroutine StartCoroutine(IEnumerator routine, Action<Exception> exceptionHandler) {

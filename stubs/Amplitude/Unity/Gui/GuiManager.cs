@@ -4,7 +4,7 @@
 // when a window has shown or refreshed, it prints the window's name and the text of each visible
 // label in it, one line each, indented. It keeps the item that the player drags (none: there is no
 // mouse) and the delay of the tooltips. It asks the player questions in its message box, and new
-// names in its rename window.
+// names in its rename window, and names the registry paths of the GUI's options.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -54,6 +54,15 @@ namespace Amplitude.Unity.Gui {
 
 		public void ShowWindow(GuiWindow window, bool instant) {
 			this.StartCoroutine(this.Show(window, instant));
+		}
+
+		public void ShowWindow<T>(bool instant) where T : GuiWindow {
+			this.ShowWindow(this.GetWindow<T>(true), instant);
+		}
+
+		/// <summary>Shows the message in the message box, which answers the handler with the player's button.</summary>
+		public void ShowMessage(string message, MessageBoxType type, MessageBoxResultEventArgs.EventHandler handler, string title, string okLabel, string cancelLabel, object userData) {
+			this.ShowMessage(message, type, handler, title, okLabel, cancelLabel);
 		}
 
 		public void HideWindow(GuiWindow window, bool instant) {
@@ -106,7 +115,7 @@ namespace Amplitude.Unity.Gui {
 		private IEnumerator Load(GuiWindow window) {
 			yield return window.LoadWindow();
 			if (this.gameService.Game != null) {
-				window.GameCreated();
+				yield return window.GameCreated();
 			}
 		}
 
@@ -126,11 +135,17 @@ namespace Amplitude.Unity.Gui {
 		private void GameService_GameChange(object sender, GameChangeEventArgs e) {
 			foreach (GuiWindow window in this.windows.Where(window => window.IsLoaded).ToArray()) {
 				if (e.Action == GameChangeAction.Load) {
-					window.GameCreated();
+					this.StartCoroutine(window.GameCreated());
 				} else if (e.Action == GameChangeAction.Releasing) {
 					window.GameReleasing();
 				}
 			}
+		}
+
+		/// <summary>The registry paths of the GUI's options.</summary>
+		public static class Registers {
+			public static readonly StaticString DisplayRealTimeClock = "Settings/Gui/DisplayRealTimeClock";
+			public static readonly StaticString RealTimeClockFormat = "Settings/Gui/RealTimeClockFormat";
 		}
 	}
 }

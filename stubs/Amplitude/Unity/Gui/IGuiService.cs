@@ -10,7 +10,11 @@ namespace Amplitude.Unity.Gui {
 
 		void ShowWindow(GuiWindow window, bool instant = false);
 
+		void ShowWindow<T>(bool instant) where T : GuiWindow;
+
 		void HideWindow(GuiWindow window, bool instant);
+
+		void ShowMessage(string message, MessageBoxType type, MessageBoxResultEventArgs.EventHandler handler, string title, string okLabel, string cancelLabel, object userData);
 
 		DraggableItem ActiveDraggableItem { get; }
 

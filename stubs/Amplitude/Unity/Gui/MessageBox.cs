@@ -31,7 +31,9 @@ namespace Amplitude.Unity.Gui {
 
 		private void Answer(MessageBoxResult result) {
 			Services.GetService<IGuiService>().HideWindow(this, false);
-			this.handler(this, new MessageBoxResultEventArgs(result));
+			if (this.handler != null) {
+				this.handler(this, new MessageBoxResultEventArgs(result));
+			}
 		}
 	}
 }

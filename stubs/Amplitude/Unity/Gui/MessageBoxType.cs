@@ -2,5 +2,6 @@
 namespace Amplitude.Unity.Gui {
 	public enum MessageBoxType {
 		IMPORTANT,
+		INFORMATIVE,
 	}
 }
