@@ -164,3 +164,28 @@ namespace Amplitude.Unity.Events {
 	internal static class NamespaceMarker {
 	}
 }
+
+namespace Cyrotor.Unity.Framework {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Cyrotor.Unity.Gui {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Cyrotor.Unity.Game.Orders {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Cyrotor.Unity.Json {
+	internal static class NamespaceMarker {
+	}
+}
+
+namespace Cyrotor.Unity.Session {
+	internal static class NamespaceMarker {
+	}
+}

@@ -14,6 +14,8 @@ namespace UnityEngine {
 
 		internal static bool QuitRequested { get; set; }
 
+		internal static int FrameCount { get; private set; }
+
 		public static void Run(Action afterFrame) {
 			EngineLoop.QuitRequested = false;
 			while (!EngineLoop.QuitRequested) {
@@ -23,6 +25,7 @@ namespace UnityEngine {
 		}
 
 		public static void Frame() {
+			EngineLoop.FrameCount++;
 			// A coroutine started during this frame waits for the next one to resume.
 			Coroutine[] coroutines = EngineLoop.Coroutines.ToArray();
 			foreach (MonoBehaviour behaviour in EngineLoop.Behaviours()) {

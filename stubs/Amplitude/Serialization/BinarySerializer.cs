@@ -1,7 +1,7 @@
 // Stand-in for the framework's BinarySerializer: writes the values in order, or reads them back in
 // the same order; the names are not stored. It handles the primitive types, strings, enums,
 // StaticString, arrays, lists, dictionaries and ISerializable objects, whose type and version are
-// stored.
+// stored; an object may also be read back into one that exists.
 using System;
 using System.Collections;
 using System.IO;
@@ -38,6 +38,16 @@ namespace Amplitude.Serialization {
 			} else {
 				this.reader.Dispose();
 			}
+		}
+
+		/// <summary>Writes the object with its version, or reads what was written into the object given.</summary>
+		public void SerializeInPlace(ISerializable serializable) {
+			VersionProvider versionProvider = this.Mode == SerializationMode.Read ? new VersionProvider(this.reader.ReadInt32()) : new VersionProvider(serializable.GetType());
+			if (this.Mode == SerializationMode.Write) {
+				this.writer.Write(versionProvider.Version);
+			}
+			serializable.SerializeAttributes(this, versionProvider);
+			serializable.SerializeElements(this, versionProvider);
 		}
 
 		private void Write(Type type, object value) {
@@ -80,12 +90,8 @@ namespace Amplitude.Serialization {
 					this.Write(arguments[1], entry.Value);
 				}
 			} else {
-				ISerializable serializable = (ISerializable)value;
-				VersionProvider versionProvider = new VersionProvider(value.GetType());
 				this.writer.Write(value.GetType().AssemblyQualifiedName);
-				this.writer.Write(versionProvider.Version);
-				serializable.SerializeAttributes(this, versionProvider);
-				serializable.SerializeElements(this, versionProvider);
+				this.SerializeInPlace((ISerializable)value);
 			}
 		}
 
@@ -132,9 +138,7 @@ namespace Amplitude.Serialization {
 				return dictionary;
 			}
 			ISerializable serializable = (ISerializable)Activator.CreateInstance(Type.GetType(this.reader.ReadString(), true), true);
-			VersionProvider versionProvider = new VersionProvider(this.reader.ReadInt32());
-			serializable.SerializeAttributes(this, versionProvider);
-			serializable.SerializeElements(this, versionProvider);
+			this.SerializeInPlace(serializable);
 			return serializable;
 		}
 

@@ -69,6 +69,12 @@ namespace Amplitude.Unity.Gui {
 			}
 		}
 
+		public void HideAllModalWindows(bool instant) {
+			foreach (GuiWindow window in this.windows.OfType<GuiModalWindow>()) {
+				this.HideWindow(window, instant);
+			}
+		}
+
 		/// <summary>The message box asks the question; its look (the type) is art.</summary>
 		public void ShowMessage(string message, MessageBoxType type, MessageBoxResultEventArgs.EventHandler handler, string title, string okTitle, string cancelTitle) {
 			MessageBox messageBox = this.GetWindow<MessageBox>(true);

@@ -16,6 +16,8 @@ namespace Amplitude.Unity.Gui {
 
 		void HideWindow<T>() where T : GuiWindow;
 
+		void HideAllModalWindows(bool instant);
+
 		void ShowMessage(string message, MessageBoxType type, MessageBoxResultEventArgs.EventHandler handler, string title, string okTitle, string cancelTitle);
 
 		void RequestNewName(string description, string currentName, int maxChars, RenameModalWindow.RenameInputChanged inputChanged, RenameModalWindow.RenameInputValidated inputValidated);

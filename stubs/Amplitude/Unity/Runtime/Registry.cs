@@ -1,6 +1,6 @@
 // Stand-in for the framework's registry: the settings by path ("Gameplay/.../Name"), read from an
 // XML file whose elements nest as the parts of the path (or from none: an empty registry); a path
-// that is not there gives the caller's default. A value set is kept at its path.
+// that is not there gives the caller's default. A value set is kept at its path until it is removed.
 using System;
 using System.Globalization;
 using System.Xml.Linq;
@@ -33,14 +33,24 @@ namespace Amplitude.Unity.Runtime {
 		}
 
 		public T GetValue<T>(StaticString path, T defaultValue) {
+			XElement element = this.Find(path);
+			return element != null ? (T)Convert.ChangeType(element.Value, typeof(T), CultureInfo.InvariantCulture) : defaultValue;
+		}
+
+		/// <summary>The value at the path goes, with those under it.</summary>
+		public void RemoveValue(StaticString path) {
+			XElement element = this.Find(path);
+			if (element != null) {
+				element.Remove();
+			}
+		}
+
+		private XElement Find(StaticString path) {
 			XElement element = this.root;
 			foreach (string part in ((string)path).Split('/')) {
-				element = element.Element(part);
-				if (element == null) {
-					return defaultValue;
-				}
+				element = element != null ? element.Element(part) : null;
 			}
-			return (T)Convert.ChangeType(element.Value, typeof(T), CultureInfo.InvariantCulture);
+			return element;
 		}
 	}
 }

@@ -4,5 +4,14 @@ namespace Amplitude.Unity.Session {
 		public static class GameSettings {
 			public static readonly StaticString AllowSpaceBattleRewatch = "AllowSpaceBattleRewatch";
 		}
+
+		/// <summary>The galaxy's settings, by the names of their world setting definitions.</summary>
+		public static class WorldSettings {
+			public static readonly StaticString GalaxySize = "GalaxySize";
+
+			public static readonly StaticString GalaxyShape = "GalaxyShape";
+
+			public static readonly StaticString GalaxyDensity = "GalaxyDensity";
+		}
 	}
 }

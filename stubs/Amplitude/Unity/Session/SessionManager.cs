@@ -1,5 +1,5 @@
 // Stand-in for the framework's session manager: there is no network here, so a session is opened
-// on this machine alone.
+// on this machine alone, until it is closed.
 using System.Collections;
 using Amplitude.Unity.Framework;
 
@@ -14,6 +14,10 @@ namespace Amplitude.Unity.Session {
 
 		public void OpenSession(SessionMode sessionMode) {
 			this.Session = new Session(sessionMode);
+		}
+
+		public void CloseSession() {
+			this.Session = null;
 		}
 
 		protected override void Releasing() {

@@ -3,5 +3,6 @@ namespace Amplitude.Unity.Session {
 	public enum SessionMode {
 		Default,
 		Single,
+		Standalone,
 	}
 }
