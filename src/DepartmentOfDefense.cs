@@ -41,6 +41,32 @@ public class DepartmentOfDefense : Agency {
 		return true;
 	}
 
+	/// <summary>
+	/// A new fleet at the order's star system, an entity of the game, with the ships of the designs
+	/// that the order names; a design that the game does not hold refuses the order.
+	/// </summary>
+	public bool Execute(OrderCreateFleetFromShipDesignName order) {
+		StarSystemNode node = Game.GetGame().Galaxy.GetGameNode(order.NodePosition) as StarSystemNode;
+		IEnumerable<StaticString> designs = Services.GetService<IShipDesignRepositoryService>().GetValues().Select(design => design.Name);
+		if (node == null || order.ShipDesignCounts.Keys.Except(designs).Any()) {
+			return false;
+		}
+		IGameEntityRepositoryService repository = Services.GetService<IGameEntityRepositoryService>();
+		GameEntityGUID guid = repository.GenerateGUID();
+		Fleet fleet = new Fleet("Fleet" + guid, this.Empire, node);
+		fleet.GUID = guid;
+		repository.Register(fleet);
+		this.AddFleet(fleet);
+		foreach (KeyValuePair<StaticString, int> designCount in order.ShipDesignCounts) {
+			for (int count = 0; count < designCount.Value; count++) {
+				Ship ship = new Ship(repository.GenerateGUID(), designCount.Key);
+				repository.Register(ship);
+				fleet.AddShip(ship);
+			}
+		}
+		return true;
+	}
+
 	/// <summary>The fleet is gone: it leaves its node, and is no longer an entity of the game.</summary>
 	public void RemoveFleet(Fleet fleet) {
 		this.fleets.Remove(fleet);

@@ -30,7 +30,7 @@ public class Encounter : IGameEntity {
 
 	public IList<EncounterGroup> Groups { get; private set; }
 
-	public EncounterState State { get; private set; }
+	public global::EncounterState State { get; private set; }
 
 	/// <summary>
 	/// The change that the battle brings to the war exhaust trend, in percent a turn, on the side of
@@ -45,13 +45,17 @@ public class Encounter : IGameEntity {
 
 	public bool HasBeenWatched { get; set; }
 
+	public EncounterGroup GetGroupByEmpireIndex(int empireIndex) {
+		return this.Groups.FirstOrDefault(group => group.Contenders.Any(contender => contender.Empire.Index == empireIndex));
+	}
+
 	public EncounterContender GetContenderByEmpireIndex(int empireIndex) {
 		return this.Groups.SelectMany(group => group.Contenders).FirstOrDefault(contender => contender.Empire.Index == empireIndex);
 	}
 
 	/// <summary>A refused replay leaves the battle as it was fought.</summary>
 	public void OnReplayRefusedBy(Empire empire) {
-		this.SetState(EncounterState.Finished);
+		this.SetState(global::EncounterState.Finished);
 	}
 
 	/// <summary>
@@ -84,7 +88,12 @@ public class Encounter : IGameEntity {
 			group.Leader.Empire.GetAgency<DepartmentOfDefense>().AddPlaySelection(group.PlayDefinition.Name, enemyGroup.Leader.Empire.Index);
 		}
 		this.ChangeWarExhaust();
-		this.SetState(EncounterState.Finished);
+		this.SetState(global::EncounterState.Finished);
+	}
+
+	/// <summary>The states of an encounter by the phases of its battle: it is ongoing while it is set up.</summary>
+	public static class EncounterState {
+		public const global::EncounterState Ongoing = global::EncounterState.Setup;
 	}
 
 	private EncounterGroup GetEnemyGroup(EncounterGroup group) {
@@ -107,7 +116,7 @@ public class Encounter : IGameEntity {
 		}
 	}
 
-	private void SetState(EncounterState state) {
+	private void SetState(global::EncounterState state) {
 		this.State = state;
 		if (this.StateChanged != null) {
 			this.StateChanged(this, new EncounterStateChangedEventArgs(state));

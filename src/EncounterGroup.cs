@@ -18,6 +18,10 @@ public class EncounterGroup : SimulationObjectWrapper {
 
 	public Encounter Encounter { get; private set; }
 
+	public int Index {
+		get { return this.Encounter.Groups.IndexOf(this); }
+	}
+
 	public IList<EncounterContender> Contenders { get; private set; }
 
 	public EncounterContender Leader {

@@ -1,7 +1,9 @@
 /// <summary>
-/// How a contender takes part in an encounter: it fights, or it retreats.
+/// How a contender takes part in an encounter: it fights, or it retreats, or it fights as its
+/// player directs it.
 /// </summary>
 public enum EncounterMode {
 	Normal,
 	Retreat,
+	Manual,
 }

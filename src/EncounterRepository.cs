@@ -27,9 +27,35 @@ public class EncounterRepository : GameAncillary, IEncounterRepositoryService, I
 		base.UnbindServices(serviceContainer);
 	}
 
+	public IEnumerable<Encounter> Encounters {
+		get { return this.encounters; }
+	}
+
 	public bool TryGetValue(GameEntityGUID guid, out Encounter encounter) {
 		encounter = this.encounters.FirstOrDefault(candidate => candidate.GUID == guid);
 		return encounter != null;
+	}
+
+	/// <summary>The empire's contenders in the group of an encounter set up take part as the order says.</summary>
+	public bool Execute(OrderSetEncounterContendersMode order) {
+		EncounterGroup group = this.GetGroupSetUp(order.EncounterGUID, order.GroupIndex);
+		if (group == null) {
+			return false;
+		}
+		foreach (EncounterContender contender in group.Contenders.Where(contender => contender.Empire.Index == order.EmpireIndex)) {
+			contender.EncounterMode = order.EncounterMode;
+		}
+		return true;
+	}
+
+	/// <summary>The group of an encounter set up plays the plan of the setup submitted.</summary>
+	public bool Execute(OrderSubmitEncounterGroupSetup order) {
+		EncounterGroup group = this.GetGroupSetUp(order.EncounterGUID, order.GroupIndex);
+		if (group == null || order.Setup.PlayDefinition == null) {
+			return false;
+		}
+		group.SetSetupPlay(order.Setup.PlayDefinition);
+		return true;
 	}
 
 	public void UpdateGameState(GameClientState_Turn_Main gameState) {
@@ -64,6 +90,11 @@ public class EncounterRepository : GameAncillary, IEncounterRepositoryService, I
 	protected override void Releasing() {
 		this.encounters.Clear();
 		base.Releasing();
+	}
+
+	private EncounterGroup GetGroupSetUp(GameEntityGUID encounterGUID, int groupIndex) {
+		Encounter encounter;
+		return this.TryGetValue(encounterGUID, out encounter) && encounter.State == EncounterState.Setup && groupIndex >= 0 && groupIndex < encounter.Groups.Count ? encounter.Groups[groupIndex] : null;
 	}
 
 	private void OnEncounterRepositoryChange(CollectionChangeAction action, Encounter encounter) {

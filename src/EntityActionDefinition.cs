@@ -57,6 +57,20 @@ public abstract class EntityActionDefinition : DatatableElement {
 		return true;
 	}
 
+	/// <summary>
+	/// The first context, built on a fleet of another empire docked at the fleet's node, in which the
+	/// fleet can execute the action; else null, each reason why it cannot joining the failures.
+	/// </summary>
+	public EntityActionContext GetAvailableContext(Fleet fleet, List<FailureInfo> failureInfos) {
+		foreach (Fleet target in fleet.StarSystemNode.DockedEntities.Where(candidate => candidate.Empire != fleet.Empire)) {
+			EntityActionContext context = this.BuildEntityActionContext(fleet, target);
+			if (this.CanBeExecuted(fleet, context, failureInfos)) {
+				return context;
+			}
+		}
+		return null;
+	}
+
 	/// <summary>A new action of this definition, or null when the game has no class for it.</summary>
 	public EntityAction CreateEntityAction(ulong entityActionID, IEntityActionInitiator initiator, EntityActionContext context) {
 		string name = this.GetType().Name;

@@ -13,6 +13,10 @@ public class Galaxy : IPositioningService {
 
 	public Constellation[] Constellations { get; private set; }
 
+	public GameNode[] GameNodes {
+		get { return this.Constellations.SelectMany(constellation => constellation.StarSystems).ToArray<GameNode>(); }
+	}
+
 	public float GetDistance(GameNode from, GameNode to) {
 		return UnityEngine.Vector3.Distance(from.GalaxyPosition, to.GalaxyPosition);
 	}

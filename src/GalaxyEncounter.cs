@@ -17,6 +17,9 @@ public class GalaxyEncounter : MonoBehaviour {
 	/// <summary>How long a watch lasts, in seconds.</summary>
 	public float WatchDuration = 1f;
 
+	/// <summary>A watch here never waits for the player's input; the test automation sets this while it plays battles.</summary>
+	public static bool DoNotWaitForPlayerInput { get; set; }
+
 	public float GroupDistance = 4f;
 
 	public float FlotillaSpacing = 3f;

@@ -19,6 +19,7 @@ public abstract class GameNode : SimulationObjectWrapper, IGameEntity {
 		this.GuardingEmpireIndex = -1;
 		this.GuardingDisplayedEmpireIndex = -1;
 		this.RefillMovementPoints = true;
+		this.Visibility = new GameNodeVisibility(this);
 	}
 
 	public event CollectionChangeEventHandler OnDockedEntitiesCollectionChanged;
@@ -38,6 +39,8 @@ public abstract class GameNode : SimulationObjectWrapper, IGameEntity {
 	}
 
 	public ReadOnlyCollection<Fleet> DockedEntities { get; private set; }
+
+	public GameNodeVisibility Visibility { get; private set; }
 
 	/// <summary>Whether the fleets docked at the node get back the movement that a guard took from them.</summary>
 	public bool RefillMovementPoints { get; set; }

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// The GUI's game window: the level and target of the galaxy view, and whether the notifications
 /// open by themselves.
@@ -9,6 +11,17 @@ public interface IGuiGameWindowService {
 	void DisableNotificationAutoPopupUntilNextGalaxyViewLevelChange();
 
 	void RequestStarSystemManagementViewLevel(GameEntityGUID starSystemGUID);
+
+	/// <summary>Whether a modal window shows.</summary>
+	bool IsAnyModalVisible { get; }
+
+	/// <summary>Whether the galaxy view is at its normal level, out of the scan view.</summary>
+	bool IsInNormalView { get; }
+
+	/// <summary>The galaxy view looks at the whole galaxy, centred on a position.</summary>
+	void RequestGalaxyOverviewViewLevel(Vector3 position);
+
+	void ToggleScanView();
 
 	/// <summary>Whether the game client is ready for the player's actions: its turn can end.</summary>
 	bool IsCurrentClientStateReady();
