@@ -12,25 +12,31 @@ using UnityEngine;
 /// scene would hold, then plays frames until the application quits, printing what the game holds at
 /// each turn (at the first, the downloadable content catalog, the unlocks and the constructibles)
 /// and, at the end, the end-game summaries saved by earlier runs; the GUI prints the windows that
-/// it shows, and the player opens the windows named after the turns.
-/// Usage: Example &lt;scenario file&gt; &lt;turns&gt; [window ...]
+/// it shows, and the player opens the windows named after the turns. With -functionalTests, the
+/// application first plays the functional tests of its catalog, and the runner prints their results.
+/// Usage: Example &lt;scenario file&gt; &lt;turns&gt; [window ...] [-functionalTests]
 /// </summary>
 public static class Program {
 	public static int Main(string[] args) {
 		if (args.Length < 2) {
-			Console.Error.WriteLine("Usage: dotnet run --project example -- <scenario file> <turns> [window ...]");
+			Console.Error.WriteLine("Usage: dotnet run --project example -- <scenario file> <turns> [window ...] [-functionalTests]");
 			return 2;
 		}
 		EndlessSpace2Application application = new GameObject("Application").AddComponent<EndlessSpace2Application>();
 		application.ScenarioFile = args[0];
 		application.Turns = int.Parse(args[1]);
-		application.Windows = args.Skip(2).ToArray();
+		application.Windows = args.Skip(2).Where(argument => argument != EndlessSpace2Application.FunctionalTestsSetting).ToArray();
+		application.FunctionalTests = args.Contains(EndlessSpace2Application.FunctionalTestsSetting) ? new string[0] : null;
 		GameObject camera = new GameObject("MainCamera");
 		camera.AddComponent<CameraPosShaderExport>();
 		camera.AddComponent<GalaxyViewCamera>();
 		camera.transform.position = new Vector3(0f, 120f, -80f);
 		int printedTurn = -1;
 		EngineLoop.Run(() => {
+			// With the functional tests, the runner prints what the tests do instead.
+			if (application.FunctionalTests != null) {
+				return;
+			}
 			Program.WatchBattle(camera.transform);
 			IGameService gameService = Services.GetService<IGameService>();
 			Game game = gameService != null ? gameService.Game as Game : null;

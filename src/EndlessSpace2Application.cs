@@ -1,10 +1,12 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using Amplitude;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Gui;
 using Amplitude.Unity.Session;
+using Cyrotor.Test;
 using UnityEngine;
 using Coroutine = UnityEngine.Coroutine;
 
@@ -13,7 +15,8 @@ using Coroutine = UnityEngine.Coroutine;
 /// Manager class of the build, and binds their services; then it launches a game of the scenario
 /// with its galaxy view, ends its turns through the game client's end-turn service, opens the
 /// windows that the player opens after the last turn, ends the game with its end-game summary, and
-/// at the end releases everything and quits.
+/// at the end releases everything and quits. With the functional tests' setting, it first shows its
+/// main menu and plays them there, each on the games that it launches.
 /// </summary>
 public class EndlessSpace2Application : MonoBehaviour {
 	public string ScenarioFile;
@@ -22,6 +25,18 @@ public class EndlessSpace2Application : MonoBehaviour {
 
 	/// <summary>The windows that the player opens after the last turn, by their class names.</summary>
 	public string[] Windows = new string[0];
+
+	/// <summary>
+	/// The command-line setting by which the application, once started, plays the catalog's
+	/// functional tests from its main menu before its game.
+	/// </summary>
+	public const string FunctionalTestsSetting = "-functionalTests";
+
+	/// <summary>The functional tests to play, by name (every one when empty), or null for none.</summary>
+	public string[] FunctionalTests;
+
+	/// <summary>Each functional test played, with its failure, or null when it passed.</summary>
+	public Dictionary<string, Exception> FunctionalTestResults { get; } = new Dictionary<string, Exception>();
 
 	/// <summary>
 	/// The folder of the end-game summaries; it lies beside the program unless set elsewhere.
@@ -38,6 +53,10 @@ public class EndlessSpace2Application : MonoBehaviour {
 			yield return binding;
 		}
 		Services.GetService<IGameStatisticsManagementService>().LoadEndGameSummaries();
+		if (this.FunctionalTests != null) {
+			Gui.GuiService.ShowWindow(Gui.GuiService.GetWindow<MainMenuScreen>(true), false);
+			yield return FunctionalTestRunner.Run(FunctionalTestRunner.FindEntries(typeof(TestAutomationCatalog).Assembly).Where(entry => this.FunctionalTests.Length == 0 || this.FunctionalTests.Contains(entry.Name)), this.FunctionalTestResults);
+		}
 		this.GetComponent<SessionManager>().OpenSession(SessionMode.Single);
 		GameManager gameManager = this.GetComponent<GameManager>();
 		yield return gameManager.LaunchGame(new GameServer(this.ScenarioFile));
@@ -85,7 +104,7 @@ public class EndlessSpace2Application : MonoBehaviour {
 			yield return this.WatchBattle();
 			yield break;
 		}
-		Type type = typeof(EndlessSpace2Application).Assembly.GetTypes().FirstOrDefault(candidate => candidate.Name == windowName && candidate.IsSubclassOf(typeof(GuiWindow)));
+		Type type = EndlessSpace2Application.FindWindowType(windowName);
 		if (type == null) {
 			Diagnostics.LogError("No window is named '{0}'.", windowName);
 			yield break;
@@ -101,6 +120,11 @@ public class EndlessSpace2Application : MonoBehaviour {
 		while (!window.Visible || window.Dirty) {
 			yield return null;
 		}
+	}
+
+	/// <summary>The game's window of that class name, if any.</summary>
+	public static Type FindWindowType(string windowName) {
+		return typeof(EndlessSpace2Application).Assembly.GetTypes().FirstOrDefault(candidate => candidate.Name == windowName && candidate.IsSubclassOf(typeof(GuiWindow)));
 	}
 
 	/// <summary>

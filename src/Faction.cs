@@ -42,4 +42,8 @@ public class Faction : DatatableElement {
 	public bool IsOneOfStartingPopulation(StaticString affinity) {
 		return this.Traits.Any(trait => trait.Affinity == (string)affinity);
 	}
+
+	public override string ToString() {
+		return (string)this.Name;
+	}
 }

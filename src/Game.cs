@@ -41,7 +41,7 @@ public class Game : IGame, IServiceContainer {
 		get { return this.EnumerableMajorEmpires.Count(); }
 	}
 
-	public int Turn { get; private set; }
+	public int Turn { get; internal set; }
 
 	public StaticString GameDifficulty { get; set; }
 

@@ -74,6 +74,7 @@ public class GameClient : Manager, IEndTurnService {
 
 	private void GameService_GameChange(object sender, GameChangeEventArgs e) {
 		if (e.Action == GameChangeAction.Load) {
+			this.endingTurn = true;
 			this.StartCoroutine(this.BeginTurn((Game)e.Game, this.GameManager.GameServer));
 		}
 	}

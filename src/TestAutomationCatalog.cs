@@ -11,6 +11,13 @@ using Cyrotor.Unity.Game.Orders;
 using Cyrotor.Unity.Json;
 using Cyrotor.Unity.Session;
 using UnityEngine;
+using Amplitude;
+using Amplitude.Test;
+using Amplitude.Unity.Framework;
+using Amplitude.Unity.Game;
+using Amplitude.Unity.Game.Orders;
+using Amplitude.Unity.Session;
+using Coroutine = Amplitude.Coroutine;
 
 /// <summary>
 /// Test entry points and helpers. Every coroutine yields the automation service's steps in order,

@@ -8,15 +8,19 @@
 // empires, their fleets and ships entities of the game, and gives the empires their trading routes.
 // An empire's colour and a ship design's modules come from the scenario too, and so do an empire's
 // government, the minor empires (entities of the game after the major ones) and the alliances.
+// It saves the game that it runs (its scenario, its turn and its ancillaries) and joins a saved game
+// as it was saved.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
 using Amplitude;
 using Amplitude.Interop.Steamworks;
+using Amplitude.Serialization;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Game;
 using Amplitude.Unity.Game.Orders;
@@ -28,9 +32,21 @@ public class GameServer {
 	private readonly Queue<Ticket> pendingTickets = new Queue<Ticket>();
 	private readonly Dictionary<int, PlayerController> playerControllers = new Dictionary<int, PlayerController>();
 	private Game game;
+	private BinarySerializer savedGame;
 
 	public GameServer(string scenarioFile) {
 		this.scenario = XDocument.Load(Amplitude.Unity.Framework.Path.GetFullPath(scenarioFile)).Root;
+	}
+
+	/// <summary>The server of a new game of the setup that a session's lobby made of a scenario.</summary>
+	public GameServer(XElement scenario) {
+		this.scenario = scenario;
+	}
+
+	/// <summary>The server of a saved game: the game joins as it was saved.</summary>
+	public GameServer(byte[] savedGame) {
+		this.savedGame = new BinarySerializer(new MemoryStream(savedGame), Serializer.SerializationMode.Read, new BinarySerializer.Settings(false));
+		this.scenario = XElement.Parse(this.savedGame.SerializeElement("Scenario", string.Empty));
 	}
 
 	public Game CreateGame() {
@@ -90,6 +106,20 @@ public class GameServer {
 			this.CreateColonies(element, this.FindEmpire(game, (string)element.Attribute("Name")), game.Galaxy);
 			this.CreateTradingRoutes(element, this.FindEmpire(game, (string)element.Attribute("Name")), game.Galaxy);
 		}
+		if (this.savedGame != null) {
+			this.SerializeGame(this.savedGame);
+			this.savedGame.Dispose();
+		}
+	}
+
+	/// <summary>The game as it is saved: its scenario, then what SerializeGame writes.</summary>
+	public byte[] SaveGame() {
+		MemoryStream stream = new MemoryStream();
+		using (BinarySerializer serializer = new BinarySerializer(stream, Serializer.SerializationMode.Write, new BinarySerializer.Settings(true))) {
+			serializer.SerializeElement("Scenario", this.scenario.ToString());
+			this.SerializeGame(serializer);
+		}
+		return stream.ToArray();
 	}
 
 	public bool HasPendingOrders {
@@ -134,6 +164,14 @@ public class GameServer {
 		}
 		yield return new GameServerState_Turn_Finished().Run(game);
 		game.EndTurn();
+	}
+
+	/// <summary>Writes, or reads back, the game's turn, then each of its ancillaries.</summary>
+	private void SerializeGame(BinarySerializer serializer) {
+		this.game.Turn = serializer.SerializeElement("Turn", this.game.Turn);
+		foreach (GameAncillary ancillary in this.game.Ancillaries) {
+			serializer.SerializeInPlace(ancillary);
+		}
 	}
 
 	private Empire FindEmpire(Game game, string name) {
