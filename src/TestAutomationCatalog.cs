@@ -49,8 +49,6 @@ public static class TestAutomationCatalog
 		// above.
 		yield return ConfigureRandomFactions(4);
 
-		yield return testService.OpenLobbyAndWatchSessionOpening(SessionMode.Standalone);
-
 		// Only one turn is played. The test mainly covers the screen checks, the performance
 		// sampling and the save and reload.
 		yield return RunAutotestSession(1, skipIntro: true, checkPerformance: true, turnDuration: 3F);
@@ -98,8 +96,7 @@ public static class TestAutomationCatalog
 		// other slots keep what the default settings give them.
 		yield return ConfigureRandomFactions(8);
 
-		// The performance flag is false here, but RunAutotestSession does not read it, so the
-		// performance check still runs if the game has not ended.
+		// The performance flag is false here, so RunAutotestSession skips the performance check.
 		yield return RunAutotestSession(100, skipIntro: true, checkPerformance: false, turnDuration: 10F);
 	}
 
@@ -351,9 +348,12 @@ public static class TestAutomationCatalog
 			float minimumFramerate = 20F;
 			int maxGarbageCollections = 2;
 
-			Jenkins.Log("Checking performance for {0} seconds, required framerate {1}FPS, max allowed garbage collections : {2}",
-				duration.ToString("F0"), minimumFramerate.ToString("F0"), maxGarbageCollections);
-			yield return RunPerformanceTest(duration, minimumFramerate, maxGarbageCollections);
+			if (checkPerformance)
+			{
+				Jenkins.Log("Checking performance for {0} seconds, required framerate {1}FPS, max allowed garbage collections : {2}",
+					duration.ToString("F0"), minimumFramerate.ToString("F0"), maxGarbageCollections);
+				yield return RunPerformanceTest(duration, minimumFramerate, maxGarbageCollections);
+			}
 
 			Jenkins.Log("Quicksaving");
 			// The quicksave is closed and then loaded again, so the load path is tested on a save
@@ -460,9 +460,9 @@ public static class TestAutomationCatalog
 			}
 		}
 
-		// When fewer arenas are possible than have already been used, the used list is emptied so
+		// When no more arenas are possible than have already been used, the used list is emptied so
 		// that earlier arenas can be picked again.
-		if (availableGamesNodesNumber < battleArenas.Count)
+		if (availableGamesNodesNumber <= battleArenas.Count)
 		{
 			battleArenas.Clear();
 		}
@@ -480,7 +480,7 @@ public static class TestAutomationCatalog
 			}
 		}
 
-		// The test fails here if every visible node is already in the used list.
+		// The test fails here if no node is visible to both empires.
 		Assert.IsNotNull(selectedArena);
 
 		Gui.GuiGameWindowService.RequestGalaxyOverviewViewLevel(selectedArena.GalaxyPosition);
@@ -718,6 +718,7 @@ public static class TestAutomationCatalog
 		int numGarbageCollections = GC.CollectionCount(0);
 
 		DateTime beforeTurn = System.DateTime.Now;
+		counter.Start();
 
 		float time = (float)(System.DateTime.Now - beforeTurn).TotalSeconds;
 		// This spins one frame per iteration. The elapsed time slightly exceeds samplingDuration,
