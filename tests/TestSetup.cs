@@ -18,13 +18,7 @@ public static class TestSetup {
 	/// the last turn.
 	/// </summary>
 	public static Game StartGame(int turns, params string[] windows) {
-		// A test that failed may have left its application running.
-		if (TestSetup.applicationObject != null) {
-			TestSetup.EndGame();
-		}
-		TestSetup.applicationObject = new GameObject("Application");
-		EndlessSpace2Application application = TestSetup.applicationObject.AddComponent<EndlessSpace2Application>();
-		application.ScenarioFile = "Public/Scenarios/TwoEmpires.xml";
+		EndlessSpace2Application application = TestSetup.CreateApplication();
 		application.Turns = turns;
 		application.Windows = windows;
 		Game game = null;
@@ -34,6 +28,29 @@ public static class TestSetup {
 			return game != null;
 		});
 		return game;
+	}
+
+	/// <summary>
+	/// Does the engine's part for an application started with the functional tests' setting, for the
+	/// tests named: plays frames until it quits after them and its game of no turn, and returns it.
+	/// </summary>
+	public static EndlessSpace2Application RunFunctionalTests(params string[] entries) {
+		EndlessSpace2Application application = TestSetup.CreateApplication();
+		application.FunctionalTests = entries;
+		TestSetup.EndGame();
+		return application;
+	}
+
+	/// <summary>Creates the application of the shipped scenario.</summary>
+	private static EndlessSpace2Application CreateApplication() {
+		// A test that failed may have left its application running.
+		if (TestSetup.applicationObject != null) {
+			TestSetup.EndGame();
+		}
+		TestSetup.applicationObject = new GameObject("Application");
+		EndlessSpace2Application application = TestSetup.applicationObject.AddComponent<EndlessSpace2Application>();
+		application.ScenarioFile = "Public/Scenarios/TwoEmpires.xml";
+		return application;
 	}
 
 	/// <summary>The player opens the window during the game, as the start does after the last turn.</summary>
