@@ -43,7 +43,7 @@ public class Game : IGame, IServiceContainer {
 		get { return this.EnumerableMajorEmpires.Count(); }
 	}
 
-	public int Turn { get; private set; }
+	public int Turn { get; internal set; }
 
 	/// <summary>The game's time, in seconds since the program began.</summary>
 	public static double Time {

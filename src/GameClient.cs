@@ -82,6 +82,7 @@ public class GameClient : Manager, IEndTurnService {
 
 	private void GameService_GameChange(object sender, GameChangeEventArgs e) {
 		if (e.Action == GameChangeAction.Load) {
+			this.endingTurn = true;
 			this.GlobalGameTimer = new GameTimer(Services.GetService<ISessionService>().Session.GetLobbyData(LobbyData.GameSettings.GlobalTimerDuration, 0.0));
 			this.StartCoroutine(this.RunState(new GameClientState_GameLaunchedAndReady(), (Game)e.Game));
 			this.StartCoroutine(this.BeginTurn((Game)e.Game, this.GameManager.GameServer));

@@ -1,20 +1,23 @@
 using System;
 using System.Collections;
+using System.Linq;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Game;
+using Amplitude.Unity.Gui;
 using UnityEngine;
 
 /// <summary>
-/// The GUI's game window: the galaxy view's level and the node that it looks at, and the pause of
-/// the notifications' popping up until the view changes its level.
-/// It keeps the game client's state, and tells whether the fleets screen covers the view (no game
-/// is saved here). When a game is created, it shows the end turn window, told of the player's
-/// empire, and the window stays up.
+/// The GUI's game window: the galaxy view's level and the node or position that it looks at, its
+/// scan view, whether a modal window shows, and the pause of the notifications' popping up until
+/// the view changes its level. It keeps the game client's state, and tells whether the fleets
+/// screen covers the view (no game is saved here). When a game is created, it shows the end turn
+/// window, told of the player's empire, and the window stays up.
 /// </summary>
 public class GuiGameWindowManager : Manager, IGuiGameWindowService {
 	public enum ViewLevel {
 		Galaxy,
 		StarSystemManagement,
+		GalaxyOverview,
 	}
 
 	public ViewLevel GalaxyViewLevel { get; private set; }
@@ -45,6 +48,18 @@ public class GuiGameWindowManager : Manager, IGuiGameWindowService {
 		get { return false; }
 	}
 
+	public Vector3 ViewedPosition { get; private set; }
+
+	public bool IsScanViewActive { get; private set; }
+
+	public bool IsAnyModalVisible {
+		get { return UnityEngine.Object.FindObjectsOfType<GuiModalWindow>().Any(window => window.Visible); }
+	}
+
+	public bool IsInNormalView {
+		get { return this.GalaxyViewLevel == ViewLevel.Galaxy && !this.IsScanViewActive; }
+	}
+
 	public override IEnumerator BindServices() {
 		yield return base.BindServices();
 		yield return this.BindService<IEndTurnService>(service => service.GameClientStateChange += this.EndTurnService_GameClientStateChange);
@@ -62,17 +77,16 @@ public class GuiGameWindowManager : Manager, IGuiGameWindowService {
 
 	public void RequestStarSystemManagementViewLevel(GameEntityGUID starSystemGUID) {
 		this.ViewedStarSystemGUID = starSystemGUID;
-		if (this.GalaxyViewLevel != ViewLevel.StarSystemManagement) {
-			this.GalaxyViewLevel = ViewLevel.StarSystemManagement;
-			this.NotificationAutoPopupDisabled = false;
-		}
+		this.SetGalaxyViewLevel(ViewLevel.StarSystemManagement);
 	}
 
 	public void RequestGalaxyOverviewViewLevel(Vector3 position) {
-		if (this.GalaxyViewLevel != ViewLevel.Galaxy) {
-			this.GalaxyViewLevel = ViewLevel.Galaxy;
-			this.NotificationAutoPopupDisabled = false;
-		}
+		this.ViewedPosition = position;
+		this.SetGalaxyViewLevel(ViewLevel.GalaxyOverview);
+	}
+
+	public void ToggleScanView() {
+		this.IsScanViewActive = !this.IsScanViewActive;
 	}
 
 	protected override void Releasing() {
@@ -96,5 +110,12 @@ public class GuiGameWindowManager : Manager, IGuiGameWindowService {
 		EndTurnWindow endTurnWindow = Gui.GuiService.GetWindow<EndTurnWindow>(true);
 		endTurnWindow.gameObject.SendMessage("OnPlayerEmpireChanged", Gui.PlayerEmpire);
 		Gui.GuiService.ShowWindow(endTurnWindow, false);
+	}
+
+	private void SetGalaxyViewLevel(ViewLevel level) {
+		if (this.GalaxyViewLevel != level) {
+			this.GalaxyViewLevel = level;
+			this.NotificationAutoPopupDisabled = false;
+		}
 	}
 }

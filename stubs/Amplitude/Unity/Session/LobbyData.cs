@@ -10,5 +10,14 @@ namespace Amplitude.Unity.Session {
 			public static readonly StaticString GlobalTimerDuration = "GlobalTimerDuration";
 			public static readonly StaticString OvertimeMode = "OvertimeMode";
 		}
+
+		/// <summary>The galaxy's settings, by the names of their world setting definitions.</summary>
+		public static class WorldSettings {
+			public static readonly StaticString GalaxySize = "GalaxySize";
+
+			public static readonly StaticString GalaxyShape = "GalaxyShape";
+
+			public static readonly StaticString GalaxyDensity = "GalaxyDensity";
+		}
 	}
 }

@@ -2,6 +2,7 @@
 // client (the game's) and its lobby data; a lobby datum that is not set is the caller's default. A
 // session is opened on this machine alone: it hosts it, and its lobby has the one slot of the local
 // player.
+using System;
 using System.Collections.Generic;
 
 namespace Amplitude.Unity.Session {
@@ -24,7 +25,11 @@ namespace Amplitude.Unity.Session {
 
 		public T GetLobbyData<T>(StaticString key, T defaultValue = default(T)) {
 			object value;
-			return this.lobbyData.TryGetValue(key, out value) ? (T)value : defaultValue;
+			return this.lobbyData.TryGetValue(key, out value) ? (T)Convert.ChangeType(value, typeof(T)) : defaultValue;
+		}
+
+		public object GetLobbyData(StaticString key) {
+			return this.GetLobbyData<object>(key, null);
 		}
 
 		public void SetLobbyData(StaticString key, object value) {
