@@ -154,3 +154,8 @@ namespace Amplitude.Unity.Simulation.Advanced.DepartmentOfDefenseInternal {
 	internal static class NamespaceMarker {
 	}
 }
+
+namespace Amplitude.Unity.View {
+	internal static class NamespaceMarker {
+	}
+}

@@ -9,5 +9,9 @@ namespace UnityEngine {
 		public static Color white {
 			get { return new Color { r = 1f, g = 1f, b = 1f, a = 1f }; }
 		}
+
+		public static Color blue {
+			get { return new Color { b = 1f, a = 1f }; }
+		}
 	}
 }

@@ -11,5 +11,9 @@ namespace UnityEngine {
 		public static bool GetKey(KeyCode key) {
 			return Input.HeldKeys.Contains(key);
 		}
+
+		public static bool IsControlKeyDown() {
+			return Input.GetKey(KeyCode.LeftControl);
+		}
 	}
 }

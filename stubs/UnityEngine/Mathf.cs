@@ -5,6 +5,14 @@ namespace UnityEngine {
 			return value < min ? min : value > max ? max : value;
 		}
 
+		public static float Cos(float radians) {
+			return (float)System.Math.Cos(radians);
+		}
+
+		public static float Sin(float radians) {
+			return (float)System.Math.Sin(radians);
+		}
+
 		public static float Round(float value) {
 			return (float)System.Math.Round(value, System.MidpointRounding.ToEven);
 		}

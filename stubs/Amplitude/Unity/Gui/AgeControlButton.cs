@@ -18,6 +18,10 @@ namespace Amplitude.Unity.Gui {
 			set { this.AgeTransform.Enable = value; }
 		}
 
+		/// <summary>There is no mouse: the button has no hover or press to forget.</summary>
+		public void OnResetInteraction() {
+		}
+
 		/// <summary>The player's click: it reaches the method only on a shown, enabled button.</summary>
 		public bool Activate() {
 			if (!this.AgeTransform.VisibleInHierarchy || !this.Enable || this.OnActivateObject == null) {

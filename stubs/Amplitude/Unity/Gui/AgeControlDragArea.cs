@@ -11,5 +11,8 @@ namespace Amplitude.Unity.Gui {
 		public GameObject OnMouseLeaveObject { get; set; }
 
 		public string OnMouseLeaveMethod { get; set; }
+
+		/// <summary>Whether a drag may start from it.</summary>
+		public bool UseDragStarted { get; set; }
 	}
 }

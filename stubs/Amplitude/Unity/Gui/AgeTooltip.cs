@@ -1,5 +1,5 @@
 // Stand-in for the GUI framework's AgeTooltip: the text that a GUI element shows on hover, the class
-// of tooltip that shows it, what it tells of, and where it stands.
+// of tooltip that shows it, what it tells of and in which context, and where it stands.
 using UnityEngine;
 
 namespace Amplitude.Unity.Gui {
@@ -9,6 +9,10 @@ namespace Amplitude.Unity.Gui {
 		public string Class { get; set; }
 
 		public object Target { get; set; }
+
+		public object Context { get; set; }
+
+		public AgeTransform Anchor { get; set; }
 
 		public AgeTooltipAnchorMode AnchorMode { get; set; }
 

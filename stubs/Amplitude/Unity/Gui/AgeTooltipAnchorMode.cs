@@ -4,5 +4,6 @@ namespace Amplitude.Unity.Gui {
 		Top,
 		LeftStack,
 		RightStack,
+		BestFit,
 	}
 }

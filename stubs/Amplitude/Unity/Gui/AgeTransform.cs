@@ -42,6 +42,21 @@ namespace Amplitude.Unity.Gui {
 
 		public float TiltAngle { get; set; }
 
+		/// <summary>Its opacity, and that which it takes when it is disabled.</summary>
+		public float Alpha { get; set; } = 1f;
+
+		public float FadeOnDisableFactor { get; set; } = 0.5f;
+
+		public float CenterX {
+			get { return this.X + 0.5f * this.Width; }
+			set { this.X = value - 0.5f * this.Width; }
+		}
+
+		public float CenterY {
+			get { return this.Y + 0.5f * this.Height; }
+			set { this.Y = value - 0.5f * this.Height; }
+		}
+
 		public bool AttachLeft { get; set; }
 
 		public bool AttachRight { get; set; }
@@ -153,6 +168,26 @@ namespace Amplitude.Unity.Gui {
 
 		public void CenterOnParentVertically() {
 			this.Y = (this.transform.parent.gameObject.GetComponent<AgeTransform>().Height - this.Height) * 0.5f;
+		}
+
+		/// <summary>Its place on the screen: its place in each node above it added to its own.</summary>
+		public Rect GetGlobalPosition() {
+			Rect rect = new Rect(this.X, this.Y, this.Width, this.Height);
+			for (Transform node = this.transform.parent; node != null; node = node.parent) {
+				AgeTransform ageTransform = node.gameObject.GetComponent<AgeTransform>();
+				if (ageTransform != null) {
+					rect.x += ageTransform.X;
+					rect.y += ageTransform.Y;
+				}
+			}
+			return rect;
+		}
+
+		/// <summary>Takes the size that holds its children, with the margins.</summary>
+		public void ComputeExtents(float marginX, float marginY) {
+			List<AgeTransform> children = this.Children;
+			this.Width = children.Select(child => child.X + child.Width).DefaultIfEmpty(0f).Max() + marginX;
+			this.Height = children.Select(child => child.Y + child.Height).DefaultIfEmpty(0f).Max() + marginY;
 		}
 
 		public void StartAllModifiers(bool forward, bool resetFirst) {

@@ -3,7 +3,8 @@
 // that are dirty each frame, and tells them of the game's creation and release. Nothing is drawn:
 // when a window has shown or refreshed, it prints the window's name and the text of each visible
 // label in it, one line each, indented. It keeps the item that the player drags (none: there is no
-// mouse) and the delay of the tooltips.
+// mouse) and the delay of the tooltips. It asks the player its questions in the message box, and new
+// names in the rename window.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -53,6 +54,22 @@ namespace Amplitude.Unity.Gui {
 
 		public void ShowWindow(GuiWindow window, bool instant) {
 			this.StartCoroutine(this.Show(window, instant));
+		}
+
+		public void ShowWindow<T>(bool instant) where T : GuiWindow {
+			this.ShowWindow(this.GetWindow<T>(true), instant);
+		}
+
+		public void ShowMessage(string message, MessageBoxType type, MessageBoxResultEventArgs.EventHandler handler, string title, string okText, string cancelText, object context = null) {
+			MessageBox messageBox = this.GetWindow<MessageBox>(true);
+			messageBox.Bind(message, title, okText, cancelText, handler);
+			this.ShowWindow(messageBox, false);
+		}
+
+		public void RequestNewName(string description, string previousName, int maxChars, RenameModalWindow.RenameInputChanged inputChanged, RenameModalWindow.RenameInputValidated inputValidated) {
+			RenameModalWindow renameModalWindow = this.GetWindow<RenameModalWindow>(true);
+			renameModalWindow.Bind(description, previousName, maxChars, inputChanged, inputValidated);
+			this.ShowWindow(renameModalWindow, false);
 		}
 
 		public void HideWindow(GuiWindow window, bool instant) {

@@ -1,7 +1,13 @@
 // Stand-in for the GUI framework's GuiPanel: a part of a window that its window loads, shows (fresh)
-// and hides.
+// and hides; its window's refresh refreshes it when it is dirty.
 namespace Amplitude.Unity.Gui {
 	public class GuiPanel : GuiBehaviour {
+		public bool Dirty { get; set; }
+
+		public bool Shown {
+			get { return this.AgeTransform.Visible; }
+		}
+
 		public virtual void Load() {
 		}
 
@@ -18,6 +24,7 @@ namespace Amplitude.Unity.Gui {
 		}
 
 		public void RefreshNow() {
+			this.Dirty = false;
 			this.Refresh();
 		}
 

@@ -1,6 +1,7 @@
 // Stand-in for the GUI framework's GuiWindow: a window that the GUI service loads, shows, refreshes
 // while dirty, hides and unloads, and tells of the game's creation and release, through the
-// methods that the game's windows override; a window hidden as it begins to show ends no show.
+// methods that the game's windows override; a window hidden as it begins to show ends no show. A
+// refresh also refreshes the window's shown panels that are dirty.
 using System;
 using System.Collections;
 
@@ -32,6 +33,11 @@ namespace Amplitude.Unity.Gui {
 			this.RefreshCount++;
 			this.Dirty = false;
 			this.Refresh();
+			foreach (GuiPanel panel in this.GetComponentsInChildren<GuiPanel>()) {
+				if (panel.Dirty && panel.AgeTransform.VisibleInHierarchy) {
+					panel.RefreshNow();
+				}
+			}
 			GuiManager.Render(this);
 		}
 
@@ -60,7 +66,7 @@ namespace Amplitude.Unity.Gui {
 		}
 
 		internal void GameCreated() {
-			this.OnGameCreated();
+			this.StartCoroutine(this.OnGameCreated());
 		}
 
 		internal void GameReleasing() {
@@ -89,7 +95,8 @@ namespace Amplitude.Unity.Gui {
 		protected virtual void Unload() {
 		}
 
-		protected virtual void OnGameCreated() {
+		protected virtual IEnumerator OnGameCreated() {
+			yield break;
 		}
 
 		protected virtual void OnGameReleasing() {

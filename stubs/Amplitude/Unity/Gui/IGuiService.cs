@@ -10,8 +10,14 @@ namespace Amplitude.Unity.Gui {
 
 		void ShowWindow(GuiWindow window, bool instant);
 
+		void ShowWindow<T>(bool instant) where T : GuiWindow;
+
 		void HideWindow(GuiWindow window, bool instant);
 
 		DraggableItem ActiveDraggableItem { get; }
+
+		void ShowMessage(string message, MessageBoxType type, MessageBoxResultEventArgs.EventHandler handler, string title, string okText, string cancelText, object context = null);
+
+		void RequestNewName(string description, string previousName, int maxChars, RenameModalWindow.RenameInputChanged inputChanged, RenameModalWindow.RenameInputValidated inputValidated);
 	}
 }

@@ -1,0 +1,20 @@
+// Stand-in for the engine's UnityEngine.Rect: a rectangle of the screen, from its top left corner.
+namespace UnityEngine {
+	public struct Rect {
+		public float x;
+		public float y;
+		public float width;
+		public float height;
+
+		public Rect(float x, float y, float width, float height) {
+			this.x = x;
+			this.y = y;
+			this.width = width;
+			this.height = height;
+		}
+
+		public bool Contains(Vector2 point) {
+			return point.x >= this.x && point.x < this.x + this.width && point.y >= this.y && point.y < this.y + this.height;
+		}
+	}
+}
