@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using Amplitude;
 using System.Collections.ObjectModel;
@@ -9,18 +11,49 @@ using UnityEngine;
 /// The department that holds an empire's fleets.
 /// It also holds the probes that they launch, as entities of the game, and counts the battle plans
 /// that the empire played against each other empire (the latest first).
+/// It holds the empire's ship designs and its deck of battle plans; it renames its fleets, and
+/// disbands or scraps their ships (a scrap gives back the costs of the ships' modules), through their
+/// orders.
 /// </summary>
 public class DepartmentOfDefense : Agency {
 	private readonly List<Fleet> fleets = new List<Fleet>();
 	private readonly List<Probe> probes = new List<Probe>();
 	private readonly List<PlaySelectionCounter> playSelections = new List<PlaySelectionCounter>();
+	private readonly List<ShipDesign> shipDesigns = new List<ShipDesign>();
+	private EncounterPlayDeck playDeck;
 
 	public DepartmentOfDefense(Empire empire) : base(empire) {
 		this.Fleets = this.fleets.AsReadOnly();
 		this.Probes = this.probes.AsReadOnly();
 	}
 
+	public static readonly StaticString MilitaryGameplayUnlockDescriptorName = "TechnologyMilitaryGameplayUnlock";
+
+	public event CollectionChangeEventHandler FleetsCollectionChange;
+
+	public event CollectionChangeEventHandler ShipDesignsCollectionChange;
+
+	public event EventHandler ShipsRetrofitted;
+
 	public ReadOnlyCollection<Fleet> Fleets { get; private set; }
+
+	public ReadOnlyCollection<ShipDesign> AvailableShipDesigns {
+		get { return this.shipDesigns.AsReadOnly(); }
+	}
+
+	/// <summary>Whether the empire has the technology that opens its military screen.</summary>
+	public bool MilitaryScreenGameplayUnlocked {
+		get { return this.Empire.SimulationObject.Tags.Contains(DepartmentOfDefense.MilitaryGameplayUnlockDescriptorName); }
+	}
+
+	public EncounterPlayDeck PlayDeck {
+		get { return this.playDeck ?? (this.playDeck = new EncounterPlayDeck()); }
+	}
+
+	/// <summary>The deck tells of its own changes.</summary>
+	public EncounterPlayDeck PlayDeckController {
+		get { return this.PlayDeck; }
+	}
 
 	public ReadOnlyCollection<Probe> Probes { get; private set; }
 
@@ -30,6 +63,35 @@ public class DepartmentOfDefense : Agency {
 
 	public void AddFleet(Fleet fleet) {
 		this.fleets.Add(fleet);
+		this.OnCollectionChange(this.FleetsCollectionChange, CollectionChangeAction.Add, fleet);
+	}
+
+	public void AddShipDesign(ShipDesign shipDesign) {
+		shipDesign.Empire = this.Empire;
+		this.shipDesigns.Add(shipDesign);
+		this.OnCollectionChange(this.ShipDesignsCollectionChange, CollectionChangeAction.Add, shipDesign);
+	}
+
+	/// <summary>The empire disbands its own fleets alone.</summary>
+	public bool CanDisbandFleet(Fleet fleet, out FailureInfo failureInfo) {
+		failureInfo = this.fleets.Contains(fleet) ? null : new FailureInfo(FailureFlags.FleetNotOwned);
+		return failureInfo == null;
+	}
+
+	public bool Execute(OrderRenameFleet order) {
+		if (!this.fleets.Contains(order.Fleet)) {
+			return false;
+		}
+		order.Fleet.Name = order.NewName;
+		return true;
+	}
+
+	public bool Execute(OrderDisbandShips order) {
+		return this.RemoveShips(order.ShipGUIDs, false);
+	}
+
+	public bool Execute(OrderScrapShips order) {
+		return this.RemoveShips(order.ShipGUIDs, order.RefundCosts);
 	}
 
 	/// <summary>The empire's fleet leaves its node for the order's star system.</summary>
@@ -47,6 +109,7 @@ public class DepartmentOfDefense : Agency {
 		fleet.StarSystemNode.Undock(fleet);
 		fleet.Dispose();
 		Services.GetService<IGameEntityRepositoryService>().Unregister(fleet);
+		this.OnCollectionChange(this.FleetsCollectionChange, CollectionChangeAction.Remove, fleet);
 	}
 
 	public void AddPlaySelection(StaticString playName, int opposingEmpireIndex) {
@@ -82,6 +145,37 @@ public class DepartmentOfDefense : Agency {
 	public void RemoveProbe(Probe probe) {
 		this.probes.Remove(probe);
 		Services.GetService<IGameEntityRepositoryService>().Unregister(probe);
+	}
+
+	/// <summary>
+	/// The ships, if each is of a fleet that the empire may disband, leave their fleets and the game;
+	/// refunded, each gives back the costs of its modules to the empire's stock.
+	/// </summary>
+	private bool RemoveShips(GameEntityGUID[] shipGUIDs, bool refundCosts) {
+		IGameEntityRepositoryService repository = Services.GetService<IGameEntityRepositoryService>();
+		Ship[] ships = shipGUIDs.Select(guid => {
+			Ship ship;
+			repository.TryGetValue(guid, out ship);
+			return ship;
+		}).ToArray();
+		FailureInfo failureInfo;
+		if (ships.Any(ship => ship == null || !this.CanDisbandFleet(ship.Fleet, out failureInfo))) {
+			return false;
+		}
+		foreach (Ship ship in ships) {
+			foreach (ICost cost in refundCosts ? ship.ShipDesign.Costs : new ICost[0]) {
+				this.Empire.GetAgency<DepartmentOfTheTreasury>().TryTransferResources(this.Empire.SimulationObject, cost.ResourceName, cost.Value);
+			}
+			ship.Fleet.RemoveShip(ship);
+			repository.Unregister(ship);
+		}
+		return true;
+	}
+
+	private void OnCollectionChange(CollectionChangeEventHandler handler, CollectionChangeAction action, object element) {
+		if (handler != null) {
+			handler(this, new CollectionChangeEventArgs(action, element));
+		}
 	}
 
 	/// <summary>How many times the empire played a plan against another empire.</summary>

@@ -54,6 +54,11 @@ public class DepartmentOfLabour : Agency, IGameStateUpdatable<GameClientState_Tu
 		return true;
 	}
 
+	/// <summary>The running action of the type that the entity initiated, if any.</summary>
+	public T GetEntityActionByEntityAndType<T>(object entity) where T : EntityAction {
+		return this.entityActions.OfType<T>().FirstOrDefault(entityAction => entityAction.Initiator == entity);
+	}
+
 	public EmpireLocalAction GetEmpireLocalActionOnNode(GameNode gameNode) {
 		return this.entityActions.OfType<EmpireLocalAction>().FirstOrDefault(entityAction => entityAction.GameNode == gameNode);
 	}

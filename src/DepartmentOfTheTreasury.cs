@@ -1,12 +1,18 @@
+using System;
 using Amplitude;
 using Amplitude.Unity.Simulation;
 
 /// <summary>
 /// The department that moves an empire's resources into and out of the stocks where they lie.
+/// It tells of each stock that changes.
 /// </summary>
 public class DepartmentOfTheTreasury : Agency {
 	public DepartmentOfTheTreasury(Empire empire) : base(empire) {
 	}
+
+	public event EventHandler<ResourcePropertyChangeEventArgs> ResourcePropertyChange;
+
+	public event EventHandler ResourceCollectionPassEnded;
 
 	/// <summary>
 	/// Adds the amount (a withdrawal when negative) to the resource's stock at the location; false,
@@ -18,6 +24,9 @@ public class DepartmentOfTheTreasury : Agency {
 			return false;
 		}
 		location.SetPropertyBaseValue(resourceName, stock);
+		if (this.ResourcePropertyChange != null) {
+			this.ResourcePropertyChange(this, new ResourcePropertyChangeEventArgs(location, resourceName));
+		}
 		return true;
 	}
 }

@@ -12,7 +12,7 @@ public class EncounterGroup : SimulationObjectWrapper {
 	public EncounterGroup(Encounter encounter, IEnumerable<Fleet> fleets) : base("EncounterGroup") {
 		this.Encounter = encounter;
 		this.Contenders = fleets.Select(fleet => new EncounterContender(fleet)).ToList().AsReadOnly();
-		this.AvailablePlays = Databases.GetDatabase<EncounterPlayDefinition>().GetValues().ToList();
+		this.AvailablePlays = this.Leader.Empire.GetAgency<DepartmentOfDefense>().PlayDeck.Plays;
 		this.Setup = new EncounterGroupSetup(this.Contenders);
 	}
 

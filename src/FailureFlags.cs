@@ -11,4 +11,7 @@ public static class FailureFlags {
 	public static readonly StaticString NoChargedDestructionWeapon = "NoChargedDestructionWeapon";
 	public static readonly StaticString TimeBubbleCannotBePlacedBecauseContextualDiplomacy = "TimeBubbleCannotBePlacedBecauseContextualDiplomacy";
 	public static readonly StaticString ContenderHasRetreated = "ContenderHasRetreated";
+	public static readonly StaticString MissingMilitaryTech = "MissingMilitaryTech";
+	public static readonly StaticString NoFleetSelected = "NoFleetSelected";
+	public static readonly StaticString FleetNotOwned = "FleetNotOwned";
 }

@@ -14,7 +14,14 @@ public class FailureInfo {
 		this.Value = value;
 	}
 
+	/// <summary>A reason about a thing, such as the technology that is missing.</summary>
+	public FailureInfo(StaticString flag, StaticString subject) : this(flag) {
+		this.Subject = subject;
+	}
+
 	public StaticString Flag { get; private set; }
+
+	public StaticString Subject { get; private set; }
 
 	public float Value { get; private set; }
 

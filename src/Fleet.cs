@@ -11,7 +11,7 @@ using UnityEngine;
 /// whence it leaves for another, and it initiates fleet actions. A guard of another empire may
 /// intercept it. A fleet that loses its last ship is gone.
 /// </summary>
-public class Fleet : SimulationObjectWrapper, IEntityActionInitiator {
+public class Fleet : Garrison, IEntityActionInitiator {
 	private readonly List<Ship> ships = new List<Ship>();
 	private GameNode gameNode;
 	private float tradingRouteBlockadePower;
@@ -20,7 +20,7 @@ public class Fleet : SimulationObjectWrapper, IEntityActionInitiator {
 		this.Name = name;
 		this.Empire = empire;
 		this.StarSystemNode = starSystemNode;
-		this.Ships = this.ships.AsReadOnly();
+		this.Ships = this.ships;
 		this.DisplayedEmpire = empire;
 		this.DockAt(starSystemNode);
 	}
@@ -29,7 +29,7 @@ public class Fleet : SimulationObjectWrapper, IEntityActionInitiator {
 
 	public event EventHandler CompositionChanged;
 
-	public StaticString Name { get; private set; }
+	public StaticString Name { get; internal set; }
 
 	public Empire Empire { get; private set; }
 
@@ -50,7 +50,7 @@ public class Fleet : SimulationObjectWrapper, IEntityActionInitiator {
 
 	public bool Destroyed { get; private set; }
 
-	public ReadOnlyCollection<Ship> Ships { get; private set; }
+	public List<Ship> Ships { get; private set; }
 
 	public int ShipsCount {
 		get { return this.ships.Count; }
@@ -59,6 +59,18 @@ public class Fleet : SimulationObjectWrapper, IEntityActionInitiator {
 	/// <summary>No hero leads a fleet in this game: they are its ships.</summary>
 	public IEnumerable<Ship> ShipsIncludingHero {
 		get { return this.ships; }
+	}
+
+	public string LocalizedName {
+		get { return (string)this.Name; }
+	}
+
+	/// <summary>Whether the fleet is left to automation, which the player's screens leave out.</summary>
+	public bool IsAutomated { get; set; }
+
+	/// <summary>No hero leads a fleet in this game (see ShipsIncludingHero).</summary>
+	public Hero AssignedHero {
+		get { return null; }
 	}
 
 	public bool IsEmpty {

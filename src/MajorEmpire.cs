@@ -16,6 +16,7 @@ public class MajorEmpire : Empire {
 		this.AddAgency(new DepartmentOfTheTreasury(this));
 		this.AddAgency(new DepartmentOfTransportation(this));
 		this.AddAgency(new DepartmentOfEducation(this));
+		this.AddAgency(new DepartmentOfScience(this));
 	}
 
 	public bool IsEliminated {

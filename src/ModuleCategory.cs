@@ -4,4 +4,5 @@
 public enum ModuleCategory {
 	Weapon,
 	Squadron,
+	Destruction,
 }

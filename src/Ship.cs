@@ -11,11 +11,15 @@ using Amplitude.Unity.Simulation;
 /// less the damage that it took.
 /// </summary>
 public class Ship : SimulationObjectWrapper, IGameEntity, ICostResolutionContext {
+	public static readonly StaticString LockedInGarrisonFromColonization = "ShipLockedInGarrisonFromColonization";
+	public static readonly StaticString LockedInGarrisonFromDamage = "ShipLockedInGarrisonFromDamage";
+
 	public Ship(GameEntityGUID guid, StaticString designName) : base("Ship#" + guid) {
 		this.GUID = guid;
 		this.DesignName = designName;
 		ShipSection section = new ShipSection();
-		foreach (StaticString moduleName in Services.GetService<IShipDesignRepositoryService>().GetValues().First(shipDesign => shipDesign.Name == designName).ModuleNames) {
+		this.ShipDesign = Services.GetService<IShipDesignRepositoryService>().GetValues().First(shipDesign => shipDesign.Name == designName);
+		foreach (StaticString moduleName in this.ShipDesign.ModuleNames) {
 			Module module = new Module(moduleName);
 			section.Modules.Add(module);
 			this.AddChild(module);
@@ -44,6 +48,11 @@ public class Ship : SimulationObjectWrapper, IGameEntity, ICostResolutionContext
 
 	public float Health {
 		get { return System.Math.Max(0f, this.MaximumHealth - this.GetPropertyValue(SimulationProperties.Ship.Damage)); }
+	}
+
+	/// <summary>A ship locked in its garrison, after colonizing or for its damage, may not leave it.</summary>
+	public bool IsLockedInGarrison {
+		get { return this.SimulationObject.Tags.Contains(Ship.LockedInGarrisonFromColonization) || this.SimulationObject.Tags.Contains(Ship.LockedInGarrisonFromDamage); }
 	}
 
 	public bool CanBeCapturedAfterEncounter {

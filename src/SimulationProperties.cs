@@ -14,6 +14,8 @@ public static class SimulationProperties {
 		public static readonly StaticString CanBuyOutposts = "CanBuyOutposts";
 		public static readonly StaticString HasSuperColonizer = "HasSuperColonizer";
 		public static readonly StaticString GameSpeedMultiplier = "GameSpeedMultiplier";
+		public static readonly StaticString PlayDeckChangeCostRemainingTurns = "PlayDeckChangeCostRemainingTurns";
+		public static readonly StaticString Manpower = "Manpower";
 	}
 
 	public static class Fleet {

@@ -1,4 +1,5 @@
 using Amplitude;
+using Amplitude.Unity.Simulation;
 
 /// <summary>
 /// A slot of a hull: its size, the module categories that it takes (all when none is given), the
@@ -20,4 +21,9 @@ public class SlotDefinition {
 	public float ModuleCostMultiplier { get; set; } = 1f;
 
 	public ICost[] Costs { get; set; }
+
+	/// <summary>Whether the slot takes the module: of a category that it takes (its prerequisites are its categories).</summary>
+	public bool CanModuleBeBound(ModuleDefinition moduleDefinition, PrerequisiteContext context) {
+		return this.RestrictedModuleCategories == null || this.RestrictedModuleCategories.Length == 0 || System.Array.IndexOf(this.RestrictedModuleCategories, moduleDefinition.Category) >= 0;
+	}
 }

@@ -72,7 +72,10 @@ public class GameServer {
 			foreach (XElement shipDesign in element.Elements("ShipDesign")) {
 				ShipDesign design = new ShipDesign((string)shipDesign.Attribute("Name"));
 				design.ModuleNames.AddRange(shipDesign.Elements("Module").Select(module => (StaticString)(string)module.Attribute("Name")));
+				design.Editable = (bool?)shipDesign.Attribute("Editable") ?? true;
+				design.Hidden = (bool?)shipDesign.Attribute("Hidden") ?? false;
 				Services.GetService<IShipDesignRepositoryService>().Register(design);
+				empire.GetAgency<DepartmentOfDefense>().AddShipDesign(design);
 			}
 			empire.GetAgency<DepartmentOfForeignAffairs>().CreateDiplomaticRelations(game.Empires);
 		}

@@ -1,0 +1,7 @@
+using System;
+
+/// <summary>
+/// An empire's deck of battle plans has unlocked slots, or locked them.
+/// </summary>
+public class EncounterPlayDeckUnlockedSlotsCountChangedEventArgs : EventArgs {
+}
