@@ -59,6 +59,10 @@ public class EndlessSpace2Application : MonoBehaviour {
 			yield return this.OpenWindow(windowName);
 		}
 		yield return null;
+		// The orders that the player gave in the windows are executed before the game ends.
+		while (!endTurnService.CanEndTurn()) {
+			yield return null;
+		}
 		// The game ends after its last turn: its end-game summary is built, and saved.
 		new EndGameSummary(game);
 		atlasManager.Unload();
@@ -88,6 +92,18 @@ public class EndlessSpace2Application : MonoBehaviour {
 		}
 		Services.GetService<IGuiService>().ShowWindow(window, false);
 		while (!window.Visible || window.Dirty) {
+			yield return null;
+		}
+		if (window is MilitaryScreen) {
+			yield return this.SelectFirstFleet((MilitaryScreen)window);
+		}
+	}
+
+	/// <summary>The player selects the first fleet that the military screen lists, whose ships show.</summary>
+	private IEnumerator SelectFirstFleet(MilitaryScreen militaryScreen) {
+		militaryScreen.FleetsTable.LinesTable.GetChildren<GuiTableLine>(true).First().GetComponentInChildren<GuiTableCell>().ClickButton.Activate();
+		militaryScreen.Dirty = true;
+		while (militaryScreen.Dirty) {
 			yield return null;
 		}
 	}

@@ -106,6 +106,16 @@ public static class Gui {
 		return Gui.Localize(description) + "\n" + Gui.GetLocalizedDescription("Failure" + failureFlag);
 	}
 
+	public static string FormatFailureInfo(string description, FailureInfo failureInfo, Gui.Rounding rounding) {
+		return Gui.FormatFailure(description, failureInfo.Flag, null, null, failureInfo.Value, rounding);
+	}
+
+	/// <summary>The image takes the size of its texture.</summary>
+	public static void ForceRealTextureSize(AgePrimitiveImage image, bool force) {
+		image.AgeTransform.Width = image.Image.width;
+		image.AgeTransform.Height = image.Image.height;
+	}
+
 	/// <summary>What the player holds over the galaxy view, such as a tool's cursor; none by default.</summary>
 	public static object Cursor { get; set; }
 
@@ -121,6 +131,10 @@ public static class Gui {
 	/// <summary>Costs as the GUI writes them, each times the multiplier and, if given, its own.</summary>
 	public static string FormatCosts(IConstructible constructible, ICostResolutionContext context, string prefix, ICost[] costs, float multiplier, List<float> multipliers, Rounding rounding) {
 		return prefix + string.Join(", ", costs.Select((cost, index) => string.Format("{0} {1}", cost.Value * multiplier * (multipliers != null ? multipliers[index] : 1f), cost.ResourceName)));
+	}
+
+	public static string FormatCosts(ICost[] costs, Empire empire, string prefix, Rounding rounding) {
+		return Gui.FormatCosts(null, null, prefix, costs, 1f, null, rounding);
 	}
 
 	public static string ColorizeText(string text, string color) {

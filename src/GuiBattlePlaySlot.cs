@@ -11,6 +11,11 @@ public class GuiBattlePlaySlot {
 		this.Status = EncounterPlayDeckSlot.SlotState.Filled;
 	}
 
+	/// <summary>A place that holds no card: one that may take one, or a locked one.</summary>
+	public GuiBattlePlaySlot(EncounterPlayDeckSlot.SlotState status) {
+		this.Status = status;
+	}
+
 	public GuiBattlePlayCard GuiCard { get; private set; }
 
 	public EncounterPlayDeckSlot.SlotState Status { get; private set; }

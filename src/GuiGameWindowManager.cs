@@ -15,6 +15,8 @@ public class GuiGameWindowManager : Manager, IGuiGameWindowService {
 
 	public GameEntityGUID ViewedStarSystemGUID { get; private set; }
 
+	public UnityEngine.Vector3 ViewedGalaxyPosition { get; private set; }
+
 	public bool NotificationAutoPopupDisabled { get; private set; }
 
 	public override IEnumerator BindServices() {
@@ -32,6 +34,19 @@ public class GuiGameWindowManager : Manager, IGuiGameWindowService {
 			this.GalaxyViewLevel = ViewLevel.StarSystemManagement;
 			this.NotificationAutoPopupDisabled = false;
 		}
+	}
+
+	public void RequestGalaxyOverviewViewLevel(Fleet fleet) {
+		this.ViewedGalaxyPosition = fleet.GalaxyPosition;
+		if (this.GalaxyViewLevel != ViewLevel.Galaxy) {
+			this.GalaxyViewLevel = ViewLevel.Galaxy;
+			this.NotificationAutoPopupDisabled = false;
+		}
+	}
+
+	/// <summary>The player acts in the turn's main state, once its orders are executed.</summary>
+	public bool IsCurrentClientStateReady() {
+		return Services.GetService<IEndTurnService>().CanEndTurn();
 	}
 
 	protected override void Releasing() {

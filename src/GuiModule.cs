@@ -10,6 +10,10 @@ public class GuiModule : GuiWrapper {
 
 	public Module Module { get; private set; }
 
+	public ModuleDefinition ModuleDefinition {
+		get { return this.Module.ModuleDefinition; }
+	}
+
 	public ModuleCategory ModuleCategory {
 		get { return this.Module.ModuleDefinition.Category; }
 	}

@@ -31,6 +31,18 @@ public class GuiShip {
 		get { return this.Ship.GetDescriptorNameFromType("ShipRole"); }
 	}
 
+	public ShipDesign ShipDesign {
+		get { return this.Ship.ShipDesign; }
+	}
+
+	public bool IsLockedInGarrisonFromColonization {
+		get { return this.Ship.SimulationObject.Tags.Contains(Ship.LockedInGarrisonFromColonization); }
+	}
+
+	public bool IsLockedInGarrisonFromDamage {
+		get { return this.Ship.SimulationObject.Tags.Contains(Ship.LockedInGarrisonFromDamage); }
+	}
+
 	public bool IsMercenary {
 		get { return this.Ship.SimulationObject.Tags.Contains("ShipMercenary"); }
 	}
@@ -44,7 +56,7 @@ public class GuiShip {
 	}
 
 	/// <summary>Its design's title and its id; nothing is drawn, so the label takes it whole.</summary>
-	public string GetFullTitle(AgePrimitiveLabel label) {
+	public string GetFullTitle(AgePrimitiveLabel label, bool wordWrap = false) {
 		return Gui.GetLocalizedTitle(this.Name) + " #" + this.Ship.GUID;
 	}
 

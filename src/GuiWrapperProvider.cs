@@ -39,6 +39,13 @@ public class GuiWrapperProvider : Manager, IGuiWrapperProviderService {
 		return new GuiEmpire(empire);
 	}
 
+	/// <summary>The resource of the name, if the resource datatable holds it.</summary>
+	public GuiResource GetGuiResource(StaticString resourceName) {
+		IDatabase<ResourceDefinition> resourceDefinitions = Databases.GetDatabase<ResourceDefinition>(false);
+		ResourceDefinition resourceDefinition;
+		return resourceDefinitions != null && resourceDefinitions.TryGetValue(resourceName, out resourceDefinition) ? new GuiResource(resourceDefinition) : null;
+	}
+
 	public GuiPopulationDefinition GetGuiPopulationDefinition(StaticString populationName) {
 		return new GuiPopulationDefinition(populationName);
 	}

@@ -9,4 +9,9 @@ public interface IGuiGameWindowService {
 	void DisableNotificationAutoPopupUntilNextGalaxyViewLevelChange();
 
 	void RequestStarSystemManagementViewLevel(GameEntityGUID starSystemGUID);
+
+	void RequestGalaxyOverviewViewLevel(Fleet fleet);
+
+	/// <summary>Whether the game client is in a state in which the player may act.</summary>
+	bool IsCurrentClientStateReady();
 }

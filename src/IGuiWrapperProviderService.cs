@@ -15,4 +15,6 @@ public interface IGuiWrapperProviderService {
 	GuiBattlePlayCard GetGuiBattlePlayCard(EncounterPlayDefinition encounterPlayDefinition);
 
 	GuiBattlePlayCard GetGuiBattlePlayCard(Amplitude.StaticString encounterPlayDefinitionName);
+
+	GuiResource GetGuiResource(StaticString resourceName);
 }

@@ -8,6 +8,7 @@ using Amplitude;
 using Amplitude.Extensions;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Game;
+using Amplitude.Unity.Game.Orders;
 using Amplitude.Unity.Gui;
 using Amplitude.Unity.View;
 using UnityEngine;

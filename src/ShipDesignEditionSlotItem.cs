@@ -4,6 +4,7 @@ using Amplitude;
 using Amplitude.Unity.Event;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Gui;
+using Amplitude.Unity.Simulation;
 using UnityEngine;
 
 /// <summary>

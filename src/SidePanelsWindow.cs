@@ -1,10 +1,42 @@
 using Amplitude.Unity.Gui;
+using UnityEngine;
 
 /// <summary>
 /// The window of a screen that holds its side panels: a side panel that it shows is placed in it,
-/// so that it shows while the window shows.
+/// so that it shows while the window shows. A screen adds the side panels that it shows, hides them
+/// and removes them.
 /// </summary>
 public class SidePanelsWindow : GuiWindow {
+	/// <summary>The panel is made (from its prefab, a blank placeholder) in the window, and loads.</summary>
+	public T AddSidePanel<T>(Transform prefab) where T : SidePanel {
+		T sidePanel = Gui.GuiService.GetWindow<T>(true);
+		sidePanel.transform.parent = this.transform;
+		sidePanel.Load();
+		return sidePanel;
+	}
+
+	public void HideSidePanel(SidePanel sidePanel) {
+		Gui.GuiService.HideWindow(sidePanel, false);
+	}
+
+	public void RemoveSidePanel(SidePanel sidePanel) {
+		sidePanel.Unload();
+		sidePanel.transform.parent = null;
+	}
+
+	public void RefreshVisibleSidePanelsNow() {
+		foreach (SidePanel sidePanel in this.GetComponentsInChildren<SidePanel>()) {
+			if (sidePanel.Visible) {
+				sidePanel.RefreshNow();
+			}
+		}
+	}
+
+	/// <summary>The window shows, with its panels.</summary>
+	public void ShowTransition() {
+		Gui.GuiService.ShowWindow(this, false);
+	}
+
 	public void ShowSidePanel(SidePanel sidePanel) {
 		sidePanel.transform.parent = this.transform;
 		Gui.GuiService.ShowWindow(sidePanel, false);

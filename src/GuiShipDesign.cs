@@ -1,0 +1,39 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Amplitude;
+
+/// <summary>
+/// The GUI's wrapper of a ship design, or of a ship's design: its title and image (its name's), the
+/// ship's role, and the slots of the ship's modules. Designs sort by their titles.
+/// </summary>
+public class GuiShipDesign : GuiWrapper, IComparable<GuiShipDesign> {
+	public GuiShipDesign(ShipDesign shipDesign) : base(shipDesign.Name) {
+		this.ShipDesign = shipDesign;
+	}
+
+	public GuiShipDesign(Ship ship) : this(ship.ShipDesign) {
+		this.Ship = ship;
+	}
+
+	public ShipDesign ShipDesign { get; private set; }
+
+	public Ship Ship { get; set; }
+
+	public override string TooltipClass {
+		get { return "ShipDesign"; }
+	}
+
+	/// <summary>A role is a ship's descriptor: a design alone has none.</summary>
+	public StaticString Role {
+		get { return this.Ship != null ? new GuiShip(this.Ship).Role : null; }
+	}
+
+	public List<GuiSlot> GuiSlots {
+		get { return this.Ship == null ? new List<GuiSlot>() : this.Ship.Sections.SelectMany(section => section.Modules).Where(module => module.Slot != null).Select(module => new GuiSlot(this.Ship, module.Slot)).ToList(); }
+	}
+
+	public int CompareTo(GuiShipDesign other) {
+		return string.CompareOrdinal(this.Title, other.Title);
+	}
+}

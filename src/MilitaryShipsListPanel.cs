@@ -1,0 +1,70 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using Amplitude.Unity.Gui;
+using UnityEngine;
+
+/// <summary>
+/// The panel that lists the ships of its handler's selected garrisons, a ship item each, which the
+/// player selects; it scraps the selected ships through its handler.
+/// </summary>
+public class MilitaryShipsListPanel : GuiPanel {
+	public AgeTransform ShipsTable;
+
+	public Transform ShipItemPrefab;
+
+	public AgeControlButton ScrapButton;
+
+	private IGuiGarrisonsHandler guiGarrisonsHandler;
+
+	public event EventHandler OnShipSelectionChanged;
+
+	public IGuiGarrisonsHandler GuiGarrisonsHandler {
+		get {
+			return this.guiGarrisonsHandler;
+		}
+		set {
+			if (this.guiGarrisonsHandler != null) {
+				this.guiGarrisonsHandler.SelectedGarrisonsCollectionChanged -= this.GuiGarrisonsHandler_SelectedGarrisonsCollectionChanged;
+			}
+			this.guiGarrisonsHandler = value;
+			if (this.guiGarrisonsHandler != null) {
+				this.guiGarrisonsHandler.SelectedGarrisonsCollectionChanged += this.GuiGarrisonsHandler_SelectedGarrisonsCollectionChanged;
+			}
+		}
+	}
+
+	public override void Unload() {
+		this.GuiGarrisonsHandler = null;
+		base.Unload();
+	}
+
+	/// <summary>The ships whose items are selected; a ship locked in its garrison only if asked.</summary>
+	public List<Ship> GetSelectedShips(bool includeLockedInGarrison) {
+		return this.ShipsTable.GetChildren<ShipItem>(true).Where(item => item.SelectionToggle.State && (includeLockedInGarrison || !item.GuiShip.Ship.IsLockedInGarrison)).Select(item => item.GuiShip.Ship).ToList();
+	}
+
+	protected override void Refresh() {
+		Ship[] ships = this.GuiGarrisonsHandler.SelectedGarrisons.OfType<Fleet>().SelectMany(fleet => fleet.Ships).ToArray();
+		this.ShipsTable.ReserveChildren(ships.Length, this.ShipItemPrefab, "ShipItem");
+		this.ShipsTable.RefreshChildrenArray(ships, (item, ship, index) => item.GetComponent<ShipItem>().Bind(new GuiShip(ship), this.gameObject));
+		this.ShipsTable.ArrangeChildren();
+		this.ScrapButton.Enable = this.GetSelectedShips(false).Count > 0;
+	}
+
+	private void OnToggleShipItem(ShipItem shipItem) {
+		this.ScrapButton.Enable = this.GetSelectedShips(false).Count > 0;
+		if (this.OnShipSelectionChanged != null) {
+			this.OnShipSelectionChanged(this, EventArgs.Empty);
+		}
+	}
+
+	private void OnScrapCb(GameObject obj) {
+		this.GuiGarrisonsHandler.ScrapShips(this.GetSelectedShips(false));
+	}
+
+	private void GuiGarrisonsHandler_SelectedGarrisonsCollectionChanged(object sender, CollectionChangeEventArgs e) {
+		this.Dirty = true;
+	}
+}
