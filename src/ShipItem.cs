@@ -214,8 +214,8 @@ public class ShipItem : GuiBehaviour
 
 	private void OnDragMovedCb(Vector2 offset)
 	{
-		base.AgeTransform.X -= offset.x;
-		base.AgeTransform.Y -= offset.y;
+		base.AgeTransform.X += offset.x;
+		base.AgeTransform.Y += offset.y;
 	}
 
 	private void OnDoubleClickCb(GameObject obj)
