@@ -1,9 +1,10 @@
+using System;
 using Amplitude;
 using Amplitude.Unity.Simulation;
 
 /// <summary>
 /// The department that moves an empire's resources into and out of the stocks where they lie, and
-/// tells their amounts there.
+/// tells their amounts there, and of each stock that changes.
 /// </summary>
 public class DepartmentOfTheTreasury : Agency {
 	public DepartmentOfTheTreasury(Empire empire) : base(empire) {
@@ -19,6 +20,10 @@ public class DepartmentOfTheTreasury : Agency {
 		return this.TryTransferResources(this.Empire.SimulationObject, order.ResourceName, order.Amount);
 	}
 
+	public event EventHandler<ResourcePropertyChangeEventArgs> ResourcePropertyChange;
+
+	public event EventHandler ResourceCollectionPassEnded;
+
 	/// <summary>
 	/// Adds the amount (a withdrawal when negative) to the resource's stock at the location; false,
 	/// changing nothing, when the stock cannot pay it.
@@ -29,6 +34,9 @@ public class DepartmentOfTheTreasury : Agency {
 			return false;
 		}
 		location.SetPropertyBaseValue(resourceName, stock);
+		if (this.ResourcePropertyChange != null) {
+			this.ResourcePropertyChange(this, new ResourcePropertyChangeEventArgs(location, resourceName));
+		}
 		return true;
 	}
 

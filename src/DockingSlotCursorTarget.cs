@@ -1,5 +1,8 @@
+using System.Collections.Generic;
+
 /// <summary>
-/// The docking slot of a fleet in the galaxy's 3D view, which the cursor can select.
+/// A docking slot of a star system in the galaxy's 3D view, with the fleets docked there.
 /// </summary>
 public class DockingSlotCursorTarget : CursorTarget {
+	public List<GalaxyFleet> GalaxyFleets { get; } = new List<GalaxyFleet>();
 }

@@ -22,4 +22,7 @@ public static class FailureFlags {
 	public static readonly StaticString FleetIsPrivateersButRegularFleetsAreGuarding = "FleetIsPrivateersButRegularFleetsAreGuarding";
 	public static readonly StaticString FleetIsNotPrivateersButPrivateersAreGuarding = "FleetIsNotPrivateersButPrivateersAreGuarding";
 	public static readonly StaticString RequestEmpireNotInAnAlliance = "RequestEmpireNotInAnAlliance";
+	public static readonly StaticString MissingMilitaryTech = "MissingMilitaryTech";
+	public static readonly StaticString NoFleetSelected = "NoFleetSelected";
+	public static readonly StaticString FleetNotOwned = "FleetNotOwned";
 }

@@ -146,6 +146,12 @@ public static class Gui {
 		return "[" + resourceName + "]";
 	}
 
+	/// <summary>The image takes the size of its texture.</summary>
+	public static void ForceRealTextureSize(AgePrimitiveImage image, bool force) {
+		image.AgeTransform.Width = image.Image.width;
+		image.AgeTransform.Height = image.Image.height;
+	}
+
 	/// <summary>What the player holds over the galaxy view, such as a tool's cursor; none by default.</summary>
 	public static object Cursor { get; set; }
 
@@ -166,6 +172,10 @@ public static class Gui {
 	/// <summary>The costs, which are plain amounts here: neither the element nor the formulas' variables change them.</summary>
 	public static string FormatCosts(DatatableElement element, Empire empire, KeyValuePair<StaticString, object>[] costInterpreterVariables, ICost[] costs, float multiplier, List<float> multipliers, Rounding rounding) {
 		return Gui.FormatCosts(null, null, string.Empty, costs, multiplier, multipliers, rounding);
+	}
+
+	public static string FormatCosts(ICost[] costs, Empire empire, string prefix, Rounding rounding) {
+		return Gui.FormatCosts(null, null, prefix, costs, 1f, null, rounding);
 	}
 
 	public static string ColorizeText(string text, string color) {

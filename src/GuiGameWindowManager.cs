@@ -67,6 +67,7 @@ public class GuiGameWindowManager : Manager, IGuiGameWindowService {
 		Services.AddService<IGuiGameWindowService>(this);
 	}
 
+	/// <summary>The player acts in the turn's main state, once its orders are executed.</summary>
 	public bool IsCurrentClientStateReady() {
 		return Services.GetService<IEndTurnService>().CanEndTurn();
 	}
@@ -87,6 +88,10 @@ public class GuiGameWindowManager : Manager, IGuiGameWindowService {
 
 	public void ToggleScanView() {
 		this.IsScanViewActive = !this.IsScanViewActive;
+	}
+
+	public void RequestGalaxyOverviewViewLevel(Fleet fleet) {
+		this.RequestGalaxyOverviewViewLevel(fleet.GalaxyPosition);
 	}
 
 	protected override void Releasing() {

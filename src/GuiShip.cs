@@ -31,6 +31,18 @@ public class GuiShip {
 		get { return this.Ship.GetDescriptorNameFromType("ShipRole"); }
 	}
 
+	public ShipDesign ShipDesign {
+		get { return this.Ship.ShipDesign; }
+	}
+
+	public bool IsLockedInGarrisonFromColonization {
+		get { return this.Ship.SimulationObject.Tags.Contains(Ship.LockedInGarrisonFromColonization); }
+	}
+
+	public bool IsLockedInGarrisonFromDamage {
+		get { return this.Ship.SimulationObject.Tags.Contains(Ship.LockedInGarrisonFromDamage); }
+	}
+
 	public bool IsMercenary {
 		get { return this.Ship.SimulationObject.Tags.Contains("ShipMercenary"); }
 	}

@@ -36,6 +36,8 @@ public interface IGuiGameWindowService {
 
 	void ToggleScanView();
 
-	/// <summary>Whether the game client is ready for the player's actions: its turn can end.</summary>
+	void RequestGalaxyOverviewViewLevel(Fleet fleet);
+
+	/// <summary>Whether the game client is in a state in which the player may act.</summary>
 	bool IsCurrentClientStateReady();
 }

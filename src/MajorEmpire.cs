@@ -18,6 +18,7 @@ public class MajorEmpire : Empire {
 		this.AddAgency(new DepartmentOfEducation(this));
 		this.AddAgency(new DepartmentOfDomesticAffairs(this));
 		this.AddAgency(new DepartmentOfInternalAffairs(this));
+		this.AddAgency(new DepartmentOfScience(this));
 	}
 
 	public bool IsEliminated {

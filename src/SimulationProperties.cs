@@ -18,6 +18,8 @@ public static class SimulationProperties {
 		public static readonly StaticString OverColonizationThreshold = "OverColonizationThreshold";
 		public static readonly StaticString OverColonizationConstant = "OverColonizationConstant";
 		public static readonly StaticString TurnsBeforeNextFreeSuperColonization = "TurnsBeforeNextFreeSuperColonization";
+		public static readonly StaticString PlayDeckChangeCostRemainingTurns = "PlayDeckChangeCostRemainingTurns";
+		public static readonly StaticString Manpower = "Manpower";
 	}
 
 	public static class Fleet {

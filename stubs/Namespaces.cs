@@ -194,3 +194,8 @@ namespace Cyrotor.Unity.Session {
 	internal static class NamespaceMarker {
 	}
 }
+
+namespace Amplitude.Unity.View {
+	internal static class NamespaceMarker {
+	}
+}

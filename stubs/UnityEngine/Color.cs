@@ -13,5 +13,9 @@ namespace UnityEngine {
 		public static Color black {
 			get { return new Color { a = 1f }; }
 		}
+
+		public static Color blue {
+			get { return new Color { b = 1f, a = 1f }; }
+		}
 	}
 }

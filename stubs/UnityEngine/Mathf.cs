@@ -13,6 +13,10 @@ namespace UnityEngine {
 			return value < min ? min : value > max ? max : value;
 		}
 
+		public static float Sin(float radians) {
+			return (float)System.Math.Sin(radians);
+		}
+
 		public static float Round(float value) {
 			return (float)System.Math.Round(value, System.MidpointRounding.ToEven);
 		}

@@ -16,5 +16,9 @@ namespace UnityEngine {
 		public Vector2 center {
 			get { return new Vector2(this.x + this.width / 2f, this.y + this.height / 2f); }
 		}
+
+		public bool Contains(Vector2 point) {
+			return point.x >= this.x && point.x < this.x + this.width && point.y >= this.y && point.y < this.y + this.height;
+		}
 	}
 }

@@ -58,6 +58,21 @@ namespace Amplitude.Unity.Gui {
 
 		public float TiltAngle { get; set; }
 
+		/// <summary>Its opacity, and that which it takes when it is disabled.</summary>
+		public float Alpha { get; set; } = 1f;
+
+		public float FadeOnDisableFactor { get; set; } = 0.5f;
+
+		public float CenterX {
+			get { return this.X + 0.5f * this.Width; }
+			set { this.X = value - 0.5f * this.Width; }
+		}
+
+		public float CenterY {
+			get { return this.Y + 0.5f * this.Height; }
+			set { this.Y = value - 0.5f * this.Height; }
+		}
+
 		public bool AttachLeft { get; set; }
 
 		public bool AttachRight { get; set; }
@@ -192,6 +207,13 @@ namespace Amplitude.Unity.Gui {
 				}
 			}
 			return position;
+		}
+
+		/// <summary>Takes the size that holds its children, with the margins.</summary>
+		public void ComputeExtents(float marginX, float marginY) {
+			List<AgeTransform> children = this.Children;
+			this.Width = children.Select(child => child.X + child.Width).DefaultIfEmpty(0f).Max() + marginX;
+			this.Height = children.Select(child => child.Y + child.Height).DefaultIfEmpty(0f).Max() + marginY;
 		}
 
 		public void StartAllModifiers(bool forward, bool resetFirst) {

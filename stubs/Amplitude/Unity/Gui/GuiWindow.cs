@@ -1,7 +1,8 @@
 // Stand-in for the GUI framework's GuiWindow: a window that the GUI service loads, shows, refreshes
 // while dirty, hides and unloads, and tells of the game's creation and release, through the
 // methods that the game's windows override (each frame, a loaded window's own update); a window
-// hidden as it begins to show ends no show.
+// hidden as it begins to show ends no show. A refresh also refreshes the window's shown panels that
+// are dirty.
 using System;
 using System.Collections;
 
@@ -39,6 +40,11 @@ namespace Amplitude.Unity.Gui {
 			this.RefreshCount++;
 			this.Dirty = false;
 			this.Refresh();
+			foreach (GuiPanel panel in this.GetComponentsInChildren<GuiPanel>()) {
+				if (panel.Dirty && panel.AgeTransform.VisibleInHierarchy) {
+					panel.RefreshNow();
+				}
+			}
 			GuiManager.Render(this);
 		}
 
