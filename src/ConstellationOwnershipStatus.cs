@@ -60,8 +60,8 @@ public class ConstellationOwnershipStatus : IConstellationOwnershipStatus, ISeri
 			if (this.contestants.Any(contestant => contestant.Contains(empire))) {
 				continue;
 			}
-			Alliance alliance = allianceRepository != null ? allianceRepository.FirstOrDefault(candidate => ConstellationOwnershipStatus.EmpiresOf(candidate).Contains(empire)) : null;
-			this.contestants.Add(alliance != null ? ConstellationOwnershipStatus.EmpiresOf(alliance) : new Empire[] { empire });
+			Alliance alliance = allianceRepository != null ? allianceRepository.FindAllianceOf(empire) : null;
+			this.contestants.Add(alliance != null ? alliance.Select(allianceEmpire => allianceEmpire.Empire).ToArray() : new Empire[] { empire });
 		}
 	}
 
@@ -109,15 +109,6 @@ public class ConstellationOwnershipStatus : IConstellationOwnershipStatus, ISeri
 	}
 
 	public void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider) {
-	}
-
-	private static Empire[] EmpiresOf(Alliance alliance) {
-		List<Empire> empires = new List<Empire>();
-		IEnumerator<AllianceEmpire> allianceEmpires = alliance.AllianceEmpires;
-		while (allianceEmpires.MoveNext()) {
-			empires.Add(allianceEmpires.Current.Empire);
-		}
-		return empires.ToArray();
 	}
 
 	private void SetBonus(bool held) {
