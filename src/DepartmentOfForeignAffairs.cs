@@ -132,7 +132,7 @@ public class DepartmentOfForeignAffairs : Agency, ISerializable, IGameStateUpdat
 		DiplomaticRelationState previousState = diplomaticRelation.State;
 		diplomaticRelation.State = state;
 		if (!silent && previousState != state && this.DiplomaticRelationStateChange != null) {
-			this.DiplomaticRelationStateChange(this, new DiplomaticRelationStateChangeEventArgs(this.Empire, diplomaticRelation.OtherEmpire, previousState, state));
+			this.DiplomaticRelationStateChange(this, new DiplomaticRelationStateChangeEventArgs(this.Empire, diplomaticRelation.OtherEmpire, state));
 		}
 		foreach (DiplomaticAbilityDefinition ability in Databases.GetDatabase<DiplomaticAbilityDefinition>()) {
 			if (this.OnDiplomaticAbilityChanged != null && previousState.HasAbility(ability.Name) != state.HasAbility(ability.Name)) {

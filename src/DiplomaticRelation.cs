@@ -5,12 +5,9 @@
 /// </summary>
 public class DiplomaticRelation : Amplitude.Unity.Simulation.SimulationObjectWrapper {
 	public DiplomaticRelation(Empire ownerEmpire, Empire otherEmpire, DiplomaticRelationState state) : base("DiplomaticRelation#" + ownerEmpire.Index + "#" + otherEmpire.Index) {
-		this.OwnerEmpire = ownerEmpire;
 		this.OtherEmpire = otherEmpire;
 		this.State = state;
 	}
-
-	public Empire OwnerEmpire { get; private set; }
 
 	public Empire OtherEmpire { get; private set; }
 

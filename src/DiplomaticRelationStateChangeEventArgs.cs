@@ -4,18 +4,15 @@ using System;
 /// The relation of an empire toward another has changed state.
 /// </summary>
 public class DiplomaticRelationStateChangeEventArgs : EventArgs {
-	public DiplomaticRelationStateChangeEventArgs(Empire empire, Empire empireWithWhichTheStatusChange, DiplomaticRelationState previousState, DiplomaticRelationState state) {
+	public DiplomaticRelationStateChangeEventArgs(Empire empire, Empire empireWithWhichTheStatusChange, DiplomaticRelationState state) {
 		this.Empire = empire;
 		this.EmpireWithWhichTheStatusChange = empireWithWhichTheStatusChange;
-		this.PreviousState = previousState;
 		this.State = state;
 	}
 
 	public Empire Empire { get; private set; }
 
 	public Empire EmpireWithWhichTheStatusChange { get; private set; }
-
-	public DiplomaticRelationState PreviousState { get; private set; }
 
 	public DiplomaticRelationState State { get; private set; }
 }
