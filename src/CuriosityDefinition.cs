@@ -1,4 +1,3 @@
-using System.Xml.Serialization;
 using Amplitude;
 using Amplitude.Unity.Framework;
 
@@ -6,12 +5,5 @@ using Amplitude.Unity.Framework;
 /// A kind of curiosity, from the curiosity datatable, with the type under which it is displayed.
 /// </summary>
 public class CuriosityDefinition : DatatableElement {
-	[XmlIgnore]
 	public StaticString DisplayedType { get; set; }
-
-	[XmlAttribute("DisplayedType")]
-	public string XmlSerializableDisplayedType {
-		get { return (string)this.DisplayedType; }
-		set { this.DisplayedType = value; }
-	}
 }
