@@ -141,11 +141,6 @@ public static class Gui {
 		return Gui.ColorizeText(text, "#HIGHLIGHT#");
 	}
 
-	/// <summary>The symbol of a resource in a text (an icon, which is art): its name between brackets.</summary>
-	public static string GetSymbolString(string resourceName) {
-		return "[" + resourceName + "]";
-	}
-
 	/// <summary>The image takes the size of its texture.</summary>
 	public static void ForceRealTextureSize(AgePrimitiveImage image, bool force) {
 		image.AgeTransform.Width = image.Image.width;
