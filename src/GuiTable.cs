@@ -4,9 +4,8 @@ using Amplitude.Unity.Gui;
 using UnityEngine;
 
 /// <summary>
-/// A table of the GUI: a line for each of its data (those that the filter keeps, in the comparer's
-/// order), with a cell for each column of its table GUI element. A click on a line selects it, and
-/// the table tells its client (OnLineSelection).
+/// A table of the GUI: a line for each of its data, with a cell for each column of its table GUI
+/// element. A click on a line selects it, and the table tells its client (OnLineSelection).
 /// </summary>
 public class GuiTable : GuiBehaviour {
 	public AgeTransform LinesTable;
@@ -42,13 +41,10 @@ public class GuiTable : GuiBehaviour {
 		this.SelectedLine = null;
 	}
 
+	/// <summary>No table of this code sorts or filters its data: the comparer and the filter are not used.</summary>
 	public void Refresh(List<object> data, IComparer<object> comparer, Predicate<object> filter) {
-		List<object> lines = filter != null ? data.FindAll(filter) : new List<object>(data);
-		if (comparer != null) {
-			lines.Sort(comparer);
-		}
-		this.LinesTable.ReserveChildren(lines.Count, this.LinePrefab, "Line");
-		this.LinesTable.RefreshChildrenIList(lines, (line, item, index) => line.GetComponent<GuiTableLine>().Bind(this, item));
+		this.LinesTable.ReserveChildren(data.Count, this.LinePrefab, "Line");
+		this.LinesTable.RefreshChildrenIList(data, (line, item, index) => line.GetComponent<GuiTableLine>().Bind(this, item));
 		this.LinesTable.ArrangeChildren();
 	}
 
