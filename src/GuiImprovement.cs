@@ -7,10 +7,7 @@ using Amplitude.Unity.Simulation;
 /// </summary>
 public abstract class GuiImprovement : GuiWrapper {
 	protected GuiImprovement(SimulationObjectWrapper improvement, StaticString name) : base(name) {
-		this.Improvement = improvement;
 	}
-
-	public SimulationObjectWrapper Improvement { get; private set; }
 
 	public abstract Tags IgnoreContextTags { get; }
 
