@@ -26,6 +26,6 @@ public class GuardEmpireLocalActionDefinition : EmpireLocalActionDefinition {
 
 	private static SimulationDescriptor[] GetDescriptors(string[] names) {
 		IDatabase<SimulationDescriptor> database = Databases.GetDatabase<SimulationDescriptor>();
-		return (names ?? new string[0]).Select(name => database.GetValue(name)).Where(descriptor => descriptor != null).ToArray();
+		return names.Select(name => database.GetValue(name)).ToArray();
 	}
 }
