@@ -97,7 +97,7 @@ public class Game : IGame, IServiceContainer {
 	public void EndTurn() {
 		this.Turn++;
 		IGameStatisticsManagementService gameStatisticsManagementService = Services.GetService<IGameStatisticsManagementService>();
-		Snapshot snapshot = gameStatisticsManagementService != null ? gameStatisticsManagementService.TakeSnapshot(this.Turn) : null;
+		Snapshot snapshot = gameStatisticsManagementService.TakeSnapshot(this.Turn);
 		if (snapshot != null) {
 			foreach (MajorEmpire empire in this.EnumerableMajorEmpires) {
 				gameStatisticsManagementService.FillEmpireSnapshot(snapshot.TakeSnapshot((string)empire.Name), empire);
