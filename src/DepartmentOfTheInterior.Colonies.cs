@@ -117,7 +117,7 @@ public partial class DepartmentOfTheInterior
 		this.empire.Refresh(false);
 		this.RefreshPopulationsAspirations();
 		MajorEmpire majorEmpire = this.empire as MajorEmpire;
-		if (majorEmpire != null && majorEmpire.IsEliminated)
+		if (majorEmpire != null && majorEmpire.HasBeenEliminated)
 		{
 			this.eventService.Target.Notify(new EventEmpireEliminated(this.empire));
 		}

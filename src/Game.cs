@@ -36,7 +36,7 @@ public class Game : IGame, IServiceContainer {
 	}
 
 	public IEnumerable<MajorEmpire> EnumerableNonEliminatedMajorEmpires {
-		get { return this.EnumerableMajorEmpires.Where(empire => !empire.IsEliminated); }
+		get { return this.EnumerableMajorEmpires.Where(empire => !empire.HasBeenEliminated); }
 	}
 
 	public int MajorEmpiresCount {

@@ -21,12 +21,8 @@ public class MajorEmpire : Empire {
 		this.AddAgency(new DepartmentOfScience(this));
 	}
 
-	public bool IsEliminated {
-		get { return this.GetAgency<DepartmentOfTheInterior>().ColonizedStarSystems.Count == 0; }
-	}
-
 	public bool HasBeenEliminated {
-		get { return this.IsEliminated; }
+		get { return this.GetAgency<DepartmentOfTheInterior>().ColonizedStarSystems.Count == 0; }
 	}
 
 	/// <summary>
@@ -36,7 +32,7 @@ public class MajorEmpire : Empire {
 	public void RefreshLuxuryState(StaticString luxury) {
 		IGameService gameService = Services.GetService<IGameService>();
 		IPopulationsManagementService populationsManagementService = Services.GetService<IPopulationsManagementService>();
-		if (gameService == null || gameService.Game == null || populationsManagementService == null) {
+		if (gameService.Game == null) {
 			return;
 		}
 		foreach (Population population in this.GetAgency<DepartmentOfTheInterior>().PopulationsByAffinity.Values.ToArray()) {
