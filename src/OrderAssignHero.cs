@@ -7,11 +7,5 @@ using Amplitude.Unity.Game.Orders;
 public class OrderAssignHero : Order {
 	public OrderAssignHero(int empireIndex, Hero hero, Garrison garrison, bool unassign) {
 		this.EmpireIndex = empireIndex;
-		this.Hero = hero;
-		this.Garrison = garrison;
 	}
-
-	public Hero Hero { get; private set; }
-
-	public Garrison Garrison { get; private set; }
 }

@@ -6,10 +6,7 @@ using Amplitude.Unity.Game.Orders;
 public class OrderCheckIfMinorQuestAvailable : Order {
 	public OrderCheckIfMinorQuestAvailable(int empireIndex, int minorEmpireIndex) {
 		this.EmpireIndex = empireIndex;
-		this.MinorEmpireIndex = minorEmpireIndex;
 	}
-
-	public int MinorEmpireIndex { get; private set; }
 
 	public bool QuestAvailable { get; set; }
 }

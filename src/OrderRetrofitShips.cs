@@ -8,8 +8,5 @@ using Amplitude.Unity.Game.Orders;
 public class OrderRetrofitShips : Order {
 	public OrderRetrofitShips(int empireIndex, List<Ship> ships) {
 		this.EmpireIndex = empireIndex;
-		this.Ships = ships;
 	}
-
-	public List<Ship> Ships { get; private set; }
 }

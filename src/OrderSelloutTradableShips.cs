@@ -7,8 +7,5 @@ using Amplitude.Unity.Game.Orders;
 public class OrderSelloutTradableShips : Order {
 	public OrderSelloutTradableShips(int empireIndex, GameEntityGUID[] shipGUIDs) {
 		this.EmpireIndex = empireIndex;
-		this.ShipGUIDs = shipGUIDs;
 	}
-
-	public GameEntityGUID[] ShipGUIDs { get; private set; }
 }

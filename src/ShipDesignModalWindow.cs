@@ -1,18 +1,15 @@
 using Amplitude.Unity.Gui;
 
 /// <summary>
-/// The window that shows a ship design, which the player may edit or only inspect.
+/// The window that shows a ship design, by its title.
 /// </summary>
 public class ShipDesignModalWindow : GuiModalWindow {
 	public AgePrimitiveLabel Title;
 
 	public GuiShipDesign GuiShipDesign { get; private set; }
 
-	public bool Editable { get; private set; }
-
 	public void Bind(GuiShipDesign guiShipDesign, bool editable) {
 		this.GuiShipDesign = guiShipDesign;
-		this.Editable = editable;
 		this.Dirty = true;
 	}
 
