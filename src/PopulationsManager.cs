@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Amplitude;
@@ -10,7 +9,7 @@ using Amplitude.Unity.Framework;
 /// its descriptor for a number of turns, counted down at each turn's end, and is removed when none
 /// remains.
 /// </summary>
-public class PopulationsManager : GameAncillary, IPopulationsManagementService, IGameStateUpdatable<GameServerState_Turn_Main>, IGameStateUpdatable<GameServerState_Turn_Finished> {
+public class PopulationsManager : ServiceGameAncillary<IPopulationsManagementService>, IPopulationsManagementService, IGameStateUpdatable<GameServerState_Turn_Main>, IGameStateUpdatable<GameServerState_Turn_Finished> {
 	public const int BoostTurns = 3;
 
 	private readonly List<PopulationBoost> populationBoosts = new List<PopulationBoost>();
@@ -19,20 +18,9 @@ public class PopulationsManager : GameAncillary, IPopulationsManagementService, 
 		get { return this.populationBoosts; }
 	}
 
-	public override IEnumerator BindServices(IServiceContainer serviceContainer) {
-		yield return base.BindServices(serviceContainer);
-		serviceContainer.AddService<IPopulationsManagementService>(this);
-	}
-
-	public override void UnbindServices(IServiceContainer serviceContainer) {
-		serviceContainer.RemoveService<IPopulationsManagementService>();
-		base.UnbindServices(serviceContainer);
-	}
-
 	public StaticString GetPopulationLuxury(StaticString affinity) {
 		PopulationDefinition populationDefinition;
-		IDatabase<PopulationDefinition> database = Databases.GetDatabase<PopulationDefinition>(false);
-		return database != null && database.TryGetValue(affinity, out populationDefinition) ? populationDefinition.Luxury : null;
+		return Databases.GetDatabase<PopulationDefinition>().TryGetValue(affinity, out populationDefinition) ? populationDefinition.Luxury : null;
 	}
 
 	public bool IsPopulationBoosted(int empireIndex, StaticString affinity) {

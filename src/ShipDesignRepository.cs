@@ -1,26 +1,14 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using Amplitude.Unity.Framework;
 
 /// <summary>
 /// Holds the ship designs of the game's empires and raises ShipDesignRepositoryChange when one is
 /// registered or unregistered.
 /// </summary>
-public class ShipDesignRepository : GameAncillary, IShipDesignRepositoryService {
+public class ShipDesignRepository : ServiceGameAncillary<IShipDesignRepositoryService>, IShipDesignRepositoryService {
 	private readonly List<ShipDesign> shipDesigns = new List<ShipDesign>();
 
 	public event EventHandler<ShipDesignRepositoryChangeEventArgs> ShipDesignRepositoryChange;
-
-	public override IEnumerator BindServices(IServiceContainer serviceContainer) {
-		yield return base.BindServices(serviceContainer);
-		serviceContainer.AddService<IShipDesignRepositoryService>(this);
-	}
-
-	public override void UnbindServices(IServiceContainer serviceContainer) {
-		serviceContainer.RemoveService<IShipDesignRepositoryService>();
-		base.UnbindServices(serviceContainer);
-	}
 
 	public IEnumerable<ShipDesign> GetValues() {
 		return this.shipDesigns;
