@@ -50,9 +50,8 @@ public class GuiWrapperProvider : Manager, IGuiWrapperProviderService {
 
 	/// <summary>The resource of the name, if the resource datatable holds it.</summary>
 	public GuiResource GetGuiResource(StaticString resourceName) {
-		IDatabase<ResourceDefinition> resourceDefinitions = Databases.GetDatabase<ResourceDefinition>(false);
 		ResourceDefinition resourceDefinition;
-		return resourceDefinitions != null && resourceDefinitions.TryGetValue(resourceName, out resourceDefinition) ? new GuiResource(resourceDefinition) : null;
+		return Databases.GetDatabase<ResourceDefinition>().TryGetValue(resourceName, out resourceDefinition) ? new GuiResource(resourceDefinition) : null;
 	}
 
 	public GuiPopulationDefinition GetGuiPopulationDefinition(StaticString populationName) {

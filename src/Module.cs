@@ -10,8 +10,7 @@ using Amplitude.Unity.Simulation;
 public class Module : SimulationObjectWrapper {
 	public Module(StaticString name) : base(name) {
 		this.AddDescriptor(Databases.GetDatabase<SimulationDescriptor>().GetValue(name), false);
-		IDatabase<ModuleDefinition> moduleDefinitions = Databases.GetDatabase<ModuleDefinition>(false);
-		this.ModuleDefinition = moduleDefinitions != null ? moduleDefinitions.GetValue(name) : null;
+		this.ModuleDefinition = Databases.GetDatabase<ModuleDefinition>().GetValue(name);
 	}
 
 	public Slot Slot { get; set; }

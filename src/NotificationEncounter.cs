@@ -19,8 +19,7 @@ public abstract class NotificationEncounter : GuiNotification {
 
 	/// <summary>The encounter, or null once the repository no longer holds it.</summary>
 	public Encounter GetEncounter() {
-		IEncounterRepositoryService encounterRepositoryService = Services.GetService<IEncounterRepositoryService>();
 		Encounter encounter;
-		return encounterRepositoryService != null && encounterRepositoryService.TryGetValue(this.Encounter.GUID, out encounter) ? encounter : null;
+		return Services.GetService<IEncounterRepositoryService>().TryGetValue(this.Encounter.GUID, out encounter) ? encounter : null;
 	}
 }

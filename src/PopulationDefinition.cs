@@ -41,8 +41,8 @@ public class PopulationDefinition : DatatableElement {
 	/// The desires of the population that apply to a simulation class, or null when it has none.
 	/// </summary>
 	public IEnumerable<PopulationAspirationDefinition> GetPopulationDesiresForClass(StaticString simulationClass) {
-		IDatabase<PopulationAspirationDefinition> database = Databases.GetDatabase<PopulationAspirationDefinition>(false);
-		if (database == null || this.DesireNames == null) {
+		IDatabase<PopulationAspirationDefinition> database = Databases.GetDatabase<PopulationAspirationDefinition>();
+		if (this.DesireNames == null) {
 			return null;
 		}
 		PopulationAspirationDefinition[] desires = this.DesireNames.Select(name => database.GetValue(name))
