@@ -165,11 +165,6 @@ namespace Amplitude.Unity.Client {
 	}
 }
 
-namespace Amplitude.Unity.Localization {
-	internal static class NamespaceMarker {
-	}
-}
-
 namespace Cyrotor.Unity.Framework {
 	internal static class NamespaceMarker {
 	}
@@ -191,11 +186,6 @@ namespace Cyrotor.Unity.Json {
 }
 
 namespace Cyrotor.Unity.Session {
-	internal static class NamespaceMarker {
-	}
-}
-
-namespace Amplitude.Unity.View {
 	internal static class NamespaceMarker {
 	}
 }
