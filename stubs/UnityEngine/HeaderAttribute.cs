@@ -6,9 +6,6 @@ namespace UnityEngine {
 	[AttributeUsage(AttributeTargets.Field)]
 	public class HeaderAttribute : Attribute {
 		public HeaderAttribute(string header) {
-			this.Header = header;
 		}
-
-		public string Header { get; private set; }
 	}
 }

@@ -6,15 +6,9 @@ namespace Amplitude.Test {
 	[AttributeUsage(AttributeTargets.Method)]
 	public class TestMethodAttribute : Attribute {
 		public TestMethodAttribute(string path, Scope scope) {
-			this.Path = path;
-			this.TestScope = scope;
 		}
 
 		public enum Scope {
 		}
-
-		public string Path { get; private set; }
-
-		public Scope TestScope { get; private set; }
 	}
 }

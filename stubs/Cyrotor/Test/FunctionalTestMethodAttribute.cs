@@ -6,9 +6,6 @@ namespace Cyrotor.Test {
 	[AttributeUsage(AttributeTargets.Method)]
 	public class FunctionalTestMethodAttribute : Attribute {
 		public FunctionalTestMethodAttribute(string group) {
-			this.Group = group;
 		}
-
-		public string Group { get; private set; }
 	}
 }
