@@ -15,7 +15,7 @@ namespace Amplitude {
 			Diagnostics.Write("Error: ", format, args);
 		}
 
-		public static void Assert(bool condition, string format = "Assertion failed.", params object[] args) {
+		public static void Assert(bool condition, string format, params object[] args) {
 			if (!condition) {
 				Diagnostics.Write("Assertion: ", format, args);
 			}

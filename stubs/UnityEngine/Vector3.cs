@@ -26,8 +26,7 @@ namespace UnityEngine {
 		}
 
 		public static float Distance(Vector3 a, Vector3 b) {
-			Vector3 difference = a - b;
-			return (float)System.Math.Sqrt(difference.x * difference.x + difference.y * difference.y + difference.z * difference.z);
+			return (a - b).magnitude;
 		}
 
 		public static Vector3 Normalize(Vector3 value) {

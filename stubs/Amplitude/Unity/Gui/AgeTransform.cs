@@ -143,7 +143,7 @@ namespace Amplitude.Unity.Gui {
 		/// <summary>Has at least count children made from the prefab, and shows the first count.</summary>
 		public void ReserveChildren(int count, Transform prefab, string name) {
 			for (int index = this.Children.Count; index < count; index++) {
-				GameObject child = GuiPrefabs.Instantiate(prefab.gameObject, name + index);
+				GameObject child = GuiPrefabs.Instantiate(name + index);
 				child.transform.parent = this.transform;
 			}
 			List<AgeTransform> children = this.Children;
@@ -154,7 +154,7 @@ namespace Amplitude.Unity.Gui {
 
 		/// <summary>A new child made from the prefab, and its component of the type.</summary>
 		public T InstantiateChild<T>(Transform prefab, string name) {
-			GameObject child = GuiPrefabs.Instantiate(prefab.gameObject, name);
+			GameObject child = GuiPrefabs.Instantiate(name);
 			child.transform.parent = this.transform;
 			return child.GetComponent<T>();
 		}

@@ -21,7 +21,7 @@ namespace Amplitude.Unity.Gui {
 			return gameObject.AddComponent(type, GuiPrefabs.FillControls);
 		}
 
-		public static GameObject Instantiate(GameObject prefab, string name) {
+		public static GameObject Instantiate(string name) {
 			GameObject instance = GuiPrefabs.CreatePlaceholder(name);
 			instance.AddComponent<AgeTransform>();
 			return instance;
