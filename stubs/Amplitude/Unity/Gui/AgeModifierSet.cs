@@ -1,6 +1,7 @@
 // Stand-in for the GUI framework's AgeModifierSet: the animations of a GUI element. Nothing is
-// drawn, so a set plays to its end (or back to its start) at once; a set that its prefab would
-// have given holds one blank modifier. Animating a control's property to a value sets it at once.
+// drawn: a set runs from its start until it is reset, as a looping animation would; a set that its
+// prefab would have given holds one blank modifier. Animating a control's property to a value sets
+// it at once.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,24 +9,15 @@ namespace Amplitude.Unity.Gui {
 	public class AgeModifierSet : MonoBehaviour {
 		public AgeModifierItem[] ModifierItems { get; private set; } = { new AgeModifierItem() };
 
-		/// <summary>Whether the set last played forward, to its end.</summary>
-		public bool AtEnd { get; private set; }
-
-		/// <summary>A set plays at once: it never runs.</summary>
-		public bool ModifiersRunning {
-			get { return false; }
-		}
-
-		public void Play(bool forward) {
-			this.AtEnd = forward;
-		}
+		/// <summary>Whether its modifiers were started and not reset since.</summary>
+		public bool ModifiersRunning { get; private set; }
 
 		public void StartModifiers(bool forward) {
-			this.Play(forward);
+			this.ModifiersRunning = true;
 		}
 
 		public void ResetModifiers(bool toStart, bool applyValues) {
-			this.Play(!toStart);
+			this.ModifiersRunning = false;
 		}
 
 		/// <summary>The item that animates the property of the control of this object whose class is named.</summary>

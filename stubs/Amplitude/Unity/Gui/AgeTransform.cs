@@ -90,7 +90,9 @@ namespace Amplitude.Unity.Gui {
 		public bool PixelPerfect { get; set; } = true;
 
 		/// <summary>Whether its modifiers were started and not reset since: a looping animation runs on.</summary>
-		public bool ModifiersRunning { get; private set; }
+		public bool ModifiersRunning {
+			get { return this.AgeFirstModifierSet.ModifiersRunning; }
+		}
 
 		/// <summary>Whether it and every node above it are visible.</summary>
 		public bool VisibleInHierarchy {
@@ -217,13 +219,11 @@ namespace Amplitude.Unity.Gui {
 		}
 
 		public void StartAllModifiers(bool forward, bool resetFirst) {
-			this.AgeFirstModifierSet.Play(forward);
-			this.ModifiersRunning = true;
+			this.AgeFirstModifierSet.StartModifiers(forward);
 		}
 
 		public void ResetAllModifiers(bool toStart, bool recursive, bool applyValues) {
-			this.AgeFirstModifierSet.Play(!toStart);
-			this.ModifiersRunning = false;
+			this.AgeFirstModifierSet.ResetModifiers(toStart, applyValues);
 		}
 
 		/// <summary>Readies the node: its modifiers back at their start.</summary>
