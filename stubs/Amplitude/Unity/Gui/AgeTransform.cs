@@ -90,7 +90,9 @@ namespace Amplitude.Unity.Gui {
 		public bool PixelPerfect { get; set; } = true;
 
 		/// <summary>Whether its modifiers were started and not reset since: a looping animation runs on.</summary>
-		public bool ModifiersRunning { get; private set; }
+		public bool ModifiersRunning {
+			get { return this.AgeFirstModifierSet.ModifiersRunning; }
+		}
 
 		/// <summary>Whether it and every node above it are visible.</summary>
 		public bool VisibleInHierarchy {
@@ -143,7 +145,7 @@ namespace Amplitude.Unity.Gui {
 		/// <summary>Has at least count children made from the prefab, and shows the first count.</summary>
 		public void ReserveChildren(int count, Transform prefab, string name) {
 			for (int index = this.Children.Count; index < count; index++) {
-				GameObject child = GuiPrefabs.Instantiate(prefab.gameObject, name + index);
+				GameObject child = GuiPrefabs.Instantiate(name + index);
 				child.transform.parent = this.transform;
 			}
 			List<AgeTransform> children = this.Children;
@@ -154,7 +156,7 @@ namespace Amplitude.Unity.Gui {
 
 		/// <summary>A new child made from the prefab, and its component of the type.</summary>
 		public T InstantiateChild<T>(Transform prefab, string name) {
-			GameObject child = GuiPrefabs.Instantiate(prefab.gameObject, name);
+			GameObject child = GuiPrefabs.Instantiate(name);
 			child.transform.parent = this.transform;
 			return child.GetComponent<T>();
 		}
@@ -217,13 +219,11 @@ namespace Amplitude.Unity.Gui {
 		}
 
 		public void StartAllModifiers(bool forward, bool resetFirst) {
-			this.AgeFirstModifierSet.Play(forward);
-			this.ModifiersRunning = true;
+			this.AgeFirstModifierSet.StartModifiers(forward);
 		}
 
 		public void ResetAllModifiers(bool toStart, bool recursive, bool applyValues) {
-			this.AgeFirstModifierSet.Play(!toStart);
-			this.ModifiersRunning = false;
+			this.AgeFirstModifierSet.ResetModifiers(toStart, applyValues);
 		}
 
 		/// <summary>Readies the node: its modifiers back at their start.</summary>
