@@ -2,29 +2,18 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using Amplitude.Unity.Framework;
 
 /// <summary>
 /// Holds the alliances between empires: it renames them, and lets empires leave them, an alliance
 /// that no empire is left in being dissolved.
 /// </summary>
-public class AllianceRepository : GameAncillary, IAllianceRepositoryService {
+public class AllianceRepository : ServiceGameAncillary<IAllianceRepositoryService>, IAllianceRepositoryService {
 	private readonly List<Alliance> alliances = new List<Alliance>();
 
 	public event CollectionChangeEventHandler OnAllianceCollectionChange;
 
 	public int AllianceCount {
 		get { return this.alliances.Count; }
-	}
-
-	public override IEnumerator BindServices(IServiceContainer serviceContainer) {
-		yield return base.BindServices(serviceContainer);
-		serviceContainer.AddService<IAllianceRepositoryService>(this);
-	}
-
-	public override void UnbindServices(IServiceContainer serviceContainer) {
-		serviceContainer.RemoveService<IAllianceRepositoryService>();
-		base.UnbindServices(serviceContainer);
 	}
 
 	public void Register(Alliance alliance) {

@@ -1,30 +1,18 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using Amplitude.Unity.Framework;
 
 /// <summary>
 /// Holds every colonized star system of the game, as the empires colonize and lose them, and tells
 /// of each change, as does the system's node.
 /// </summary>
-public class ColonizedStarSystemRepository : GameAncillary, IColonizedStarSystemRepositoryService {
+public class ColonizedStarSystemRepository : ServiceGameAncillary<IColonizedStarSystemRepositoryService>, IColonizedStarSystemRepositoryService {
 	private readonly List<ColonizedStarSystem> colonizedStarSystems = new List<ColonizedStarSystem>();
 
 	public event CollectionChangeEventHandler OnColonizedStarSystemCollectionChanged;
 
 	public event EventHandler<StarSystemStateChangedEventArgs> OnColonizedStarSystemStateChanged;
-
-	public override IEnumerator BindServices(IServiceContainer serviceContainer) {
-		yield return base.BindServices(serviceContainer);
-		serviceContainer.AddService<IColonizedStarSystemRepositoryService>(this);
-	}
-
-	public override void UnbindServices(IServiceContainer serviceContainer) {
-		serviceContainer.RemoveService<IColonizedStarSystemRepositoryService>();
-		base.UnbindServices(serviceContainer);
-	}
 
 	public IEnumerable<ColonizedStarSystem> GetValues() {
 		return this.colonizedStarSystems.AsReadOnly();

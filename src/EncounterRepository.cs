@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -12,20 +11,10 @@ using Amplitude.Unity.Framework;
 /// the turn ends, each encounter set up is fought, and each empire is told of its result. A
 /// finished encounter stays while its report is read, until the end of the next turn.
 /// </summary>
-public class EncounterRepository : GameAncillary, IEncounterRepositoryService, IGameStateUpdatable<GameClientState_Turn_Main>, IGameStateUpdatable<GameServerState_Turn_Finished> {
+public class EncounterRepository : ServiceGameAncillary<IEncounterRepositoryService>, IEncounterRepositoryService, IGameStateUpdatable<GameClientState_Turn_Main>, IGameStateUpdatable<GameServerState_Turn_Finished> {
 	private readonly List<Encounter> encounters = new List<Encounter>();
 
 	public event EventHandler<EncounterRepositoryChangeEventArgs> EncounterRepositoryChange;
-
-	public override IEnumerator BindServices(IServiceContainer serviceContainer) {
-		yield return base.BindServices(serviceContainer);
-		serviceContainer.AddService<IEncounterRepositoryService>(this);
-	}
-
-	public override void UnbindServices(IServiceContainer serviceContainer) {
-		serviceContainer.RemoveService<IEncounterRepositoryService>();
-		base.UnbindServices(serviceContainer);
-	}
 
 	public IEnumerable<Encounter> Encounters {
 		get { return this.encounters; }

@@ -1,23 +1,11 @@
-using System.Collections;
 using System.Collections.Generic;
-using Amplitude.Unity.Framework;
 
 /// <summary>
 /// Holds the game's entities by id, and hands out ids that no entity of the game had before.
 /// </summary>
-public class GameEntityRepository : GameAncillary, IGameEntityRepositoryService {
+public class GameEntityRepository : ServiceGameAncillary<IGameEntityRepositoryService>, IGameEntityRepositoryService {
 	private readonly Dictionary<GameEntityGUID, IGameEntity> entities = new Dictionary<GameEntityGUID, IGameEntity>();
 	private ulong lastGUID;
-
-	public override IEnumerator BindServices(IServiceContainer serviceContainer) {
-		yield return base.BindServices(serviceContainer);
-		serviceContainer.AddService<IGameEntityRepositoryService>(this);
-	}
-
-	public override void UnbindServices(IServiceContainer serviceContainer) {
-		serviceContainer.RemoveService<IGameEntityRepositoryService>();
-		base.UnbindServices(serviceContainer);
-	}
 
 	public GameEntityGUID GenerateGUID() {
 		return new GameEntityGUID(++this.lastGUID);
