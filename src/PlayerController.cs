@@ -30,6 +30,6 @@ public class PlayerController {
 		if (ticketRaisedEventHandler != null) {
 			ticket.Raised += ticketRaisedEventHandler;
 		}
-		this.gameServer.PostOrder(order, ticket);
+		this.gameServer.PostOrder(ticket);
 	}
 }

@@ -129,7 +129,7 @@ public class GameServer {
 		get { return this.pendingTickets.Count > 0; }
 	}
 
-	public void PostOrder(Order order, Ticket ticket) {
+	public void PostOrder(Ticket ticket) {
 		this.pendingTickets.Enqueue(ticket);
 	}
 
