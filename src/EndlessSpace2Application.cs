@@ -196,10 +196,15 @@ public class EndlessSpace2Application : MonoBehaviour {
 
 	/// <summary>
 	/// The player clicks the watch button of the battle report, and watches the battle in the galaxy
-	/// view to its end.
+	/// view to its end. With no report shown, there is no battle to watch.
 	/// </summary>
 	private IEnumerator WatchBattle() {
-		Gui.GuiService.GetWindow<BattleReportNotificationWindow>(false).SendMessage("OnWatchCb", null);
+		BattleReportNotificationWindow report = Gui.GuiService.GetWindow<BattleReportNotificationWindow>(false);
+		if (report == null || !report.Visible) {
+			Diagnostics.LogError("No battle report shows: there is no battle to watch.");
+			yield break;
+		}
+		report.SendMessage("OnWatchCb", null);
 		while (UnityEngine.Object.FindObjectsOfType<GalaxyEncounter>().Any(galaxyEncounter => galaxyEncounter.IsWatching)) {
 			yield return null;
 		}

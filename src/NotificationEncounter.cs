@@ -1,14 +1,17 @@
+using System.ComponentModel;
 using Amplitude.Unity.Framework;
 
 /// <summary>
 /// A notification of an encounter of the player's: its groups, the player's on the left, and the
-/// encounter while the repository holds it.
+/// encounter while the repository holds it. It goes with its encounter, and its window, showing it,
+/// hides.
 /// </summary>
 public abstract class NotificationEncounter : GuiNotification {
 	protected NotificationEncounter(EventEncounter raisedEvent) : base(raisedEvent.Empire) {
 		this.Encounter = raisedEvent.Encounter;
 		this.LeftEmpireGroupIndex = this.Encounter.Groups[0].Leader.Empire == raisedEvent.Empire ? 0 : 1;
 		this.RightEmpireGroupIndex = 1 - this.LeftEmpireGroupIndex;
+		Services.GetService<IEncounterRepositoryService>().EncounterRepositoryChange += this.EncounterRepository_EncounterRepositoryChange;
 	}
 
 	public Encounter Encounter { get; private set; }
@@ -21,5 +24,12 @@ public abstract class NotificationEncounter : GuiNotification {
 	public Encounter GetEncounter() {
 		Encounter encounter;
 		return Services.GetService<IEncounterRepositoryService>().TryGetValue(this.Encounter.GUID, out encounter) ? encounter : null;
+	}
+
+	private void EncounterRepository_EncounterRepositoryChange(object sender, EncounterRepositoryChangeEventArgs e) {
+		if (e.Action == CollectionChangeAction.Remove && e.Encounter == this.Encounter) {
+			((IEncounterRepositoryService)sender).EncounterRepositoryChange -= this.EncounterRepository_EncounterRepositoryChange;
+			Gui.GuiNotificationService.DismissGuiNotification(this, false);
+		}
 	}
 }

@@ -78,16 +78,20 @@ public class BattleTests {
 	}
 
 	[Fact]
-	public void EitherWindowShownWithoutAnEncounterHidesItselfAndLogs() {
+	public void TheReportGoesWithItsBattleAndEitherWindowShownWithoutItHidesItselfAndLogs() {
 		Game game = TestSetup.StartGame(3);
-		BattleTests.PlayTurn(game, 3);
-		// The battle of turn 1 is over since the end of turn 2.
+		BattleTests.PlayTurn(game, 2);
 		IGuiNotificationService notifications = Services.GetService<IGuiNotificationService>();
 		NotificationBattleSetup setup = notifications.PlayerEmpireNotifications.OfType<NotificationBattleSetup>().Single();
 		NotificationBattleReport battleReport = notifications.PlayerEmpireNotifications.OfType<NotificationBattleReport>().Single();
-		Assert.Null(battleReport.GetEncounter());
 		BattleReportNotificationWindow report = BattleTests.Window<BattleReportNotificationWindow>();
-		Services.GetService<IGuiService>().HideWindow(report, true);
+		Assert.True(report.Visible);
+
+		// The battle of turn 1 is over since the end of turn 2: its notifications went with it.
+		BattleTests.PlayTurn(game, 3);
+		Assert.Null(battleReport.GetEncounter());
+		Assert.Empty(notifications.PlayerEmpireNotifications.OfType<NotificationEncounter>());
+		Assert.False(report.Visible);
 
 		TextWriter error = System.Console.Error;
 		StringWriter log = new StringWriter();
