@@ -43,6 +43,22 @@ public class BattleTests {
 	}
 
 	[Fact]
+	public void EachPlanCardShowsARangeIndicatorForEachFlotillaAtItsPlansRange() {
+		Game game = TestSetup.StartGame(1);
+		BattleTests.PlayTurn(game, 1);
+		AdvancedEncounterPlayModalWindow window = BattleTests.Window<AdvancedEncounterPlayModalWindow>();
+		BattlePlayCard[] cards = window.PlayerPlaySelectionTable.Children.Select(card => card.GetComponent<BattlePlayCard>()).ToArray();
+
+		// Of its long, medium and short dashes, an indicator hides the one of its flotilla's range,
+		// where its marker stands.
+		Assert.Equal(new[] { "Short Short Medium", "Long Medium Medium", "Long Long Medium" }, cards.Select(card => string.Join(" ", card.FlotillaRangeIndicators.Children.Select(indicator => (GuiShip.ShipEfficiencyRange)indicator.GetComponent<BattlePlayCardRangeIndicator>().Dashes.Children.FindIndex(dash => !dash.Visible)))));
+		Assert.Equal("%AdvancedPlayFlotillaOptimalRangeTitle: Short", cards[0].FlotillaRangeIndicators.Children[0].AgeTooltip.Content);
+		// The home guard, one fleet, fills the first flotilla; the empty ones are dimmed.
+		Assert.Equal(new[] { true, false, false }, cards[0].FlotillaRangeIndicators.Children.Select(indicator => indicator.Enable));
+		TestSetup.EndGame();
+	}
+
+	[Fact]
 	public void ChoosingAPlanAndResolvingShowsTheReportWithTheResultTheEncounterComputed() {
 		Game game = TestSetup.StartGame(3);
 		BattleTests.PlayTurn(game, 1);

@@ -1,16 +1,23 @@
 // Stand-in for the GUI's prefabs, which are engine data and are not written: a GUI object made
 // here is a blank placeholder whose unset control fields (public or serialized) get fresh controls,
-// as its children (an array of controls, one), and whose prefab fields get a blank placeholder
-// object. Asked for a GUI
+// as its children (an array of controls, one; a layout node, the row of placeholders that its
+// prefab holds, if any), and whose prefab fields get a blank placeholder object. Asked for a GUI
 // component that it lacks, a placeholder object takes a fresh one; an instance of a placeholder
 // prefab is a placeholder too. A fresh button of a field named XButton sends the owner's OnXCb (or
 // else its OnXButtonCb; a field named Button, its OnClickCb), as the prefab would have it.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
 namespace Amplitude.Unity.Gui {
 	internal static class GuiPrefabs {
+		/// <summary>
+		/// The layout nodes, by field, that the prefabs fill with a row of placeholders: a battle plan
+		/// card's range indicators, one a flotilla, and an indicator's dashes, one a range.
+		/// </summary>
+		private static readonly Dictionary<string, int> Rows = new Dictionary<string, int> { { "FlotillaRangeIndicators", 3 }, { "Dashes", 3 } };
+
 		public static GameObject CreatePlaceholder(string name) {
 			GameObject gameObject = new GameObject(name);
 			gameObject.ComponentProvider = type => GuiPrefabs.IsGuiComponent(type) ? gameObject.AddComponent(type, GuiPrefabs.FillControls) : null;
@@ -58,7 +65,12 @@ namespace Amplitude.Unity.Gui {
 		public static Component CreateControl(Type type, string name, Transform parent) {
 			GameObject gameObject = GuiPrefabs.CreatePlaceholder(name);
 			gameObject.transform.parent = parent;
-			return GuiPrefabs.AddComponent(gameObject, type);
+			Component control = GuiPrefabs.AddComponent(gameObject, type);
+			int count;
+			if (GuiPrefabs.Rows.TryGetValue(name, out count)) {
+				((AgeTransform)control).ReserveChildren(count, null, name);
+			}
+			return control;
 		}
 
 		private static bool IsGuiComponent(Type type) {
