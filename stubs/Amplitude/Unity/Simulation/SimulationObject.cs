@@ -2,9 +2,11 @@
 // values of its properties, its descriptors and its children. Refresh recomputes the values: each
 // property starts from its base value, then the modifiers of the descriptors that reach it apply in
 // order (its own descriptors, those of its ancestors whose path leads to it, and those of its
-// children whose path leads to their parent).
+// children whose path leads to their parent). It saves its base values and descriptors' names.
 using System.Collections.Generic;
 using System.Linq;
+using Amplitude.Serialization;
+using Amplitude.Unity.Framework;
 
 namespace Amplitude.Unity.Simulation {
 	public class SimulationObject {
@@ -92,6 +94,30 @@ namespace Amplitude.Unity.Simulation {
 				this.AddDescriptor(descriptor);
 			}
 			this.Refresh();
+		}
+
+		/// <summary>
+		/// Writes the base values and the descriptors' names, or reads them back: the values are set,
+		/// and the descriptors read take the place of those held.
+		/// </summary>
+		public void Serialize(IElementsSerializer serializer) {
+			Dictionary<string, float> baseValues = serializer.SerializeElement<string, float>("Properties", this.properties.Values.ToDictionary(property => (string)property.Name, property => property.BaseValue));
+			string[] descriptorNames = serializer.SerializeElement<string[]>("Descriptors", this.descriptors.Select(descriptor => (string)descriptor.Name).ToArray());
+			if (serializer.Mode == Serializer.SerializationMode.Read) {
+				foreach (KeyValuePair<string, float> baseValue in baseValues) {
+					this.SetPropertyBaseValue(baseValue.Key, baseValue.Value);
+				}
+				foreach (SimulationDescriptor held in this.descriptors.ToArray()) {
+					this.RemoveDescriptor(held);
+				}
+				IDatabase<SimulationDescriptor> database = Databases.GetDatabase<SimulationDescriptor>(false);
+				foreach (string descriptorName in descriptorNames) {
+					SimulationDescriptor descriptor;
+					if (database != null && database.TryGetValue(descriptorName, out descriptor)) {
+						this.AddDescriptor(descriptor);
+					}
+				}
+			}
 		}
 
 		/// <summary>Recomputes this object and its descendants, then its ancestors.</summary>

@@ -1,11 +1,10 @@
 // Stand-in for the framework's SimulationObjectWrapper: the base of the game's objects that live in
 // the simulation. It holds a simulation object, changes its values and descriptors, and refreshes
-// it, raising Refreshed. It saves the base values and the names of the descriptors.
+// it, raising Refreshed. It saves its simulation object's base values and descriptor names.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Amplitude.Serialization;
-using Amplitude.Unity.Framework;
 
 namespace Amplitude.Unity.Simulation {
 	public abstract class SimulationObjectWrapper : ISerializable, IDisposable {
@@ -96,20 +95,7 @@ namespace Amplitude.Unity.Simulation {
 		}
 
 		public virtual void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider) {
-			Dictionary<string, float> baseValues = serializer.SerializeElement<string, float>("Properties", this.SimulationObject.Properties.Data.ToDictionary(property => (string)property.Name, property => property.BaseValue));
-			string[] descriptorNames = serializer.SerializeElement<string[]>("Descriptors", this.SimulationObject.DescriptorHolders.Select(descriptor => (string)descriptor.Name).ToArray());
-			if (serializer.Mode == Serializer.SerializationMode.Read) {
-				foreach (KeyValuePair<string, float> baseValue in baseValues) {
-					this.SimulationObject.SetPropertyBaseValue(baseValue.Key, baseValue.Value);
-				}
-				IDatabase<SimulationDescriptor> database = Databases.GetDatabase<SimulationDescriptor>(false);
-				foreach (string descriptorName in descriptorNames) {
-					SimulationDescriptor descriptor;
-					if (database != null && database.TryGetValue(descriptorName, out descriptor)) {
-						this.SimulationObject.AddDescriptor(descriptor);
-					}
-				}
-			}
+			this.SimulationObject.Serialize(serializer);
 		}
 
 		public void Dispose() {
