@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Amplitude.Serialization;
 
 /// <summary>
 /// Holds the game's entities by id, and hands out ids that no entity of the game had before.
@@ -31,6 +32,12 @@ public class GameEntityRepository : ServiceGameAncillary<IGameEntityRepositorySe
 		IGameEntity registered;
 		gameEntity = this.entities.TryGetValue(guid, out registered) ? registered as T : null;
 		return gameEntity != null;
+	}
+
+	/// <summary>The last id is saved, so that the ids handed out after a load are new.</summary>
+	public override void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider) {
+		base.SerializeElements(serializer, versionProvider);
+		this.lastGUID = serializer.SerializeElement("LastGUID", this.lastGUID);
 	}
 
 	protected override void Releasing() {
