@@ -8,8 +8,8 @@
 // empires, their fleets and ships entities of the game, and gives the empires their trading routes.
 // An empire's colour and a ship design's modules come from the scenario too, and so do an empire's
 // government, the minor empires (entities of the game after the major ones) and the alliances.
-// It saves the game that it runs (its scenario, its turn and its ancillaries) and joins a saved game
-// as it was saved.
+// It saves the game that it runs (its scenario, its turn, its ancillaries and its empires) and joins
+// a saved game as it was saved, at its turn, which had begun.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -111,7 +111,6 @@ public class GameServer {
 		}
 		if (this.savedGame != null) {
 			this.SerializeGame(this.savedGame);
-			this.savedGame.Dispose();
 		}
 	}
 
@@ -121,6 +120,7 @@ public class GameServer {
 		using (BinarySerializer serializer = new BinarySerializer(stream, Serializer.SerializationMode.Write, new BinarySerializer.Settings(true))) {
 			serializer.SerializeElement("Scenario", this.scenario.ToString());
 			this.SerializeGame(serializer);
+			this.SerializeEmpires(serializer);
 		}
 		return stream.ToArray();
 	}
@@ -133,8 +133,16 @@ public class GameServer {
 		this.pendingTickets.Enqueue(ticket);
 	}
 
-	/// <summary>Executes the posted orders, a frame after they came, until the game is released.</summary>
+	/// <summary>
+	/// Reads back the empires of a saved game once the game service holds it, so that what they
+	/// hold finds the game's empires; then executes the posted orders, a frame after they came,
+	/// until the game is released.
+	/// </summary>
 	public IEnumerator Run() {
+		if (this.savedGame != null) {
+			this.SerializeEmpires(this.savedGame);
+			this.savedGame.Dispose();
+		}
 		while (this.game != null) {
 			yield return null;
 			this.ExecutePendingOrders();
@@ -151,6 +159,11 @@ public class GameServer {
 	/// gives for this turn, executed.
 	/// </summary>
 	public IEnumerator BeginTurn(Game game) {
+		if (this.savedGame != null) {
+			// A saved game joins at its turn, which had begun: its orders were posted then.
+			this.savedGame = null;
+			yield break;
+		}
 		yield return new GameServerState_Turn_Main().Run(game);
 		foreach (XElement element in this.scenario.Elements("Order").Where(order => (int)order.Attribute("Turn") == game.Turn)) {
 			this.playerControllers[this.FindEmpire(game, (string)element.Attribute("Empire")).Index].PostOrder(this.CreateOrder(element, game));
@@ -175,6 +188,29 @@ public class GameServer {
 		foreach (GameAncillary ancillary in this.game.Ancillaries) {
 			serializer.SerializeInPlace(ancillary);
 		}
+	}
+
+	/// <summary>
+	/// Writes, or reads back, each empire: its simulation and that of the objects under it that it
+	/// holds (such as its colonies and their populations, found by name), then its agencies that
+	/// serialize themselves.
+	/// </summary>
+	private void SerializeEmpires(BinarySerializer serializer) {
+		foreach (Empire empire in this.game.Empires) {
+			serializer.SerializeInPlace(empire);
+			SimulationObject[] descendants = GameServer.GetDescendants(empire.SimulationObject).ToArray();
+			foreach (string name in serializer.SerializeElement("Descendants", descendants.Select(descendant => (string)descendant.Name).ToArray())) {
+				(descendants.FirstOrDefault(descendant => (string)descendant.Name == name) ?? new SimulationObject(name)).Serialize(serializer);
+			}
+			foreach (ISerializable agency in empire.Agencies.OfType<ISerializable>()) {
+				serializer.SerializeInPlace(agency);
+			}
+			empire.Refresh(true);
+		}
+	}
+
+	private static IEnumerable<SimulationObject> GetDescendants(SimulationObject simulationObject) {
+		return simulationObject.Children.SelectMany(child => new SimulationObject[] { child }.Concat(GameServer.GetDescendants(child)));
 	}
 
 	private Empire FindEmpire(Game game, string name) {

@@ -1,0 +1,60 @@
+using System.Linq;
+using Amplitude.Unity.Framework;
+using Amplitude.Unity.Game;
+using Xunit;
+
+public class SavedGameTests {
+	/// <summary>Plays until the turn has begun, and the player can end it.</summary>
+	private static void PlayTurn(Game game, int turn) {
+		TestSetup.PlayUntil(() => game.Turn == turn && Services.GetService<IEndTurnService>().CanEndTurn());
+	}
+
+	/// <summary>The empire's properties, descriptors and contextual diplomacy effects.</summary>
+	private static string[] GetState(Empire empire) {
+		return empire.SimulationObject.Properties.Data.Select(property => property.Name + "=" + property.Value).OrderBy(text => text)
+			.Concat(empire.GetSimulationDescriptors().Select(descriptor => (string)descriptor.Name))
+			.Concat(empire.GetAgency<DepartmentOfForeignAffairs>().ActiveContextualDiplomacyEffects.Select(effect => effect.Content + " " + effect.OtherEmpire + " " + effect.Duration))
+			.ToArray();
+	}
+
+	/// <summary>
+	/// Saved at turn 1, once its orders have run (the tribute refused, with its effects; a quest
+	/// under way, with its effect on the empire; a population grown; the luxury spent), and joined
+	/// again, the game holds what it held and plays on: the turn's orders are not posted again, the
+	/// effects end on their turn, and the quest that starts at turn 3 takes a new id.
+	/// </summary>
+	[Fact]
+	public void AGameSavedAndJoinedAgainHoldsWhatItHeldAndPlaysOn() {
+		Game game = TestSetup.StartGame(3);
+		SavedGameTests.PlayTurn(game, 1);
+		GameManager gameManager = (GameManager)Services.GetService<IGameService>();
+		byte[] saved = gameManager.GameServer.SaveGame();
+		string[] united = SavedGameTests.GetState(game.Empires[0]);
+		string[] sophons = SavedGameTests.GetState(game.Empires[1]).Where(text => text.StartsWith("ContextualEffect")).ToArray();
+		Quest quest = Assert.Single(Services.GetService<IQuestRepositoryService>());
+		gameManager.ReleaseGame();
+		gameManager.StartCoroutine(gameManager.LaunchGame(new GameServer(saved)));
+		TestSetup.PlayUntil(() => Game.GetGame() != null && Services.GetService<IEndTurnService>().CanEndTurn());
+
+		Game joined = Game.GetGame();
+		Assert.Equal(1, joined.Turn);
+		Assert.Equal(united, SavedGameTests.GetState(joined.Empires[0]));
+		Assert.Contains("Population=5", united);
+		Assert.Contains("Science=60", united);
+		Assert.Contains("LuxuryHyperium=0", united);
+		Assert.Contains("ContextualEffectTributeRefused Sophons 2", united);
+		Assert.Equal(sophons, SavedGameTests.GetState(joined.Empires[1]).Where(text => text.StartsWith("ContextualEffect")));
+		Assert.Same(joined.Empires[1], joined.Empires[0].GetAgency<DepartmentOfForeignAffairs>().ActiveContextualDiplomacyEffects[0].OtherEmpire);
+		QuestEffect effect = Assert.Single(joined.Ancillaries.OfType<QuestManager>().Single().QuestEffects);
+		Assert.Equal(2, effect.RemainingTurns);
+
+		SavedGameTests.PlayTurn(joined, 3);
+		Assert.Empty(joined.Empires[0].GetAgency<DepartmentOfForeignAffairs>().ActiveContextualDiplomacyEffects);
+		Assert.Empty(joined.Empires[0].GetSimulationDescriptors());
+		Assert.Equal(40f, joined.Empires[0].GetPropertyValue("Science"));
+		Assert.Equal(50f, joined.Empires[0].GetPropertyValue("Prestige"));
+		Quest started = Assert.Single(Services.GetService<IQuestRepositoryService>(), candidate => candidate.GUID != quest.GUID);
+		Assert.True((ulong)started.GUID > (ulong)effect.GUID);
+		TestSetup.EndGame();
+	}
+}
