@@ -16,6 +16,8 @@ using Amplitude.Unity.Session;
 public class GameClient : Manager, IEndTurnService {
 	private bool endingTurn = true;
 
+	private bool awaitingOrders;
+
 	public event EventHandler<GameClientStateChangeEventArgs> GameClientStateChange;
 
 	public event EventHandler<EndTurnTimeChangedEventArgs> EndTurnTimeChanged;
@@ -52,6 +54,17 @@ public class GameClient : Manager, IEndTurnService {
 		this.endingTurn = true;
 		this.StartCoroutine(this.EndTurn(this.Game, this.GameManager.GameServer));
 		return true;
+	}
+
+	/// <summary>
+	/// Once the orders posted in the turn's main state are executed, the client is ready again in
+	/// that state, and tells so as when it entered it.
+	/// </summary>
+	protected void Update() {
+		if (this.awaitingOrders && this.CanEndTurn() && this.GameClientStateChange != null) {
+			this.GameClientStateChange(this, new GameClientStateChangeEventArgs(typeof(GameClientState_Turn_Main)));
+		}
+		this.awaitingOrders = this.Game != null && !this.endingTurn && this.GameManager.GameServer.HasPendingOrders;
 	}
 
 	protected override void Releasing() {

@@ -62,4 +62,23 @@ public class EndTurnWindowTests {
 		Assert.Equal(Color.black, window.SyncIcon.TintColor);
 		TestSetup.EndGame();
 	}
+
+	[Fact]
+	public void AnOrderGivenInATurnLeavesTheButtonEnabledOnceExecuted() {
+		Game game = TestSetup.StartGame(3);
+		DiplomacyAllianceSidePanel panel = TestSetup.OpenWindow<DiplomacyAllianceSidePanel>();
+		panel.gameObject.SendMessage("OnRenameCb");
+		RenameModalWindow rename = ColonyPanelTests.ShownWindow<RenameModalWindow>();
+		rename.Type("Accord of Deneb");
+		// As the AI players have played, the window has yet to refresh, and the player renames the
+		// alliance: the window refreshes while the order is executed.
+		EndTurnWindow window = Gui.GuiService.GetWindow<EndTurnWindow>(false);
+		TestSetup.PlayUntil(() => window.Dirty && Services.GetService<IEndTurnService>().CanEndTurn());
+		int turn = game.Turn;
+		Assert.True(rename.ValidateButton.Activate());
+		// The application's click ends the turn once the order is executed.
+		TestSetup.PlayUntil(() => game.Turn > turn);
+		Assert.Equal("Accord of Deneb", panel.InspectedAlliance.LocalizedName);
+		TestSetup.EndGame();
+	}
 }
