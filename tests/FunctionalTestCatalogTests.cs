@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -72,6 +73,29 @@ public class FunctionalTestCatalogTests {
 
 		Assert.Contains("[Game] OrderCreateFleetFromShipDesignName was Failed", log.ToString());
 		Assert.Equal(3, sophons.GetAgency<DepartmentOfDefense>().Fleets.Count);
+		TestSetup.EndGame();
+	}
+
+	/// <summary>A star system shows its kind, which the scenario gives it, and so does the battle entry's arena.</summary>
+	[Fact]
+	public void TheBattleEntryLogsItsArenaWithTheKindOfItsStarSystem() {
+		Game game = TestSetup.StartGame(0);
+		Assert.Equal("Yellow star", new GuiStarSystem((StarSystemNode)game.Galaxy.GameNodes[1], null).SubCategory);
+		IEnumerator createBattle = (IEnumerator)typeof(TestAutomationCatalog).GetMethod("CreateBattleAndLaunch", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { 0, 1, new List<GameNode>() });
+		EndlessSpace2Application application = UnityEngine.Object.FindObjectsOfType<EndlessSpace2Application>()[0];
+		TextWriter output = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		UnityEngine.Coroutine battle = application.StartCoroutine(createBattle);
+		try {
+			TestSetup.PlayUntil(() => log.ToString().Contains("Selected Arena"));
+		} finally {
+			application.StopCoroutine(battle);
+			Console.SetOut(output);
+		}
+
+		// The first star system that both empires see is Sadr.
+		Assert.Contains("Selected Arena: Sadr(StarSystemTypeYellow", log.ToString());
 		TestSetup.EndGame();
 	}
 }

@@ -241,7 +241,8 @@ public class GameServer {
 	}
 
 	/// <summary>
-	/// Each star system takes its index among the galaxy's nodes and its position (X, Z), and is,
+	/// Each star system takes its index among the galaxy's nodes, its position (X, Z) and its kind
+	/// (the name of its GUI element), and is,
 	/// with its planets (which take their descriptors, such as their types), an entity of the game;
 	/// so are the empires, their fleets, the ships that each fleet takes, and the minor empires.
 	/// </summary>
@@ -252,6 +253,7 @@ public class GameServer {
 			StarSystemNode node = this.FindStarSystem(game.Galaxy, (string)element.Attribute("Name"));
 			node.NodePosition = new NodePosition(nodeIndex++);
 			node.GalaxyPosition = new Vector3((float)element.Attribute("X"), 0f, (float)element.Attribute("Z"));
+			node.Type = (string)element.Attribute("Type");
 			node.GUID = repository.GenerateGUID();
 			repository.Register(node);
 			foreach (XElement planetElement in element.Elements("Planet")) {
