@@ -12,7 +12,8 @@ using UnityEngine;
 /// scene would hold, then plays frames until the application quits, printing what the game holds at
 /// each turn (at the first, the downloadable content catalog, the unlocks and the constructibles)
 /// and, at the end, the end-game summaries saved by earlier runs; the GUI prints the windows that
-/// it shows, and the player opens the windows named after the turns. With -functionalTests, the
+/// it shows, and the player opens the windows named after the turns; the GUI wrappers named there are
+/// printed after the turns, of what the game holds. With -functionalTests, the
 /// application first plays the functional tests of its catalog, and the runner prints their results.
 /// Usage: Example &lt;scenario file&gt; &lt;turns&gt; [window ...] [-functionalTests]
 /// </summary>
@@ -25,7 +26,7 @@ public static class Program {
 		EndlessSpace2Application application = new GameObject("Application").AddComponent<EndlessSpace2Application>();
 		application.ScenarioFile = args[0];
 		application.Turns = int.Parse(args[1]);
-		application.Windows = args.Skip(2).Where(argument => argument != EndlessSpace2Application.FunctionalTestsSetting).ToArray();
+		application.Windows = args.Skip(2).Where(argument => argument != EndlessSpace2Application.FunctionalTestsSetting && !Program.Wrappers.Contains(argument)).ToArray();
 		application.FunctionalTests = args.Contains(EndlessSpace2Application.FunctionalTestsSetting) ? new string[0] : null;
 		GameObject camera = new GameObject("MainCamera");
 		camera.AddComponent<CameraPosShaderExport>();
@@ -74,6 +75,9 @@ public static class Program {
 				}
 			}
 			Program.PrintConstellations();
+			if (game.Turn == application.Turns) {
+				Program.PrintWrappers(game, args.Where(Program.Wrappers.Contains).ToArray());
+			}
 		});
 		ReadOnlyCollection<EndGameSummary> summaries = Services.GetService<IGameStatisticsManagementService>().EndGameSummaries;
 		Console.WriteLine("End-game summaries found at the start: {0}", summaries.Count);
@@ -84,6 +88,39 @@ public static class Program {
 	}
 
 	private static int battleViewStep;
+
+	/// <summary>The GUI wrappers that no window of this code shows, which the program prints when named.</summary>
+	private static readonly string[] Wrappers = { typeof(GuiSkill).Name, typeof(GuiSpecialNode).Name, typeof(GuiStarSystemImprovement).Name, typeof(GuiStarSystemDecolonizeImprovement).Name, typeof(GuiStarSystemResourceImprovement).Name };
+
+	/// <summary>
+	/// Prints the GUI wrappers named, with what they compute: the skills of the player's heroes, the
+	/// galaxy's special nodes, the improvements of the player's colonies, and, for the player's first
+	/// colony, the decolonization and the resource improvements of the constructible datatable.
+	/// </summary>
+	private static void PrintWrappers(Game game, string[] names) {
+		Empire empire = Gui.PlayerEmpire;
+		ColonizedStarSystem colony = empire.GetAgency<DepartmentOfTheInterior>().ColonizedStarSystems.First();
+		ConstructibleElement[] constructibles = Databases.GetDatabase<ConstructibleElement>().GetValues();
+		foreach (string name in names) {
+			IEnumerable<string> lines = new string[0];
+			if (name == typeof(GuiSkill).Name) {
+				lines = empire.GetAgency<DepartmentOfEducation>().Heroes.SelectMany(hero => hero.Skills.Select(skill => new GuiSkill(skill, hero))).Select(skill => string.Format("{0}: tree {1}, level {2}, {3}", skill.Title, skill.SkillTreeName, skill.Level, skill.HasPendingLevels ? "levels pending" : "no level pending"));
+			} else if (name == typeof(GuiSpecialNode).Name) {
+				lines = game.Galaxy.SpecialNodes.Select(node => new GuiSpecialNode(node)).Select(node => string.Format("{0}: colour {1},{2},{3},{4}, roots {5}", node.Title, node.Color.r, node.Color.g, node.Color.b, node.Color.a, node.Roots != null ? node.Roots.Empire.ToString() : "none"));
+			} else if (name == typeof(GuiStarSystemImprovement).Name) {
+				lines = empire.GetAgency<DepartmentOfTheInterior>().ColonizedStarSystems.SelectMany(system => system.StarSystemImprovements.Select(improvement => new GuiStarSystemImprovement(improvement)).Select(improvement => string.Format("{0} at {1}: {2}, {3}destructible", improvement.Title, system.LocalizedName, improvement.Category, improvement.IsDestructible ? string.Empty : "not ")));
+			} else if (name == typeof(GuiStarSystemDecolonizeImprovement).Name) {
+				IDecolonizationEffectsProvider decolonization = new GuiStarSystemDecolonizeImprovement(constructibles.OfType<StarSystemDecolonizeImprovementDefinition>().First());
+				lines = new[] { string.Format("Decolonizing {0}: {1}colonization ship back, gives back {2}", colony.LocalizedName, decolonization.ProvidesColonizationShip(colony) ? "a " : "no ", string.Join(", ", decolonization.GetResources(colony).Select(resource => resource.Second + " " + resource.First))) };
+			} else if (name == typeof(GuiStarSystemResourceImprovement).Name) {
+				GuiStarSystemResourceImprovement improvement = new GuiStarSystemResourceImprovement(constructibles.OfType<StarSystemResourceImprovementDefinition>().First()) { ColonizedStarSystem = colony };
+				lines = new[] { string.Format("{0} at {1}: {2}", improvement.Title, colony.LocalizedName, improvement.ResourcesToString) };
+			}
+			foreach (string line in lines) {
+				Console.WriteLine("  {0} {1}", name, line);
+			}
+		}
+	}
 
 	/// <summary>
 	/// While the player watches a battle, the camera comes from 400 away halfway closer to it each

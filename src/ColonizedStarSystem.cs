@@ -55,6 +55,9 @@ public class ColonizedStarSystem : SimulationObjectWrapper, IGameEntity {
 		get { return this.populationsByAffinity; }
 	}
 
+	/// <summary>The improvements built in the system.</summary>
+	public List<StarSystemImprovement> StarSystemImprovements { get; } = new List<StarSystemImprovement>();
+
 	public int PopulationCount {
 		get { return this.planetsColonized.Sum(planet => planet.PopulationCount); }
 	}

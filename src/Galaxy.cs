@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using System.Linq;
 
 /// <summary>
-/// The galaxy of a game: its constellations, and the seed from which it was generated.
+/// The galaxy of a game: its constellations, its special nodes, and the seed from which it was
+/// generated.
 /// </summary>
 public class Galaxy : IPositioningService {
 	public Galaxy(int seed, Constellation[] constellations) {
@@ -12,6 +14,8 @@ public class Galaxy : IPositioningService {
 	public int Seed { get; private set; }
 
 	public Constellation[] Constellations { get; private set; }
+
+	public List<SpecialNode> SpecialNodes { get; } = new List<SpecialNode>();
 
 	public GameNode[] GameNodes {
 		get { return this.Constellations.SelectMany(constellation => constellation.StarSystems).ToArray<GameNode>(); }

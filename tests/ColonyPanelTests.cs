@@ -83,4 +83,32 @@ public class ColonyPanelTests {
 		Assert.Equal(new[] { false, true }, lines.Select(line => line.Background.Visible));
 		TestSetup.EndGame();
 	}
+
+	[Fact]
+	public void WrappersOfSkillsSpecialNodesAndImprovementsGiveWhatTheGameHolds() {
+		Game game = TestSetup.StartGame(0);
+		Hero hero = game.Empires[0].GetAgency<DepartmentOfEducation>().Heroes[0];
+		GuiSkill[] skills = hero.Skills.Select(skill => new GuiSkill(skill, hero)).ToArray();
+		Assert.Equal(new[] { "HeroSkillTreeGovernance:2", "HeroSkillTreeGovernance:1", "HeroSkillTreeWarfare:0" }, skills.Select(skill => skill.SkillTreeName + ":" + skill.Level));
+
+		// No colony influences the nebula, which shows white, with no roots.
+		GuiSpecialNode nebula = new GuiSpecialNode(game.Galaxy.SpecialNodes.Single());
+		Assert.Equal("SpecialNodeNebula", nebula.Title);
+		Assert.Equal(UnityEngine.Color.white, nebula.Color);
+		Assert.Null(nebula.Roots);
+
+		ColonizedStarSystem deneb = ColonyTests.Colony(game, 0, "Deneb");
+		GuiStarSystemImprovement spacePort = new GuiStarSystemImprovement(deneb.StarSystemImprovements.Single());
+		Assert.Equal("Space port", spacePort.Title);
+		Assert.True(spacePort.IsDestructible);
+		ConstructibleElement[] constructibles = Databases.GetDatabase<ConstructibleElement>().GetValues();
+		// The empire spreads through its space roots: no colonization ship comes back; each
+		// population gives back 10 money.
+		IDecolonizationEffectsProvider decolonization = new GuiStarSystemDecolonizeImprovement(constructibles.OfType<StarSystemDecolonizeImprovementDefinition>().Single());
+		Assert.False(decolonization.ProvidesColonizationShip(deneb));
+		Assert.Equal("Money:" + deneb.PopulationCount * 10, string.Join(", ", decolonization.GetResources(deneb).Select(resource => resource.First + ":" + resource.Second)));
+		GuiStarSystemResourceImprovement trade = new GuiStarSystemResourceImprovement(constructibles.OfType<StarSystemResourceImprovementDefinition>().Single()) { ColonizedStarSystem = deneb };
+		Assert.Equal("+50 Money, -1 [AffinityUnitedEmpire]", trade.ResourcesToString);
+		TestSetup.EndGame();
+	}
 }

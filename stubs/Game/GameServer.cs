@@ -244,7 +244,8 @@ public class GameServer {
 	/// Each star system takes its index among the galaxy's nodes, its position (X, Z) and its kind
 	/// (the name of its GUI element), and is,
 	/// with its planets (which take their descriptors, such as their types), an entity of the game;
-	/// so are the empires, their fleets, the ships that each fleet takes, and the minor empires.
+	/// so are the empires, their fleets, the ships that each fleet takes, the minor empires, and the
+	/// galaxy's special nodes (of their definitions, at their positions).
 	/// </summary>
 	private void RegisterEntities(Game game) {
 		IGameEntityRepositoryService repository = Services.GetService<IGameEntityRepositoryService>();
@@ -284,6 +285,13 @@ public class GameServer {
 		foreach (MinorEmpire minorEmpire in game.Empires.OfType<MinorEmpire>()) {
 			minorEmpire.GUID = repository.GenerateGUID();
 			repository.Register(minorEmpire);
+		}
+		foreach (XElement element in this.scenario.Elements("SpecialNode")) {
+			SpecialNode specialNode = new SpecialNode(Databases.GetDatabase<SpecialNodeDefinition>().GetValue((string)element.Attribute("Definition")));
+			specialNode.GalaxyPosition = new Vector3((float)element.Attribute("X"), 0f, (float)element.Attribute("Z"));
+			specialNode.GUID = repository.GenerateGUID();
+			repository.Register(specialNode);
+			game.Galaxy.SpecialNodes.Add(specialNode);
 		}
 	}
 
@@ -336,7 +344,7 @@ public class GameServer {
 
 	/// <summary>
 	/// Each colony of the empire takes its star system's planets that the scenario lists, with
-	/// their populations, then its growth stock.
+	/// their populations, its built improvements, then its growth stock.
 	/// </summary>
 	private void CreateColonies(XElement element, Empire empire, Galaxy galaxy) {
 		DepartmentOfTheInterior departmentOfTheInterior = empire.GetAgency<DepartmentOfTheInterior>();
@@ -348,6 +356,9 @@ public class GameServer {
 				foreach (XElement population in planetElement.Elements("Population")) {
 					departmentOfTheInterior.TransferPopulationOnStarSystem(colonizedStarSystem, (string)population.Attribute("Affinity"), (int)population.Attribute("Count"), colonizedPlanet, false);
 				}
+			}
+			foreach (XElement improvement in colony.Elements("Improvement")) {
+				colonizedStarSystem.StarSystemImprovements.Add(new StarSystemImprovement((StarSystemImprovementDefinition)Databases.GetDatabase<ConstructibleElement>().GetValue((string)improvement.Attribute("Name"))));
 			}
 			colonizedStarSystem.SetPropertyBaseValue(SimulationProperties.StarSystem.SystemGrowthStock, (float)colony.Attribute("GrowthStock"));
 			colonizedStarSystem.UpdateMaximumPopulationGrowthStock();
