@@ -127,11 +127,11 @@ public class DepartmentOfDefense : Agency {
 		return true;
 	}
 
-	/// <summary>The fleet is gone: it leaves its node, and is no longer an entity of the game.</summary>
+	/// <summary>The fleet is gone: destroyed, it leaves its node, and is no longer an entity of the game.</summary>
 	public void RemoveFleet(Fleet fleet) {
 		this.fleets.Remove(fleet);
-		fleet.StarSystemNode.Undock(fleet);
 		fleet.Dispose();
+		fleet.StarSystemNode.Undock(fleet);
 		Services.GetService<IGameEntityRepositoryService>().Unregister(fleet);
 		this.OnCollectionChange(this.FleetsCollectionChange, CollectionChangeAction.Remove, fleet);
 	}

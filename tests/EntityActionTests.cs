@@ -143,6 +143,27 @@ public class EntityActionTests {
 		TestSetup.EndGame();
 	}
 
+	[Fact]
+	public void AGuardEndsInTheTurnInWhichItsLastFleetIsDestroyed() {
+		Game game = TestSetup.StartGame("Data/Guards.xml", 2);
+		DepartmentOfLabour labour = game.Empires[1].GetAgency<DepartmentOfLabour>();
+		TestSetup.PlayUntil(() => game.Turn == 0 && Services.GetService<IEndTurnService>().CanEndTurn());
+		// The Sophons' raiders guard Vega, where the United Empire's strike fleet meets them.
+		GuardEmpireLocalAction guard = Assert.IsType<GuardEmpireLocalAction>(Assert.Single(labour.EntityActions));
+
+		// The battle destroys the raiders as turn 0 ends, and their guard ends with them: through
+		// turn 1 no fleet guards Vega, and the United Empire may guard it.
+		TestSetup.PlayUntil(() => game.Turn == 1 && Services.GetService<IEndTurnService>().CanEndTurn());
+		Assert.Empty(game.Empires[1].GetAgency<DepartmentOfDefense>().Fleets);
+		Assert.Empty(labour.EntityActions);
+		Assert.Equal(EntityActionState.Terminated, guard.State);
+		StarSystemNode vega = EntityActionTests.Node(game, "Vega");
+		Assert.Equal(-1, vega.GuardingEmpireIndex);
+		Fleet strike = game.Empires[0].GetAgency<DepartmentOfDefense>().Fleets[1];
+		Assert.Equal(PostOrderResponse.Processed, EntityActionTests.Post(game, 0, "InitiateGuardFleetAction", strike, vega).PostOrderResponse);
+		TestSetup.EndGame();
+	}
+
 	/// <summary>The control of the item of a fleet action control, which the player clicks.</summary>
 	private static T Control<T>(FleetActionControl control) {
 		return control.GetComponentsInChildren<T>()[0];

@@ -18,7 +18,13 @@ public static class TestSetup {
 	/// the last turn.
 	/// </summary>
 	public static Game StartGame(int turns, params string[] windows) {
+		return TestSetup.StartGame("Public/Scenarios/TwoEmpires.xml", turns, windows);
+	}
+
+	/// <summary>Does the same for a scenario of the tests' own, under Data.</summary>
+	public static Game StartGame(string scenarioFile, int turns, params string[] windows) {
 		EndlessSpace2Application application = TestSetup.CreateApplication();
+		application.ScenarioFile = scenarioFile;
 		application.Turns = turns;
 		application.Windows = windows;
 		Game game = null;
