@@ -9,8 +9,8 @@ using Amplitude.Unity.Framework;
 /// <summary>
 /// The department that runs an empire's entity actions: it starts them from their orders, updates
 /// them in the turn's main state, ends the turn for them, and terminates them when they are over or
-/// canceled, telling its listeners of each action that starts or ends. As a turn ends, the turns
-/// before the empire's next free super colonization count down.
+/// canceled (an order may cancel one), telling its listeners of each action that starts or ends. As
+/// a turn ends, the turns before the empire's next free super colonization count down.
 /// </summary>
 public class DepartmentOfLabour : Agency, IGameStateUpdatable<GameClientState_Turn_Main>, IGameStateUpdatable<GameClientState_Turn_Finished> {
 	private readonly List<EntityAction> entityActions = new List<EntityAction>();
@@ -52,6 +52,16 @@ public class DepartmentOfLabour : Agency, IGameStateUpdatable<GameClientState_Tu
 		if (entityAction.Definition.IsInstant) {
 			this.ClientTerminateAction(entityAction, false);
 		}
+		return true;
+	}
+
+	/// <summary>The running action that the order names ends; an action that no longer runs refuses the order.</summary>
+	public bool Execute(OrderCancelEntityAction order) {
+		EntityAction entityAction = this.entityActions.FirstOrDefault(candidate => candidate.EntityActionID == order.EntityActionID);
+		if (entityAction == null) {
+			return false;
+		}
+		this.ClientTerminateAction(entityAction, false);
 		return true;
 	}
 

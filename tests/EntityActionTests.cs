@@ -164,6 +164,26 @@ public class EntityActionTests {
 		TestSetup.EndGame();
 	}
 
+	[Fact]
+	public void TheGuardToggleSwitchedOffEndsTheRunningGuardThroughAnOrder() {
+		Game game = TestSetup.StartGame("Data/Guards.xml", 10);
+		DepartmentOfLabour labour = game.Empires[0].GetAgency<DepartmentOfLabour>();
+		TestSetup.PlayUntil(() => Services.GetService<IEndTurnService>().CanEndTurn());
+		// The Home Guard guards Deneb from turn 0: its toggle is enabled, and on.
+		GuardEmpireLocalAction guard = Assert.IsType<GuardEmpireLocalAction>(Assert.Single(labour.EntityActions));
+		FleetActionsSidePanel panel = TestSetup.OpenWindow<FleetActionsSidePanel>();
+		Amplitude.Unity.Gui.AgeControlToggle toggle = EntityActionTests.Control<Amplitude.Unity.Gui.AgeControlToggle>(panel.GuardToggle);
+		Assert.True(toggle.State);
+
+		Assert.True(toggle.Switch());
+		Assert.True(EntityActionTests.GameServer.HasPendingOrders);
+		TestSetup.PlayUntil(() => labour.EntityActions.Count == 0);
+		Assert.Equal(EntityActionState.Terminated, guard.State);
+		Assert.False(EntityActionTests.Node(game, "Deneb").SimulationObject.Tags.Contains(GuardEmpireLocalAction.GuardedGameNodeDescriptorName));
+		Assert.False(toggle.State);
+		TestSetup.EndGame();
+	}
+
 	/// <summary>The control of the item of a fleet action control, which the player clicks.</summary>
 	private static T Control<T>(FleetActionControl control) {
 		return control.GetComponentsInChildren<T>()[0];
