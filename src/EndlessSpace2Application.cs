@@ -63,6 +63,7 @@ public class EndlessSpace2Application : MonoBehaviour {
 		yield return gameManager.LaunchGame(new GameServer(this.ScenarioFile));
 		Game game = (Game)gameManager.Game;
 		GameObject galaxyView = new GameObject("GalaxyView");
+		this.GetComponent<ViewManager>().CurrentView = galaxyView.AddComponent<GalaxyView>();
 		AtlasManager atlasManager = galaxyView.AddComponent<AtlasManager>();
 		yield return atlasManager.BindServices(game);
 		yield return atlasManager.Load();

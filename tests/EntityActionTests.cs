@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using Amplitude.Unity.Event;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Game;
 using UnityEngine;
@@ -181,6 +183,34 @@ public class EntityActionTests {
 		Assert.Equal(EntityActionState.Terminated, guard.State);
 		Assert.False(EntityActionTests.Node(game, "Deneb").SimulationObject.Tags.Contains(GuardEmpireLocalAction.GuardedGameNodeDescriptorName));
 		Assert.False(toggle.State);
+		TestSetup.EndGame();
+	}
+
+	[Fact]
+	public void APlanetDestroyedByThePlayersFleetPlaysInTheGalaxyViewWhenTheOptionIsOn() {
+		Game game = TestSetup.StartGame("Data/Guards.xml", 3);
+		TestSetup.PlayUntil(() => game.Turn == 3 && Services.GetService<IEndTurnService>().CanEndTurn());
+		StarSystemNode sadr = EntityActionTests.Node(game, "Sadr");
+		Fleet devastator = game.Empires[0].GetAgency<DepartmentOfDefense>().Fleets[2];
+		GalaxyView galaxyView = Assert.IsType<GalaxyView>(Services.GetService<IViewService>().CurrentView);
+		List<Planet> destroyed = new List<Planet>();
+		Services.GetService<IEventService>().EventRaised += (sender, e) => destroyed.AddRange(new[] { e.RaisedEvent }.OfType<EventPlanetDestroyed>().Select(destruction => destruction.Planet));
+
+		// With the option on, the galaxy view plays the destruction of Sadr I by the first destroyer.
+		Amplitude.Unity.Framework.Application.Registry.SetValue(GameplayOptionsManager.EnablePlanetDestructionCutscenesRegistryPath, true);
+		Assert.Equal(PostOrderResponse.Processed, EntityActionTests.Post(game, 0, "DestroyPlanetFleetAction", devastator, sadr.Planets[0]).PostOrderResponse);
+		GameObject sadrI;
+		Assert.True(Services.GetService<IGalaxyEntityFactoryService>().TryGetValue(sadr.Planets[0].GUID, out sadrI));
+		Assert.Same(sadrI.GetComponent<GalaxyPlanet>(), galaxyView.DestroyedPlanet);
+		Assert.Same(devastator.Ships[0], galaxyView.DestroyingShip);
+
+		// With it off, the other destroyer destroys Sadr II, which the view does not play.
+		Amplitude.Unity.Framework.Application.Registry.SetValue(GameplayOptionsManager.EnablePlanetDestructionCutscenesRegistryPath, false);
+		Assert.Equal(PostOrderResponse.Processed, EntityActionTests.Post(game, 0, "DestroyPlanetFleetAction", devastator, sadr.Planets[1]).PostOrderResponse);
+		Amplitude.Unity.Framework.Application.Registry.RemoveValue(GameplayOptionsManager.EnablePlanetDestructionCutscenesRegistryPath);
+		Assert.Same(sadrI.GetComponent<GalaxyPlanet>(), galaxyView.DestroyedPlanet);
+		Assert.Equal("PlanetTypeLava", (string)sadr.Planets[1].Type);
+		Assert.Equal(sadr.Planets, destroyed);
 		TestSetup.EndGame();
 	}
 
