@@ -32,6 +32,7 @@ public static class Program {
 		camera.AddComponent<GalaxyViewCamera>();
 		camera.transform.position = new Vector3(0f, 120f, -80f);
 		int printedTurn = -1;
+		Game watchedGame = null;
 		EngineLoop.Run(() => {
 			// With the functional tests, the runner prints what the tests do instead.
 			if (application.FunctionalTests != null) {
@@ -41,6 +42,11 @@ public static class Program {
 			IGameService gameService = Services.GetService<IGameService>();
 			Game game = gameService != null ? gameService.Game as Game : null;
 			IEndTurnService endTurnService = Services.GetService<IEndTurnService>();
+			// The entity actions print from the game's start on, before its first orders run.
+			if (game != null && game != watchedGame) {
+				watchedGame = game;
+				Array.ForEach(game.EnumerableMajorEmpires.ToArray(), empire => empire.GetAgency<DepartmentOfLabour>().EntityActionsChanged += Program.PrintEntityAction);
+			}
 			if (game == null || game.Turn == printedTurn || !endTurnService.CanEndTurn()) {
 				return;
 			}
@@ -53,7 +59,6 @@ public static class Program {
 				Console.WriteLine("Ship skins of {0}: {1}", FactionTrait.AffinityMappingUnitedEmpire, string.Join(", ", contents.GetShipCustomSkins(FactionTrait.AffinityMappingUnitedEmpire)));
 				Console.WriteLine("Unlocks: {0}", string.Join(", ", Databases.GetDatabase<UnlockDatatableElement>().GetValues().Select(unlock => unlock.Name)));
 				Console.WriteLine("Constructibles: {0}", string.Join(", ", Services.GetService<IConstructibleRepositoryService>().GetValues().Select(constructible => constructible.Name)));
-				Array.ForEach(game.EnumerableMajorEmpires.ToArray(), empire => empire.GetAgency<DepartmentOfLabour>().EntityActionsChanged += Program.PrintEntityAction);
 			}
 			printedTurn = game.Turn;
 			Console.WriteLine("Turn {0} (camera at {1})", game.Turn, Shader.GetGlobalVector("_CameraPos"));
