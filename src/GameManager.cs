@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Linq;
+using System.Reflection;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Game;
 using UnityEngine;
@@ -8,7 +9,8 @@ using UnityEngine;
 /// <summary>
 /// The application's game service: it launches a game from the game server, taking its ancillaries
 /// through Ignite, BindServices (all at once, since some wait for the services of others),
-/// OnGalaxyLoaded and LoadGame, then holds it, with the server that runs it, until it releases it.
+/// OnGalaxyLoaded and LoadGame, then holds it, with the server that runs it, until it releases it;
+/// meanwhile its ancillaries get the engine's frames.
 /// </summary>
 public class GameManager : Manager, IGameService {
 	public event EventHandler<GameChangeEventArgs> GameChange;
@@ -59,6 +61,23 @@ public class GameManager : Manager, IGameService {
 		this.GameServer.Release();
 		this.Game = null;
 		this.GameServer = null;
+	}
+
+	/// <summary>
+	/// The engine's frame reaches the ancillaries of the game held, as it would the components of
+	/// the game's object: those that update each frame do.
+	/// </summary>
+	protected void Update() {
+		Game game = this.Game as Game;
+		if (game == null) {
+			return;
+		}
+		foreach (GameAncillary ancillary in game.Ancillaries) {
+			MethodInfo update = ancillary.GetType().GetMethod("Update", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+			if (update != null) {
+				update.Invoke(ancillary, null);
+			}
+		}
 	}
 
 	protected override void Releasing() {

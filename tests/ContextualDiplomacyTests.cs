@@ -4,6 +4,7 @@ using System.Linq;
 using Amplitude.Serialization;
 using Amplitude.Unity.Event;
 using Amplitude.Unity.Framework;
+using Amplitude.Unity.Game;
 using Xunit;
 
 public class ContextualDiplomacyTests {
@@ -181,6 +182,33 @@ public class ContextualDiplomacyTests {
 		Assert.Equal(ActiveContextualDiplomacyEffectType.DiplomaticTemporaryEffectOnSystemsInverted, effect.EffectType);
 		Assert.Equal("ContextualEffectTributeRefused", effect.Content);
 		Assert.Equal(2, effect.Duration);
+		TestSetup.EndGame();
+	}
+
+	[Fact]
+	public void AColonyFoundedDuringATurnRefreshesTheTermsThatColonizationCallsForWithinTheTurn() {
+		Game game = TestSetup.StartGame("Data/ContextualTerms.xml", 1);
+		ContextualDiplomacyTests.PlayTurn(game, 0);
+		GameServer gameServer = ((GameManager)Services.GetService<IGameService>()).GameServer;
+		// The Sophons launch their probe: it leaves them 95 Money, yet their trade agreement toward
+		// the United Empire, looked at as the turn began, is still offered.
+		Fleet vanguard = game.Empires[1].GetAgency<DepartmentOfDefense>().Fleets[0];
+		EntityActionDefinition launch = EntityActionDefinition.GetEntityActionDefinition("LaunchProbeFleetAction");
+		Ticket ticket;
+		new PlayerController(game.Empires[1], gameServer).PostOrder(new OrderEntityAction(1, launch, vanguard, launch.BuildEntityActionContext(vanguard, new UnityEngine.Vector3(-5f, 0f, -5f))), out ticket, null);
+		TestSetup.PlayUntil(() => ticket.IsRaised && !gameServer.HasPendingOrders);
+		MajorDiplomaticRelation towardUnited = (MajorDiplomaticRelation)game.Empires[1].GetAgency<DepartmentOfForeignAffairs>().GetDiplomaticRelation(0);
+		Assert.Equal(95f, game.Empires[1].GetPropertyValue("Money"));
+		Assert.Contains(towardUnited.AvailableContextualTerms, term => (string)term.Term.Name == "TermTradeAgreement");
+
+		// The United Empire founds a colony at Sadr: the Sophons' terms toward it follow in that turn.
+		int changedAtTurn = -1;
+		game.Ancillaries.OfType<ContextualDiplomacyManager>().Single().TermAvailabilityChange += (sender, e) => changedAtTurn = game.Turn;
+		StarSystemNode sadr = game.Galaxy.Constellations.SelectMany(constellation => constellation.StarSystems).First(node => (string)node.Name == "Sadr");
+		new PlayerController(game.Empires[0], gameServer).PostOrder(new OrderColonizeStarSystem(0, sadr), out ticket, null);
+		TestSetup.PlayUntil(() => changedAtTurn != -1);
+		Assert.Equal(0, changedAtTurn);
+		Assert.DoesNotContain(towardUnited.AvailableContextualTerms, term => (string)term.Term.Name == "TermTradeAgreement");
 		TestSetup.EndGame();
 	}
 
