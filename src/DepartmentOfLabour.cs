@@ -9,8 +9,9 @@ using Amplitude.Unity.Framework;
 /// <summary>
 /// The department that runs an empire's entity actions: it starts them from their orders, updates
 /// them in the turn's main state, ends the turn for them, and terminates them when they are over or
-/// canceled (an order may cancel one), telling its listeners of each action that starts or ends. As
-/// a turn ends, the turns before the empire's next free super colonization count down.
+/// canceled (an order may cancel one), telling the contextual diplomacy and its listeners of each
+/// action that starts or ends. As a turn ends, the turns before the empire's next free super
+/// colonization count down.
 /// </summary>
 public class DepartmentOfLabour : Agency, IGameStateUpdatable<GameClientState_Turn_Main>, IGameStateUpdatable<GameClientState_Turn_Finished> {
 	private readonly List<EntityAction> entityActions = new List<EntityAction>();
@@ -120,6 +121,7 @@ public class DepartmentOfLabour : Agency, IGameStateUpdatable<GameClientState_Tu
 	}
 
 	private void OnEntityActionsChanged(CollectionChangeAction action, EntityAction entityAction) {
+		Services.GetService<IContextualDiplomacyService>().NotifyEntityActionChange(entityAction);
 		if (this.EntityActionsChanged != null) {
 			this.EntityActionsChanged(this, new CollectionChangeEventArgs(action, entityAction));
 		}
