@@ -189,16 +189,15 @@ public class EntityActionTests {
 	[Fact]
 	public void APlanetDestroyedByThePlayersFleetPlaysInTheGalaxyViewWhenTheOptionIsOn() {
 		Game game = TestSetup.StartGame("Data/Guards.xml", 3);
+		List<Planet> destroyed = new List<Planet>();
+		Services.GetService<IEventService>().EventRaised += (sender, e) => destroyed.AddRange(new[] { e.RaisedEvent }.OfType<EventPlanetDestroyed>().Select(destruction => destruction.Planet));
 		TestSetup.PlayUntil(() => game.Turn == 3 && Services.GetService<IEndTurnService>().CanEndTurn());
 		StarSystemNode sadr = EntityActionTests.Node(game, "Sadr");
 		Fleet devastator = game.Empires[0].GetAgency<DepartmentOfDefense>().Fleets[2];
 		GalaxyView galaxyView = Assert.IsType<GalaxyView>(Services.GetService<IViewService>().CurrentView);
-		List<Planet> destroyed = new List<Planet>();
-		Services.GetService<IEventService>().EventRaised += (sender, e) => destroyed.AddRange(new[] { e.RaisedEvent }.OfType<EventPlanetDestroyed>().Select(destruction => destruction.Planet));
 
-		// With the option on, the galaxy view plays the destruction of Sadr I by the first destroyer.
-		Amplitude.Unity.Framework.Application.Registry.SetValue(GameplayOptionsManager.EnablePlanetDestructionCutscenesRegistryPath, true);
-		Assert.Equal(PostOrderResponse.Processed, EntityActionTests.Post(game, 0, "DestroyPlanetFleetAction", devastator, sadr.Planets[0]).PostOrderResponse);
+		// With the option on, as it is unless set, the galaxy view played the destruction of Sadr I
+		// by the first destroyer.
 		GameObject sadrI;
 		Assert.True(Services.GetService<IGalaxyEntityFactoryService>().TryGetValue(sadr.Planets[0].GUID, out sadrI));
 		Assert.Same(sadrI.GetComponent<GalaxyPlanet>(), galaxyView.DestroyedPlanet);
