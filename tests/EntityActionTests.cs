@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using Amplitude.Unity.Event;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Game;
 using UnityEngine;
@@ -140,6 +142,74 @@ public class EntityActionTests {
 		InitiateEmpireActionFleetAction again = new InitiateEmpireActionFleetAction(0UL, definition, vanguard, new EntityActionContext_IGameEntity(EntityActionTests.Node(game, "Vega")));
 		Assert.False(again.ServerInitialize());
 		Assert.False(EntityActionTests.GameServer.HasPendingOrders);
+		TestSetup.EndGame();
+	}
+
+	[Fact]
+	public void AGuardEndsInTheTurnInWhichItsLastFleetIsDestroyed() {
+		Game game = TestSetup.StartGame("Data/Guards.xml", 2);
+		DepartmentOfLabour labour = game.Empires[1].GetAgency<DepartmentOfLabour>();
+		TestSetup.PlayUntil(() => game.Turn == 0 && Services.GetService<IEndTurnService>().CanEndTurn());
+		// The Sophons' raiders guard Vega, where the United Empire's strike fleet meets them.
+		GuardEmpireLocalAction guard = Assert.IsType<GuardEmpireLocalAction>(Assert.Single(labour.EntityActions));
+
+		// The battle destroys the raiders as turn 0 ends, and their guard ends with them: through
+		// turn 1 no fleet guards Vega, and the United Empire may guard it.
+		TestSetup.PlayUntil(() => game.Turn == 1 && Services.GetService<IEndTurnService>().CanEndTurn());
+		Assert.Empty(game.Empires[1].GetAgency<DepartmentOfDefense>().Fleets);
+		Assert.Empty(labour.EntityActions);
+		Assert.Equal(EntityActionState.Terminated, guard.State);
+		StarSystemNode vega = EntityActionTests.Node(game, "Vega");
+		Assert.Equal(-1, vega.GuardingEmpireIndex);
+		Fleet strike = game.Empires[0].GetAgency<DepartmentOfDefense>().Fleets[1];
+		Assert.Equal(PostOrderResponse.Processed, EntityActionTests.Post(game, 0, "InitiateGuardFleetAction", strike, vega).PostOrderResponse);
+		TestSetup.EndGame();
+	}
+
+	[Fact]
+	public void TheGuardToggleSwitchedOffEndsTheRunningGuardThroughAnOrder() {
+		Game game = TestSetup.StartGame("Data/Guards.xml", 10);
+		DepartmentOfLabour labour = game.Empires[0].GetAgency<DepartmentOfLabour>();
+		TestSetup.PlayUntil(() => Services.GetService<IEndTurnService>().CanEndTurn());
+		// The Home Guard guards Deneb from turn 0: its toggle is enabled, and on.
+		GuardEmpireLocalAction guard = Assert.IsType<GuardEmpireLocalAction>(Assert.Single(labour.EntityActions));
+		FleetActionsSidePanel panel = TestSetup.OpenWindow<FleetActionsSidePanel>();
+		Amplitude.Unity.Gui.AgeControlToggle toggle = EntityActionTests.Control<Amplitude.Unity.Gui.AgeControlToggle>(panel.GuardToggle);
+		Assert.True(toggle.State);
+
+		Assert.True(toggle.Switch());
+		Assert.True(EntityActionTests.GameServer.HasPendingOrders);
+		TestSetup.PlayUntil(() => labour.EntityActions.Count == 0);
+		Assert.Equal(EntityActionState.Terminated, guard.State);
+		Assert.False(EntityActionTests.Node(game, "Deneb").SimulationObject.Tags.Contains(GuardEmpireLocalAction.GuardedGameNodeDescriptorName));
+		Assert.False(toggle.State);
+		TestSetup.EndGame();
+	}
+
+	[Fact]
+	public void APlanetDestroyedByThePlayersFleetPlaysInTheGalaxyViewWhenTheOptionIsOn() {
+		Game game = TestSetup.StartGame("Data/Guards.xml", 3);
+		List<Planet> destroyed = new List<Planet>();
+		Services.GetService<IEventService>().EventRaised += (sender, e) => destroyed.AddRange(new[] { e.RaisedEvent }.OfType<EventPlanetDestroyed>().Select(destruction => destruction.Planet));
+		TestSetup.PlayUntil(() => game.Turn == 3 && Services.GetService<IEndTurnService>().CanEndTurn());
+		StarSystemNode sadr = EntityActionTests.Node(game, "Sadr");
+		Fleet devastator = game.Empires[0].GetAgency<DepartmentOfDefense>().Fleets[2];
+		GalaxyView galaxyView = Assert.IsType<GalaxyView>(Services.GetService<IViewService>().CurrentView);
+
+		// With the option on, as it is unless set, the galaxy view played the destruction of Sadr I
+		// by the first destroyer.
+		GameObject sadrI;
+		Assert.True(Services.GetService<IGalaxyEntityFactoryService>().TryGetValue(sadr.Planets[0].GUID, out sadrI));
+		Assert.Same(sadrI.GetComponent<GalaxyPlanet>(), galaxyView.DestroyedPlanet);
+		Assert.Same(devastator.Ships[0], galaxyView.DestroyingShip);
+
+		// With it off, the other destroyer destroys Sadr II, which the view does not play.
+		Amplitude.Unity.Framework.Application.Registry.SetValue(GameplayOptionsManager.EnablePlanetDestructionCutscenesRegistryPath, false);
+		Assert.Equal(PostOrderResponse.Processed, EntityActionTests.Post(game, 0, "DestroyPlanetFleetAction", devastator, sadr.Planets[1]).PostOrderResponse);
+		Amplitude.Unity.Framework.Application.Registry.RemoveValue(GameplayOptionsManager.EnablePlanetDestructionCutscenesRegistryPath);
+		Assert.Same(sadrI.GetComponent<GalaxyPlanet>(), galaxyView.DestroyedPlanet);
+		Assert.Equal("PlanetTypeLava", (string)sadr.Planets[1].Type);
+		Assert.Equal(sadr.Planets, destroyed);
 		TestSetup.EndGame();
 	}
 
