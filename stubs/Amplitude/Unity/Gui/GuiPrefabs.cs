@@ -4,8 +4,11 @@
 // object. Asked for a GUI
 // component that it lacks, a placeholder object takes a fresh one; an instance of a placeholder
 // prefab is a placeholder too. A fresh button of a field named XButton sends the owner's OnXCb (or
-// else its OnXButtonCb; a field named Button, its OnClickCb), as the prefab would have it.
+// else its OnXButtonCb; a field named Button, its OnClickCb), and a fresh toggle of a field named
+// XToggle its OnSwitchXCb, OnToggleXCb or OnXCb (else its OnSwitchCb or OnToggleCb), as the prefab
+// would have it.
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -40,6 +43,12 @@ namespace Amplitude.Unity.Gui {
 						if (control is AgeControlButton && callback != null) {
 							((AgeControlButton)control).OnActivateObject = component.gameObject;
 							((AgeControlButton)control).OnActivateMethod = callback.Name;
+						}
+						if (control is AgeControlToggle) {
+							string name = field.Name.Replace("Toggle", "");
+							callback = new[] { "OnSwitch" + name + "Cb", "OnToggle" + name + "Cb", "On" + name + "Cb", "OnSwitchCb", "OnToggleCb" }.Select(method => component.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)).FirstOrDefault(method => method != null);
+							((AgeControlToggle)control).OnSwitchObject = callback != null ? component.gameObject : null;
+							((AgeControlToggle)control).OnSwitchMethod = callback != null ? callback.Name : null;
 						}
 						field.SetValue(component, control);
 					} else if (field.FieldType.IsArray && GuiPrefabs.IsGuiComponent(field.FieldType.GetElementType())) {
