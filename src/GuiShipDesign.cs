@@ -5,7 +5,7 @@ using Amplitude;
 
 /// <summary>
 /// The GUI's wrapper of a ship design, or of a ship's design: its title and image (its name's), the
-/// ship's role, and the slots of the ship's modules. Designs sort by their titles.
+/// ship's role, and the ship's slots. Designs sort by their titles.
 /// </summary>
 public class GuiShipDesign : GuiWrapper, IComparable<GuiShipDesign> {
 	public GuiShipDesign(ShipDesign shipDesign) : base(shipDesign.Name) {
@@ -30,7 +30,7 @@ public class GuiShipDesign : GuiWrapper, IComparable<GuiShipDesign> {
 	}
 
 	public List<GuiSlot> GuiSlots {
-		get { return this.Ship == null ? new List<GuiSlot>() : this.Ship.Sections.SelectMany(section => section.Modules).Where(module => module.Slot != null).Select(module => new GuiSlot(this.Ship, module.Slot)).ToList(); }
+		get { return this.Ship == null ? new List<GuiSlot>() : this.Ship.Sections.SelectMany(section => section.Slots).Select(slot => new GuiSlot(this.Ship, slot)).ToList(); }
 	}
 
 	public int CompareTo(GuiShipDesign other) {

@@ -64,7 +64,15 @@ public class MilitaryShipsListPanel : GuiPanel {
 		this.GuiGarrisonsHandler.ScrapShips(this.GetSelectedShips(false));
 	}
 
+	/// <summary>A fleet newly selected starts with none of its ships selected.</summary>
 	private void GuiGarrisonsHandler_SelectedGarrisonsCollectionChanged(object sender, CollectionChangeEventArgs e) {
+		bool selected = this.GetSelectedShips(true).Count > 0;
+		foreach (ShipItem item in this.ShipsTable.GetChildren<ShipItem>(false)) {
+			item.SelectionToggle.State = false;
+		}
+		if (selected) {
+			this.OnToggleShipItem(null);
+		}
 		this.Dirty = true;
 	}
 }

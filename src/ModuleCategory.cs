@@ -5,4 +5,5 @@ public enum ModuleCategory {
 	Weapon,
 	Squadron,
 	Destruction,
+	Defense,
 }

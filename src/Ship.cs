@@ -5,7 +5,8 @@ using Amplitude.Unity.Simulation;
 
 /// <summary>
 /// A ship of a fleet, of a design: the simulation descriptor named after its design gives its
-/// movement, its powers and its weapons, and so do the modules of its design, in its one section.
+/// movement, its powers and its weapons, and so do the modules of its design, each in its slot of
+/// the design's, in its one section.
 /// It spends movement and pays costs from its empire's stock; its planet destruction weapon
 /// charges for a number of turns from the turn its charge restarted. Its health is its maximum
 /// less the damage that it took.
@@ -19,10 +20,16 @@ public class Ship : SimulationObjectWrapper, IGameEntity, ICostResolutionContext
 		this.DesignName = designName;
 		ShipSection section = new ShipSection();
 		this.ShipDesign = Services.GetService<IShipDesignRepositoryService>().GetValues().First(shipDesign => shipDesign.Name == designName);
-		foreach (StaticString moduleName in this.ShipDesign.ModuleNames) {
-			Module module = new Module(moduleName);
-			section.Modules.Add(module);
-			this.AddChild(module);
+		foreach (Slot designSlot in this.ShipDesign.Slots) {
+			Slot slot = new Slot(designSlot.Definition);
+			section.Slots.Add(slot);
+			if (designSlot.ModuleDefinition != null) {
+				Module module = new Module(designSlot.ModuleDefinition.Name);
+				module.Slot = slot;
+				slot.BindModule(module.ModuleDefinition);
+				section.Modules.Add(module);
+				this.AddChild(module);
+			}
 		}
 		this.Sections = new ShipSection[] { section };
 		SimulationDescriptor design;

@@ -5,19 +5,23 @@ using Amplitude.Unity.Framework;
 using Amplitude.Unity.Simulation;
 
 /// <summary>
-/// A design of ship that an empire can build.
+/// A design of ship that an empire can build: its slots, with the modules bound to them.
 /// It is its empire's own, which may edit it unless the game made it uneditable or hidden; its
 /// costs are those of its modules' definitions. A design that the game no longer holds is disposed.
 /// </summary>
 public class ShipDesign : IConstructible {
 	public ShipDesign(StaticString name) {
 		this.Name = name;
-		this.ModuleNames = new List<StaticString>();
+		this.Slots = new List<Slot>();
 	}
 
 	public StaticString Name { get; private set; }
 
-	public List<StaticString> ModuleNames { get; private set; }
+	public List<Slot> Slots { get; private set; }
+
+	public List<StaticString> ModuleNames {
+		get { return this.Slots.Where(slot => slot.ModuleDefinition != null).Select(slot => (StaticString)slot.ModuleDefinition.Name).ToList(); }
+	}
 
 	public HullDefinition Hull { get; set; }
 

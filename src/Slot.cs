@@ -16,4 +16,11 @@ public class Slot {
 	public ModuleDefinition ModuleDefinition { get; private set; }
 
 	public Slot[] EditingListeners { get; set; }
+
+	public void BindModule(ModuleDefinition moduleDefinition) {
+		this.ModuleDefinition = moduleDefinition;
+		if (this.ModuleBound != null) {
+			this.ModuleBound(this, EventArgs.Empty);
+		}
+	}
 }

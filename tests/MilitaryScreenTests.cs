@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using Amplitude;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Gui;
 using UnityEngine;
@@ -44,7 +46,7 @@ public class MilitaryScreenTests {
 		Assert.Equal(new[] { "UnitedScout" }, MilitaryScreenTests.Titles<ShipDesignItem>(screen.ShipDesignsPanel.ShipDesignsTable));
 		Assert.True(screen.DisbandFleetButton.Enable);
 		// The design that the player selects shows with its costs: its laser's 15 money.
-		screen.ShipDesignsPanel.ShipDesignsTable.GetChildren<ShipDesignItem>(true).Single().SendMessage("OnToggleCb", null);
+		Assert.True(screen.ShipDesignsPanel.ShipDesignsTable.GetChildren<ShipDesignItem>(true).Single().SelectionToggle.Switch());
 		Assert.Equal("UnitedScout", screen.ShipDesignOverviewPanel.Title.Text);
 		Assert.Equal(new[] { "15" }, MilitaryScreenTests.Titles<ShipDesignResourceItem>(screen.ShipDesignOverviewPanel.CostsTable));
 		TestSetup.EndGame();
@@ -99,14 +101,66 @@ public class MilitaryScreenTests {
 		Ship ship = homeGuard.Ships[0];
 		ShipItem item = screen.ShipsListPanel.ShipsTable.GetChildren<ShipItem>(true).First();
 		Assert.False(screen.ShipsListPanel.ScrapButton.Enable);
-		item.SelectionToggle.State = true;
-		item.SendMessage("OnSwitchCb", null);
+		Assert.True(item.SelectionToggle.Switch());
 		Assert.True(screen.ShipsListPanel.ScrapButton.Activate());
 
 		// A scout's laser cost 15 money.
 		TestSetup.PlayUntil(() => homeGuard.ShipsCount == 1);
 		Assert.Equal(165f, empire.GetPropertyValue("Money"));
 		Assert.False(Services.GetService<IGameEntityRepositoryService>().TryGetValue(ship.GUID, out IGameEntity entity));
+		TestSetup.EndGame();
+	}
+
+	private static void SelectFleet(MilitaryScreen screen, int index) {
+		screen.RefreshNow();
+		screen.FleetsTable.LinesTable.GetChildren<GuiTableLine>(true).ElementAt(index).GetComponentInChildren<GuiTableCell>().ClickButton.Activate();
+		screen.RefreshNow();
+	}
+
+	[Fact]
+	public void AFleetSelectedStartsWithNoShipSelectedAndAScrapRemovesOnlyTheShipsSelectedInTheFleetShown() {
+		MilitaryScreen screen = MilitaryScreenTests.OpenScreen();
+		DepartmentOfDefense defense = Gui.PlayerEmpire.GetAgency<DepartmentOfDefense>();
+		Fleet homeGuard = defense.Fleets[0];
+		Gui.GetActivePlayerController().PostOrder(new OrderCreateFleetFromShipDesignName(Gui.PlayerEmpire.Index, homeGuard.StarSystemNode.NodePosition, new Dictionary<StaticString, int> { { "UnitedScout", 3 } }));
+		TestSetup.PlayUntil(() => defense.Fleets.Count == 2);
+		Fleet reserve = defense.Fleets[1];
+		MilitaryScreenTests.SelectFleet(screen, 1);
+		Assert.True(screen.ShipsListPanel.ShipsTable.GetChildren<ShipItem>(true).ElementAt(2).SelectionToggle.Switch());
+		Assert.True(screen.ShipDesignOverviewPanel.Shown);
+
+		MilitaryScreenTests.SelectFleet(screen, 0);
+		Assert.Empty(screen.ShipsListPanel.GetSelectedShips(true));
+		Assert.False(screen.ShipsListPanel.ScrapButton.Enable);
+		Assert.False(screen.ShipDesignOverviewPanel.Shown);
+		Assert.True(screen.ShipsListPanel.ShipsTable.GetChildren<ShipItem>(true).First().SelectionToggle.Switch());
+		Assert.Same(homeGuard.Ships[0], screen.ShipDesignOverviewPanel.GuiShipDesign.Ship);
+		Assert.True(screen.ShipsListPanel.ScrapButton.Activate());
+		TestSetup.PlayUntil(() => homeGuard.ShipsCount == 1);
+		Assert.Equal(3, reserve.ShipsCount);
+		TestSetup.EndGame();
+	}
+
+	[Fact]
+	public void TheOverviewOfASelectedShipShowsASlotItemForEachSlotOfItsDesignWithItsModule() {
+		MilitaryScreen screen = MilitaryScreenTests.OpenScreen();
+		Assert.True(screen.ShipsListPanel.ShipsTable.GetChildren<ShipItem>(true).First().SelectionToggle.Switch());
+		screen.RefreshNow();
+
+		// The scout's laser and deflector, and its free weapon and defense slots.
+		ShipDesignOverviewSlotItem[] slots = screen.ShipDesignOverviewPanel.SlotsTable.GetChildren<ShipDesignOverviewSlotItem>(true).ToArray();
+		Assert.Equal(new[] { "ModuleLaser", "ModuleDeflector", "ShipSlot", "ShipSlot" }, slots.Select(slot => slot.SlotTooltip.Content).ToArray());
+		Assert.Equal(new[] { Color.blue, Color.blue, Color.white, Color.white }, slots.Select(slot => slot.SlotSector.TintColor).ToArray());
+		TestSetup.EndGame();
+	}
+
+	[Fact]
+	public void TheDeckPanelShowsItsCooldownAndItsCostWhileTheCooldownRuns() {
+		MilitaryScreenTests.OpenScreen();
+		MilitaryPlayCardDeckSidePanel panel = Gui.GuiService.GetWindow<MilitaryPlayCardDeckSidePanel>(false);
+
+		// The scenario's 2 turns of cooldown, and the registry's cost of a change of the deck.
+		Assert.Equal("%MilitarySidePlayCardCooldownDescription: 2, 20 EmpirePoint", panel.Description.Text);
 		TestSetup.EndGame();
 	}
 
