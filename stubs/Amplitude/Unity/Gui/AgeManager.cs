@@ -1,5 +1,5 @@
 // Stand-in for the GUI framework's AgeManager: where the cursor is on the screen; there is no
-// mouse, so it stays at the screen's origin.
+// mouse, so it stays at the screen's origin unless the player's drag or the caller moves it.
 using UnityEngine;
 
 namespace Amplitude.Unity.Gui {

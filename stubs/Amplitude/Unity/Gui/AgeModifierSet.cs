@@ -31,9 +31,12 @@ namespace Amplitude.Unity.Gui {
 			return item;
 		}
 
-		/// <summary>Sets the property of the control of this object whose class is named.</summary>
+		/// <summary>
+		/// Sets the property of the control of this object whose class is named, or else of the object
+		/// that the set was made for.
+		/// </summary>
 		public void AnimateTo(string componentName, string propertyName, object value) {
-			Component component = this.gameObject.Components.Find(candidate => candidate.GetType().Name == componentName);
+			Component component = this.gameObject.Components.Find(candidate => candidate.GetType().Name == componentName) ?? this.transform.parent.gameObject.Components.Find(candidate => candidate.GetType().Name == componentName);
 			component.GetType().GetProperty(propertyName).SetValue(component, value);
 		}
 	}

@@ -6,7 +6,7 @@
 // prefab is a placeholder too. A fresh button of a field named XButton sends the owner's OnXCb (or
 // else its OnXButtonCb; a field named Button, its OnClickCb), and a fresh toggle of a field named
 // XToggle its OnSwitchXCb, OnToggleXCb or OnXCb (else its OnSwitchCb or OnToggleCb), as the prefab
-// would have it.
+// would have it; a fresh drag area sends its owner's callbacks.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -49,6 +49,9 @@ namespace Amplitude.Unity.Gui {
 							callback = new[] { "OnSwitch" + name + "Cb", "OnToggle" + name + "Cb", "On" + name + "Cb", "OnSwitchCb", "OnToggleCb" }.Select(method => component.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)).FirstOrDefault(method => method != null);
 							((AgeControlToggle)control).OnSwitchObject = callback != null ? component.gameObject : null;
 							((AgeControlToggle)control).OnSwitchMethod = callback != null ? callback.Name : null;
+						}
+						if (control is AgeControlDragArea) {
+							((AgeControlDragArea)control).Owner = component.gameObject;
 						}
 						field.SetValue(component, control);
 					} else if (field.FieldType.IsArray && GuiPrefabs.IsGuiComponent(field.FieldType.GetElementType())) {
