@@ -10,8 +10,9 @@ using UnityEngine;
 /// <summary>
 /// The department that holds an empire's fleets, the probes that they launch (as entities of the
 /// game), its ship designs and its deck of battle plans, and counts the battle plans that the empire
-/// played against each other empire (the latest first). It renames its fleets, and disbands or
-/// scraps their ships (a scrap gives back the costs of the ships' modules), through their orders.
+/// played against each other empire (the latest first). It renames its fleets, disbands or scraps
+/// their ships (a scrap gives back the costs of the ships' modules), and edits its designs, through
+/// their orders.
 /// </summary>
 public class DepartmentOfDefense : Agency {
 	private readonly List<Fleet> fleets = new List<Fleet>();
@@ -90,6 +91,21 @@ public class DepartmentOfDefense : Agency {
 
 	public bool Execute(OrderScrapShips order) {
 		return this.RemoveShips(order.ShipGUIDs, order.RefundCosts);
+	}
+
+	/// <summary>
+	/// A design that the empire may edit takes the module in its slot, if the slot can bind it, or
+	/// loses its slot's module; the design's listeners are told that it changed.
+	/// </summary>
+	public bool Execute(OrderEditShipDesign order) {
+		ModuleDefinition module = order.ModuleName != null ? Databases.GetDatabase<ModuleDefinition>().GetValue(order.ModuleName) : null;
+		Slot slot = order.ShipDesign.Slots[order.SlotIndex];
+		if (!this.shipDesigns.Contains(order.ShipDesign) || !order.ShipDesign.CanBeEditedBy(this.Empire) || (module != null && !slot.Definition.CanModuleBeBound(module, order.ShipDesign.SlotPrerequisitesContext))) {
+			return false;
+		}
+		slot.BindModule(module);
+		this.OnCollectionChange(this.ShipDesignsCollectionChange, CollectionChangeAction.Refresh, order.ShipDesign);
+		return true;
 	}
 
 	/// <summary>The empire's fleet leaves its node for the order's star system.</summary>

@@ -82,8 +82,9 @@ public class EndlessSpace2Application : MonoBehaviour {
 			yield return this.OpenWindow(windowName);
 		}
 		yield return null;
-		// The orders that the player gave in the windows are executed before the game ends.
-		while (!endTurnService.CanEndTurn()) {
+		// The orders that the player gave in the windows are executed, and a drag that the player
+		// holds ends, before the game ends.
+		while (!endTurnService.CanEndTurn() || Input.GetMouseButton(0)) {
 			yield return null;
 		}
 		// The game ends after its last turn: its end-game summary is built, and saved.
@@ -107,6 +108,10 @@ public class EndlessSpace2Application : MonoBehaviour {
 		}
 		if (windowName == typeof(GalaxyEncounter).Name) {
 			yield return this.WatchBattle();
+			yield break;
+		}
+		if (windowName == typeof(ShipDesignModalWindow).Name) {
+			yield return this.EditFirstShipDesign();
 			yield break;
 		}
 		Type type = EndlessSpace2Application.FindWindowType(windowName);
@@ -137,6 +142,28 @@ public class EndlessSpace2Application : MonoBehaviour {
 		while (militaryScreen.Dirty) {
 			yield return null;
 		}
+	}
+
+	/// <summary>
+	/// In the military screen, the player double-clicks the first ship of the selected fleet, whose
+	/// design's editor opens; the run prints its slots, each with its module, and its palette of
+	/// modules, which show no text.
+	/// </summary>
+	private IEnumerator EditFirstShipDesign() {
+		MilitaryScreen militaryScreen = Gui.GuiService.GetWindow<MilitaryScreen>(false);
+		if (militaryScreen == null || !militaryScreen.Visible) {
+			yield return this.OpenWindow(typeof(MilitaryScreen).Name);
+			militaryScreen = Gui.GuiService.GetWindow<MilitaryScreen>(false);
+		}
+		militaryScreen.ShipsListPanel.ShipsTable.GetChildren<ShipItem>(true).First().GetComponent<AgeControlDragArea>().DoubleClick();
+		ShipDesignModalWindow window = Gui.GuiService.GetWindow<ShipDesignModalWindow>(false);
+		while (!window.Visible || window.Dirty) {
+			yield return null;
+		}
+		foreach (ShipDesignEditionSlotItem slotItem in window.EditionPanel.SlotsTable.GetChildren<ShipDesignEditionSlotItem>(true)) {
+			Console.WriteLine("  Slot {0}: {1}", string.Join(" ", slotItem.GuiSlot.Slot.Definition.RestrictedModuleCategories), slotItem.GuiSlot.Slot.ModuleDefinition != null ? slotItem.GuiSlot.Slot.ModuleDefinition.Name : "-");
+		}
+		Console.WriteLine("  Modules: " + string.Join(", ", window.EditionPanel.ModulesTable.GetChildren<ShipDesignModuleItem>(true).Select(item => item.ModuleDefinition.Name)));
 	}
 
 	/// <summary>The game's window of that class name, if any.</summary>

@@ -5,14 +5,18 @@ using Amplitude;
 
 /// <summary>
 /// The GUI's wrapper of a ship design, or of a ship's design: its title and image (its name's), the
-/// ship's role, and the ship's slots. Designs sort by their titles.
+/// ship's role, and the ship's slots. A design alone shows on a ship of it that no fleet holds.
+/// Designs sort by their titles.
 /// </summary>
 public class GuiShipDesign : GuiWrapper, IComparable<GuiShipDesign> {
-	public GuiShipDesign(ShipDesign shipDesign) : base(shipDesign.Name) {
-		this.ShipDesign = shipDesign;
+	public GuiShipDesign(ShipDesign shipDesign) : this(shipDesign, new Ship(GameEntityGUID.Zero, shipDesign.Name)) {
 	}
 
-	public GuiShipDesign(Ship ship) : this(ship.ShipDesign) {
+	public GuiShipDesign(Ship ship) : this(ship.ShipDesign, ship) {
+	}
+
+	private GuiShipDesign(ShipDesign shipDesign, Ship ship) : base(shipDesign.Name) {
+		this.ShipDesign = shipDesign;
 		this.Ship = ship;
 	}
 

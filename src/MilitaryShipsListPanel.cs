@@ -7,7 +7,8 @@ using UnityEngine;
 
 /// <summary>
 /// The panel that lists the ships of its handler's selected garrisons, a ship item each, which the
-/// player selects; it scraps the selected ships through its handler.
+/// player selects; it scraps the selected ships through its handler, and shows a selected ship that
+/// the player drags.
 /// </summary>
 public class MilitaryShipsListPanel : GuiPanel {
 	public AgeTransform ShipsTable;
@@ -58,6 +59,22 @@ public class MilitaryShipsListPanel : GuiPanel {
 		if (this.OnShipSelectionChanged != null) {
 			this.OnShipSelectionChanged(this, EventArgs.Empty);
 		}
+	}
+
+	/// <summary>A selected ship that the player drags shows in the drag and drop window, following the cursor.</summary>
+	private void OnDragStarted(ShipItem shipItem) {
+		DragDropWindow dragDropWindow = Gui.GuiService.GetWindow<DragDropWindow>(true);
+		dragDropWindow.ShipItemDragged.Bind(shipItem.GuiShip);
+		dragDropWindow.ShipItemDragged.AgeTransform.Visible = true;
+		Gui.GuiService.ShowWindow(dragDropWindow, false);
+		dragDropWindow.StartCoroutine(dragDropWindow.ShipItemDragged.RepositionAtEveryFrameWhileVisible());
+	}
+
+	private void OnDragCompleted(ShipItem shipItem) {
+		DragDropWindow dragDropWindow = Gui.GuiService.GetWindow<DragDropWindow>(true);
+		dragDropWindow.ShipItemDragged.AgeTransform.Visible = false;
+		dragDropWindow.ShipItemDragged.Unbind();
+		Gui.GuiService.HideWindow(dragDropWindow, false);
 	}
 
 	private void OnScrapCb(GameObject obj) {

@@ -164,15 +164,60 @@ public class MilitaryScreenTests {
 		TestSetup.EndGame();
 	}
 
+	/// <summary>The player drags from the area onto the item and lets the button go there, a frame before the drop.</summary>
+	private static void Drag(AgeControlDragArea area, Component target) {
+		Assert.True(area.StartDrag());
+		area.MoveDrag(target.GetComponent<AgeTransform>().GetGlobalPosition().center);
+		area.CompleteDrag();
+		EngineLoop.Frame();
+	}
+
+	/// <summary>
+	/// The player acts in the editor before the orders are executed: the game ends a frame after none
+	/// is left.
+	/// </summary>
 	[Fact]
-	public void ADraggedShipItemFollowsThePointersMove() {
+	public void TheEditorOfAShipsDesignEquipsAModuleDoubleClickedOrDroppedOnASlotThatCanBindItAndEmptiesASlotUnequipped() {
+		MilitaryScreen screen = MilitaryScreenTests.OpenScreen();
+		ShipDesign design = Gui.PlayerEmpire.GetAgency<DepartmentOfDefense>().Fleets[0].Ships[0].ShipDesign;
+		Assert.True(screen.ShipsListPanel.ShipsTable.GetChildren<ShipItem>(true).First().GetComponent<AgeControlDragArea>().DoubleClick());
+		ShipDesignModalWindow window = MilitaryScreenTests.ShownWindow<ShipDesignModalWindow>();
+		window.RefreshNow();
+		ShipDesignModuleItem[] modules = window.EditionPanel.ModulesTable.GetChildren<ShipDesignModuleItem>(true).ToArray();
+		ShipDesignEditionSlotItem[] slots = window.EditionPanel.SlotsTable.GetChildren<ShipDesignEditionSlotItem>(true).ToArray();
+		Assert.Equal(new[] { "ModuleLaser", "ModuleDeflector", null, null }, slots.Select(slot => slot.GuiSlot.GuiModule != null ? (string)slot.GuiSlot.GuiModule.ModuleDefinition.Name : null).ToArray());
+
+		// The laser unequipped; a kinetic gun double-clicked goes to the free weapon slot.
+		Assert.True(slots[0].EquipedModuleButton.Activate());
+		Assert.True(modules.Single(module => module.ModuleDefinition.Name == "ModuleKinetic").DragControl.DoubleClick());
+		// Armor dropped on the laser's weapon slot is refused; on the free defense slot, it is equipped.
+		AgeControlDragArea armor = modules.Single(module => module.ModuleDefinition.Name == "ModuleArmor").DragControl;
+		MilitaryScreenTests.Drag(armor, slots[0]);
+		MilitaryScreenTests.Drag(armor, slots[3]);
+		TestSetup.PlayUntil(() => design.Slots[3].ModuleDefinition != null);
+		Assert.Equal(new[] { null, "ModuleDeflector", "ModuleKinetic", "ModuleArmor" }, design.Slots.Select(slot => slot.ModuleDefinition != null ? (string)slot.ModuleDefinition.Name : null).ToArray());
+		// The design's costs follow: the kinetic gun's 20 money.
+		Assert.Equal(20f, design.Costs.Sum(cost => cost.Value));
+		AgeManager.Instance.Cursor = new Vector2(0f, 0f);
+		TestSetup.EndGame();
+	}
+
+	[Fact]
+	public void ASelectedShipThatThePlayerDragsShowsAnItemThatFollowsTheCursorAndHidesAtTheDragsEnd() {
 		MilitaryScreen screen = MilitaryScreenTests.OpenScreen();
 		ShipItem item = screen.ShipsListPanel.ShipsTable.GetChildren<ShipItem>(true).First();
-		float x = item.AgeTransform.X;
-		float y = item.AgeTransform.Y;
-		item.SendMessage("OnDragMovedCb", new Vector2(5f, 3f));
-		Assert.Equal(x + 5f, item.AgeTransform.X);
-		Assert.Equal(y + 3f, item.AgeTransform.Y);
+		Assert.True(item.SelectionToggle.Switch());
+		AgeControlDragArea area = item.GetComponent<AgeControlDragArea>();
+		Assert.True(area.StartDrag());
+		ShipItemDragged dragged = MilitaryScreenTests.ShownWindow<DragDropWindow>().ShipItemDragged;
+		Assert.Same(item.GuiShip, dragged.GuiShip);
+
+		area.MoveDrag(new Vector2(40f, 25f));
+		EngineLoop.Frame();
+		Assert.Equal(new[] { 40f, 25f }, new[] { dragged.AgeTransform.X, dragged.AgeTransform.Y });
+		area.CompleteDrag();
+		Assert.False(dragged.AgeTransform.Visible);
+		AgeManager.Instance.Cursor = new Vector2(0f, 0f);
 		TestSetup.EndGame();
 	}
 }
