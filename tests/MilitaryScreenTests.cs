@@ -164,9 +164,8 @@ public class MilitaryScreenTests {
 		TestSetup.EndGame();
 	}
 
-	/// <summary>The player drags from the area onto the item and lets the button go there, a frame before the drop.</summary>
-	private static void Drag(AgeControlDragArea area, Component target) {
-		Assert.True(area.StartDrag());
+	/// <summary>The player drags onto the item and lets the button go there, a frame before the drop.</summary>
+	private static void Drop(AgeControlDragArea area, Component target) {
 		area.MoveDrag(target.GetComponent<AgeTransform>().GetGlobalPosition().center);
 		area.CompleteDrag();
 		EngineLoop.Frame();
@@ -190,10 +189,13 @@ public class MilitaryScreenTests {
 		// The laser unequipped; a kinetic gun double-clicked goes to the free weapon slot.
 		Assert.True(slots[0].EquipedModuleButton.Activate());
 		Assert.True(modules.Single(module => module.ModuleDefinition.Name == "ModuleKinetic").DragControl.DoubleClick());
-		// Armor dropped on the laser's weapon slot is refused; on the free defense slot, it is equipped.
+		// The weapon slots cannot take armor: they fade, and refuse it; the free defense slot takes it.
 		AgeControlDragArea armor = modules.Single(module => module.ModuleDefinition.Name == "ModuleArmor").DragControl;
-		MilitaryScreenTests.Drag(armor, slots[0]);
-		MilitaryScreenTests.Drag(armor, slots[3]);
+		Assert.True(armor.StartDrag());
+		Assert.Equal(new[] { false, true, false, true }, slots.Select(slot => slot.AgeTransform.Enable).ToArray());
+		MilitaryScreenTests.Drop(armor, slots[0]);
+		Assert.True(armor.StartDrag());
+		MilitaryScreenTests.Drop(armor, slots[3]);
 		TestSetup.PlayUntil(() => design.Slots[3].ModuleDefinition != null);
 		Assert.Equal(new[] { null, "ModuleDeflector", "ModuleKinetic", "ModuleArmor" }, design.Slots.Select(slot => slot.ModuleDefinition != null ? (string)slot.ModuleDefinition.Name : null).ToArray());
 		// The design's costs follow: the kinetic gun's 20 money.
