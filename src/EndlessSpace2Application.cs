@@ -72,12 +72,13 @@ public class EndlessSpace2Application : MonoBehaviour {
 		IEndTurnService endTurnService = Services.GetService<IEndTurnService>();
 		for (int turn = 0; turn <= this.Turns; turn++) {
 			// The player plays a frame of each turn; once the end turn window shows the turn, the
-			// player ends it with the window's button, which waits for the window while disabled.
+			// player ends it with the window's button, which waits for the window while disabled, and
+			// for a battle that plays to have played.
 			EndTurnWindow endTurnWindow;
 			do {
 				yield return null;
 				endTurnWindow = Gui.GuiService.GetWindow<EndTurnWindow>(false);
-			} while (!endTurnService.CanEndTurn() || endTurnWindow == null || !endTurnWindow.Visible || endTurnWindow.Dirty || (turn < this.Turns && !endTurnWindow.EndTurnButton.Activate()));
+			} while (!endTurnService.CanEndTurn() || endTurnWindow == null || !endTurnWindow.Visible || endTurnWindow.Dirty || EndlessSpace2Application.IsWatchingBattle() || (turn < this.Turns && !endTurnWindow.EndTurnButton.Activate()));
 		}
 		foreach (string windowName in this.Windows) {
 			yield return this.OpenWindow(windowName);
@@ -232,9 +233,17 @@ public class EndlessSpace2Application : MonoBehaviour {
 			Diagnostics.LogError("No battle report shows: there is no battle to watch.");
 			yield break;
 		}
-		report.SendMessage("OnWatchCb", null);
-		while (UnityEngine.Object.FindObjectsOfType<GalaxyEncounter>().Any(galaxyEncounter => galaxyEncounter.IsWatching)) {
+		if (!report.WatchButton.GetComponent<AgeControlButton>().Activate()) {
+			Diagnostics.LogError("The battle report shows no watch button: the battle cannot be watched.");
+			yield break;
+		}
+		while (EndlessSpace2Application.IsWatchingBattle()) {
 			yield return null;
 		}
+	}
+
+	/// <summary>Whether a battle plays in the galaxy view for the player to watch.</summary>
+	private static bool IsWatchingBattle() {
+		return UnityEngine.Object.FindObjectsOfType<GalaxyEncounter>().Any(galaxyEncounter => galaxyEncounter.IsWatching);
 	}
 }

@@ -1,5 +1,7 @@
 using System.IO;
 using System.Linq;
+using Amplitude.Unity.Framework;
+using Amplitude.Unity.Gui;
 using UnityEngine;
 using Xunit;
 
@@ -82,6 +84,27 @@ public class BattleCardTests {
 		card.Show();
 		System.Console.SetError(error);
 		Assert.Contains("The BattleFlotillaCard's GuiBattleCardHolder is not a GalaxyEncounterFlotilla.", log.ToString());
+		BattleCardTests.End();
+	}
+
+	[Fact]
+	public void WithTheWatchSettingOnTheBattleFoughtPlaysToItsEndBeforeTheNextTurnEnds() {
+		BattleCardTests.camera = new GameObject("Camera").AddComponent<GalaxyViewCamera>().transform;
+		Game game = TestSetup.StartGame(3);
+		TestSetup.PlayUntil(() => game.Turn == 1 && Services.GetService<IEndTurnService>().CanEndTurn());
+		AdvancedEncounterPlayModalWindow window = Services.GetService<IGuiService>().GetWindow<AdvancedEncounterPlayModalWindow>(false);
+		Assert.True(window.WatchBattleToggle.Switch());
+		Assert.True(window.StartBattleButton.GetComponent<AgeControlButton>().Activate());
+		GalaxyEncounter battle = null;
+		TestSetup.PlayUntil(() => (battle = Object.FindObjectsOfType<GalaxyEncounter>().FirstOrDefault(candidate => candidate.IsWatching)) != null);
+		GalaxyEncounterShip[] ships = battle.ShipCardProviders.Select(provider => (GalaxyEncounterShip)provider.GuiBattleCardHolder).ToArray();
+		Amplitude.Unity.Framework.Application.Registry.SetValue(BattleSetupNotificationWindow.WatchSpaceBattleToggleRegistryPath, false);
+
+		// Halfway through, each ship took the damage of the battle; the turn ends after the watch.
+		TestSetup.PlayUntil(() => !battle.IsWatching);
+		Assert.Equal(2, game.Turn);
+		Assert.Equal(ships.Select(ship => ship.EncounterShip.Ship.Health), ships.Select(ship => ship.Health));
+		Assert.Contains(ships, ship => ship.EncounterShip.DamageReceived > 0f);
 		BattleCardTests.End();
 	}
 }

@@ -16,7 +16,7 @@ public class BattleTests {
 
 	/// <summary>The player's click on the plan's card of the plan window.</summary>
 	private static void ClickPlay(AdvancedEncounterPlayModalWindow window, string playName) {
-		window.PlayerPlaySelectionTable.Children.Select(card => card.GetComponent<BattlePlayCard>()).First(card => card.GuiBattlePlaySlot.GuiCard.Name == playName).SendMessage("OnClickCb", null);
+		window.PlayerPlaySelectionTable.Children.Select(card => card.GetComponent<BattlePlayCard>()).First(card => card.GuiBattlePlaySlot.GuiCard.Name == playName).Toggle.Switch();
 	}
 
 	[Fact]
@@ -66,7 +66,7 @@ public class BattleTests {
 		Encounter encounter = window.Encounter;
 		BattleTests.ClickPlay(window, "PlayBarrage");
 		Assert.Equal("PlayBarrage", (string)window.SelectedPlayerPlayDefinition.Name);
-		window.SendMessage("OnStartBattleCb", null);
+		Assert.True(window.StartBattleButton.GetComponent<AgeControlButton>().Activate());
 		Assert.False(window.Visible);
 
 		// The barrage (25) strikes the corvette's 3 defense; the enemy's assault, which counters it
@@ -84,7 +84,7 @@ public class BattleTests {
 		// The raiders met the home guard again; the shield wall counters their assault.
 		Assert.NotSame(encounter, window.Encounter);
 		BattleTests.ClickPlay(window, "PlayShield");
-		window.SendMessage("OnStartBattleCb", null);
+		Assert.True(window.StartBattleButton.GetComponent<AgeControlButton>().Activate());
 		BattleTests.PlayTurn(game, 3);
 		Assert.Equal("1 of 1 ship(s) destroyed, 3 damage taken", report.RightBattleGroupReportPanel.LossesLabel.Text);
 		Assert.DoesNotContain(game.Empires[1].GetAgency<DepartmentOfDefense>().Fleets, fleet => (string)fleet.Name == "Raiders");

@@ -67,7 +67,7 @@ public class EndTurnWindowTests {
 	public void AnOrderGivenInATurnLeavesTheButtonEnabledOnceExecuted() {
 		Game game = TestSetup.StartGame(3);
 		DiplomacyAllianceSidePanel panel = TestSetup.OpenWindow<DiplomacyAllianceSidePanel>();
-		panel.gameObject.SendMessage("OnRenameCb");
+		TestSetup.PlayUntil(() => panel.AllianceRenameButton.GetComponent<AgeControlButton>().Activate());
 		RenameModalWindow rename = ColonyPanelTests.ShownWindow<RenameModalWindow>();
 		rename.Type("Accord of Deneb");
 		// As the AI players have played, the window has yet to refresh, and the player renames the

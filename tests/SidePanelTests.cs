@@ -70,7 +70,7 @@ public class SidePanelTests {
 	public void AnEmptyAllianceNameIsRefusedAndANewNameGoesThroughTheOrders() {
 		TestSetup.StartGame(10);
 		DiplomacyAllianceSidePanel panel = TestSetup.OpenWindow<DiplomacyAllianceSidePanel>();
-		panel.gameObject.SendMessage("OnRenameCb");
+		TestSetup.PlayUntil(() => panel.AllianceRenameButton.GetComponent<AgeControlButton>().Activate());
 		RenameModalWindow rename = ColonyPanelTests.ShownWindow<RenameModalWindow>();
 		Assert.Equal("Cygnus Accord", rename.InputLabel.Text);
 
@@ -94,7 +94,7 @@ public class SidePanelTests {
 		Assert.True(panel.SurveyButton.Enable);
 
 		// Before turn 3, the empire holds Deneb and Sadr: the survey costs 10 and 5 for each.
-		panel.gameObject.SendMessage("OnSurveyCb");
+		Assert.True(panel.SurveyButton.GetComponent<AgeControlButton>().Activate());
 		Assert.False(panel.SurveyButton.Enable);
 		Assert.Equal(turn, panel.Senate.SurveyTurn);
 		TestSetup.PlayUntil(() => game.Empires[0].GetPropertyValue("EmpirePoint") == 20f);

@@ -6,7 +6,9 @@
 // prefab is a placeholder too. A fresh button of a field named XButton sends the owner's OnXCb (or
 // else its OnXButtonCb; a field named Button, its OnClickCb), and a fresh toggle of a field named
 // XToggle its OnSwitchXCb, OnToggleXCb or OnXCb (else its OnSwitchCb or OnToggleCb), as the prefab
-// would have it; a fresh drag area sends its owner's callbacks.
+// would have it (a field named Toggle, its OnClickCb when it has none of the last two); a layout node
+// of a field named XButton carries a button, joined in the same way or as the prefab joins it; a
+// fresh drag area sends its owner's callbacks.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,6 +22,9 @@ namespace Amplitude.Unity.Gui {
 		/// card's range indicators, one a flotilla, and an indicator's dashes, one a range.
 		/// </summary>
 		private static readonly Dictionary<string, int> Rows = new Dictionary<string, int> { { "FlotillaRangeIndicators", 3 }, { "Dashes", 3 } };
+
+		/// <summary>The callbacks, by button field, that the prefabs join otherwise than the field's name says.</summary>
+		private static readonly Dictionary<string, string> Callbacks = new Dictionary<string, string> { { "BestRangeSortingButton", "OnSortBestRangeCb" }, { "OptimalSortingButton", "OnSortOptimalRangeCb" }, { "BalancedSortingButton", "OnSortBalancedRangeCb" }, { "AllianceRenameButton", "OnRenameCb" } };
 
 		public static GameObject CreatePlaceholder(string name) {
 			GameObject gameObject = new GameObject(name);
@@ -46,14 +51,16 @@ namespace Amplitude.Unity.Gui {
 					}
 					if (GuiPrefabs.IsGuiComponent(field.FieldType)) {
 						Component control = GuiPrefabs.CreateControl(field.FieldType, field.Name, component.transform);
-						MethodInfo callback = field.Name.EndsWith("Button") ? component.GetType().GetMethod(field.Name == "Button" ? "OnClickCb" : "On" + field.Name.Substring(0, field.Name.Length - "Button".Length) + "Cb", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? component.GetType().GetMethod("On" + field.Name + "Cb", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;
-						if (control is AgeControlButton && callback != null) {
-							((AgeControlButton)control).OnActivateObject = component.gameObject;
-							((AgeControlButton)control).OnActivateMethod = callback.Name;
+						string joined;
+						MethodInfo callback = field.Name.EndsWith("Button") ? component.GetType().GetMethod(GuiPrefabs.Callbacks.TryGetValue(field.Name, out joined) ? joined : (field.Name == "Button" ? "OnClickCb" : "On" + field.Name.Substring(0, field.Name.Length - "Button".Length) + "Cb"), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? component.GetType().GetMethod("On" + field.Name + "Cb", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;
+						Component button = control.GetType() == typeof(AgeTransform) && callback != null ? GuiPrefabs.AddComponent(control.gameObject, typeof(AgeControlButton)) : control;
+						if (button is AgeControlButton && callback != null) {
+							((AgeControlButton)button).OnActivateObject = component.gameObject;
+							((AgeControlButton)button).OnActivateMethod = callback.Name;
 						}
 						if (control is AgeControlToggle) {
 							string name = field.Name.Replace("Toggle", "");
-							callback = new[] { "OnSwitch" + name + "Cb", "OnToggle" + name + "Cb", "On" + name + "Cb", "OnSwitchCb", "OnToggleCb" }.Select(method => component.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)).FirstOrDefault(method => method != null);
+							callback = new[] { "OnSwitch" + name + "Cb", "OnToggle" + name + "Cb", "On" + name + "Cb", "OnSwitchCb", "OnToggleCb", field.Name == "Toggle" ? "OnClickCb" : "OnSwitchCb" }.Select(method => component.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)).FirstOrDefault(method => method != null);
 							((AgeControlToggle)control).OnSwitchObject = callback != null ? component.gameObject : null;
 							((AgeControlToggle)control).OnSwitchMethod = callback != null ? callback.Name : null;
 						}
