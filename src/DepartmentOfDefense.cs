@@ -12,9 +12,10 @@ using UnityEngine;
 /// game), its ship designs and its deck of battle plans, and counts the battle plans that the empire
 /// played against each other empire (the latest first). It renames its fleets, disbands or scraps
 /// their ships (a scrap gives back the costs of the ships' modules), and edits its designs, through
-/// their orders.
+/// their orders. As each turn begins, the ships of its fleets docked at a node that refills movement
+/// have their movement back.
 /// </summary>
-public class DepartmentOfDefense : Agency {
+public class DepartmentOfDefense : Agency, IGameStateUpdatable<GameServerState_Turn_Main> {
 	private readonly List<Fleet> fleets = new List<Fleet>();
 	private readonly List<Probe> probes = new List<Probe>();
 	private readonly List<PlaySelectionCounter> playSelections = new List<PlaySelectionCounter>();
@@ -69,6 +70,15 @@ public class DepartmentOfDefense : Agency {
 		shipDesign.Empire = this.Empire;
 		this.shipDesigns.Add(shipDesign);
 		this.OnCollectionChange(this.ShipDesignsCollectionChange, CollectionChangeAction.Add, shipDesign);
+	}
+
+	public void UpdateGameState(GameServerState_Turn_Main gameState) {
+		foreach (Fleet fleet in this.fleets.Where(fleet => fleet.GetGameNode() != null && fleet.GetGameNode().RefillMovementPoints)) {
+			foreach (Ship ship in fleet.ShipsIncludingHero) {
+				ship.SetPropertyBaseValue(SimulationProperties.Ship.SpentMovement, 0f);
+			}
+			fleet.Refresh(false);
+		}
 	}
 
 	/// <summary>The empire disbands its own fleets alone.</summary>

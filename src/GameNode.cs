@@ -42,7 +42,7 @@ public abstract class GameNode : SimulationObjectWrapper, IGameEntity {
 
 	public GameNodeVisibility Visibility { get; private set; }
 
-	/// <summary>Whether the fleets docked at the node get back the movement that a guard took from them.</summary>
+	/// <summary>Whether the fleets docked at the node get back their spent movement, as each turn begins and as a guard ends.</summary>
 	public bool RefillMovementPoints { get; set; }
 
 	public int GuardingEmpireIndex { get; set; }

@@ -91,11 +91,15 @@ public class ColonyPanelTests {
 		GuiSkill[] skills = hero.Skills.Select(skill => new GuiSkill(skill, hero)).ToArray();
 		Assert.Equal(new[] { "HeroSkillTreeGovernance:2", "HeroSkillTreeGovernance:1", "HeroSkillTreeWarfare:0" }, skills.Select(skill => skill.SkillTreeName + ":" + skill.Level));
 
-		// No colony influences the nebula, which shows white, with no roots.
-		GuiSpecialNode nebula = new GuiSpecialNode(game.Galaxy.SpecialNodes.Single());
+		// No colony influences the first nebula, which shows white, with no roots; the second shows
+		// its influencing empire's leader and colour.
+		GuiSpecialNode nebula = new GuiSpecialNode(game.Galaxy.SpecialNodes[0]);
 		Assert.Equal("SpecialNodeNebula", nebula.Title);
 		Assert.Equal(UnityEngine.Color.white, nebula.Color);
 		Assert.Null(nebula.Roots);
+		GuiSpecialNode influenced = new GuiSpecialNode(game.Galaxy.SpecialNodes[1]);
+		Assert.Equal("SpecialNodeNebula - Sophons", influenced.Title);
+		Assert.Equal(game.Empires[1].Color, influenced.Color);
 
 		ColonizedStarSystem deneb = ColonyTests.Colony(game, 0, "Deneb");
 		GuiStarSystemImprovement spacePort = new GuiStarSystemImprovement(deneb.StarSystemImprovements.Single());

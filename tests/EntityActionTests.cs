@@ -89,6 +89,20 @@ public class EntityActionTests {
 	}
 
 	[Fact]
+	public void AShipHasItsMovementBackAsEachTurnBeginsSoTheProbeShipLaunchesEveryTurn() {
+		Game game = TestSetup.StartGame(4);
+		Fleet vanguard = game.Empires[1].GetAgency<DepartmentOfDefense>().Fleets[0];
+		for (int turn = 2; turn <= 3; turn++) {
+			// The launch of the turn before spent 2 of the probe ship's 4 movement, which is back.
+			TestSetup.PlayUntil(() => game.Turn == turn && Services.GetService<IEndTurnService>().CanEndTurn());
+			Assert.Equal(0f, vanguard.Ships[0].SpentMovement);
+			Assert.Equal(PostOrderResponse.Processed, EntityActionTests.Post(game, 1, "LaunchProbeFleetAction", vanguard, new Vector3(-5f, 0f, -5f)).PostOrderResponse);
+			Assert.Equal(2f, vanguard.Ships[0].SpentMovement);
+		}
+		TestSetup.EndGame();
+	}
+
+	[Fact]
 	public void PlanetDestructionDecolonizesThePlanetAndAppliesItsDescriptor() {
 		Game game = TestSetup.StartGame(3);
 		Empire united = game.Empires[0];

@@ -117,6 +117,11 @@ public class GameServer {
 			this.CreateColonies(element, this.FindEmpire(game, (string)element.Attribute("Name")), game.Galaxy);
 			this.CreateTradingRoutes(element, this.FindEmpire(game, (string)element.Attribute("Name")), game.Galaxy);
 		}
+		// A special node that the scenario says a star system influences is the colony's there.
+		foreach (XElement element in this.scenario.Elements("SpecialNode").Where(element => element.Attribute("InfluencedBy") != null)) {
+			StarSystemNode node = this.FindStarSystem(game.Galaxy, (string)element.Attribute("InfluencedBy"));
+			game.Galaxy.SpecialNodes[element.ElementsBeforeSelf("SpecialNode").Count()].SystemWhichInfluences = Services.GetService<IColonizedStarSystemRepositoryService>().GetValues(node.NodePosition).First();
+		}
 		if (this.savedGame != null) {
 			this.SerializeGame(this.savedGame);
 		}
