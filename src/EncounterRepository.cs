@@ -8,8 +8,9 @@ using Amplitude.Unity.Framework;
 /// <summary>
 /// Holds the game's encounters. As the player's turn begins, the fleets of two empires at war that
 /// are at the same star system meet in an encounter, which each of the two empires is told of; as
-/// the turn ends, each encounter set up is fought, and each empire is told of its result. A
-/// finished encounter stays while its report is read, until the end of the next turn.
+/// the turn ends, each encounter set up is fought: each fleet that did not retreat tells of its
+/// attack on the enemy, and each empire is told of the result. A finished encounter stays while its
+/// report is read, until the end of the next turn.
 /// </summary>
 public class EncounterRepository : ServiceGameAncillary<IEncounterRepositoryService>, IEncounterRepositoryService, IGameStateUpdatable<GameClientState_Turn_Main>, IGameStateUpdatable<GameServerState_Turn_Finished> {
 	private readonly List<Encounter> encounters = new List<Encounter>();
@@ -71,6 +72,9 @@ public class EncounterRepository : ServiceGameAncillary<IEncounterRepositoryServ
 		foreach (Encounter encounter in this.encounters) {
 			encounter.Resolve();
 			foreach (EncounterGroup group in encounter.Groups) {
+				foreach (EncounterContender contender in group.Contenders.Where(contender => contender.EncounterMode != EncounterMode.Retreat)) {
+					Services.GetService<IEventService>().Notify(new EventFleetHasAttackedAnEnemy(contender.Empire, encounter.Groups.First(enemyGroup => enemyGroup != group).Leader.Empire, contender.Fleet.IsPrivateering));
+				}
 				Services.GetService<IEventService>().Notify(new EventBattleReport(group.Leader.Empire, encounter));
 			}
 		}

@@ -141,6 +141,22 @@ public class ContextualDiplomacyTests {
 	}
 
 	[Fact]
+	public void TheFleetsOfABattleFoughtReportTheirAttackAndMarkTheTermsThatNameIt() {
+		Game game = TestSetup.StartGame(2);
+		MajorDiplomaticRelation towardSophons = (MajorDiplomaticRelation)game.Empires[0].GetAgency<DepartmentOfForeignAffairs>().GetDiplomaticRelation(1);
+		// The home guard and the Sophons' raiders fight at Deneb as turn 1 ends: each side attacked
+		// the other then, and the tribute, whose condition names the attack, is looked at again as
+		// the next turn begins.
+		TestSetup.PlayUntil(() => game.Turn == 2);
+		Assert.Equal(1, ContextualDiplomacyTests.Service.GetTurnsSinceLastFleetAttack(game.Empires[0], game.Empires[1]));
+		Assert.Equal(1, ContextualDiplomacyTests.Service.GetTurnsSinceLastFleetAttack(game.Empires[1], game.Empires[0]));
+		Assert.Equal((int)ContextualDiplomacyFlag.FleetAttacked, towardSophons.DirtyFlag & (int)ContextualDiplomacyFlag.FleetAttacked);
+		ContextualDiplomacyTests.PlayTurn(game, 2);
+		Assert.Equal(0, towardSophons.DirtyFlag);
+		TestSetup.EndGame();
+	}
+
+	[Fact]
 	public void TheManagersStateAndTheEffectsSavedAndLoadedBackAreEqual() {
 		Game game = TestSetup.StartGame(3);
 		ContextualDiplomacyManager manager = game.Ancillaries.OfType<ContextualDiplomacyManager>().Single();
