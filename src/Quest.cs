@@ -106,7 +106,7 @@ public class Quest : ISerializable {
 	public void SerializeAttributes(IAttributesSerializer serializer, IVersionProvider versionProvider) {
 	}
 
-	/// <summary>The variables are not saved: the quest manager gives a loaded quest its own.</summary>
+	/// <summary>Its variables are saved by their names, and their values through the quest manager.</summary>
 	public void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider) {
 		this.GUID = (GameEntityGUID)serializer.SerializeElement<ulong>("GUID", this.GUID);
 		string questDefinitionName = serializer.SerializeElement<string>("QuestDefinition", this.QuestDefinition != null ? (string)this.QuestDefinition.Name : null);
@@ -116,6 +116,13 @@ public class Quest : ISerializable {
 		this.Steps = serializer.SerializeElement<QuestStep>("Steps", this.Steps, "Step");
 		foreach (QuestStep step in this.Steps) {
 			step.Load(this.QuestDefinition.GetStepDefinitionByName(step.Name));
+		}
+		string[] variableNames = serializer.SerializeElement<string[]>("VariableNames", this.Variables.Select(variable => variable.Name).ToArray());
+		for (int index = 0; index < variableNames.Length; index++) {
+			object value = Services.GetService<IQuestManagementService>().SerializeVariable(serializer, versionProvider, serializer.Mode == Serializer.SerializationMode.Write ? this.Variables[index].Object : null);
+			if (serializer.Mode == Serializer.SerializationMode.Read) {
+				this.Variables.Add(new QuestVariable(variableNames[index], value));
+			}
 		}
 	}
 }

@@ -27,7 +27,7 @@ public partial class QuestManager : IGameStateUpdatable<GameServerState_Turn_Mai
     public const string MinorEmpireVarName = "MinorEmpire";
 
     /// <summary>The types of the values that quest variables save: the first that a value is of tells how.</summary>
-    private static readonly Type[] VariableTypes = new Type[] { typeof(int), typeof(float), typeof(bool), typeof(ulong), typeof(string), typeof(StaticString), typeof(GameEntityGUID), typeof(Galaxy), typeof(ISerializable), typeof(IEnumerable) };
+    private static readonly Type[] VariableTypes = new Type[] { typeof(int), typeof(float), typeof(bool), typeof(ulong), typeof(string), typeof(StaticString), typeof(GameEntityGUID), typeof(Galaxy), typeof(IGameEntity), typeof(ISerializable), typeof(IEnumerable) };
 
     private readonly Dictionary<ulong, Quest> quests = new Dictionary<ulong, Quest>();
     private Dictionary<ulong, QuestEffect> questEffects = new Dictionary<ulong, QuestEffect>();
@@ -143,6 +143,8 @@ public partial class QuestManager : IGameStateUpdatable<GameServerState_Turn_Mai
                 return this.SerializeGUID(serializer, versionProvider, source ?? GameEntityGUID.Zero);
             case "Galaxy":
                 return this.SerializeGalaxy(serializer, versionProvider, source);
+            case "IGameEntity":
+                return this.SerializeGameEntity(serializer, versionProvider, source);
             case "ISerializable":
                 return this.SerializeSerializable(serializer, versionProvider, source);
             case "IEnumerable":
@@ -163,7 +165,6 @@ public partial class QuestManager : IGameStateUpdatable<GameServerState_Turn_Mai
             this.quests.Clear();
             foreach (Quest quest in quests)
             {
-                quest.Variables.Add(new QuestVariable(QuestManager.EmpireVarName, this.Game.Empires[quest.EmpireIndex]));
                 this.Register(quest);
             }
             this.questEffects = effects.ToDictionary(effect => (ulong)effect.GUID);
@@ -173,6 +174,15 @@ public partial class QuestManager : IGameStateUpdatable<GameServerState_Turn_Mai
                 service.Register(effect);
             }
         }
+    }
+
+    /// <summary>An entity of the game (such as an empire) is saved as its id, and read back as the entity of that id.</summary>
+    private object SerializeGameEntity(IElementsSerializer serializer, IVersionProvider provider, object source)
+    {
+        ulong guid = serializer.SerializeElement<ulong>("Value", source != null ? (ulong)((IGameEntity)source).GUID : 0UL);
+        IGameEntity entity;
+        Services.GetService<IGameEntityRepositoryService>().TryGetValue((GameEntityGUID)guid, out entity);
+        return entity;
     }
 
     private QuestVariable GetQuestVariableByName(StaticString name)

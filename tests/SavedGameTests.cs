@@ -17,21 +17,30 @@ public class SavedGameTests {
 			.ToArray();
 	}
 
+	/// <summary>The player opens the minor faction Lumeris's window: its button that asks for a quest.</summary>
+	private static EmpireActionButtonMinorDiplomacy AskForAQuestButton() {
+		return TestSetup.OpenWindow<MinorFactionDiplomacyModalWindow>().ActionsTable.GetChildren<EmpireActionButtonMinorDiplomacy>(true).First();
+	}
+
 	/// <summary>
 	/// Saved at turn 1, once its orders have run (the tribute refused, with its effects; a quest
-	/// under way, with its effect on the empire; a population grown; the luxury spent), and joined
-	/// again, the game holds what it held and plays on: the turn's orders are not posted again, the
-	/// effects end on their turn, and the quest that starts at turn 3 takes a new id.
+	/// under way, with its effect on the empire; a population grown; the luxury spent) and the
+	/// player asked the minor faction for its quest, and joined again, the game holds what it held
+	/// and plays on: the turn's orders are not posted again, the minor faction's quest is under way,
+	/// the effects end on their turn, and the quest that starts at turn 3 takes a new id.
 	/// </summary>
 	[Fact]
 	public void AGameSavedAndJoinedAgainHoldsWhatItHeldAndPlaysOn() {
 		Game game = TestSetup.StartGame(3);
 		SavedGameTests.PlayTurn(game, 1);
+		EmpireActionButtonMinorDiplomacy ask = SavedGameTests.AskForAQuestButton();
+		Assert.True(ask.Button.Activate());
+		TestSetup.PlayUntil(() => ask.QuestButton.Visible);
 		GameManager gameManager = (GameManager)Services.GetService<IGameService>();
 		byte[] saved = gameManager.GameServer.SaveGame();
 		string[] united = SavedGameTests.GetState(game.Empires[0]);
 		string[] sophons = SavedGameTests.GetState(game.Empires[1]).Where(text => text.StartsWith("ContextualEffect")).ToArray();
-		Quest quest = Assert.Single(Services.GetService<IQuestRepositoryService>());
+		Quest[] quests = Services.GetService<IQuestRepositoryService>().ToArray();
 		gameManager.ReleaseGame();
 		gameManager.StartCoroutine(gameManager.LaunchGame(new GameServer(saved)));
 		TestSetup.PlayUntil(() => Game.GetGame() != null && Services.GetService<IEndTurnService>().CanEndTurn());
@@ -47,13 +56,16 @@ public class SavedGameTests {
 		Assert.Same(joined.Empires[1], joined.Empires[0].GetAgency<DepartmentOfForeignAffairs>().ActiveContextualDiplomacyEffects[0].OtherEmpire);
 		QuestEffect effect = Assert.Single(joined.Ancillaries.OfType<QuestManager>().Single().QuestEffects);
 		Assert.Equal(2, effect.RemainingTurns);
+		Assert.True(SavedGameTests.AskForAQuestButton().QuestButton.Visible);
 
 		SavedGameTests.PlayTurn(joined, 3);
 		Assert.Empty(joined.Empires[0].GetAgency<DepartmentOfForeignAffairs>().ActiveContextualDiplomacyEffects);
 		Assert.Empty(joined.Empires[0].GetSimulationDescriptors());
-		Assert.Equal(40f, joined.Empires[0].GetPropertyValue("Science"));
+		// The quest's effect gave 20 Science, which it took back; the minor faction's quest, done,
+		// gave 10.
+		Assert.Equal(50f, joined.Empires[0].GetPropertyValue("Science"));
 		Assert.Equal(50f, joined.Empires[0].GetPropertyValue("Prestige"));
-		Quest started = Assert.Single(Services.GetService<IQuestRepositoryService>(), candidate => candidate.GUID != quest.GUID);
+		Quest started = Assert.Single(Services.GetService<IQuestRepositoryService>(), candidate => !quests.Any(quest => quest.GUID == candidate.GUID));
 		Assert.True((ulong)started.GUID > (ulong)effect.GUID);
 		TestSetup.EndGame();
 	}
