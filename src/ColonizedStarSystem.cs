@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Amplitude;
+using Amplitude.Serialization;
 using Amplitude.Unity.Event;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Simulation;
@@ -10,7 +11,8 @@ using Amplitude.Unity.Simulation;
 /// An empire's hold on a star system: an outpost or a colony, with its colonized planets and its
 /// populations by affinity. Its growth stock lies between the growth limits of its population count
 /// and of the next; the stock grows by the system's net growth each turn and, once it reaches the
-/// upper limit, the population grows by one (or the outpost becomes a colony).
+/// upper limit, the population grows by one (or the outpost becomes a colony). It is saved with its
+/// colonized planets.
 /// </summary>
 public class ColonizedStarSystem : SimulationObjectWrapper, IGameEntity {
 	public static readonly StaticString ClassColonizedStarSystem = "ClassColonizedStarSystem";
@@ -24,6 +26,10 @@ public class ColonizedStarSystem : SimulationObjectWrapper, IGameEntity {
 		this.Node = node;
 		this.State = state;
 		this.AddDescriptor(Databases.GetDatabase<SimulationDescriptor>().GetValue(ColonizedStarSystem.ClassColonizedStarSystem), false);
+	}
+
+	/// <summary>A system read from a save, which its empire loads.</summary>
+	protected ColonizedStarSystem() {
 	}
 
 	public event EventHandler<StarSystemStateChangedEventArgs> OnStarSystemStateChanged;
@@ -105,6 +111,34 @@ public class ColonizedStarSystem : SimulationObjectWrapper, IGameEntity {
 
 	/// <summary>The outposts whither population leaves this system.</summary>
 	public List<ColonizedStarSystem> OutpostMigrationDestinationSystems { get; } = new List<ColonizedStarSystem>();
+
+	/// <summary>Its id, its state and its node, by the node's index among the galaxy's nodes.</summary>
+	public override void SerializeAttributes(IAttributesSerializer serializer, IVersionProvider versionProvider) {
+		base.SerializeAttributes(serializer, versionProvider);
+		this.GUID = (GameEntityGUID)serializer.SerializeAttribute("GUID", (ulong)this.GUID);
+		this.State = serializer.SerializeAttribute("State", this.State);
+		int nodeIndex = serializer.SerializeAttribute("Node", this.Node != null ? this.Node.NodePosition.NodeIndex : -1);
+		this.Node = (StarSystemNode)Services.GetService<IPositioningService>().GetGameNode(new NodePosition(nodeIndex));
+	}
+
+	/// <summary>Its simulation, then its colonized planets, each with its own save.</summary>
+	public override void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider) {
+		base.SerializeElements(serializer, versionProvider);
+		List<ColonizedPlanet> planets = serializer.SerializeElement("PlanetsColonized", this.planetsColonized);
+		if (serializer.Mode == Serializer.SerializationMode.Read) {
+			this.planetsColonized.AddRange(planets);
+		}
+	}
+
+	/// <summary>A system read from a save is its empire's: its planets, entities of the game again, are bound to it and loaded.</summary>
+	public void Load(Empire empire) {
+		this.Empire = empire;
+		foreach (ColonizedPlanet colonizedPlanet in this.planetsColonized) {
+			Services.GetService<IGameEntityRepositoryService>().Register(colonizedPlanet);
+			colonizedPlanet.Bind(this, true);
+			colonizedPlanet.Load();
+		}
+	}
 
 	public ColonizedPlanet ColonizePlanet(Planet planet) {
 		ColonizedPlanet colonizedPlanet = new ColonizedPlanet(Services.GetService<IGameEntityRepositoryService>().GenerateGUID(), this, planet);

@@ -1,5 +1,6 @@
 using Amplitude;
 using Amplitude.Collections;
+using Amplitude.Serialization;
 using Amplitude.Unity.Event;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Simulation;
@@ -12,9 +13,9 @@ using System.Linq;
 /// <summary>
 /// The empire's colonized star systems and its populations by affinity, the growth limits, the
 /// space roots that it holds, its rebellion, the orders that it executes and its part in the
-/// turn's states.
+/// turn's states. It saves the colonized star systems that it holds.
 /// </summary>
-public partial class DepartmentOfTheInterior
+public partial class DepartmentOfTheInterior : ISerializable
 {
 	/// <summary>
 	/// The growth stock that a star system needs for a population count, scaled by the growth limit
@@ -81,13 +82,38 @@ public partial class DepartmentOfTheInterior
 	/// </summary>
 	public ColonizedStarSystem AddColonizedStarSystem(StarSystemNode node, StarSystemState state)
 	{
-		ColonizedStarSystem colonizedStarSystem = new ColonizedStarSystem(Services.GetService<IGameEntityRepositoryService>().GenerateGUID(), this.empire, node, state);
+		return this.AddColonizedStarSystem(new ColonizedStarSystem(Services.GetService<IGameEntityRepositoryService>().GenerateGUID(), this.empire, node, state));
+	}
+
+	private ColonizedStarSystem AddColonizedStarSystem(ColonizedStarSystem colonizedStarSystem)
+	{
 		this.starSystems.Add(colonizedStarSystem);
 		this.empire.AddChild(colonizedStarSystem);
 		Services.GetService<IGameEntityRepositoryService>().Register(colonizedStarSystem);
 		Services.GetService<IColonizedStarSystemRepositoryService>().Register(colonizedStarSystem);
 		this.BindStarSystemPopulation(colonizedStarSystem);
 		return colonizedStarSystem;
+	}
+
+	public void SerializeAttributes(IAttributesSerializer serializer, IVersionProvider versionProvider)
+	{
+	}
+
+	/// <summary>
+	/// Its colonized star systems, each with its own save. Read back, a system at a node where the
+	/// empire holds none yet (one founded during the game) joins the empire.
+	/// </summary>
+	public void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider)
+	{
+		List<ColonizedStarSystem> starSystems = serializer.SerializeElement("StarSystems", this.starSystems);
+		if (serializer.Mode == Serializer.SerializationMode.Read)
+		{
+			foreach (ColonizedStarSystem colonizedStarSystem in starSystems.Where(read => !this.starSystems.Any(held => held.Node == read.Node)))
+			{
+				colonizedStarSystem.Load(this.empire);
+				this.AddColonizedStarSystem(colonizedStarSystem);
+			}
+		}
 	}
 
 	/// <summary>

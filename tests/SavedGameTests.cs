@@ -13,7 +13,7 @@ public class SavedGameTests {
 	private static string[] GetState(Empire empire) {
 		return empire.SimulationObject.Properties.Data.Select(property => property.Name + "=" + property.Value).OrderBy(text => text)
 			.Concat(empire.GetSimulationDescriptors().Select(descriptor => (string)descriptor.Name))
-			.Concat(empire.GetAgency<DepartmentOfForeignAffairs>().ActiveContextualDiplomacyEffects.Select(effect => effect.Content + " " + effect.OtherEmpire + " " + effect.Duration))
+			.Concat(empire.GetAgency<DepartmentOfForeignAffairs>().ActiveContextualDiplomacyEffects.Select(effect => effect.GetLocalizedContent() + " " + effect.OtherEmpire + " " + effect.Duration))
 			.ToArray();
 	}
 
@@ -23,20 +23,26 @@ public class SavedGameTests {
 	}
 
 	/// <summary>
-	/// Saved at turn 1, once its orders have run (the tribute refused, with its effects; a quest
-	/// under way, with its effect on the empire; a population grown; the luxury spent) and the
-	/// player asked the minor faction for its quest, and joined again, the game holds what it held
-	/// and plays on: the turn's orders are not posted again, the minor faction's quest is under way,
-	/// the effects end on their turn, and the quest that starts at turn 3 takes a new id.
+	/// Saved at turn 1, once its orders have run (the tribute refused, with its effects on the
+	/// systems near the colony that the United Empire founded at turn 0; a quest under way, with its
+	/// effect on the empire; a population grown; the luxury spent) and the player asked the minor
+	/// faction for its quest, and joined again, the game holds what it held and plays on: the
+	/// turn's orders are not posted again, the colony and the minor faction's quest are there, the
+	/// effects end on their turn, and the quest that starts at turn 3 takes a new id.
 	/// </summary>
 	[Fact]
 	public void AGameSavedAndJoinedAgainHoldsWhatItHeldAndPlaysOn() {
 		Game game = TestSetup.StartGame(3);
+		GameManager gameManager = (GameManager)Services.GetService<IGameService>();
+		SavedGameTests.PlayTurn(game, 0);
+		// The United Empire founds a colony at Sheliak, beside the Sophons' Vega, before them.
+		StarSystemNode sheliak = game.Galaxy.Constellations.SelectMany(constellation => constellation.StarSystems).First(node => (string)node.Name == "Sheliak");
+		Ticket ticket;
+		new PlayerController(game.Empires[0], gameManager.GameServer).PostOrder(new OrderColonizeStarSystem(0, sheliak), out ticket, null);
 		SavedGameTests.PlayTurn(game, 1);
 		EmpireActionButtonMinorDiplomacy ask = SavedGameTests.AskForAQuestButton();
 		Assert.True(ask.Button.Activate());
 		TestSetup.PlayUntil(() => ask.QuestButton.Visible);
-		GameManager gameManager = (GameManager)Services.GetService<IGameService>();
 		byte[] saved = gameManager.GameServer.SaveGame();
 		string[] united = SavedGameTests.GetState(game.Empires[0]);
 		string[] sophons = SavedGameTests.GetState(game.Empires[1]).Where(text => text.StartsWith("ContextualEffect")).ToArray();
@@ -51,7 +57,8 @@ public class SavedGameTests {
 		Assert.Contains("Population=5", united);
 		Assert.Contains("Science=60", united);
 		Assert.Contains("LuxuryHyperium=0", united);
-		Assert.Contains("ContextualEffectTributeRefused Sophons 2", united);
+		Assert.Contains("ContextualEffectTributeRefused (Vega) Sophons 2", united);
+		Assert.Contains(joined.Empires[0].GetAgency<DepartmentOfTheInterior>().ColonizedStarSystems, colony => (string)colony.Node.Name == "Sheliak");
 		Assert.Equal(sophons, SavedGameTests.GetState(joined.Empires[1]).Where(text => text.StartsWith("ContextualEffect")));
 		Assert.Same(joined.Empires[1], joined.Empires[0].GetAgency<DepartmentOfForeignAffairs>().ActiveContextualDiplomacyEffects[0].OtherEmpire);
 		QuestEffect effect = Assert.Single(joined.Ancillaries.OfType<QuestManager>().Single().QuestEffects);

@@ -201,7 +201,8 @@ public class GameServer {
 	/// <summary>
 	/// Writes, or reads back, each empire: its simulation and that of the objects under it that it
 	/// holds (such as its colonies and their populations, found by name), then its agencies that
-	/// serialize themselves.
+	/// serialize themselves (its department of the interior brings back the colonies founded during
+	/// the game).
 	/// </summary>
 	private void SerializeEmpires(BinarySerializer serializer) {
 		foreach (Empire empire in this.game.Empires) {
