@@ -13,25 +13,40 @@ public class SavedGameTests {
 	private static string[] GetState(Empire empire) {
 		return empire.SimulationObject.Properties.Data.Select(property => property.Name + "=" + property.Value).OrderBy(text => text)
 			.Concat(empire.GetSimulationDescriptors().Select(descriptor => (string)descriptor.Name))
-			.Concat(empire.GetAgency<DepartmentOfForeignAffairs>().ActiveContextualDiplomacyEffects.Select(effect => effect.Content + " " + effect.OtherEmpire + " " + effect.Duration))
+			.Concat(empire.GetAgency<DepartmentOfForeignAffairs>().ActiveContextualDiplomacyEffects.Select(effect => effect.GetLocalizedContent() + " " + effect.OtherEmpire + " " + effect.Duration))
 			.ToArray();
 	}
 
+	/// <summary>The player opens the minor faction Lumeris's window: its button that asks for a quest.</summary>
+	private static EmpireActionButtonMinorDiplomacy AskForAQuestButton() {
+		return TestSetup.OpenWindow<MinorFactionDiplomacyModalWindow>().ActionsTable.GetChildren<EmpireActionButtonMinorDiplomacy>(true).First();
+	}
+
 	/// <summary>
-	/// Saved at turn 1, once its orders have run (the tribute refused, with its effects; a quest
-	/// under way, with its effect on the empire; a population grown; the luxury spent), and joined
-	/// again, the game holds what it held and plays on: the turn's orders are not posted again, the
+	/// Saved at turn 1, once its orders have run (the tribute refused, with its effects on the
+	/// systems near the colony that the United Empire founded at turn 0; a quest under way, with its
+	/// effect on the empire; a population grown; the luxury spent) and the player asked the minor
+	/// faction for its quest, and joined again, the game holds what it held and plays on: the
+	/// turn's orders are not posted again, the colony and the minor faction's quest are there, the
 	/// effects end on their turn, and the quest that starts at turn 3 takes a new id.
 	/// </summary>
 	[Fact]
 	public void AGameSavedAndJoinedAgainHoldsWhatItHeldAndPlaysOn() {
 		Game game = TestSetup.StartGame(3);
-		SavedGameTests.PlayTurn(game, 1);
 		GameManager gameManager = (GameManager)Services.GetService<IGameService>();
+		SavedGameTests.PlayTurn(game, 0);
+		// The United Empire founds a colony at Sheliak, beside the Sophons' Vega, before them.
+		StarSystemNode sheliak = game.Galaxy.Constellations.SelectMany(constellation => constellation.StarSystems).First(node => (string)node.Name == "Sheliak");
+		Ticket ticket;
+		new PlayerController(game.Empires[0], gameManager.GameServer).PostOrder(new OrderColonizeStarSystem(0, sheliak), out ticket, null);
+		SavedGameTests.PlayTurn(game, 1);
+		EmpireActionButtonMinorDiplomacy ask = SavedGameTests.AskForAQuestButton();
+		Assert.True(ask.Button.Activate());
+		TestSetup.PlayUntil(() => ask.QuestButton.Visible);
 		byte[] saved = gameManager.GameServer.SaveGame();
 		string[] united = SavedGameTests.GetState(game.Empires[0]);
 		string[] sophons = SavedGameTests.GetState(game.Empires[1]).Where(text => text.StartsWith("ContextualEffect")).ToArray();
-		Quest quest = Assert.Single(Services.GetService<IQuestRepositoryService>());
+		Quest[] quests = Services.GetService<IQuestRepositoryService>().ToArray();
 		gameManager.ReleaseGame();
 		gameManager.StartCoroutine(gameManager.LaunchGame(new GameServer(saved)));
 		TestSetup.PlayUntil(() => Game.GetGame() != null && Services.GetService<IEndTurnService>().CanEndTurn());
@@ -42,18 +57,22 @@ public class SavedGameTests {
 		Assert.Contains("Population=5", united);
 		Assert.Contains("Science=60", united);
 		Assert.Contains("LuxuryHyperium=0", united);
-		Assert.Contains("ContextualEffectTributeRefused Sophons 2", united);
+		Assert.Contains("ContextualEffectTributeRefused (Vega) Sophons 2", united);
+		Assert.Contains(joined.Empires[0].GetAgency<DepartmentOfTheInterior>().ColonizedStarSystems, colony => (string)colony.Node.Name == "Sheliak");
 		Assert.Equal(sophons, SavedGameTests.GetState(joined.Empires[1]).Where(text => text.StartsWith("ContextualEffect")));
 		Assert.Same(joined.Empires[1], joined.Empires[0].GetAgency<DepartmentOfForeignAffairs>().ActiveContextualDiplomacyEffects[0].OtherEmpire);
 		QuestEffect effect = Assert.Single(joined.Ancillaries.OfType<QuestManager>().Single().QuestEffects);
 		Assert.Equal(2, effect.RemainingTurns);
+		Assert.True(SavedGameTests.AskForAQuestButton().QuestButton.Visible);
 
 		SavedGameTests.PlayTurn(joined, 3);
 		Assert.Empty(joined.Empires[0].GetAgency<DepartmentOfForeignAffairs>().ActiveContextualDiplomacyEffects);
 		Assert.Empty(joined.Empires[0].GetSimulationDescriptors());
-		Assert.Equal(40f, joined.Empires[0].GetPropertyValue("Science"));
+		// The quest's effect gave 20 Science, which it took back; the minor faction's quest, done,
+		// gave 10.
+		Assert.Equal(50f, joined.Empires[0].GetPropertyValue("Science"));
 		Assert.Equal(50f, joined.Empires[0].GetPropertyValue("Prestige"));
-		Quest started = Assert.Single(Services.GetService<IQuestRepositoryService>(), candidate => candidate.GUID != quest.GUID);
+		Quest started = Assert.Single(Services.GetService<IQuestRepositoryService>(), candidate => !quests.Any(quest => quest.GUID == candidate.GUID));
 		Assert.True((ulong)started.GUID > (ulong)effect.GUID);
 		TestSetup.EndGame();
 	}
