@@ -89,10 +89,10 @@ public class GameServer {
 			}
 			foreach (XElement shipDesign in element.Elements("ShipDesign")) {
 				ShipDesign design = new ShipDesign((string)shipDesign.Attribute("Name"));
-				// A module sits in a slot of its own, and a Slot is an empty one; a slot of a category takes its modules alone.
+				// A module sits in a slot of its own, and a Slot is an empty one; a slot of a category takes its modules alone, one of none any module.
 				foreach (XElement slotElement in shipDesign.Elements().Where(slotElement => slotElement.Name == "Module" || slotElement.Name == "Slot")) {
 					string category = (string)slotElement.Attribute("Category");
-					Slot slot = new Slot(new SlotDefinition { Name = "Slot" + category, RestrictedModuleCategories = category == null ? null : new[] { Enum.Parse<ModuleCategory>(category) } });
+					Slot slot = new Slot(new SlotDefinition { Name = "Slot" + category, RestrictedModuleCategories = category == null ? new ModuleCategory[0] : new[] { Enum.Parse<ModuleCategory>(category) } });
 					if (slotElement.Name == "Module") {
 						slot.BindModule(Databases.GetDatabase<ModuleDefinition>().GetValue((string)slotElement.Attribute("Name")));
 					}
