@@ -34,7 +34,10 @@ public class GuiShipDesign : GuiWrapper, IComparable<GuiShipDesign> {
 	}
 
 	public List<GuiSlot> GuiSlots {
-		get { return this.Ship == null ? new List<GuiSlot>() : this.Ship.Sections.SelectMany(section => section.Slots).Select(slot => new GuiSlot(this.Ship, slot)).ToList(); }
+		get {
+			Ship ship = this.Ship ?? new Ship(GameEntityGUID.Zero, this.ShipDesign.Name);
+			return ship.Sections.SelectMany(section => section.Slots).Select(slot => new GuiSlot(ship, slot)).ToList();
+		}
 	}
 
 	public int CompareTo(GuiShipDesign other) {
