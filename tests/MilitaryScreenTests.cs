@@ -155,6 +155,17 @@ public class MilitaryScreenTests {
 	}
 
 	[Fact]
+	public void ADesignSelectedInTheListShowsItsSlotsWhoseFinalCostsAreTheirModulesTimesTheHullsAndTheSlotsMultipliers() {
+		MilitaryScreen screen = MilitaryScreenTests.OpenScreen();
+		Assert.True(screen.ShipDesignsPanel.ShipDesignsTable.GetChildren<ShipDesignItem>(true).Single().SelectionToggle.Switch());
+		screen.RefreshNow();
+
+		// The laser's 15 money times the large hull's 2 and its slot's 1 (no context changes a plain cost).
+		Assert.Equal(new[] { "30 Money", "", "", "" }, screen.ShipDesignOverviewPanel.SlotsTable.GetChildren<ShipDesignOverviewSlotItem>(true).Select(slot => slot.GuiSlot.GetFinalCostsString(null)).ToArray());
+		TestSetup.EndGame();
+	}
+
+	[Fact]
 	public void TheDeckPanelShowsItsCooldownAndItsCostWhileTheCooldownRuns() {
 		MilitaryScreenTests.OpenScreen();
 		MilitaryPlayCardDeckSidePanel panel = Gui.GuiService.GetWindow<MilitaryPlayCardDeckSidePanel>(false);

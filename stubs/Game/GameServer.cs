@@ -98,6 +98,7 @@ public class GameServer {
 					}
 					design.Slots.Add(slot);
 				}
+				design.Hull = Databases.GetDatabase<HullDefinition>().GetValue((string)shipDesign.Attribute("Hull"));
 				design.Editable = (bool?)shipDesign.Attribute("Editable") ?? true;
 				design.Hidden = (bool?)shipDesign.Attribute("Hidden") ?? false;
 				Services.GetService<IShipDesignRepositoryService>().Register(design);
