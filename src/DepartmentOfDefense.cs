@@ -203,7 +203,8 @@ public class DepartmentOfDefense : Agency {
 			return false;
 		}
 		foreach (Ship ship in ships) {
-			foreach (ICost cost in refundCosts ? ship.ShipDesign.Costs : new ICost[0]) {
+			IEnumerable<ModuleDefinition> modules = refundCosts ? ship.Sections.SelectMany(section => section.Modules).Select(module => module.ModuleDefinition) : new ModuleDefinition[0];
+			foreach (ICost cost in modules.Where(module => module.Costs != null).SelectMany(module => module.Costs)) {
 				this.Empire.GetAgency<DepartmentOfTheTreasury>().TryTransferResources(this.Empire.SimulationObject, cost.ResourceName, cost.Value);
 			}
 			ship.Fleet.RemoveShip(ship);

@@ -93,6 +93,16 @@ public class MilitaryScreenTests {
 		TestSetup.EndGame();
 	}
 
+	/// <summary>The player double-clicks the first ship, and unequips its design's laser in the editor.</summary>
+	private static ShipDesign UnequipTheLaser(MilitaryScreen screen) {
+		Assert.True(screen.ShipsListPanel.ShipsTable.GetChildren<ShipItem>(true).First().GetComponent<AgeControlDragArea>().DoubleClick());
+		ShipDesignModalWindow window = MilitaryScreenTests.ShownWindow<ShipDesignModalWindow>();
+		window.RefreshNow();
+		Assert.True(window.EditionPanel.SlotsTable.GetChildren<ShipDesignEditionSlotItem>(true).First().EquipedModuleButton.Activate());
+		TestSetup.PlayUntil(() => window.GuiShipDesign.ShipDesign.Slots[0].ModuleDefinition == null);
+		return window.GuiShipDesign.ShipDesign;
+	}
+
 	[Fact]
 	public void ScrappingSelectedShipsGivesBackTheirModulesCosts() {
 		MilitaryScreen screen = MilitaryScreenTests.OpenScreen();
@@ -102,6 +112,8 @@ public class MilitaryScreenTests {
 		ShipItem item = screen.ShipsListPanel.ShipsTable.GetChildren<ShipItem>(true).First();
 		Assert.False(screen.ShipsListPanel.ScrapButton.Enable);
 		Assert.True(item.SelectionToggle.Switch());
+		// The design loses its laser; the ships keep theirs.
+		MilitaryScreenTests.UnequipTheLaser(screen);
 		Assert.True(screen.ShipsListPanel.ScrapButton.Activate());
 
 		// A scout's laser cost 15 money.
