@@ -11,8 +11,8 @@ using UnityEngine;
 /// The department that holds an empire's fleets, the probes that they launch (as entities of the
 /// game), its ship designs and its deck of battle plans, and counts the battle plans that the empire
 /// played against each other empire (the latest first). It renames its fleets, disbands or scraps
-/// their ships (a scrap gives back the costs of the ships' modules), and edits its designs, through
-/// their orders.
+/// their ships (a scrap gives back the costs of the ships' modules), refits them to their designs,
+/// and edits its designs, through their orders.
 /// </summary>
 public class DepartmentOfDefense : Agency {
 	private readonly List<Fleet> fleets = new List<Fleet>();
@@ -105,6 +105,18 @@ public class DepartmentOfDefense : Agency {
 		}
 		slot.BindModule(module);
 		this.OnCollectionChange(this.ShipDesignsCollectionChange, CollectionChangeAction.Refresh, order.ShipDesign);
+		return true;
+	}
+
+	/// <summary>The ships, if each is of the empire's fleets, take their designs' modules; the department's listeners are told.</summary>
+	public bool Execute(OrderRetrofitShips order) {
+		if (order.Ships.Any(ship => !this.fleets.Contains(ship.Fleet))) {
+			return false;
+		}
+		order.Ships.ForEach(ship => ship.Retrofit());
+		if (this.ShipsRetrofitted != null) {
+			this.ShipsRetrofitted(this, EventArgs.Empty);
+		}
 		return true;
 	}
 

@@ -20,23 +20,13 @@ public class Ship : SimulationObjectWrapper, IGameEntity, ICostResolutionContext
 		this.DesignName = designName;
 		ShipSection section = new ShipSection();
 		this.ShipDesign = Services.GetService<IShipDesignRepositoryService>().GetValues().First(shipDesign => shipDesign.Name == designName);
-		foreach (Slot designSlot in this.ShipDesign.Slots) {
-			Slot slot = new Slot(designSlot.Definition);
-			section.Slots.Add(slot);
-			if (designSlot.ModuleDefinition != null) {
-				Module module = new Module(designSlot.ModuleDefinition.Name);
-				module.Slot = slot;
-				slot.BindModule(module.ModuleDefinition);
-				section.Modules.Add(module);
-				this.AddChild(module);
-			}
-		}
+		section.Slots.AddRange(this.ShipDesign.Slots.Select(designSlot => new Slot(designSlot.Definition)));
 		this.Sections = new ShipSection[] { section };
 		SimulationDescriptor design;
 		if (Databases.GetDatabase<SimulationDescriptor>().TryGetValue(designName, out design)) {
 			this.AddDescriptor(design, false);
 		}
-		this.Refresh(true);
+		this.Retrofit();
 	}
 
 	public GameEntityGUID GUID { get; private set; }
@@ -93,6 +83,24 @@ public class Ship : SimulationObjectWrapper, IGameEntity, ICostResolutionContext
 	public bool HasAChargedDestructionWeapon() {
 		int turn = Services.GetService<IEndTurnService>().Turn;
 		return this.CanDestroyPlanets() && turn - this.GetPropertyBaseValue(SimulationProperties.Ship.DestructionChargeStartTurn) >= this.GetPropertyValue(SimulationProperties.Ship.DestructionChargeDuration);
+	}
+
+	/// <summary>The ship takes its design's modules in its slots, in place of its own.</summary>
+	public void Retrofit() {
+		ShipSection section = this.Sections[0];
+		section.Modules.ForEach(this.RemoveChild);
+		section.Modules.Clear();
+		for (int index = 0; index < section.Slots.Count; index++) {
+			ModuleDefinition moduleDefinition = this.ShipDesign.Slots[index].ModuleDefinition;
+			if (moduleDefinition != null) {
+				Module module = new Module(moduleDefinition.Name);
+				module.Slot = section.Slots[index];
+				section.Modules.Add(module);
+				this.AddChild(module);
+			}
+			section.Slots[index].BindModule(moduleDefinition);
+		}
+		this.Refresh(true);
 	}
 
 	/// <summary>The weapon's charge starts again from the turn.</summary>

@@ -94,13 +94,12 @@ public class MilitaryScreenTests {
 	}
 
 	/// <summary>The player double-clicks the first ship, and unequips its design's laser in the editor.</summary>
-	private static ShipDesign UnequipTheLaser(MilitaryScreen screen) {
+	private static void UnequipTheLaser(MilitaryScreen screen) {
 		Assert.True(screen.ShipsListPanel.ShipsTable.GetChildren<ShipItem>(true).First().GetComponent<AgeControlDragArea>().DoubleClick());
 		ShipDesignModalWindow window = MilitaryScreenTests.ShownWindow<ShipDesignModalWindow>();
 		window.RefreshNow();
 		Assert.True(window.EditionPanel.SlotsTable.GetChildren<ShipDesignEditionSlotItem>(true).First().EquipedModuleButton.Activate());
 		TestSetup.PlayUntil(() => window.GuiShipDesign.ShipDesign.Slots[0].ModuleDefinition == null);
-		return window.GuiShipDesign.ShipDesign;
 	}
 
 	[Fact]
@@ -120,6 +119,23 @@ public class MilitaryScreenTests {
 		TestSetup.PlayUntil(() => homeGuard.ShipsCount == 1);
 		Assert.Equal(165f, empire.GetPropertyValue("Money"));
 		Assert.False(Services.GetService<IGameEntityRepositoryService>().TryGetValue(ship.GUID, out IGameEntity entity));
+		TestSetup.EndGame();
+	}
+
+	[Fact]
+	public void RetrofitRefitsTheSelectedFleetsShipsToTheirEditedDesignAndIsThenDisabled() {
+		MilitaryScreen screen = MilitaryScreenTests.OpenScreen();
+		Fleet homeGuard = Gui.PlayerEmpire.GetAgency<DepartmentOfDefense>().Fleets[0];
+		MilitaryScreenTests.UnequipTheLaser(screen);
+		screen.RefreshNow();
+		Assert.True(screen.RetrofitFleetButton.Activate());
+
+		// The scouts lose their lasers, as their design did; the overview shows the first, selected.
+		TestSetup.PlayUntil(() => homeGuard.Ships.All(ship => ship.Sections[0].Modules.Count == 1));
+		Assert.All(homeGuard.Ships, ship => Assert.Equal("ModuleDeflector", ship.Sections[0].Modules.Single().ModuleDefinition.Name));
+		Assert.Same(homeGuard.Ships[0], screen.ShipDesignOverviewPanel.GuiShipDesign.Ship);
+		screen.RefreshNow();
+		Assert.False(screen.RetrofitFleetButton.Enable);
 		TestSetup.EndGame();
 	}
 
