@@ -11,9 +11,9 @@ using UnityEngine;
 /// The department that holds an empire's fleets, the probes that they launch (as entities of the
 /// game), its ship designs and its deck of battle plans, and counts the battle plans that the empire
 /// played against each other empire (the latest first). It renames its fleets, disbands or scraps
-/// their ships (a scrap gives back the costs of the ships' modules), and edits its designs, through
-/// their orders. As each turn begins, the ships of its fleets docked at a node that refills movement
-/// have their movement back.
+/// their ships (a scrap gives back the costs of the ships' modules), refits them to their designs,
+/// and edits its designs, through their orders. As each turn begins, the ships of its fleets docked
+/// at a node that refills movement have their movement back.
 /// </summary>
 public class DepartmentOfDefense : Agency, IGameStateUpdatable<GameServerState_Turn_Main> {
 	private readonly List<Fleet> fleets = new List<Fleet>();
@@ -118,6 +118,18 @@ public class DepartmentOfDefense : Agency, IGameStateUpdatable<GameServerState_T
 		return true;
 	}
 
+	/// <summary>The ships, if each is of the empire's fleets, take their designs' modules; the department's listeners are told.</summary>
+	public bool Execute(OrderRetrofitShips order) {
+		if (order.Ships.Any(ship => !this.fleets.Contains(ship.Fleet))) {
+			return false;
+		}
+		order.Ships.ForEach(ship => ship.Retrofit());
+		if (this.ShipsRetrofitted != null) {
+			this.ShipsRetrofitted(this, EventArgs.Empty);
+		}
+		return true;
+	}
+
 	/// <summary>The empire's fleet leaves its node for the order's star system.</summary>
 	public bool Execute(OrderMoveFleet order) {
 		if (!this.fleets.Contains(order.Fleet)) {
@@ -213,7 +225,8 @@ public class DepartmentOfDefense : Agency, IGameStateUpdatable<GameServerState_T
 			return false;
 		}
 		foreach (Ship ship in ships) {
-			foreach (ICost cost in refundCosts ? ship.ShipDesign.Costs : new ICost[0]) {
+			IEnumerable<ModuleDefinition> modules = refundCosts ? ship.Sections.SelectMany(section => section.Modules).Select(module => module.ModuleDefinition) : new ModuleDefinition[0];
+			foreach (ICost cost in modules.Where(module => module.Costs != null).SelectMany(module => module.Costs)) {
 				this.Empire.GetAgency<DepartmentOfTheTreasury>().TryTransferResources(this.Empire.SimulationObject, cost.ResourceName, cost.Value);
 			}
 			ship.Fleet.RemoveShip(ship);

@@ -93,6 +93,15 @@ public class MilitaryScreenTests {
 		TestSetup.EndGame();
 	}
 
+	/// <summary>The player double-clicks the first ship, and unequips its design's laser in the editor.</summary>
+	private static void UnequipTheLaser(MilitaryScreen screen) {
+		Assert.True(screen.ShipsListPanel.ShipsTable.GetChildren<ShipItem>(true).First().GetComponent<AgeControlDragArea>().DoubleClick());
+		ShipDesignModalWindow window = MilitaryScreenTests.ShownWindow<ShipDesignModalWindow>();
+		window.RefreshNow();
+		Assert.True(window.EditionPanel.SlotsTable.GetChildren<ShipDesignEditionSlotItem>(true).First().EquipedModuleButton.Activate());
+		TestSetup.PlayUntil(() => window.GuiShipDesign.ShipDesign.Slots[0].ModuleDefinition == null);
+	}
+
 	[Fact]
 	public void ScrappingSelectedShipsGivesBackTheirModulesCosts() {
 		MilitaryScreen screen = MilitaryScreenTests.OpenScreen();
@@ -102,12 +111,31 @@ public class MilitaryScreenTests {
 		ShipItem item = screen.ShipsListPanel.ShipsTable.GetChildren<ShipItem>(true).First();
 		Assert.False(screen.ShipsListPanel.ScrapButton.Enable);
 		Assert.True(item.SelectionToggle.Switch());
+		// The design loses its laser; the ships keep theirs.
+		MilitaryScreenTests.UnequipTheLaser(screen);
 		Assert.True(screen.ShipsListPanel.ScrapButton.Activate());
 
 		// A scout's laser cost 15 money.
 		TestSetup.PlayUntil(() => homeGuard.ShipsCount == 1);
 		Assert.Equal(165f, empire.GetPropertyValue("Money"));
 		Assert.False(Services.GetService<IGameEntityRepositoryService>().TryGetValue(ship.GUID, out IGameEntity entity));
+		TestSetup.EndGame();
+	}
+
+	[Fact]
+	public void RetrofitRefitsTheSelectedFleetsShipsToTheirEditedDesignAndIsThenDisabled() {
+		MilitaryScreen screen = MilitaryScreenTests.OpenScreen();
+		Fleet homeGuard = Gui.PlayerEmpire.GetAgency<DepartmentOfDefense>().Fleets[0];
+		MilitaryScreenTests.UnequipTheLaser(screen);
+		screen.RefreshNow();
+		Assert.True(screen.RetrofitFleetButton.Activate());
+
+		// The scouts lose their lasers, as their design did; the overview shows the first, selected.
+		TestSetup.PlayUntil(() => homeGuard.Ships.All(ship => ship.Sections[0].Modules.Count == 1));
+		Assert.All(homeGuard.Ships, ship => Assert.Equal("ModuleDeflector", ship.Sections[0].Modules.Single().ModuleDefinition.Name));
+		Assert.Same(homeGuard.Ships[0], screen.ShipDesignOverviewPanel.GuiShipDesign.Ship);
+		screen.RefreshNow();
+		Assert.False(screen.RetrofitFleetButton.Enable);
 		TestSetup.EndGame();
 	}
 
@@ -151,6 +179,17 @@ public class MilitaryScreenTests {
 		ShipDesignOverviewSlotItem[] slots = screen.ShipDesignOverviewPanel.SlotsTable.GetChildren<ShipDesignOverviewSlotItem>(true).ToArray();
 		Assert.Equal(new[] { "ModuleLaser", "ModuleDeflector", "ShipSlot", "ShipSlot" }, slots.Select(slot => slot.SlotTooltip.Content).ToArray());
 		Assert.Equal(new[] { Color.blue, Color.blue, Color.white, Color.white }, slots.Select(slot => slot.SlotSector.TintColor).ToArray());
+		TestSetup.EndGame();
+	}
+
+	[Fact]
+	public void ADesignSelectedInTheListShowsItsSlotsWhoseFinalCostsAreTheirModulesTimesTheHullsAndTheSlotsMultipliers() {
+		MilitaryScreen screen = MilitaryScreenTests.OpenScreen();
+		Assert.True(screen.ShipDesignsPanel.ShipDesignsTable.GetChildren<ShipDesignItem>(true).Single().SelectionToggle.Switch());
+		screen.RefreshNow();
+
+		// The laser's 15 money times the large hull's 2 and its slot's 1 (no context changes a plain cost).
+		Assert.Equal(new[] { "30 Money", "", "", "" }, screen.ShipDesignOverviewPanel.SlotsTable.GetChildren<ShipDesignOverviewSlotItem>(true).Select(slot => slot.GuiSlot.GetFinalCostsString(null)).ToArray());
 		TestSetup.EndGame();
 	}
 
