@@ -6,7 +6,7 @@
 // prefab is a placeholder too. A fresh button of a field named XButton sends the owner's OnXCb (or
 // else its OnXButtonCb; a field named Button, its OnClickCb), and a fresh toggle of a field named
 // XToggle its OnSwitchXCb, OnToggleXCb or OnXCb (else its OnSwitchCb or OnToggleCb), as the prefab
-// would have it (a field named Toggle, its OnClickCb when it has none of the last two); a layout node
+// would have it (a field named Toggle, its OnSwitchCb, OnToggleCb or OnClickCb); a layout node
 // of a field named XButton carries a button, joined in the same way or as the prefab joins it; a
 // fresh drag area sends its owner's callbacks.
 using System;
@@ -60,7 +60,7 @@ namespace Amplitude.Unity.Gui {
 						}
 						if (control is AgeControlToggle) {
 							string name = field.Name.Replace("Toggle", "");
-							callback = new[] { "OnSwitch" + name + "Cb", "OnToggle" + name + "Cb", "On" + name + "Cb", "OnSwitchCb", "OnToggleCb", field.Name == "Toggle" ? "OnClickCb" : "OnSwitchCb" }.Select(method => component.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)).FirstOrDefault(method => method != null);
+							callback = new[] { "OnSwitch" + name + "Cb", "OnToggle" + name + "Cb", "On" + (name.Length > 0 ? name : "Click") + "Cb", "OnSwitchCb", "OnToggleCb" }.Select(method => component.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)).FirstOrDefault(method => method != null);
 							((AgeControlToggle)control).OnSwitchObject = callback != null ? component.gameObject : null;
 							((AgeControlToggle)control).OnSwitchMethod = callback != null ? callback.Name : null;
 						}
