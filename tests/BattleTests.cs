@@ -79,7 +79,7 @@ public class BattleTests {
 		Assert.Equal("Victory", report.BattleTitle.Text);
 		Assert.Equal("PlayBarrage", (string)report.PlayerBattlePlayCard.GuiBattlePlaySlot.GuiCard.Name);
 		Assert.Equal("0 of 1 ship(s) destroyed, 22 damage taken", report.RightBattleGroupReportPanel.LossesLabel.Text);
-		report.SendMessage("OnDismissCb", null);
+		Assert.True(NotificationTests.Control<AgeControlButton>(report, "DismissButton").Activate());
 
 		// The raiders met the home guard again; the shield wall counters their assault.
 		Assert.NotSame(encounter, window.Encounter);

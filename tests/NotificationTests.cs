@@ -12,7 +12,7 @@ public class NotificationTests {
 	}
 
 	/// <summary>A control that a notification window binds to a property of its own.</summary>
-	private static T Control<T>(GuiWindow window, string name) {
+	internal static T Control<T>(GuiWindow window, string name) {
 		return (T)typeof(NotificationWindow).GetProperty(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
 	}
 
