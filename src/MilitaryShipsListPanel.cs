@@ -46,12 +46,20 @@ public class MilitaryShipsListPanel : GuiPanel {
 		return this.ShipsTable.GetChildren<ShipItem>(true).Where(item => item.SelectionToggle.State && (includeLockedInGarrison || !item.GuiShip.Ship.IsLockedInGarrison)).Select(item => item.GuiShip.Ship).ToList();
 	}
 
+	/// <summary>A selection belongs to its ship: a reused item is selected only if its new ship was, and a selected ship that has left takes its selection with it.</summary>
 	protected override void Refresh() {
+		List<Ship> selectedShips = this.GetSelectedShips(true);
 		Ship[] ships = this.GuiGarrisonsHandler.SelectedGarrisons.OfType<Fleet>().SelectMany(fleet => fleet.Ships).ToArray();
 		this.ShipsTable.ReserveChildren(ships.Length, this.ShipItemPrefab, "ShipItem");
-		this.ShipsTable.RefreshChildrenArray(ships, (item, ship, index) => item.GetComponent<ShipItem>().Bind(new GuiShip(ship), this.gameObject));
+		this.ShipsTable.RefreshChildrenArray(ships, (item, ship, index) => {
+			item.GetComponent<ShipItem>().Bind(new GuiShip(ship), this.gameObject);
+			item.GetComponent<ShipItem>().SelectionToggle.State = selectedShips.Contains(ship);
+		});
 		this.ShipsTable.ArrangeChildren();
 		this.ScrapButton.Enable = this.GetSelectedShips(false).Count > 0;
+		if (this.GetSelectedShips(true).Count < selectedShips.Count) {
+			this.OnToggleShipItem(null);
+		}
 	}
 
 	private void OnToggleShipItem(ShipItem shipItem) {

@@ -119,6 +119,12 @@ public class MilitaryScreenTests {
 		TestSetup.PlayUntil(() => homeGuard.ShipsCount == 1);
 		Assert.Equal(165f, empire.GetPropertyValue("Money"));
 		Assert.False(Services.GetService<IGameEntityRepositoryService>().TryGetValue(ship.GUID, out IGameEntity entity));
+		// The selection left with the ship: the item that now shows the other ship is not selected.
+		screen.RefreshNow();
+		Assert.Same(homeGuard.Ships[0], item.GuiShip.Ship);
+		Assert.False(item.SelectionToggle.State);
+		Assert.False(screen.ShipsListPanel.ScrapButton.Enable);
+		Assert.False(screen.ShipDesignOverviewPanel.Shown);
 		TestSetup.EndGame();
 	}
 
