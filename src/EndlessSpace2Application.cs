@@ -112,8 +112,8 @@ public class EndlessSpace2Application : MonoBehaviour {
 			yield return this.WatchBattle();
 			yield break;
 		}
-		if (windowName == typeof(ShipDesignModalWindow).Name) {
-			yield return this.EditFirstShipDesign();
+		if (windowName == typeof(ShipDesignModalWindow).Name || windowName == typeof(ShipDesignItem).Name) {
+			yield return this.EditFirstShipDesign(windowName == typeof(ShipDesignItem).Name);
 			yield break;
 		}
 		Type type = EndlessSpace2Application.FindWindowType(windowName);
@@ -147,17 +147,23 @@ public class EndlessSpace2Application : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// In the military screen, the player double-clicks the first ship of the selected fleet, whose
-	/// design's editor opens; the run prints its slots, each with its module, and its palette of
-	/// modules, which show no text.
+	/// In the military screen, the player double-clicks the first ship of the selected fleet, or
+	/// clicks and double-clicks the first design of the design list, whose editor opens; the run
+	/// prints its slots, each with its module, and its palette of modules, which show no text.
 	/// </summary>
-	private IEnumerator EditFirstShipDesign() {
+	private IEnumerator EditFirstShipDesign(bool fromDesignList) {
 		MilitaryScreen militaryScreen = Gui.GuiService.GetWindow<MilitaryScreen>(false);
 		if (militaryScreen == null || !militaryScreen.Visible) {
 			yield return this.OpenWindow(typeof(MilitaryScreen).Name);
 			militaryScreen = Gui.GuiService.GetWindow<MilitaryScreen>(false);
 		}
-		militaryScreen.ShipsListPanel.ShipsTable.GetChildren<ShipItem>(true).First().GetComponent<AgeControlDragArea>().DoubleClick();
+		if (fromDesignList) {
+			ShipDesignItem designItem = militaryScreen.ShipDesignsPanel.ShipDesignsTable.GetChildren<ShipDesignItem>(true).First();
+			designItem.SelectionToggle.Switch();
+			designItem.GetComponent<AgeControlDragArea>().DoubleClick();
+		} else {
+			militaryScreen.ShipsListPanel.ShipsTable.GetChildren<ShipItem>(true).First().GetComponent<AgeControlDragArea>().DoubleClick();
+		}
 		ShipDesignModalWindow window = Gui.GuiService.GetWindow<ShipDesignModalWindow>(false);
 		while (!window.Visible || window.Dirty) {
 			yield return null;

@@ -45,4 +45,13 @@ public class ShipDesignsListPanel : GuiPanel {
 			this.OnShipDesignSelectionChanged(this, EventArgs.Empty);
 		}
 	}
+
+	/// <summary>The player's double-click on an item opens the design editor on the selected design, editable as the player's empire may edit it.</summary>
+	private void OnEditShipDesignCb(GameObject obj) {
+		if (this.SelectedGuiShipDesign != null) {
+			ShipDesignModalWindow window = Gui.GuiService.GetWindow<ShipDesignModalWindow>(true);
+			window.Bind(new GuiShipDesign(this.SelectedGuiShipDesign.ShipDesign), this.SelectedGuiShipDesign.ShipDesign.CanBeEditedBy(Gui.PlayerEmpire));
+			Gui.GuiService.ShowWindow(window, false);
+		}
+	}
 }

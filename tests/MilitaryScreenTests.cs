@@ -129,6 +129,19 @@ public class MilitaryScreenTests {
 	}
 
 	[Fact]
+	public void ADesignDoubleClickedInTheListOpensTheEditorOnIt() {
+		MilitaryScreen screen = MilitaryScreenTests.OpenScreen();
+		ShipDesignItem item = screen.ShipDesignsPanel.ShipDesignsTable.GetChildren<ShipDesignItem>(true).Single();
+		// The double-click's first click selects the design.
+		Assert.True(item.SelectionToggle.Switch());
+		Assert.True(item.GetComponent<AgeControlDragArea>().DoubleClick());
+		ShipDesignModalWindow window = MilitaryScreenTests.ShownWindow<ShipDesignModalWindow>();
+		Assert.Same(item.GuiShipDesign.ShipDesign, window.GuiShipDesign.ShipDesign);
+		Assert.True(window.Editable);
+		TestSetup.EndGame();
+	}
+
+	[Fact]
 	public void RetrofitRefitsTheSelectedFleetsShipsToTheirEditedDesignAndIsThenDisabled() {
 		MilitaryScreen screen = MilitaryScreenTests.OpenScreen();
 		Fleet homeGuard = Gui.PlayerEmpire.GetAgency<DepartmentOfDefense>().Fleets[0];
