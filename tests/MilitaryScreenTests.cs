@@ -119,6 +119,25 @@ public class MilitaryScreenTests {
 		TestSetup.PlayUntil(() => homeGuard.ShipsCount == 1);
 		Assert.Equal(165f, empire.GetPropertyValue("Money"));
 		Assert.False(Services.GetService<IGameEntityRepositoryService>().TryGetValue(ship.GUID, out IGameEntity entity));
+		// The selection left with the ship: the item that now shows the other ship is not selected.
+		screen.RefreshNow();
+		Assert.Same(homeGuard.Ships[0], item.GuiShip.Ship);
+		Assert.False(item.SelectionToggle.State);
+		Assert.False(screen.ShipsListPanel.ScrapButton.Enable);
+		Assert.False(screen.ShipDesignOverviewPanel.Shown);
+		TestSetup.EndGame();
+	}
+
+	[Fact]
+	public void ADesignDoubleClickedInTheListOpensTheEditorOnIt() {
+		MilitaryScreen screen = MilitaryScreenTests.OpenScreen();
+		ShipDesignItem item = screen.ShipDesignsPanel.ShipDesignsTable.GetChildren<ShipDesignItem>(true).Single();
+		// The double-click's first click selects the design.
+		Assert.True(item.SelectionToggle.Switch());
+		Assert.True(item.GetComponent<AgeControlDragArea>().DoubleClick());
+		ShipDesignModalWindow window = MilitaryScreenTests.ShownWindow<ShipDesignModalWindow>();
+		Assert.Same(item.GuiShipDesign.ShipDesign, window.GuiShipDesign.ShipDesign);
+		Assert.True(window.Editable);
 		TestSetup.EndGame();
 	}
 
