@@ -130,13 +130,19 @@ public class ColonizedStarSystem : SimulationObjectWrapper, IGameEntity {
 		}
 	}
 
-	/// <summary>A system read from a save is its empire's: its planets, entities of the game again, are bound to it and loaded.</summary>
+	/// <summary>
+	/// A system read from a save is its empire's: its planets, entities of the game again, are bound
+	/// to it and loaded, and it holds a population of each affinity that they hold.
+	/// </summary>
 	public void Load(Empire empire) {
 		this.Empire = empire;
 		foreach (ColonizedPlanet colonizedPlanet in this.planetsColonized) {
 			Services.GetService<IGameEntityRepositoryService>().Register(colonizedPlanet);
 			colonizedPlanet.Bind(this, true);
 			colonizedPlanet.Load();
+			foreach (StaticString affinity in colonizedPlanet.PopulationsByAffinity.Keys) {
+				this.CreatePopulation(affinity);
+			}
 		}
 	}
 

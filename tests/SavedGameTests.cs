@@ -9,12 +9,27 @@ public class SavedGameTests {
 		TestSetup.PlayUntil(() => game.Turn == turn && Services.GetService<IEndTurnService>().CanEndTurn());
 	}
 
-	/// <summary>The empire's properties, descriptors and contextual diplomacy effects.</summary>
+	/// <summary>
+	/// The empire's properties, descriptors, contextual diplomacy effects, populations, and colonies
+	/// with their state, populations and their planets' populations.
+	/// </summary>
 	private static string[] GetState(Empire empire) {
+		DepartmentOfTheInterior departmentOfTheInterior = empire.GetAgency<DepartmentOfTheInterior>();
 		return empire.SimulationObject.Properties.Data.Select(property => property.Name + "=" + property.Value).OrderBy(text => text)
 			.Concat(empire.GetSimulationDescriptors().Select(descriptor => (string)descriptor.Name))
 			.Concat(empire.GetAgency<DepartmentOfForeignAffairs>().ActiveContextualDiplomacyEffects.Select(effect => effect.GetLocalizedContent() + " " + effect.OtherEmpire + " " + effect.Duration))
+			.Concat(departmentOfTheInterior.PopulationsByAffinity.Values.Select(population => population.ToString()))
+			.Concat(departmentOfTheInterior.ColonizedStarSystems.Select(colony => colony + ": " + string.Join(", ", colony.PopulationsByAffinity.Values) + "; " + string.Join(", ", colony.PlanetsColonized.SelectMany(planet => planet.PopulationsByAffinity.Values))))
 			.ToArray();
+	}
+
+	/// <summary>Saves the game, releases it and joins the saved game, until the player can end its turn.</summary>
+	private static Game SaveAndJoin(GameManager gameManager) {
+		byte[] saved = gameManager.GameServer.SaveGame();
+		gameManager.ReleaseGame();
+		gameManager.StartCoroutine(gameManager.LaunchGame(new GameServer(saved)));
+		TestSetup.PlayUntil(() => Game.GetGame() != null && Services.GetService<IEndTurnService>().CanEndTurn());
+		return Game.GetGame();
 	}
 
 	/// <summary>The player opens the minor faction Lumeris's window: its button that asks for a quest.</summary>
@@ -24,11 +39,12 @@ public class SavedGameTests {
 
 	/// <summary>
 	/// Saved at turn 1, once its orders have run (the tribute refused, with its effects on the
-	/// systems near the colony that the United Empire founded at turn 0; a quest under way, with its
-	/// effect on the empire; a population grown; the luxury spent) and the player asked the minor
-	/// faction for its quest, and joined again, the game holds what it held and plays on: the
-	/// turn's orders are not posted again, the colony and the minor faction's quest are there, the
-	/// effects end on their turn, and the quest that starts at turn 3 takes a new id.
+	/// systems near the colony that the United Empire founded at turn 0, which holds a guardian; a
+	/// quest under way, with its effect on the empire; a population grown; the luxury spent) and the
+	/// player asked the minor faction for its quest, and joined again, the game holds what it held
+	/// and plays on: the turn's orders are not posted again, the colony with its populations and the
+	/// minor faction's quest are there, the effects end on their turn, and the quest that starts at
+	/// turn 3 takes a new id.
 	/// </summary>
 	[Fact]
 	public void AGameSavedAndJoinedAgainHoldsWhatItHeldAndPlaysOn() {
@@ -43,18 +59,17 @@ public class SavedGameTests {
 		EmpireActionButtonMinorDiplomacy ask = SavedGameTests.AskForAQuestButton();
 		Assert.True(ask.Button.Activate());
 		TestSetup.PlayUntil(() => ask.QuestButton.Visible);
-		byte[] saved = gameManager.GameServer.SaveGame();
 		string[] united = SavedGameTests.GetState(game.Empires[0]);
 		string[] sophons = SavedGameTests.GetState(game.Empires[1]).Where(text => text.StartsWith("ContextualEffect")).ToArray();
 		Quest[] quests = Services.GetService<IQuestRepositoryService>().ToArray();
-		gameManager.ReleaseGame();
-		gameManager.StartCoroutine(gameManager.LaunchGame(new GameServer(saved)));
-		TestSetup.PlayUntil(() => Game.GetGame() != null && Services.GetService<IEndTurnService>().CanEndTurn());
 
-		Game joined = Game.GetGame();
+		Game joined = SavedGameTests.SaveAndJoin(gameManager);
 		Assert.Equal(1, joined.Turn);
 		Assert.Equal(united, SavedGameTests.GetState(joined.Empires[0]));
-		Assert.Contains("Population=5", united);
+		// Sheliak I's guardian, in the colony and in the empire, with Deneb II's.
+		Assert.Contains("UnitedEmpire's Colony of Sheliak: 1 AffinityGuardians; 1 AffinityGuardians", united);
+		Assert.Contains("2 AffinityGuardians", united);
+		Assert.Contains("Population=6", united);
 		Assert.Contains("Science=60", united);
 		Assert.Contains("LuxuryHyperium=0", united);
 		Assert.Contains("ContextualEffectTributeRefused (Vega) Sophons 2", united);

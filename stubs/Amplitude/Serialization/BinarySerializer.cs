@@ -1,7 +1,8 @@
 // Stand-in for the framework's BinarySerializer: writes the values in order, or reads them back in
 // the same order; the names are not stored. It handles the primitive types, strings, enums,
 // StaticString, arrays, lists, dictionaries and ISerializable objects, whose type and version are
-// stored; an object may also be read back into one that exists.
+// stored; an object may also be read back into one that exists, and a dictionary that it is handed
+// is filled with what it reads.
 using System;
 using System.Collections;
 using System.IO;
@@ -26,7 +27,7 @@ namespace Amplitude.Serialization {
 
 		public override T SerializeElement<T>(string name, T value) {
 			if (this.Mode == SerializationMode.Read) {
-				return (T)this.Read(typeof(T));
+				return (T)this.Read(typeof(T), value as IDictionary);
 			}
 			this.Write(typeof(T), value);
 			return value;
@@ -95,7 +96,7 @@ namespace Amplitude.Serialization {
 			}
 		}
 
-		private object Read(Type type) {
+		private object Read(Type type, IDictionary into = null) {
 			if (type.IsEnum) {
 				return Enum.ToObject(type, this.reader.ReadInt64());
 			}
@@ -129,7 +130,8 @@ namespace Amplitude.Serialization {
 				return list;
 			}
 			if (typeof(IDictionary).IsAssignableFrom(type)) {
-				IDictionary dictionary = (IDictionary)Activator.CreateInstance(type);
+				IDictionary dictionary = into ?? (IDictionary)Activator.CreateInstance(type);
+				dictionary.Clear();
 				Type[] arguments = type.GetGenericArguments();
 				for (int count = this.reader.ReadInt32(); count > 0; count--) {
 					object key = this.Read(arguments[0]);
