@@ -344,13 +344,14 @@ public class ColonizedStarSystem : SimulationObjectWrapper, IGameEntity {
 		this.IsMigrationDirty = true;
 	}
 
-	public void SetState(StarSystemState state) {
+	/// <summary>Its listeners learn of its new state; a state read back from a save (loaded) is no change in play, which an event would tell.</summary>
+	public void SetState(StarSystemState state, bool loaded = false) {
 		StarSystemState previousState = this.State;
 		if (previousState == state) {
 			return;
 		}
 		this.State = state;
-		if (previousState == StarSystemState.Outpost && state == StarSystemState.Colony) {
+		if (!loaded && previousState == StarSystemState.Outpost && state == StarSystemState.Colony) {
 			Services.GetService<IEventService>().Notify(new EventOutpostToColony(this.Empire, this));
 		}
 		if (this.OnStarSystemStateChanged != null) {

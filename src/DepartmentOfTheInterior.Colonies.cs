@@ -100,16 +100,23 @@ public partial class DepartmentOfTheInterior : ISerializable
 	}
 
 	/// <summary>
-	/// Its colonized star systems, each with its own save. Read back, a system at a node where the
-	/// empire holds none yet (one founded during the game) joins the empire.
+	/// Its colonized star systems, each with its own save. Read back, a system that the empire holds
+	/// takes the state that the save holds, and one at a node where the empire holds none yet (one
+	/// founded during the game) joins the empire.
 	/// </summary>
 	public void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider)
 	{
 		List<ColonizedStarSystem> starSystems = serializer.SerializeElement("StarSystems", this.starSystems);
 		if (serializer.Mode == Serializer.SerializationMode.Read)
 		{
-			foreach (ColonizedStarSystem colonizedStarSystem in starSystems.Where(read => !this.starSystems.Any(held => held.Node == read.Node)))
+			foreach (ColonizedStarSystem colonizedStarSystem in starSystems)
 			{
+				ColonizedStarSystem held = this.starSystems.FirstOrDefault(candidate => candidate.Node == colonizedStarSystem.Node);
+				if (held != null)
+				{
+					held.SetState(colonizedStarSystem.State, true);
+					continue;
+				}
 				colonizedStarSystem.Load(this.empire);
 				this.AddColonizedStarSystem(colonizedStarSystem);
 			}

@@ -1,4 +1,5 @@
 using System.Linq;
+using Amplitude.Unity.Event;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Game;
 using Xunit;
@@ -44,7 +45,8 @@ public class SavedGameTests {
 	/// player asked the minor faction for its quest, and joined again, the game holds what it held
 	/// and plays on: the turn's orders are not posted again, the colony with its populations and the
 	/// minor faction's quest are there, the effects end on their turn, and the quest that starts at
-	/// turn 3 takes a new id.
+	/// turn 3 takes a new id. Saved and joined again at turn 2, an outpost that became a colony in
+	/// play is a colony.
 	/// </summary>
 	[Fact]
 	public void AGameSavedAndJoinedAgainHoldsWhatItHeldAndPlaysOn() {
@@ -80,7 +82,18 @@ public class SavedGameTests {
 		Assert.Equal(2, effect.RemainingTurns);
 		Assert.True(SavedGameTests.AskForAQuestButton().QuestButton.Visible);
 
+		// Sadr, an outpost in the scenario, became a colony as turn 1 ended: saved and joined at
+		// turn 2, it is a colony, which it does not become again.
+		SavedGameTests.PlayTurn(joined, 2);
+		united = SavedGameTests.GetState(joined.Empires[0]);
+		int outpostsToColonies = 0;
+		Services.GetService<IEventService>().EventRaised += (sender, e) => outpostsToColonies += e.RaisedEvent is EventOutpostToColony ? 1 : 0;
+		joined = SavedGameTests.SaveAndJoin(gameManager);
+		Assert.Equal(united, SavedGameTests.GetState(joined.Empires[0]));
+		Assert.Contains(united, text => text.StartsWith("UnitedEmpire's Colony of Sadr"));
+
 		SavedGameTests.PlayTurn(joined, 3);
+		Assert.Equal(0, outpostsToColonies);
 		Assert.Empty(joined.Empires[0].GetAgency<DepartmentOfForeignAffairs>().ActiveContextualDiplomacyEffects);
 		Assert.Empty(joined.Empires[0].GetSimulationDescriptors());
 		// The quest's effect gave 20 Science, which it took back; the minor faction's quest, done,

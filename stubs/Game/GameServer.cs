@@ -205,20 +205,21 @@ public class GameServer {
 	}
 
 	/// <summary>
-	/// Writes, or reads back, each empire: its simulation and that of the objects under it that it
-	/// holds (such as its colonies and their populations, found by name), then its agencies that
-	/// serialize themselves (its department of the interior brings back the colonies founded during
-	/// the game).
+	/// Writes, or reads back, each empire: its agencies that serialize themselves (its department of
+	/// the interior brings back the colonies founded during the game and the states of the others),
+	/// then its simulation and that of the objects under it that it holds (such as its colonies and
+	/// their populations, found by name), whose saved values and descriptors stand over those that
+	/// the game's rules gave them as the agencies were read.
 	/// </summary>
 	private void SerializeEmpires(BinarySerializer serializer) {
 		foreach (Empire empire in this.game.Empires) {
+			foreach (ISerializable agency in empire.Agencies.OfType<ISerializable>()) {
+				serializer.SerializeInPlace(agency);
+			}
 			serializer.SerializeInPlace(empire);
 			SimulationObject[] descendants = GameServer.GetDescendants(empire.SimulationObject).ToArray();
 			foreach (string name in serializer.SerializeElement("Descendants", descendants.Select(descendant => (string)descendant.Name).ToArray())) {
 				(descendants.FirstOrDefault(descendant => (string)descendant.Name == name) ?? new SimulationObject(name)).Serialize(serializer);
-			}
-			foreach (ISerializable agency in empire.Agencies.OfType<ISerializable>()) {
-				serializer.SerializeInPlace(agency);
 			}
 			empire.Refresh(true);
 		}
