@@ -130,13 +130,19 @@ public class ColonizedStarSystem : SimulationObjectWrapper, IGameEntity {
 		}
 	}
 
-	/// <summary>A system read from a save is its empire's: its planets, entities of the game again, are bound to it and loaded.</summary>
+	/// <summary>
+	/// A system read from a save is its empire's: its planets, entities of the game again, are bound
+	/// to it and loaded, and it holds a population of each affinity that they hold.
+	/// </summary>
 	public void Load(Empire empire) {
 		this.Empire = empire;
 		foreach (ColonizedPlanet colonizedPlanet in this.planetsColonized) {
 			Services.GetService<IGameEntityRepositoryService>().Register(colonizedPlanet);
 			colonizedPlanet.Bind(this, true);
 			colonizedPlanet.Load();
+			foreach (StaticString affinity in colonizedPlanet.PopulationsByAffinity.Keys) {
+				this.CreatePopulation(affinity);
+			}
 		}
 	}
 
@@ -338,13 +344,14 @@ public class ColonizedStarSystem : SimulationObjectWrapper, IGameEntity {
 		this.IsMigrationDirty = true;
 	}
 
-	public void SetState(StarSystemState state) {
+	/// <summary>Its listeners learn of its new state; a state read back from a save (loaded) is no change in play, which an event would tell.</summary>
+	public void SetState(StarSystemState state, bool loaded = false) {
 		StarSystemState previousState = this.State;
 		if (previousState == state) {
 			return;
 		}
 		this.State = state;
-		if (previousState == StarSystemState.Outpost && state == StarSystemState.Colony) {
+		if (!loaded && previousState == StarSystemState.Outpost && state == StarSystemState.Colony) {
 			Services.GetService<IEventService>().Notify(new EventOutpostToColony(this.Empire, this));
 		}
 		if (this.OnStarSystemStateChanged != null) {
