@@ -45,6 +45,11 @@ public class Encounter : IGameEntity {
 
 	public bool HasBeenWatched { get; set; }
 
+	/// <summary>After a retreat the battle is fought without a blow: there is nothing to watch.</summary>
+	public bool HasAnyContenderRetreated {
+		get { return this.Groups.Any(group => group.Leader.EncounterMode == EncounterMode.Retreat); }
+	}
+
 	public EncounterGroup GetGroupByEmpireIndex(int empireIndex) {
 		return this.Groups.FirstOrDefault(group => group.Contenders.Any(contender => contender.Empire.Index == empireIndex));
 	}
@@ -74,9 +79,8 @@ public class Encounter : IGameEntity {
 		foreach (EncounterGroup group in this.Groups) {
 			group.ApplyPlay(this.GetEnemyGroup(group).PlayDefinition);
 		}
-		bool retreat = this.Groups.Any(group => group.Leader.EncounterMode == EncounterMode.Retreat);
 		foreach (EncounterGroup group in this.Groups) {
-			group.DamageDealt = retreat ? 0f : Math.Max(0f, group.GetPropertyValue(SimulationProperties.Ship.OffensiveMilitaryPower) - this.GetEnemyGroup(group).GetPropertyValue(SimulationProperties.Ship.DefensiveMilitaryPower));
+			group.DamageDealt = this.HasAnyContenderRetreated ? 0f : Math.Max(0f, group.GetPropertyValue(SimulationProperties.Ship.OffensiveMilitaryPower) - this.GetEnemyGroup(group).GetPropertyValue(SimulationProperties.Ship.DefensiveMilitaryPower));
 		}
 		foreach (EncounterGroup group in this.Groups) {
 			this.GetEnemyGroup(group).TakeDamage(group.DamageDealt);

@@ -11,7 +11,8 @@ using UnityEngine;
 /// camera's distance while the battle screen shows, and a card over the fighters' duel when both
 /// sides carry fighters. Halfway through the watch each ship takes the damage that it took in the
 /// battle; at its end the battle's objects go. The renderer is not in this build: nothing is drawn.
-/// With the watch setting on, a battle of the player's empire plays as soon as it is fought.
+/// With the watch setting on, a battle of the player's empire plays as soon as it is fought, unless
+/// a side retreated.
 /// </summary>
 public class GalaxyEncounter : MonoBehaviour {
 	/// <summary>How long a watch lasts, in seconds.</summary>
@@ -131,7 +132,7 @@ public class GalaxyEncounter : MonoBehaviour {
 
 	private void Encounter_StateChanged(object sender, EncounterStateChangedEventArgs e) {
 		Encounter encounter = (Encounter)sender;
-		if (e.EncounterState == EncounterState.Finished && Amplitude.Unity.Framework.Application.Registry.GetValue(BattleSetupNotificationWindow.WatchSpaceBattleToggleRegistryPath, false) && encounter.GetContenderByEmpireIndex(Gui.PlayerEmpire.Index) != null) {
+		if (e.EncounterState == EncounterState.Finished && Amplitude.Unity.Framework.Application.Registry.GetValue(BattleSetupNotificationWindow.WatchSpaceBattleToggleRegistryPath, false) && encounter.GetContenderByEmpireIndex(Gui.PlayerEmpire.Index) != null && !encounter.HasAnyContenderRetreated) {
 			this.StartPostExecutionWatch(Gui.PlayerEmpire.Index, encounter);
 		}
 	}

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using Amplitude.Unity.Framework;
+using Amplitude.Unity.Game;
 using Amplitude.Unity.Gui;
 using UnityEngine;
 using Xunit;
@@ -94,6 +95,16 @@ public class BattleCardTests {
 		TestSetup.PlayUntil(() => game.Turn == 1 && Services.GetService<IEndTurnService>().CanEndTurn());
 		AdvancedEncounterPlayModalWindow window = Services.GetService<IGuiService>().GetWindow<AdvancedEncounterPlayModalWindow>(false);
 		Assert.True(window.WatchBattleToggle.Switch());
+
+		// The player retreats from the battle of turn 1: there is nothing to watch.
+		Encounter retreated = window.Encounter;
+		new PlayerController(game.Empires[0], ((GameManager)Services.GetService<IGameService>()).GameServer).PostOrder(new OrderSetEncounterContendersMode(retreated.GUID, window.PlayerEncounterGroup.Index, 0, EncounterMode.Retreat));
+		Assert.True(window.StartBattleButton.GetComponent<AgeControlButton>().Activate());
+		TestSetup.PlayUntil(() => game.Turn == 2 && Services.GetService<IEndTurnService>().CanEndTurn());
+		Assert.True(retreated.HasAnyContenderRetreated);
+		Assert.False(retreated.HasBeenWatched);
+
+		// The raiders met the home guard again, and the battle fought to its end plays.
 		Assert.True(window.StartBattleButton.GetComponent<AgeControlButton>().Activate());
 		GalaxyEncounter battle = null;
 		TestSetup.PlayUntil(() => (battle = Object.FindObjectsOfType<GalaxyEncounter>().FirstOrDefault(candidate => candidate.IsWatching)) != null);
@@ -102,7 +113,7 @@ public class BattleCardTests {
 
 		// Halfway through, each ship took the damage of the battle; the turn ends after the watch.
 		TestSetup.PlayUntil(() => !battle.IsWatching);
-		Assert.Equal(2, game.Turn);
+		Assert.Equal(3, game.Turn);
 		Assert.Equal(ships.Select(ship => ship.EncounterShip.Ship.Health), ships.Select(ship => ship.Health));
 		Assert.Contains(ships, ship => ship.EncounterShip.DamageReceived > 0f);
 		BattleCardTests.End();
