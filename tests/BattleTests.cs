@@ -1,6 +1,9 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Amplitude;
 using Amplitude.Unity.Framework;
+using Amplitude.Unity.Game;
 using Amplitude.Unity.Gui;
 using Xunit;
 
@@ -45,6 +48,10 @@ public class BattleTests {
 	[Fact]
 	public void EachPlanCardShowsARangeIndicatorForEachFlotillaAtItsPlansRange() {
 		Game game = TestSetup.StartGame(1);
+		BattleTests.PlayTurn(game, 0);
+		// A new fleet of a scout joins the home guard at Deneb before the raiders come.
+		Fleet homeGuard = game.Empires[0].GetAgency<DepartmentOfDefense>().Fleets[0];
+		new PlayerController(game.Empires[0], ((GameManager)Services.GetService<IGameService>()).GameServer).PostOrder(new OrderCreateFleetFromShipDesignName(0, homeGuard.StarSystemNode.NodePosition, new Dictionary<StaticString, int> { { "UnitedScout", 1 } }));
 		BattleTests.PlayTurn(game, 1);
 		AdvancedEncounterPlayModalWindow window = BattleTests.Window<AdvancedEncounterPlayModalWindow>();
 		BattlePlayCard[] cards = window.PlayerPlaySelectionTable.Children.Select(card => card.GetComponent<BattlePlayCard>()).ToArray();
@@ -53,8 +60,16 @@ public class BattleTests {
 		// where its marker stands.
 		Assert.Equal(new[] { "Short Short Medium", "Long Medium Medium", "Long Long Medium" }, cards.Select(card => string.Join(" ", card.FlotillaRangeIndicators.Children.Select(indicator => (GuiShip.ShipEfficiencyRange)indicator.GetComponent<BattlePlayCardRangeIndicator>().Dashes.Children.FindIndex(dash => !dash.Visible)))));
 		Assert.Equal("%AdvancedPlayFlotillaOptimalRangeTitle: Short", cards[0].FlotillaRangeIndicators.Children[0].AgeTooltip.Content);
-		// The home guard, one fleet, fills the first flotilla; the empty ones are dimmed.
-		Assert.Equal(new[] { true, false, false }, cards[0].FlotillaRangeIndicators.Children.Select(indicator => indicator.Enable));
+		// The home guard and the new fleet fill a flotilla each; the empty one is dimmed.
+		Assert.Equal(new[] { true, true, false }, cards[0].FlotillaRangeIndicators.Children.Select(indicator => indicator.Enable));
+
+		// Sorted to their best range, the scouts fill one flotilla; then the sorting buttons' group is
+		// disabled, and a click on one of them is refused: the ships keep their flotilla.
+		Assert.True(window.BestRangeSortingButton.GetComponent<AgeControlButton>().Activate());
+		TestSetup.PlayUntil(() => !window.Dirty);
+		Assert.Equal(new[] { 3, 0, 0 }, window.PlayerEncounterGroup.Setup.FlotillaSetups.Select(flotilla => flotilla.Ships.Count));
+		Assert.False(window.BalancedSortingButton.GetComponent<AgeControlButton>().Activate());
+		Assert.Equal(new[] { 3, 0, 0 }, window.PlayerEncounterGroup.Setup.FlotillaSetups.Select(flotilla => flotilla.Ships.Count));
 		TestSetup.EndGame();
 	}
 

@@ -24,7 +24,7 @@ namespace Amplitude.Unity.Gui {
 
 		/// <summary>The player's click: it reaches the method only on a shown, enabled button.</summary>
 		public bool Activate() {
-			if (!this.AgeTransform.VisibleInHierarchy || !this.Enable || this.OnActivateObject == null) {
+			if (!this.AgeTransform.VisibleInHierarchy || !this.AgeTransform.EnableInHierarchy || this.OnActivateObject == null) {
 				return false;
 			}
 			this.OnActivateObject.SendMessage(this.OnActivateMethod, this.gameObject);

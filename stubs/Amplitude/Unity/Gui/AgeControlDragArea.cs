@@ -23,7 +23,7 @@ namespace Amplitude.Unity.Gui {
 
 		/// <summary>The player's press on a shown, enabled area, from which a drag may start.</summary>
 		public bool StartDrag() {
-			if (!this.AgeTransform.VisibleInHierarchy || !this.AgeTransform.Enable || !this.UseDragStarted) {
+			if (!this.AgeTransform.VisibleInHierarchy || !this.AgeTransform.EnableInHierarchy || !this.UseDragStarted) {
 				return false;
 			}
 			UnityEngine.Input.HeldMouseButtons.Add(0);
@@ -45,7 +45,7 @@ namespace Amplitude.Unity.Gui {
 		}
 
 		public bool DoubleClick() {
-			if (!this.AgeTransform.VisibleInHierarchy || !this.AgeTransform.Enable) {
+			if (!this.AgeTransform.VisibleInHierarchy || !this.AgeTransform.EnableInHierarchy) {
 				return false;
 			}
 			(this.Owner ?? this.gameObject).SendMessage("OnDoubleClickCb", this.gameObject);

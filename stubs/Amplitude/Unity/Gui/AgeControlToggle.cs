@@ -22,7 +22,7 @@ namespace Amplitude.Unity.Gui {
 
 		/// <summary>The player's click: it reaches the method only on a shown, enabled toggle.</summary>
 		public bool Switch() {
-			if (!this.AgeTransform.VisibleInHierarchy || !this.AgeTransform.Enable || this.OnSwitchObject == null) {
+			if (!this.AgeTransform.VisibleInHierarchy || !this.AgeTransform.EnableInHierarchy || this.OnSwitchObject == null) {
 				return false;
 			}
 			this.State = !this.State;

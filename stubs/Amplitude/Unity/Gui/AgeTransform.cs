@@ -96,15 +96,12 @@ namespace Amplitude.Unity.Gui {
 
 		/// <summary>Whether it and every node above it are visible.</summary>
 		public bool VisibleInHierarchy {
-			get {
-				for (Transform node = this.transform; node != null; node = node.parent) {
-					AgeTransform ageTransform = node.gameObject.GetComponent<AgeTransform>();
-					if (ageTransform != null && !ageTransform.Visible) {
-						return false;
-					}
-				}
-				return true;
-			}
+			get { return this.InHierarchy(ageTransform => ageTransform.Visible); }
+		}
+
+		/// <summary>Whether it and every node above it (its groups) are enabled: a control takes a click only then.</summary>
+		public bool EnableInHierarchy {
+			get { return this.InHierarchy(ageTransform => ageTransform.Enable); }
 		}
 
 		public AgeTooltip AgeTooltip {
@@ -229,6 +226,16 @@ namespace Amplitude.Unity.Gui {
 		/// <summary>Readies the node: its modifiers back at their start.</summary>
 		public void Init() {
 			this.ResetAllModifiers(true, true, false);
+		}
+
+		private bool InHierarchy(System.Func<AgeTransform, bool> flag) {
+			for (Transform node = this.transform; node != null; node = node.parent) {
+				AgeTransform ageTransform = node.gameObject.GetComponent<AgeTransform>();
+				if (ageTransform != null && !flag(ageTransform)) {
+					return false;
+				}
+			}
+			return true;
 		}
 
 		/// <summary>Places it on a circle about its parent's center, the angle (in degrees) from the top, clockwise unless asked otherwise.</summary>

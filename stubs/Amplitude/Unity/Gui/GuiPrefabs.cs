@@ -1,7 +1,8 @@
 // Stand-in for the GUI's prefabs, which are engine data and are not written: a GUI object made
 // here is a blank placeholder whose unset control fields (public or serialized) get fresh controls,
-// as its children (an array of controls, one; a layout node, the row of placeholders that its
-// prefab holds, if any), and whose prefab fields get a blank placeholder object. Asked for a GUI
+// as its children (or its group's: SortingButtonsGroup holds BestRangeSortingButton; an array of
+// controls, one; a layout node, the row of placeholders that its prefab holds, if any), and whose
+// prefab fields get a blank placeholder object. Asked for a GUI
 // component that it lacks, a placeholder object takes a fresh one; an instance of a placeholder
 // prefab is a placeholder too. A fresh button of a field named XButton sends the owner's OnXCb (or
 // else its OnXButtonCb; a field named Button, its OnClickCb), and a fresh toggle of a field named
@@ -50,7 +51,7 @@ namespace Amplitude.Unity.Gui {
 						continue;
 					}
 					if (GuiPrefabs.IsGuiComponent(field.FieldType)) {
-						Component control = GuiPrefabs.CreateControl(field.FieldType, field.Name, component.transform);
+						Component control = GuiPrefabs.CreateControl(field.FieldType, field.Name, GuiPrefabs.GetGroup(component, field.Name));
 						string joined;
 						MethodInfo callback = field.Name.EndsWith("Button") ? component.GetType().GetMethod(GuiPrefabs.Callbacks.TryGetValue(field.Name, out joined) ? joined : (field.Name == "Button" ? "OnClickCb" : "On" + field.Name.Substring(0, field.Name.Length - "Button".Length) + "Cb"), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? component.GetType().GetMethod("On" + field.Name + "Cb", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;
 						Component button = control.GetType() == typeof(AgeTransform) && callback != null ? GuiPrefabs.AddComponent(control.gameObject, typeof(AgeControlButton)) : control;
@@ -90,6 +91,15 @@ namespace Amplitude.Unity.Gui {
 				((AgeTransform)control).ReserveChildren(count, null, name);
 			}
 			return control;
+		}
+
+		/// <summary>Where the control of the field goes: in the group of a field named XsGroup when its own name ends in X, else in its owner.</summary>
+		private static Transform GetGroup(Component component, string name) {
+			FieldInfo group = component.GetType().GetFields().FirstOrDefault(field => field.Name.EndsWith("sGroup") && name.EndsWith(field.Name.Substring(0, field.Name.Length - "sGroup".Length)));
+			if (group != null && group.GetValue(component) == null) {
+				group.SetValue(component, GuiPrefabs.CreateControl(group.FieldType, group.Name, component.transform));
+			}
+			return group != null ? ((Component)group.GetValue(component)).transform : component.transform;
 		}
 
 		private static bool IsGuiComponent(Type type) {
