@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using Amplitude.Unity.Framework;
-using Amplitude.Unity.Game;
 using Amplitude.Unity.Gui;
 using UnityEngine;
 using Xunit;
@@ -98,7 +97,7 @@ public class BattleCardTests {
 
 		// The player retreats from the battle of turn 1: there is nothing to watch.
 		Encounter retreated = window.Encounter;
-		new PlayerController(game.Empires[0], ((GameManager)Services.GetService<IGameService>()).GameServer).PostOrder(new OrderSetEncounterContendersMode(retreated.GUID, window.PlayerEncounterGroup.Index, 0, EncounterMode.Retreat));
+		Gui.GetActivePlayerController().PostOrder(new OrderSetEncounterContendersMode(retreated.GUID, window.PlayerEncounterGroup.Index, 0, EncounterMode.Retreat));
 		Assert.True(window.StartBattleButton.GetComponent<AgeControlButton>().Activate());
 		TestSetup.PlayUntil(() => game.Turn == 2 && Services.GetService<IEndTurnService>().CanEndTurn());
 		Assert.True(retreated.HasAnyContenderRetreated);

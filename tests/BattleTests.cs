@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using Amplitude;
 using Amplitude.Unity.Framework;
-using Amplitude.Unity.Game;
 using Amplitude.Unity.Gui;
 using Xunit;
 
@@ -51,7 +50,7 @@ public class BattleTests {
 		BattleTests.PlayTurn(game, 0);
 		// A new fleet of a scout joins the home guard at Deneb before the raiders come.
 		Fleet homeGuard = game.Empires[0].GetAgency<DepartmentOfDefense>().Fleets[0];
-		new PlayerController(game.Empires[0], ((GameManager)Services.GetService<IGameService>()).GameServer).PostOrder(new OrderCreateFleetFromShipDesignName(0, homeGuard.StarSystemNode.NodePosition, new Dictionary<StaticString, int> { { "UnitedScout", 1 } }));
+		Gui.GetActivePlayerController().PostOrder(new OrderCreateFleetFromShipDesignName(0, homeGuard.StarSystemNode.NodePosition, new Dictionary<StaticString, int> { { "UnitedScout", 1 } }));
 		BattleTests.PlayTurn(game, 1);
 		AdvancedEncounterPlayModalWindow window = BattleTests.Window<AdvancedEncounterPlayModalWindow>();
 		BattlePlayCard[] cards = window.PlayerPlaySelectionTable.Children.Select(card => card.GetComponent<BattlePlayCard>()).ToArray();
