@@ -12,8 +12,9 @@ using Amplitude.Unity.Simulation;
 /// The relations start in cold war; an order changes the state of a relation on both sides.
 /// Each diplomatic ability that the change gives or takes is told of, and a faction pact's as a change
 /// of the empire's faction pacts.
-/// It proposes and answers the empire's contextual diplomatic exchanges, and holds, with its save,
-/// the contextual diplomacy effects of the empire, which count down as each turn ends.
+/// It proposes and answers the empire's contextual diplomatic exchanges, and holds the contextual
+/// diplomacy effects of the empire, which count down as each turn ends. Its save holds the
+/// relations' states and the effects.
 /// </summary>
 public class DepartmentOfForeignAffairs : Agency, ISerializable, IGameStateUpdatable<GameClientState_Turn_Finished> {
 	private readonly Dictionary<int, DiplomaticRelation> diplomaticRelations = new Dictionary<int, DiplomaticRelation>();
@@ -118,10 +119,17 @@ public class DepartmentOfForeignAffairs : Agency, ISerializable, IGameStateUpdat
 	public void SerializeAttributes(IAttributesSerializer serializer, IVersionProvider versionProvider) {
 	}
 
-	/// <summary>The effects read back find their empires in the game.</summary>
+	/// <summary>
+	/// The state of each relation, by the other empire's index, and the effects; read back, the
+	/// relations take their states as they were, and the effects find their empires in the game.
+	/// </summary>
 	public void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider) {
+		Dictionary<int, string> states = serializer.SerializeElement("DiplomaticRelationStates", this.diplomaticRelations.Where(pair => pair.Value.State != null).ToDictionary(pair => pair.Key, pair => (string)pair.Value.State.Name));
 		this.ActiveContextualDiplomacyEffects = serializer.SerializeElement("ActiveContextualDiplomacyEffects", this.ActiveContextualDiplomacyEffects);
 		if (serializer.Mode == Serializer.SerializationMode.Read) {
+			foreach (KeyValuePair<int, string> state in states) {
+				this.diplomaticRelations[state.Key].State = Databases.GetDatabase<DiplomaticRelationState>().GetValue(state.Value);
+			}
 			foreach (ActiveContextualDiplomacyEffect effect in this.ActiveContextualDiplomacyEffects) {
 				effect.LoadGame(Game.GetGame());
 			}

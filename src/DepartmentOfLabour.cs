@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using Amplitude.Serialization;
 using Amplitude.Unity.Framework;
 
 /// <summary>
@@ -11,9 +12,9 @@ using Amplitude.Unity.Framework;
 /// them in the turn's main state, ends the turn for them, and terminates them when they are over or
 /// canceled (an order may cancel one), telling the contextual diplomacy and its listeners of each
 /// action that starts or ends. As a turn ends, the turns before the empire's next free super
-/// colonization count down.
+/// colonization count down. Its save holds the running actions that a saved game keeps.
 /// </summary>
-public class DepartmentOfLabour : Agency, IGameStateUpdatable<GameClientState_Turn_Main>, IGameStateUpdatable<GameClientState_Turn_Finished> {
+public class DepartmentOfLabour : Agency, ISerializable, IGameStateUpdatable<GameClientState_Turn_Main>, IGameStateUpdatable<GameClientState_Turn_Finished> {
 	private readonly List<EntityAction> entityActions = new List<EntityAction>();
 
 	public DepartmentOfLabour(Empire empire) : base(empire) {
@@ -116,6 +117,26 @@ public class DepartmentOfLabour : Agency, IGameStateUpdatable<GameClientState_Tu
 				entityAction.ClientEndTurn();
 			} else if (entityAction.State == EntityActionState.WaitingForTerminationSignal) {
 				this.ClientTerminateAction(entityAction, false);
+			}
+		}
+	}
+
+	public void SerializeAttributes(IAttributesSerializer serializer, IVersionProvider versionProvider) {
+	}
+
+	/// <summary>Read back, each action loads, and one that ran starts again, as it was.</summary>
+	public void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider) {
+		List<EntityAction> entityActions = serializer.SerializeElement("EntityActions", this.entityActions.Where(entityAction => !entityAction.SkipSerialization).ToList());
+		if (serializer.Mode == Serializer.SerializationMode.Read) {
+			foreach (EntityAction entityAction in entityActions) {
+				if (!entityAction.Load()) {
+					entityAction.Release();
+					continue;
+				}
+				this.entityActions.Add(entityAction);
+				if (entityAction.State == EntityActionState.Main) {
+					entityAction.Start();
+				}
 			}
 		}
 	}

@@ -100,13 +100,15 @@ public partial class DepartmentOfTheInterior : ISerializable
 	}
 
 	/// <summary>
-	/// Its colonized star systems, each with its own save. Read back, a system that the empire holds
-	/// takes the state that the save holds, and one at a node where the empire holds none yet (one
-	/// founded during the game) joins the empire.
+	/// Its colonized star systems, each with its own save, and the active aspirations of its
+	/// populations. Read back, a system that the empire holds takes the state that the save holds,
+	/// and one at a node where the empire holds none yet (one founded during the game) joins the
+	/// empire; then its populations take up their aspirations again.
 	/// </summary>
 	public void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider)
 	{
 		List<ColonizedStarSystem> starSystems = serializer.SerializeElement("StarSystems", this.starSystems);
+		Dictionary<StaticString, string[]> aspirations = serializer.SerializeElement("ActiveAspirations", this.populationsByAffinity.ToDictionary(pair => pair.Key, pair => pair.Value.ActiveAspirations.Select(aspiration => (string)aspiration.Name).ToArray()));
 		if (serializer.Mode == Serializer.SerializationMode.Read)
 		{
 			foreach (ColonizedStarSystem colonizedStarSystem in starSystems)
@@ -120,6 +122,14 @@ public partial class DepartmentOfTheInterior : ISerializable
 				colonizedStarSystem.Load(this.empire);
 				this.AddColonizedStarSystem(colonizedStarSystem);
 			}
+			foreach (KeyValuePair<StaticString, string[]> populationAspirations in aspirations)
+			{
+				foreach (string aspiration in populationAspirations.Value)
+				{
+					this.populationsByAffinity[populationAspirations.Key].ActivateAspiration(Databases.GetDatabase<PopulationAspirationDefinition>().GetValue(aspiration));
+				}
+			}
+			this.RefreshPopulationsAspirations();
 		}
 	}
 

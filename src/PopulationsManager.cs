@@ -1,18 +1,19 @@
 using System.Collections.Generic;
 using System.Linq;
 using Amplitude;
+using Amplitude.Serialization;
 using Amplitude.Unity.Framework;
 
 /// <summary>
 /// Manages the populations' luxuries and boosts: a population definition names the luxury that
 /// boosts it, and the empires' luxuries boost their populations as each turn begins; a boost applies
 /// its descriptor for a number of turns, counted down at each turn's end, and is removed when none
-/// remains.
+/// remains. Its save holds the boosts, whose descriptors come back with their populations.
 /// </summary>
 public class PopulationsManager : ServiceGameAncillary<IPopulationsManagementService>, IPopulationsManagementService, IGameStateUpdatable<GameServerState_Turn_Main>, IGameStateUpdatable<GameServerState_Turn_Finished> {
 	public const int BoostTurns = 3;
 
-	private readonly List<PopulationBoost> populationBoosts = new List<PopulationBoost>();
+	private List<PopulationBoost> populationBoosts = new List<PopulationBoost>();
 
 	public IEnumerable<PopulationBoost> PopulationBoosts {
 		get { return this.populationBoosts; }
@@ -50,6 +51,11 @@ public class PopulationsManager : ServiceGameAncillary<IPopulationsManagementSer
 				this.populationBoosts.Remove(populationBoost);
 			}
 		}
+	}
+
+	public override void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider) {
+		base.SerializeElements(serializer, versionProvider);
+		this.populationBoosts = serializer.SerializeElement("PopulationBoosts", this.populationBoosts);
 	}
 
 	protected override void Releasing() {

@@ -11,15 +11,21 @@ public class SavedGameTests {
 	}
 
 	/// <summary>
-	/// The empire's properties, descriptors, contextual diplomacy effects, populations, and colonies
-	/// with their state, populations and their planets' populations.
+	/// The empire's properties, descriptors, relations, contextual diplomacy effects, running
+	/// actions, populations with their descriptors and boosts, and colonies with their state,
+	/// populations and their planets' populations.
 	/// </summary>
 	private static string[] GetState(Empire empire) {
 		DepartmentOfTheInterior departmentOfTheInterior = empire.GetAgency<DepartmentOfTheInterior>();
+		DepartmentOfForeignAffairs departmentOfForeignAffairs = empire.GetAgency<DepartmentOfForeignAffairs>();
 		return empire.SimulationObject.Properties.Data.Select(property => property.Name + "=" + property.Value).OrderBy(text => text)
 			.Concat(empire.GetSimulationDescriptors().Select(descriptor => (string)descriptor.Name))
-			.Concat(empire.GetAgency<DepartmentOfForeignAffairs>().ActiveContextualDiplomacyEffects.Select(effect => effect.GetLocalizedContent() + " " + effect.OtherEmpire + " " + effect.Duration))
+			.Concat(Game.GetGame().Empires.Where(other => other != empire).Select(other => "Relation with " + other.Name + ": " + departmentOfForeignAffairs.GetDiplomaticRelation(other).State.Name))
+			.Concat(departmentOfForeignAffairs.ActiveContextualDiplomacyEffects.Select(effect => effect.GetLocalizedContent() + " " + effect.OtherEmpire + " " + effect.Duration))
+			.Concat(empire.GetAgency<DepartmentOfLabour>().EntityActions.Select(action => action.ToString()))
 			.Concat(departmentOfTheInterior.PopulationsByAffinity.Values.Select(population => population.ToString()))
+			.Concat(departmentOfTheInterior.PopulationsByAffinity.Values.Select(population => population.Affinity + ": " + string.Join(", ", population.GetSimulationDescriptors().Select(descriptor => descriptor.Name))))
+			.Concat(Game.GetGame().Ancillaries.OfType<PopulationsManager>().Single().PopulationBoosts.Where(boost => boost.EmpireIndex == empire.Index).Select(boost => "Boost of " + boost.PopulationName + ": " + boost.RemainingTurns))
 			.Concat(departmentOfTheInterior.ColonizedStarSystems.Select(colony => colony + ": " + string.Join(", ", colony.PopulationsByAffinity.Values) + "; " + string.Join(", ", colony.PlanetsColonized.SelectMany(planet => planet.PopulationsByAffinity.Values))))
 			.ToArray();
 	}
@@ -39,14 +45,16 @@ public class SavedGameTests {
 	}
 
 	/// <summary>
-	/// Saved at turn 1, once its orders have run (the tribute refused, with its effects on the
-	/// systems near the colony that the United Empire founded at turn 0, which holds a guardian; a
-	/// quest under way, with its effect on the empire; a population grown; the luxury spent) and the
-	/// player asked the minor faction for its quest, and joined again, the game holds what it held
-	/// and plays on: the turn's orders are not posted again, the colony with its populations and the
-	/// minor faction's quest are there, the effects end on their turn, and the quest that starts at
-	/// turn 3 takes a new id. Saved and joined again at turn 2, an outpost that became a colony in
-	/// play is a colony.
+	/// Saved at turn 1, once its orders have run (the war declared; the tribute refused, with its
+	/// effects on the systems near the colony that the United Empire founded at turn 0, which holds a
+	/// guardian; a quest under way, with its effect on the empire; a population grown, boosted by the
+	/// luxury spent, with its desire) and the player asked the minor faction for its quest, and
+	/// joined again, the game holds what it held and plays on: the turn's orders are not posted
+	/// again, the relations, the colony with its populations and the minor faction's quest are
+	/// there, the effects and the boost end on their turn, and the quest that starts at turn 3 takes
+	/// a new id. Saved and joined again at turn 2, an outpost that became a colony in play is a
+	/// colony, and the guard that began is running; the population's desire of turn 3 replaces
+	/// that of turn 2.
 	/// </summary>
 	[Fact]
 	public void AGameSavedAndJoinedAgainHoldsWhatItHeldAndPlaysOn() {
@@ -75,6 +83,8 @@ public class SavedGameTests {
 		Assert.Contains("Science=60", united);
 		Assert.Contains("LuxuryHyperium=0", united);
 		Assert.Contains("ContextualEffectTributeRefused (Vega) Sophons 2", united);
+		Assert.Contains("Relation with Sophons: DiplomaticRelationStateWar", united);
+		Assert.Contains("Boost of AffinityUnitedEmpire: 2", united);
 		Assert.Contains(joined.Empires[0].GetAgency<DepartmentOfTheInterior>().ColonizedStarSystems, colony => (string)colony.Node.Name == "Sheliak");
 		Assert.Equal(sophons, SavedGameTests.GetState(joined.Empires[1]).Where(text => text.StartsWith("ContextualEffect")));
 		Assert.Same(joined.Empires[1], joined.Empires[0].GetAgency<DepartmentOfForeignAffairs>().ActiveContextualDiplomacyEffects[0].OtherEmpire);
@@ -91,8 +101,15 @@ public class SavedGameTests {
 		joined = SavedGameTests.SaveAndJoin(gameManager);
 		Assert.Equal(united, SavedGameTests.GetState(joined.Empires[0]));
 		Assert.Contains(united, text => text.StartsWith("UnitedEmpire's Colony of Sadr"));
+		Assert.Contains(united, text => text.StartsWith("GuardEmpireLocalAction"));
+		Assert.Contains("Boost of AffinityUnitedEmpire: 1", united);
 
 		SavedGameTests.PlayTurn(joined, 3);
+		// The boost ended; the population holds the desire of the turn, and the guard's income share.
+		united = SavedGameTests.GetState(joined.Empires[0]);
+		Assert.Contains("AffinityUnitedEmpire: ClassPopulationEmpire, PopulationDesireScience", united);
+		Assert.DoesNotContain(united, text => text.StartsWith("Boost"));
+		Assert.Contains("Money=160", united);
 		Assert.Equal(0, outpostsToColonies);
 		Assert.Empty(joined.Empires[0].GetAgency<DepartmentOfForeignAffairs>().ActiveContextualDiplomacyEffects);
 		Assert.Empty(joined.Empires[0].GetSimulationDescriptors());
