@@ -10,6 +10,8 @@ public class BattleSetupNotificationWindow : NotificationWindow {
 	protected override void OnBeginShow(bool instant) {
 		base.OnBeginShow(instant);
 		AdvancedEncounterPlayModalWindow window = Gui.GuiService.GetWindow<AdvancedEncounterPlayModalWindow>(true);
+		// A plan window that shows another battle lets it go before it shows this one.
+		Gui.GuiService.HideWindow(window, true);
 		window.NotificationBattleSetup = (NotificationBattleSetup)this.GuiNotification;
 		Gui.GuiService.ShowWindow(window, false);
 	}

@@ -24,6 +24,9 @@ public class BattleTests {
 	[Fact]
 	public void FleetsAtWarMeetingAtANodeOpenThePlanWindowWithEachSidesPower() {
 		Game game = TestSetup.StartGame(2);
+		BattleTests.PlayTurn(game, 0);
+		// A new fleet of a scout waits at Sadr, where the Sophons' destroyers are.
+		Gui.GetActivePlayerController().PostOrder(new OrderCreateFleetFromShipDesignName(0, EntityActionTests.Node(game, "Sadr").NodePosition, new Dictionary<StaticString, int> { { "UnitedScout", 1 } }));
 		BattleTests.PlayTurn(game, 1);
 
 		// The war began, and the Sophons' raiders came to Deneb, where the home guard is.
@@ -41,6 +44,28 @@ public class BattleTests {
 		Assert.Equal(new[] { "PlayAssault", "PlayShield", "PlayBarrage" }, window.PlayerPlaySelectionTable.Children.Select(card => (string)card.GetComponent<BattlePlayCard>().GuiBattlePlaySlot.GuiCard.Name));
 		Assert.Null(window.PlayerEncounterGroup.Setup.PlayDefinition);
 		Assert.Equal("PlayAssault", (string)window.EnemyEncounterGroup.Setup.PlayDefinition.Name);
+
+		// The setup window's next notification shows the battle at Sadr, where the player chooses
+		// the shield wall; its previous one shows the first battle again, whose plan is not chosen.
+		Encounter deneb = window.Encounter;
+		BattleSetupNotificationWindow setup = BattleTests.Window<BattleSetupNotificationWindow>();
+		Assert.True(NotificationTests.Control<AgeControlButton>(setup, "NextNotificationButton").Activate());
+		Encounter sadr = window.Encounter;
+		Assert.Equal("Sadr", sadr.StarSystemNode.LocalizedName);
+		Assert.Same(window.NotificationBattleSetup.GetEncounter(), sadr);
+		Assert.Equal("Devastator (2 ship(s)), military power 0", window.EnemyBattleGroupInfoPanel.FleetsLabel.Text);
+		BattleTests.ClickPlay(window, "PlayShield");
+		Assert.True(NotificationTests.Control<AgeControlButton>(setup, "PreviousNotificationButton").Activate());
+		Assert.Same(deneb, window.Encounter);
+		Assert.Equal("Raiders (1 ship(s)), military power 18", window.EnemyBattleGroupInfoPanel.FleetsLabel.Text);
+		Assert.Null(deneb.Groups[0].Setup.PlayDefinition);
+
+		// From the battle at Sadr, the start button starts that battle, with its plan.
+		Assert.True(NotificationTests.Control<AgeControlButton>(setup, "NextNotificationButton").Activate());
+		Assert.Same(sadr, window.Encounter);
+		Assert.True(window.StartBattleButton.GetComponent<AgeControlButton>().Activate());
+		Assert.False(window.Visible);
+		Assert.Equal("PlayShield", (string)sadr.Groups[0].Setup.PlayDefinition.Name);
 		TestSetup.EndGame();
 	}
 

@@ -11,7 +11,7 @@ public class EntityActionTests {
 		get { return ((GameManager)Services.GetService<IGameService>()).GameServer; }
 	}
 
-	private static StarSystemNode Node(Game game, string name) {
+	internal static StarSystemNode Node(Game game, string name) {
 		return game.Galaxy.Constellations.SelectMany(constellation => constellation.StarSystems).First(node => (string)node.Name == name);
 	}
 
