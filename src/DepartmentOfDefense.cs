@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using Amplitude;
 using System.Collections.ObjectModel;
+using Amplitude.Serialization;
 using Amplitude.Unity.Framework;
 using UnityEngine;
 
@@ -13,9 +14,9 @@ using UnityEngine;
 /// played against each other empire (the latest first). It renames its fleets, disbands or scraps
 /// their ships (a scrap gives back the costs of the ships' modules), refits them to their designs,
 /// and edits its designs, through their orders. As each turn begins, the ships of its fleets docked
-/// at a node that refills movement have their movement back.
+/// at a node that refills movement have their movement back. Its save holds its fleets.
 /// </summary>
-public class DepartmentOfDefense : Agency, IGameStateUpdatable<GameServerState_Turn_Main> {
+public class DepartmentOfDefense : Agency, ISerializable, IGameStateUpdatable<GameServerState_Turn_Main> {
 	private readonly List<Fleet> fleets = new List<Fleet>();
 	private readonly List<Probe> probes = new List<Probe>();
 	private readonly List<PlaySelectionCounter> playSelections = new List<PlaySelectionCounter>();
@@ -172,6 +173,27 @@ public class DepartmentOfDefense : Agency, IGameStateUpdatable<GameServerState_T
 		fleet.StarSystemNode.Undock(fleet);
 		Services.GetService<IGameEntityRepositoryService>().Unregister(fleet);
 		this.OnCollectionChange(this.FleetsCollectionChange, CollectionChangeAction.Remove, fleet);
+	}
+
+	public void SerializeAttributes(IAttributesSerializer serializer, IVersionProvider versionProvider) {
+	}
+
+	/// <summary>
+	/// Its fleets, each with its own save. Read back, they are the empire's fleets, in place of
+	/// those that it held, which leave the game with their ships.
+	/// </summary>
+	public void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider) {
+		List<Fleet> fleets = serializer.SerializeElement("Fleets", this.fleets);
+		if (serializer.Mode == Serializer.SerializationMode.Read) {
+			foreach (Fleet fleet in this.fleets.ToArray()) {
+				fleet.Ships.ForEach(ship => Services.GetService<IGameEntityRepositoryService>().Unregister(ship));
+				this.RemoveFleet(fleet);
+			}
+			foreach (Fleet fleet in fleets) {
+				fleet.Load(this.Empire);
+				this.AddFleet(fleet);
+			}
+		}
 	}
 
 	public void AddPlaySelection(StaticString playName, int opposingEmpireIndex) {

@@ -101,9 +101,10 @@ public partial class DepartmentOfTheInterior : ISerializable
 
 	/// <summary>
 	/// Its colonized star systems, each with its own save, and the active aspirations of its
-	/// populations. Read back, a system that the empire holds takes the state that the save holds,
-	/// and one at a node where the empire holds none yet (one founded during the game) joins the
-	/// empire; then its populations take up their aspirations again.
+	/// populations. Read back, a system that the empire holds and the save does not (one lost
+	/// during the game) leaves the empire, one that the save holds too takes the state that the
+	/// save holds, and one at a node where the empire holds none yet (one founded during the game)
+	/// joins the empire; then its populations take up their aspirations again.
 	/// </summary>
 	public void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider)
 	{
@@ -111,6 +112,10 @@ public partial class DepartmentOfTheInterior : ISerializable
 		Dictionary<StaticString, string[]> aspirations = serializer.SerializeElement("ActiveAspirations", this.populationsByAffinity.ToDictionary(pair => pair.Key, pair => pair.Value.ActiveAspirations.Select(aspiration => (string)aspiration.Name).ToArray()));
 		if (serializer.Mode == Serializer.SerializationMode.Read)
 		{
+			foreach (ColonizedStarSystem lost in this.starSystems.Where(candidate => !starSystems.Any(colonizedStarSystem => colonizedStarSystem.Node == candidate.Node)).ToArray())
+			{
+				this.RemoveColonizedStarSystemAndPlanets(lost);
+			}
 			foreach (ColonizedStarSystem colonizedStarSystem in starSystems)
 			{
 				ColonizedStarSystem held = this.starSystems.FirstOrDefault(candidate => candidate.Node == colonizedStarSystem.Node);

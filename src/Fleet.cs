@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Amplitude;
+using Amplitude.Serialization;
+using Amplitude.Unity.Framework;
 using Amplitude.Unity.Simulation;
 using UnityEngine;
 
@@ -9,7 +11,8 @@ using UnityEngine;
 /// A fleet of an empire, at a star system.
 /// Its ships are its children in the simulation, which give it its powers; it is docked at a node,
 /// whence it leaves for another, and it initiates fleet actions. A guard of another empire may
-/// intercept it. A fleet that loses its last ship is gone.
+/// intercept it. A fleet that loses its last ship is gone. Its save holds its name, its star
+/// system and its ships.
 /// </summary>
 public class Fleet : Garrison, IEntityActionInitiator {
 	private readonly List<Ship> ships = new List<Ship>();
@@ -23,6 +26,10 @@ public class Fleet : Garrison, IEntityActionInitiator {
 		this.Ships = this.ships;
 		this.DisplayedEmpire = empire;
 		this.DockAt(starSystemNode);
+	}
+
+	protected Fleet() {
+		this.Ships = this.ships;
 	}
 
 	public event EventHandler TradingRouteBlockadePowerChanged;
@@ -130,6 +137,44 @@ public class Fleet : Garrison, IEntityActionInitiator {
 		this.gameNode = starSystemNode;
 		this.StarSystemNode = starSystemNode;
 		starSystemNode.Dock(this);
+	}
+
+	public override void SerializeAttributes(IAttributesSerializer serializer, IVersionProvider versionProvider) {
+		base.SerializeAttributes(serializer, versionProvider);
+		this.Name = serializer.SerializeAttribute("Name", this.Name);
+		this.GUID = (GameEntityGUID)serializer.SerializeAttribute("GUID", (ulong)this.GUID);
+		int nodeIndex = serializer.SerializeAttribute("Node", this.StarSystemNode != null ? this.StarSystemNode.NodePosition.NodeIndex : -1);
+		this.StarSystemNode = (StarSystemNode)Services.GetService<IPositioningService>().GetGameNode(new NodePosition(nodeIndex));
+	}
+
+	/// <summary>
+	/// Its ships, each with its own save; not its own simulation, whose descriptors the actions that
+	/// alter it give it again as they load.
+	/// </summary>
+	public override void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider) {
+		List<Ship> ships = serializer.SerializeElement("Ships", this.ships);
+		if (serializer.Mode == Serializer.SerializationMode.Read) {
+			this.ships.AddRange(ships);
+		}
+	}
+
+	/// <summary>
+	/// A fleet read from a save is its empire's, docked at its star system; it and its ships, loaded,
+	/// are entities of the game again.
+	/// </summary>
+	public void Load(Empire empire) {
+		this.Empire = empire;
+		this.DisplayedEmpire = empire;
+		this.DockAt(this.StarSystemNode);
+		IGameEntityRepositoryService repository = Services.GetService<IGameEntityRepositoryService>();
+		repository.Register(this);
+		foreach (Ship ship in this.ships) {
+			ship.Fleet = this;
+			this.AddChild(ship);
+			ship.Load();
+			repository.Register(ship);
+		}
+		this.Refresh(false);
 	}
 
 	public override string ToString() {

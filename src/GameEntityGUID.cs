@@ -1,9 +1,11 @@
 using System;
+using Amplitude.Serialization;
 
 /// <summary>
 /// The id of an entity of the game, as the game entity repository hands it out; zero is no entity.
+/// Its save holds its value.
 /// </summary>
-public struct GameEntityGUID : IEquatable<GameEntityGUID> {
+public struct GameEntityGUID : IEquatable<GameEntityGUID>, ISerializable {
 	public static readonly GameEntityGUID Zero = new GameEntityGUID(0UL);
 
 	private readonly ulong value;
@@ -51,5 +53,12 @@ public struct GameEntityGUID : IEquatable<GameEntityGUID> {
 
 	public override string ToString() {
 		return this.value.ToString();
+	}
+
+	public void SerializeAttributes(IAttributesSerializer serializer, IVersionProvider versionProvider) {
+		this = new GameEntityGUID(serializer.SerializeAttribute("Value", this.value));
+	}
+
+	public void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider) {
 	}
 }

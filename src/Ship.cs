@@ -1,5 +1,6 @@
 using System.Linq;
 using Amplitude;
+using Amplitude.Serialization;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Simulation;
 
@@ -9,24 +10,25 @@ using Amplitude.Unity.Simulation;
 /// the design's, in its one section.
 /// It spends movement and pays costs from its empire's stock; its planet destruction weapon
 /// charges for a number of turns from the turn its charge restarted. Its health is its maximum
-/// less the damage that it took.
+/// less the damage that it took. Its save holds its design, its modules and its simulation.
 /// </summary>
 public class Ship : SimulationObjectWrapper, IGameEntity, ICostResolutionContext {
 	public static readonly StaticString LockedInGarrisonFromColonization = "ShipLockedInGarrisonFromColonization";
 	public static readonly StaticString LockedInGarrisonFromDamage = "ShipLockedInGarrisonFromDamage";
 
+	private string[] moduleNames;
+
 	public Ship(GameEntityGUID guid, StaticString designName) : base("Ship#" + guid) {
 		this.GUID = guid;
 		this.DesignName = designName;
-		ShipSection section = new ShipSection();
-		this.ShipDesign = Services.GetService<IShipDesignRepositoryService>().GetValues().First(shipDesign => shipDesign.Name == designName);
-		section.Slots.AddRange(this.ShipDesign.Slots.Select(designSlot => new Slot(designSlot.Definition)));
-		this.Sections = new ShipSection[] { section };
 		SimulationDescriptor design;
 		if (Databases.GetDatabase<SimulationDescriptor>().TryGetValue(designName, out design)) {
 			this.AddDescriptor(design, false);
 		}
-		this.Retrofit();
+		this.Load();
+	}
+
+	protected Ship() {
 	}
 
 	public GameEntityGUID GUID { get; private set; }
@@ -85,13 +87,29 @@ public class Ship : SimulationObjectWrapper, IGameEntity, ICostResolutionContext
 		return this.CanDestroyPlanets() && turn - this.GetPropertyBaseValue(SimulationProperties.Ship.DestructionChargeStartTurn) >= this.GetPropertyValue(SimulationProperties.Ship.DestructionChargeDuration);
 	}
 
-	/// <summary>The ship takes its design's modules in its slots, in place of its own.</summary>
+	/// <summary>
+	/// Its section takes the slots of its design, and their modules; a ship read from a save takes
+	/// those that it held.
+	/// </summary>
+	public void Load() {
+		ShipSection section = new ShipSection();
+		this.ShipDesign = Services.GetService<IShipDesignRepositoryService>().GetValues().First(shipDesign => shipDesign.Name == this.DesignName);
+		section.Slots.AddRange(this.ShipDesign.Slots.Select(designSlot => new Slot(designSlot.Definition)));
+		this.Sections = new ShipSection[] { section };
+		this.Retrofit();
+		this.moduleNames = null;
+	}
+
+	/// <summary>
+	/// The ship takes its design's modules in its slots (as it loads from a save, those that it
+	/// held), in place of its own.
+	/// </summary>
 	public void Retrofit() {
 		ShipSection section = this.Sections[0];
 		section.Modules.ForEach(this.RemoveChild);
 		section.Modules.Clear();
 		for (int index = 0; index < section.Slots.Count; index++) {
-			ModuleDefinition moduleDefinition = this.ShipDesign.Slots[index].ModuleDefinition;
+			ModuleDefinition moduleDefinition = this.moduleNames == null ? this.ShipDesign.Slots[index].ModuleDefinition : Databases.GetDatabase<ModuleDefinition>().GetValue(this.moduleNames[index]);
 			if (moduleDefinition != null) {
 				Module module = new Module(moduleDefinition.Name);
 				module.Slot = section.Slots[index];
@@ -101,6 +119,18 @@ public class Ship : SimulationObjectWrapper, IGameEntity, ICostResolutionContext
 			section.Slots[index].BindModule(moduleDefinition);
 		}
 		this.Refresh(true);
+	}
+
+	public override void SerializeAttributes(IAttributesSerializer serializer, IVersionProvider versionProvider) {
+		base.SerializeAttributes(serializer, versionProvider);
+		this.GUID = (GameEntityGUID)serializer.SerializeAttribute("GUID", (ulong)this.GUID);
+		this.DesignName = serializer.SerializeAttribute("Design", this.DesignName);
+	}
+
+	/// <summary>Its simulation, then the module in each of its slots (an empty name for none).</summary>
+	public override void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider) {
+		base.SerializeElements(serializer, versionProvider);
+		this.moduleNames = serializer.SerializeElement("Modules", this.Sections != null ? this.Sections[0].Slots.Select(slot => slot.ModuleDefinition != null ? (string)slot.ModuleDefinition.Name : string.Empty).ToArray() : null);
 	}
 
 	/// <summary>The weapon's charge starts again from the turn.</summary>

@@ -23,6 +23,7 @@ public class SavedGameTests {
 			.Concat(Game.GetGame().Empires.Where(other => other != empire).Select(other => "Relation with " + other.Name + ": " + departmentOfForeignAffairs.GetDiplomaticRelation(other).State.Name))
 			.Concat(departmentOfForeignAffairs.ActiveContextualDiplomacyEffects.Select(effect => effect.GetLocalizedContent() + " " + effect.OtherEmpire + " " + effect.Duration))
 			.Concat(empire.GetAgency<DepartmentOfLabour>().EntityActions.Select(action => action.ToString()))
+			.Concat(empire.GetAgency<DepartmentOfDefense>().Fleets.Select(fleet => "Fleet " + fleet + " at " + fleet.StarSystemNode + ": " + string.Join(", ", fleet.Ships.Select(ship => ship.DesignName + " (" + string.Join(" ", ship.Sections[0].Modules.Select(module => module.ModuleDefinition.Name)) + ") " + ship.Health))))
 			.Concat(departmentOfTheInterior.PopulationsByAffinity.Values.Select(population => population.ToString()))
 			.Concat(departmentOfTheInterior.PopulationsByAffinity.Values.Select(population => population.Affinity + ": " + string.Join(", ", population.GetSimulationDescriptors().Select(descriptor => descriptor.Name))))
 			.Concat(Game.GetGame().Ancillaries.OfType<PopulationsManager>().Single().PopulationBoosts.Where(boost => boost.EmpireIndex == empire.Index).Select(boost => "Boost of " + boost.PopulationName + ": " + boost.RemainingTurns))
@@ -52,13 +53,17 @@ public class SavedGameTests {
 	/// joined again, the game holds what it held and plays on: the turn's orders are not posted
 	/// again, the relations, the colony with its populations and the minor faction's quest are
 	/// there, the effects and the boost end on their turn, and the quest that starts at turn 3 takes
-	/// a new id. Saved and joined again at turn 2, an outpost that became a colony in play is a
-	/// colony, and the guard that began is running; the population's desire of turn 3 replaces
-	/// that of turn 2.
+	/// a new id; the Sophons' raiders are at Deneb, where they went, and the battle there is fought as
+	/// the turn ends. Saved and joined again at turn 2, an outpost that became a colony in play is a
+	/// colony, the guard that began is running, the raiders are gone and the home guard damaged; the
+	/// population's desire of turn 3 replaces that of turn 2. Saved and joined again at turn 3,
+	/// once Sadr I was destroyed and Sadr's colony with it, and the player refitted the home guard
+	/// to its edited design, Sadr I is destroyed and Sadr no colony, which it does not become again,
+	/// and the scouts hold the modules that they held.
 	/// </summary>
 	[Fact]
 	public void AGameSavedAndJoinedAgainHoldsWhatItHeldAndPlaysOn() {
-		Game game = TestSetup.StartGame(3);
+		Game game = TestSetup.StartGame(4);
 		GameManager gameManager = (GameManager)Services.GetService<IGameService>();
 		SavedGameTests.PlayTurn(game, 0);
 		// The United Empire founds a colony at Sheliak, beside the Sophons' Vega, before them.
@@ -70,7 +75,7 @@ public class SavedGameTests {
 		Assert.True(ask.Button.Activate());
 		TestSetup.PlayUntil(() => ask.QuestButton.Visible);
 		string[] united = SavedGameTests.GetState(game.Empires[0]);
-		string[] sophons = SavedGameTests.GetState(game.Empires[1]).Where(text => text.StartsWith("ContextualEffect")).ToArray();
+		string[] sophons = SavedGameTests.GetState(game.Empires[1]).Where(text => text.StartsWith("ContextualEffect") || text.StartsWith("Fleet")).ToArray();
 		Quest[] quests = Services.GetService<IQuestRepositoryService>().ToArray();
 
 		Game joined = SavedGameTests.SaveAndJoin(gameManager);
@@ -86,7 +91,8 @@ public class SavedGameTests {
 		Assert.Contains("Relation with Sophons: DiplomaticRelationStateWar", united);
 		Assert.Contains("Boost of AffinityUnitedEmpire: 2", united);
 		Assert.Contains(joined.Empires[0].GetAgency<DepartmentOfTheInterior>().ColonizedStarSystems, colony => (string)colony.Node.Name == "Sheliak");
-		Assert.Equal(sophons, SavedGameTests.GetState(joined.Empires[1]).Where(text => text.StartsWith("ContextualEffect")));
+		Assert.Equal(sophons, SavedGameTests.GetState(joined.Empires[1]).Where(text => text.StartsWith("ContextualEffect") || text.StartsWith("Fleet")));
+		Assert.Contains("Fleet Raiders at Deneb: SophonsCorvette (ModuleKinetic ModuleArmor) 25", sophons);
 		Assert.Same(joined.Empires[1], joined.Empires[0].GetAgency<DepartmentOfForeignAffairs>().ActiveContextualDiplomacyEffects[0].OtherEmpire);
 		QuestEffect effect = Assert.Single(joined.Ancillaries.OfType<QuestManager>().Single().QuestEffects);
 		Assert.Equal(2, effect.RemainingTurns);
@@ -103,6 +109,9 @@ public class SavedGameTests {
 		Assert.Contains(united, text => text.StartsWith("UnitedEmpire's Colony of Sadr"));
 		Assert.Contains(united, text => text.StartsWith("GuardEmpireLocalAction"));
 		Assert.Contains("Boost of AffinityUnitedEmpire: 1", united);
+		// The battle of turn 1 was fought: the raiders are gone, and a scout took damage.
+		Assert.DoesNotContain(SavedGameTests.GetState(joined.Empires[1]), text => text.StartsWith("Fleet Raiders"));
+		Assert.Contains("Fleet Home Guard at Deneb: UnitedScout (ModuleLaser ModuleDeflector) 92, UnitedScout (ModuleLaser ModuleDeflector) 100", united);
 
 		SavedGameTests.PlayTurn(joined, 3);
 		// The boost ended; the population holds the desire of the turn, and the guard's income share.
@@ -119,6 +128,63 @@ public class SavedGameTests {
 		Assert.Equal(50f, joined.Empires[0].GetPropertyValue("Prestige"));
 		Quest started = Assert.Single(Services.GetService<IQuestRepositoryService>(), candidate => !quests.Any(quest => quest.GUID == candidate.GUID));
 		Assert.True((ulong)started.GUID > (ulong)effect.GUID);
+
+		// The player refits the home guard's scouts to their design, edited without its laser.
+		ShipDesign scout = joined.Empires[0].GetAgency<DepartmentOfDefense>().AvailableShipDesigns[0];
+		Fleet homeGuard = joined.Empires[0].GetAgency<DepartmentOfDefense>().Fleets[0];
+		PlayerController playerController = new PlayerController(joined.Empires[0], gameManager.GameServer);
+		playerController.PostOrder(new OrderEditShipDesign(0, scout, 0, null), out ticket, null);
+		playerController.PostOrder(new OrderRetrofitShips(0, homeGuard.Ships), out ticket, null);
+		TestSetup.PlayUntil(() => ticket.IsRaised);
+		united = SavedGameTests.GetState(joined.Empires[0]);
+		joined = SavedGameTests.SaveAndJoin(gameManager);
+		Assert.Equal(united, SavedGameTests.GetState(joined.Empires[0]));
+		Assert.Contains("Fleet Home Guard at Deneb: UnitedScout (ModuleDeflector) 92, UnitedScout (ModuleDeflector) 100", united);
+		Assert.DoesNotContain(united, text => text.Contains("of Sadr"));
+		Assert.Equal("PlanetTypeAsteroidField", (string)joined.Galaxy.Constellations.SelectMany(constellation => constellation.StarSystems).SelectMany(node => node.Planets).First(planet => (string)planet.Name == "Sadr I").Type);
+		SavedGameTests.PlayTurn(joined, 4);
+		Assert.Equal(0, outpostsToColonies);
+		TestSetup.EndGame();
+	}
+
+	/// <summary>
+	/// A guard that blockades an enemy's colony, saved and joined, still blockades it, and does not
+	/// tell of the blockade again.
+	/// </summary>
+	[Fact]
+	public void AGuardSavedAndJoinedBlockadesWithoutTellingItAgain() {
+		Game game = TestSetup.StartGame("Data/Guards.xml", 2);
+		GameManager gameManager = (GameManager)Services.GetService<IGameService>();
+		int blockades = 0;
+		Services.GetService<IEventService>().EventRaised += (sender, e) => blockades += e.RaisedEvent is EventSystemBlockaded ? 1 : 0;
+		SavedGameTests.PlayTurn(game, 1);
+		// The strike fleet, which destroyed the Sophons' raiders at Vega, guards Vega.
+		Fleet strike = game.Empires[0].GetAgency<DepartmentOfDefense>().Fleets[1];
+		EntityActionDefinition definition = EntityActionDefinition.GetEntityActionDefinition("InitiateGuardFleetAction");
+		Ticket ticket;
+		new PlayerController(game.Empires[0], gameManager.GameServer).PostOrder(new OrderEntityAction(0, definition, strike, definition.BuildEntityActionContext(strike, strike.StarSystemNode)), out ticket, null);
+		TestSetup.PlayUntil(() => ticket.IsRaised);
+		Assert.Equal(1, blockades);
+
+		Game joined = SavedGameTests.SaveAndJoin(gameManager);
+		SavedGameTests.PlayTurn(joined, 2);
+		Assert.Equal(0, EntityActionTests.Node(joined, "Vega").GuardingEmpireIndex);
+		Assert.Equal(1, blockades);
+		TestSetup.EndGame();
+	}
+
+	/// <summary>
+	/// Sadr I's guardian, which joined the Sophons' colony founded in play, counts once for each
+	/// empire in a game saved and joined.
+	/// </summary>
+	[Fact]
+	public void TheGuardiansCountOnceInAGameSavedAndJoined() {
+		Game game = TestSetup.StartGame("Data/Guardians.xml", 2);
+		SavedGameTests.PlayTurn(game, 2);
+		Assert.Equal(new[] { 1f, 1f }, game.Empires.Select(empire => empire.GetPropertyValue("GlobalGuardiansCount")));
+
+		Game joined = SavedGameTests.SaveAndJoin((GameManager)Services.GetService<IGameService>());
+		Assert.Equal(new[] { 1f, 1f }, joined.Empires.Select(empire => empire.GetPropertyValue("GlobalGuardiansCount")));
 		TestSetup.EndGame();
 	}
 }

@@ -8,8 +8,8 @@
 // empires, their fleets and ships entities of the game, and gives the empires their trading routes.
 // An empire's colour and a ship design's modules come from the scenario too, and so do an empire's
 // government, the minor empires (entities of the game after the major ones) and the alliances.
-// It saves the game that it runs (its scenario, its turn, its ancillaries and its empires) and joins
-// a saved game as it was saved, at its turn, which had begun.
+// It saves the game that it runs (its scenario, its turn, its planets, its ancillaries and its
+// empires) and joins a saved game as it was saved, at its turn, which had begun.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -196,26 +196,34 @@ public class GameServer {
 		game.EndTurn();
 	}
 
-	/// <summary>Writes, or reads back, the game's turn, then each of its ancillaries.</summary>
+	/// <summary>
+	/// Writes, or reads back, the game's turn, the simulation of each planet of its galaxy (such as
+	/// a destroyed planet's), then each of its ancillaries.
+	/// </summary>
 	private void SerializeGame(BinarySerializer serializer) {
 		this.game.Turn = serializer.SerializeElement("Turn", this.game.Turn);
+		foreach (Planet planet in this.game.Galaxy.Constellations.SelectMany(constellation => constellation.StarSystems).SelectMany(node => node.Planets)) {
+			serializer.SerializeInPlace(planet);
+			planet.Refresh(true);
+		}
 		foreach (GameAncillary ancillary in this.game.Ancillaries) {
 			serializer.SerializeInPlace(ancillary);
 		}
 	}
 
 	/// <summary>
-	/// Writes, or reads back, each empire: its agencies that serialize themselves (its department of
-	/// the interior brings back the colonies founded during the game and the states of the others),
-	/// then its simulation and that of the objects under it that it holds (such as its colonies and
-	/// their populations, found by name), whose saved values and descriptors stand over those that
-	/// the game's rules gave them as the agencies were read.
+	/// Writes, or reads back, the empires: the agencies of each that serialize themselves (its
+	/// department of the interior brings back the colonies founded during the game, leaves those
+	/// lost and gives the others their states; its department of defense brings back its fleets),
+	/// then the simulation of each and that of the objects under it that it holds (such as its
+	/// colonies and their populations, found by name), whose saved values and descriptors stand over
+	/// those that the game's rules gave them as the agencies of every empire were read.
 	/// </summary>
 	private void SerializeEmpires(BinarySerializer serializer) {
+		foreach (ISerializable agency in this.game.Empires.SelectMany(empire => empire.Agencies.OfType<ISerializable>())) {
+			serializer.SerializeInPlace(agency);
+		}
 		foreach (Empire empire in this.game.Empires) {
-			foreach (ISerializable agency in empire.Agencies.OfType<ISerializable>()) {
-				serializer.SerializeInPlace(agency);
-			}
 			serializer.SerializeInPlace(empire);
 			SimulationObject[] descendants = GameServer.GetDescendants(empire.SimulationObject).ToArray();
 			foreach (string name in serializer.SerializeElement("Descendants", descendants.Select(descendant => (string)descendant.Name).ToArray())) {
