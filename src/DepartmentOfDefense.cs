@@ -14,7 +14,8 @@ using UnityEngine;
 /// played against each other empire (the latest first). It renames its fleets, disbands or scraps
 /// their ships (a scrap gives back the costs of the ships' modules), refits them to their designs,
 /// and edits its designs, through their orders. As each turn begins, the ships of its fleets docked
-/// at a node that refills movement have their movement back. Its save holds its fleets.
+/// at a node that refills movement have their movement back. Its save holds its designs' modules
+/// and its fleets.
 /// </summary>
 public class DepartmentOfDefense : Agency, ISerializable, IGameStateUpdatable<GameServerState_Turn_Main> {
 	private readonly List<Fleet> fleets = new List<Fleet>();
@@ -179,12 +180,20 @@ public class DepartmentOfDefense : Agency, ISerializable, IGameStateUpdatable<Ga
 	}
 
 	/// <summary>
-	/// Its fleets, each with its own save. Read back, they are the empire's fleets, in place of
-	/// those that it held, which leave the game with their ships.
+	/// The module in each slot of its designs (an empty name for none), as they were edited, and its
+	/// fleets, each with its own save. Read back, the designs take their modules again, and the
+	/// fleets are the empire's fleets, in place of those that it held, which leave the game with
+	/// their ships.
 	/// </summary>
 	public void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider) {
+		Dictionary<StaticString, string[]> designModules = serializer.SerializeElement("ShipDesignModules", this.shipDesigns.ToDictionary(shipDesign => shipDesign.Name, shipDesign => shipDesign.Slots.Select(slot => slot.ModuleDefinition != null ? (string)slot.ModuleDefinition.Name : string.Empty).ToArray()));
 		List<Fleet> fleets = serializer.SerializeElement("Fleets", this.fleets);
 		if (serializer.Mode == Serializer.SerializationMode.Read) {
+			foreach (ShipDesign shipDesign in this.shipDesigns.Where(candidate => designModules.ContainsKey(candidate.Name))) {
+				for (int index = 0; index < shipDesign.Slots.Count; index++) {
+					shipDesign.Slots[index].BindModule(designModules[shipDesign.Name][index] != string.Empty ? Databases.GetDatabase<ModuleDefinition>().GetValue(designModules[shipDesign.Name][index]) : null);
+				}
+			}
 			foreach (Fleet fleet in this.fleets.ToArray()) {
 				fleet.Ships.ForEach(ship => Services.GetService<IGameEntityRepositoryService>().Unregister(ship));
 				this.RemoveFleet(fleet);

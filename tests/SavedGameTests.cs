@@ -12,8 +12,8 @@ public class SavedGameTests {
 
 	/// <summary>
 	/// The empire's properties, descriptors, relations, contextual diplomacy effects, running
-	/// actions, populations with their descriptors and boosts, and colonies with their state,
-	/// populations and their planets' populations.
+	/// actions, designs and fleets, populations with their descriptors and boosts, and colonies
+	/// with their state, populations and their planets' populations.
 	/// </summary>
 	private static string[] GetState(Empire empire) {
 		DepartmentOfTheInterior departmentOfTheInterior = empire.GetAgency<DepartmentOfTheInterior>();
@@ -23,6 +23,7 @@ public class SavedGameTests {
 			.Concat(Game.GetGame().Empires.Where(other => other != empire).Select(other => "Relation with " + other.Name + ": " + departmentOfForeignAffairs.GetDiplomaticRelation(other).State.Name))
 			.Concat(departmentOfForeignAffairs.ActiveContextualDiplomacyEffects.Select(effect => effect.GetLocalizedContent() + " " + effect.OtherEmpire + " " + effect.Duration))
 			.Concat(empire.GetAgency<DepartmentOfLabour>().EntityActions.Select(action => action.ToString()))
+			.Concat(empire.GetAgency<DepartmentOfDefense>().AvailableShipDesigns.Select(design => "Design " + design.Name + ": " + string.Join(" ", design.ModuleNames)))
 			.Concat(empire.GetAgency<DepartmentOfDefense>().Fleets.Select(fleet => "Fleet " + fleet + " at " + fleet.StarSystemNode + ": " + string.Join(", ", fleet.Ships.Select(ship => ship.DesignName + " (" + string.Join(" ", ship.Sections[0].Modules.Select(module => module.ModuleDefinition.Name)) + ") " + ship.Health))))
 			.Concat(departmentOfTheInterior.PopulationsByAffinity.Values.Select(population => population.ToString()))
 			.Concat(departmentOfTheInterior.PopulationsByAffinity.Values.Select(population => population.Affinity + ": " + string.Join(", ", population.GetSimulationDescriptors().Select(descriptor => descriptor.Name))))
@@ -140,6 +141,7 @@ public class SavedGameTests {
 		joined = SavedGameTests.SaveAndJoin(gameManager);
 		Assert.Equal(united, SavedGameTests.GetState(joined.Empires[0]));
 		Assert.Contains("Fleet Home Guard at Deneb: UnitedScout (ModuleDeflector) 92, UnitedScout (ModuleDeflector) 100", united);
+		Assert.Contains("Design UnitedScout: ModuleDeflector", united);
 		Assert.DoesNotContain(united, text => text.Contains("of Sadr"));
 		Assert.Equal("PlanetTypeAsteroidField", (string)joined.Galaxy.Constellations.SelectMany(constellation => constellation.StarSystems).SelectMany(node => node.Planets).First(planet => (string)planet.Name == "Sadr I").Type);
 		SavedGameTests.PlayTurn(joined, 4);
