@@ -102,9 +102,10 @@ public partial class DepartmentOfTheInterior : ISerializable
 	/// <summary>
 	/// Its colonized star systems, each with its own save, and the active aspirations of its
 	/// populations. Read back, a system that the empire holds and the save does not (one lost
-	/// during the game) leaves the empire, one that the save holds too takes the state that the
-	/// save holds, and one at a node where the empire holds none yet (one founded during the game)
-	/// joins the empire; then its populations take up their aspirations again.
+	/// during the game) leaves the empire, one that the save holds too loses the planets that the
+	/// save does not hold (destroyed during the game) and takes the state that the save holds, and
+	/// one at a node where the empire holds none yet (one founded during the game) joins the
+	/// empire; then its populations take up their aspirations again.
 	/// </summary>
 	public void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider)
 	{
@@ -121,6 +122,10 @@ public partial class DepartmentOfTheInterior : ISerializable
 				ColonizedStarSystem held = this.starSystems.FirstOrDefault(candidate => candidate.Node == colonizedStarSystem.Node);
 				if (held != null)
 				{
+					foreach (ColonizedPlanet lost in held.PlanetsColonized.Where(candidate => !colonizedStarSystem.PlanetsColonized.Any(colonizedPlanet => colonizedPlanet.Orbit == candidate.Orbit)).ToArray())
+					{
+						held.Node.Planets[lost.Orbit].Decolonize();
+					}
 					held.SetState(colonizedStarSystem.State, true);
 					continue;
 				}

@@ -177,16 +177,21 @@ public class SavedGameTests {
 
 	/// <summary>
 	/// Sadr I's guardian, which joined the Sophons' colony founded in play, counts once for each
-	/// empire in a game saved and joined.
+	/// empire in a game saved and joined; Sadr II, destroyed, is not the colony's again.
 	/// </summary>
 	[Fact]
 	public void TheGuardiansCountOnceInAGameSavedAndJoined() {
-		Game game = TestSetup.StartGame("Data/Guardians.xml", 2);
+		Game game = TestSetup.StartGame("Data/Guardians.xml", 4);
 		SavedGameTests.PlayTurn(game, 2);
 		Assert.Equal(new[] { 1f, 1f }, game.Empires.Select(empire => empire.GetPropertyValue("GlobalGuardiansCount")));
 
 		Game joined = SavedGameTests.SaveAndJoin((GameManager)Services.GetService<IGameService>());
 		Assert.Equal(new[] { 1f, 1f }, joined.Empires.Select(empire => empire.GetPropertyValue("GlobalGuardiansCount")));
+
+		SavedGameTests.PlayTurn(joined, 4);
+		Assert.Equal(new[] { 0 }, joined.Empires[1].GetAgency<DepartmentOfTheInterior>().ColonizedStarSystems.Single().PlanetsColonized.Select(planet => planet.Orbit));
+		joined = SavedGameTests.SaveAndJoin((GameManager)Services.GetService<IGameService>());
+		Assert.Equal(new[] { 0 }, joined.Empires[1].GetAgency<DepartmentOfTheInterior>().ColonizedStarSystems.Single().PlanetsColonized.Select(planet => planet.Orbit));
 		TestSetup.EndGame();
 	}
 }
