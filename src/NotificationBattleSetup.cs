@@ -20,6 +20,12 @@ public class NotificationBattleSetup : NotificationEncounter {
 		get { return typeof(BattleSetupNotificationWindow); }
 	}
 
+	/// <summary>The battle while it is set up: once fought, it has no plan to take.</summary>
+	public override Encounter GetEncounter() {
+		Encounter encounter = base.GetEncounter();
+		return encounter != null && encounter.State == EncounterState.Setup ? encounter : null;
+	}
+
 	/// <summary>Without a time limit, the whole time is left.</summary>
 	public float GetTimeLeftRatio() {
 		return 1f;

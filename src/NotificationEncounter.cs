@@ -21,7 +21,7 @@ public abstract class NotificationEncounter : GuiNotification {
 	public int RightEmpireGroupIndex { get; private set; }
 
 	/// <summary>The encounter, or null once the repository no longer holds it.</summary>
-	public Encounter GetEncounter() {
+	public virtual Encounter GetEncounter() {
 		Encounter encounter;
 		return Services.GetService<IEncounterRepositoryService>().TryGetValue(this.Encounter.GUID, out encounter) ? encounter : null;
 	}

@@ -133,7 +133,7 @@ public class BattleTests {
 	}
 
 	[Fact]
-	public void TheReportGoesWithItsBattleAndEitherWindowShownWithoutItHidesItselfAndLogs() {
+	public void AFoughtBattlesSetupAndAGoneBattlesReportShowNoWindowAndLog() {
 		Game game = TestSetup.StartGame(3);
 		BattleTests.PlayTurn(game, 2);
 		IGuiNotificationService notifications = Services.GetService<IGuiNotificationService>();
@@ -141,6 +141,16 @@ public class BattleTests {
 		NotificationBattleReport battleReport = notifications.PlayerEmpireNotifications.OfType<NotificationBattleReport>().Single();
 		BattleReportNotificationWindow report = BattleTests.Window<BattleReportNotificationWindow>();
 		Assert.True(report.Visible);
+		Assert.Equal("PlayAssault", (string)report.PlayerBattlePlayCard.GuiBattlePlaySlot.GuiCard.Name);
+
+		// The battle of turn 1, fought, has no plan to take: its setup shows no plan window.
+		TextWriter error = System.Console.Error;
+		StringWriter log = new StringWriter();
+		System.Console.SetError(log);
+		notifications.ToggleGuiNotification(setup, false);
+		Assert.Equal(EncounterState.Finished, battleReport.GetEncounter().State);
+		Assert.False(BattleTests.Window<AdvancedEncounterPlayModalWindow>().Visible);
+		Assert.Contains("Trying to show a BattleSetupNotificationWindow without any encounter.", log.ToString());
 
 		// The battle of turn 1 is over since the end of turn 2: its notifications went with it.
 		BattleTests.PlayTurn(game, 3);
@@ -148,15 +158,9 @@ public class BattleTests {
 		Assert.Empty(notifications.PlayerEmpireNotifications.OfType<NotificationEncounter>());
 		Assert.False(report.Visible);
 
-		TextWriter error = System.Console.Error;
-		StringWriter log = new StringWriter();
-		System.Console.SetError(log);
-		notifications.ToggleGuiNotification(setup, false);
 		notifications.ToggleGuiNotification(battleReport, false);
 		System.Console.SetError(error);
-		Assert.False(BattleTests.Window<AdvancedEncounterPlayModalWindow>().Visible);
 		Assert.False(report.Visible);
-		Assert.Contains("Trying to show a BattleSetupNotificationWindow without any encounter.", log.ToString());
 		Assert.Contains("Trying to show a BattleReportNotificationWindow without any encounter.", log.ToString());
 		TestSetup.EndGame();
 	}
