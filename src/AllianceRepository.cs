@@ -2,10 +2,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using Amplitude.Serialization;
 
 /// <summary>
 /// Holds the alliances between empires: it renames them, and lets empires leave them, an alliance
-/// that no empire is left in being dissolved.
+/// that no empire is left in being dissolved. Its save holds its alliances.
 /// </summary>
 public class AllianceRepository : ServiceGameAncillary<IAllianceRepositoryService>, IAllianceRepositoryService {
 	private readonly List<Alliance> alliances = new List<Alliance>();
@@ -56,6 +57,29 @@ public class AllianceRepository : ServiceGameAncillary<IAllianceRepositoryServic
 			}
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// Each alliance's id, name and members, by their indices; read back, the alliances stand in
+	/// place of those that the game held.
+	/// </summary>
+	public override void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider) {
+		base.SerializeElements(serializer, versionProvider);
+		ulong[] guids = serializer.SerializeElement("GUIDs", this.alliances.Select(alliance => (ulong)alliance.GUID).ToArray());
+		string[] names = serializer.SerializeElement("Names", this.alliances.Select(alliance => alliance.LocalizedName).ToArray());
+		int[][] members = serializer.SerializeElement("Members", this.alliances.Select(alliance => alliance.Select(allianceEmpire => allianceEmpire.Empire.Index).ToArray()).ToArray());
+		if (serializer.Mode == Serializer.SerializationMode.Read) {
+			foreach (Alliance alliance in this.alliances.ToArray()) {
+				this.ChangeAlliances(CollectionChangeAction.Remove, alliance);
+			}
+			for (int index = 0; index < guids.Length; index++) {
+				Alliance alliance = new Alliance((GameEntityGUID)guids[index], names[index]);
+				foreach (int member in members[index]) {
+					alliance.AddEmpire(this.Game.Empires[member]);
+				}
+				this.Register(alliance);
+			}
+		}
 	}
 
 	public IEnumerator<Alliance> GetEnumerator() {

@@ -12,7 +12,7 @@ using UnityEngine;
 /// Its ships are its children in the simulation, which give it its powers; it is docked at a node,
 /// whence it leaves for another, and it initiates fleet actions. A guard of another empire may
 /// intercept it. A fleet that loses its last ship is gone. Its save holds its name, its star
-/// system and its ships.
+/// system, whether it was intercepted, and its ships.
 /// </summary>
 public class Fleet : Garrison, IEntityActionInitiator {
 	private readonly List<Ship> ships = new List<Ship>();
@@ -143,6 +143,7 @@ public class Fleet : Garrison, IEntityActionInitiator {
 		base.SerializeAttributes(serializer, versionProvider);
 		this.Name = serializer.SerializeAttribute("Name", this.Name);
 		this.GUID = (GameEntityGUID)serializer.SerializeAttribute("GUID", (ulong)this.GUID);
+		this.HasBeenIntercepted = serializer.SerializeAttribute("HasBeenIntercepted", this.HasBeenIntercepted);
 		int nodeIndex = serializer.SerializeAttribute("Node", this.StarSystemNode != null ? this.StarSystemNode.NodePosition.NodeIndex : -1);
 		this.StarSystemNode = (StarSystemNode)Services.GetService<IPositioningService>().GetGameNode(new NodePosition(nodeIndex));
 	}

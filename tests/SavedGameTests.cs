@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using Amplitude;
 using Amplitude.Unity.Event;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Game;
@@ -11,24 +13,27 @@ public class SavedGameTests {
 	}
 
 	/// <summary>
-	/// The empire's properties, descriptors, relations, contextual diplomacy effects, running
-	/// actions, designs and fleets, populations with their descriptors and boosts, and colonies
-	/// with their state, populations and their planets' populations.
+	/// The empire's properties, descriptors, alliance, relations, contextual diplomacy effects,
+	/// running actions, designs and fleets (whether intercepted), populations with their descriptors
+	/// and boosts, and colonies with their state, populations, their planets' populations and their
+	/// descriptors.
 	/// </summary>
 	private static string[] GetState(Empire empire) {
 		DepartmentOfTheInterior departmentOfTheInterior = empire.GetAgency<DepartmentOfTheInterior>();
 		DepartmentOfForeignAffairs departmentOfForeignAffairs = empire.GetAgency<DepartmentOfForeignAffairs>();
 		return empire.SimulationObject.Properties.Data.Select(property => property.Name + "=" + property.Value).OrderBy(text => text)
 			.Concat(empire.GetSimulationDescriptors().Select(descriptor => (string)descriptor.Name))
+			.Concat(Services.GetService<IAllianceRepositoryService>().Where(alliance => alliance == Services.GetService<IAllianceRepositoryService>().FindAllianceOf(empire)).Select(alliance => "Alliance " + alliance.LocalizedName + ": " + string.Join(", ", alliance.Select(member => member.Empire.Name))))
 			.Concat(Game.GetGame().Empires.Where(other => other != empire).Select(other => "Relation with " + other.Name + ": " + departmentOfForeignAffairs.GetDiplomaticRelation(other).State.Name))
 			.Concat(departmentOfForeignAffairs.ActiveContextualDiplomacyEffects.Select(effect => effect.GetLocalizedContent() + " " + effect.OtherEmpire + " " + effect.Duration))
 			.Concat(empire.GetAgency<DepartmentOfLabour>().EntityActions.Select(action => action.ToString()))
 			.Concat(empire.GetAgency<DepartmentOfDefense>().AvailableShipDesigns.Select(design => "Design " + design.Name + ": " + string.Join(" ", design.ModuleNames)))
-			.Concat(empire.GetAgency<DepartmentOfDefense>().Fleets.Select(fleet => "Fleet " + fleet + " at " + fleet.StarSystemNode + ": " + string.Join(", ", fleet.Ships.Select(ship => ship.DesignName + " (" + string.Join(" ", ship.Sections[0].Modules.Select(module => module.ModuleDefinition.Name)) + ") " + ship.Health))))
+			.Concat(empire.GetAgency<DepartmentOfDefense>().Fleets.Select(fleet => "Fleet " + fleet + (fleet.HasBeenIntercepted ? " (intercepted)" : string.Empty) + " at " + fleet.StarSystemNode + ": " + string.Join(", ", fleet.Ships.Select(ship => ship.DesignName + " (" + string.Join(" ", ship.Sections[0].Modules.Select(module => module.ModuleDefinition.Name)) + ") " + ship.Health))))
 			.Concat(departmentOfTheInterior.PopulationsByAffinity.Values.Select(population => population.ToString()))
 			.Concat(departmentOfTheInterior.PopulationsByAffinity.Values.Select(population => population.Affinity + ": " + string.Join(", ", population.GetSimulationDescriptors().Select(descriptor => descriptor.Name))))
 			.Concat(Game.GetGame().Ancillaries.OfType<PopulationsManager>().Single().PopulationBoosts.Where(boost => boost.EmpireIndex == empire.Index).Select(boost => "Boost of " + boost.PopulationName + ": " + boost.RemainingTurns))
 			.Concat(departmentOfTheInterior.ColonizedStarSystems.Select(colony => colony + ": " + string.Join(", ", colony.PopulationsByAffinity.Values) + "; " + string.Join(", ", colony.PlanetsColonized.SelectMany(planet => planet.PopulationsByAffinity.Values))))
+			.Concat(departmentOfTheInterior.ColonizedStarSystems.Select(colony => colony + " descriptors: " + string.Join(", ", colony.GetSimulationDescriptors().Select(descriptor => descriptor.Name))))
 			.ToArray();
 	}
 
@@ -50,10 +55,10 @@ public class SavedGameTests {
 	/// Saved at turn 1, once its orders have run (the war declared; the tribute refused, with its
 	/// effects on the systems near the colony that the United Empire founded at turn 0, which holds a
 	/// guardian; a quest under way, with its effect on the empire; a population grown, boosted by the
-	/// luxury spent, with its desire) and the player asked the minor faction for its quest, and
-	/// joined again, the game holds what it held and plays on: the turn's orders are not posted
-	/// again, the relations, the colony with its populations and the minor faction's quest are
-	/// there, the effects and the boost end on their turn, and the quest that starts at turn 3 takes
+	/// luxury spent, with its desire) and the player asked the minor faction for its quest and
+	/// renamed the alliance, and joined again, the game holds what it held and plays on: the turn's
+	/// orders are not posted again, the relations, the alliance's name, the colony with its
+	/// populations and the minor faction's quest are there, the effects and the boost end on their turn, and the quest that starts at turn 3 takes
 	/// a new id; the Sophons' raiders are at Deneb, where they went, and the battle there is fought as
 	/// the turn ends. Saved and joined again at turn 2, an outpost that became a colony in play is a
 	/// colony, the guard that began is running, the raiders are gone and the home guard damaged; the
@@ -75,6 +80,8 @@ public class SavedGameTests {
 		EmpireActionButtonMinorDiplomacy ask = SavedGameTests.AskForAQuestButton();
 		Assert.True(ask.Button.Activate());
 		TestSetup.PlayUntil(() => ask.QuestButton.Visible);
+		new PlayerController(game.Empires[0], gameManager.GameServer).PostOrder(new OrderChangeAllianceName(Services.GetService<IAllianceRepositoryService>().First().GUID, "Orion League"), out ticket, null);
+		TestSetup.PlayUntil(() => ticket.IsRaised);
 		string[] united = SavedGameTests.GetState(game.Empires[0]);
 		string[] sophons = SavedGameTests.GetState(game.Empires[1]).Where(text => text.StartsWith("ContextualEffect") || text.StartsWith("Fleet")).ToArray();
 		Quest[] quests = Services.GetService<IQuestRepositoryService>().ToArray();
@@ -90,6 +97,7 @@ public class SavedGameTests {
 		Assert.Contains("LuxuryHyperium=0", united);
 		Assert.Contains("ContextualEffectTributeRefused (Vega) Sophons 2", united);
 		Assert.Contains("Relation with Sophons: DiplomaticRelationStateWar", united);
+		Assert.Contains("Alliance Orion League: UnitedEmpire", united);
 		Assert.Contains("Boost of AffinityUnitedEmpire: 2", united);
 		Assert.Contains(joined.Empires[0].GetAgency<DepartmentOfTheInterior>().ColonizedStarSystems, colony => (string)colony.Node.Name == "Sheliak");
 		Assert.Equal(sophons, SavedGameTests.GetState(joined.Empires[1]).Where(text => text.StartsWith("ContextualEffect") || text.StartsWith("Fleet")));
@@ -150,28 +158,45 @@ public class SavedGameTests {
 	}
 
 	/// <summary>
-	/// A guard that blockades an enemy's colony, saved and joined, still blockades it, and does not
-	/// tell of the blockade again.
+	/// Guards saved and joined hold as they were: at turn 1 the Sophons bring a fleet to Vega and one
+	/// to Sadr, before the United Empire's strike fleet guards Vega, blockading the Sophons' colony,
+	/// and its destroyers guard Sadr, whither the Sophons found a colony, which the guard blockades;
+	/// the Sophons' fleet from Sadr comes to Deneb, where the home guard's guard intercepts it.
+	/// Joined, each colony holds its blockade once, the fleet intercepted is, the one at Vega is not,
+	/// and no blockade is told again.
 	/// </summary>
 	[Fact]
-	public void AGuardSavedAndJoinedBlockadesWithoutTellingItAgain() {
+	public void GuardsSavedAndJoinedHoldTheirBlockadesAndInterceptionsOnce() {
 		Game game = TestSetup.StartGame("Data/Guards.xml", 2);
 		GameManager gameManager = (GameManager)Services.GetService<IGameService>();
 		int blockades = 0;
 		Services.GetService<IEventService>().EventRaised += (sender, e) => blockades += e.RaisedEvent is EventSystemBlockaded ? 1 : 0;
 		SavedGameTests.PlayTurn(game, 1);
-		// The strike fleet, which destroyed the Sophons' raiders at Vega, guards Vega.
-		Fleet strike = game.Empires[0].GetAgency<DepartmentOfDefense>().Fleets[1];
-		EntityActionDefinition definition = EntityActionDefinition.GetEntityActionDefinition("InitiateGuardFleetAction");
+		PlayerController united = new PlayerController(game.Empires[0], gameManager.GameServer);
+		PlayerController sophons = new PlayerController(game.Empires[1], gameManager.GameServer);
 		Ticket ticket;
-		new PlayerController(game.Empires[0], gameManager.GameServer).PostOrder(new OrderEntityAction(0, definition, strike, definition.BuildEntityActionContext(strike, strike.StarSystemNode)), out ticket, null);
+		sophons.PostOrder(new OrderCreateFleetFromShipDesignName(1, EntityActionTests.Node(game, "Vega").NodePosition, new Dictionary<StaticString, int> { { "SophonsCorvette", 1 } }), out ticket, null);
+		sophons.PostOrder(new OrderCreateFleetFromShipDesignName(1, EntityActionTests.Node(game, "Sadr").NodePosition, new Dictionary<StaticString, int> { { "SophonsCorvette", 1 } }), out ticket, null);
 		TestSetup.PlayUntil(() => ticket.IsRaised);
-		Assert.Equal(1, blockades);
+		EntityActionDefinition definition = EntityActionDefinition.GetEntityActionDefinition("InitiateGuardFleetAction");
+		foreach (Fleet guard in game.Empires[0].GetAgency<DepartmentOfDefense>().Fleets.Skip(1)) {
+			united.PostOrder(new OrderEntityAction(0, definition, guard, definition.BuildEntityActionContext(guard, guard.StarSystemNode)), out ticket, null);
+		}
+		sophons.PostOrder(new OrderMoveFleet(1, game.Empires[1].GetAgency<DepartmentOfDefense>().Fleets[1], EntityActionTests.Node(game, "Deneb")), out ticket, null);
+		sophons.PostOrder(new OrderColonizeStarSystem(1, EntityActionTests.Node(game, "Sadr")), out ticket, null);
+		TestSetup.PlayUntil(() => ticket.IsRaised);
+		Assert.Equal(2, blockades);
+		string[][] states = game.Empires.Select(SavedGameTests.GetState).ToArray();
+		Assert.Contains(states[1], text => text.StartsWith("Fleet Fleet") && text.Contains("(intercepted) at Deneb"));
+		Assert.Contains(states[1], text => text.StartsWith("Fleet Fleet") && text.Contains(" at Vega"));
+		Assert.Contains("Sophons's Colony of Sadr descriptors: ClassColonizedStarSystem, StarSystemGuardBlockaded", states[1]);
 
 		Game joined = SavedGameTests.SaveAndJoin(gameManager);
+		// The join draws the populations' desires again.
+		Assert.Equal(states.Select(state => state.Where(text => !text.Contains("PopulationDesire"))), joined.Empires.Select(empire => SavedGameTests.GetState(empire).Where(text => !text.Contains("PopulationDesire"))));
 		SavedGameTests.PlayTurn(joined, 2);
 		Assert.Equal(0, EntityActionTests.Node(joined, "Vega").GuardingEmpireIndex);
-		Assert.Equal(1, blockades);
+		Assert.Equal(2, blockades);
 		TestSetup.EndGame();
 	}
 

@@ -212,15 +212,15 @@ public class GameServer {
 	}
 
 	/// <summary>
-	/// Writes, or reads back, the empires: the agencies of each that serialize themselves (its
-	/// department of the interior brings back the colonies founded during the game, leaves those
-	/// lost and gives the others their states; its department of defense brings back its fleets),
-	/// then the simulation of each and that of the objects under it that it holds (such as its
+	/// Writes, or reads back, the empires: the agencies that serialize themselves, one kind at a time
+	/// in every empire (the departments of defense bring back the fleets, and those of the interior
+	/// the colonies founded during the game, leaving those lost and giving the others their states,
+	/// before any running action loads and finds them there), then the simulation of each and that of the objects under it that it holds (such as its
 	/// colonies and their populations, found by name), whose saved values and descriptors stand over
 	/// those that the game's rules gave them as the agencies of every empire were read.
 	/// </summary>
 	private void SerializeEmpires(BinarySerializer serializer) {
-		foreach (ISerializable agency in this.game.Empires.SelectMany(empire => empire.Agencies.OfType<ISerializable>())) {
+		foreach (ISerializable agency in this.game.Empires.SelectMany(empire => empire.Agencies.OfType<ISerializable>().Select((agency, index) => new KeyValuePair<int, ISerializable>(index, agency))).OrderBy(pair => pair.Key).Select(pair => pair.Value)) {
 			serializer.SerializeInPlace(agency);
 		}
 		foreach (Empire empire in this.game.Empires) {

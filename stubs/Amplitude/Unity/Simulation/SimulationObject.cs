@@ -20,7 +20,7 @@ namespace Amplitude.Unity.Simulation {
 			this.Properties = new PropertyCollection(this);
 		}
 
-		public StaticString Name { get; private set; }
+		public StaticString Name { get; internal set; }
 
 		public SimulationObject Parent { get; private set; }
 

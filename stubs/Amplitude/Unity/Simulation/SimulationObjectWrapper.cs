@@ -1,6 +1,6 @@
 // Stand-in for the framework's SimulationObjectWrapper: the base of the game's objects that live in
 // the simulation. It holds a simulation object, changes its values and descriptors, and refreshes
-// it, raising Refreshed. It saves its simulation object's base values and descriptor names.
+// it, raising Refreshed. It saves its simulation object's name, base values and descriptor names.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -95,6 +95,7 @@ namespace Amplitude.Unity.Simulation {
 		}
 
 		public virtual void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider) {
+			this.SimulationObject.Name = serializer.SerializeElement("Name", this.SimulationObject.Name);
 			this.SimulationObject.Serialize(serializer);
 		}
 
