@@ -180,15 +180,20 @@ public class DepartmentOfDefense : Agency, ISerializable, IGameStateUpdatable<Ga
 	}
 
 	/// <summary>
-	/// The module in each slot of its designs (an empty name for none), as they were edited, and its
-	/// fleets, each with its own save. Read back, the designs take their modules again, and the
-	/// fleets are the empire's fleets, in place of those that it held, which leave the game with
-	/// their ships.
+	/// The module in each slot of its designs (an empty name for none), as they were edited, its
+	/// fleets, each with its own save, and the plans that it played against each empire. Read back,
+	/// the designs take their modules again, and the fleets are the empire's fleets, in place of
+	/// those that it held, which leave the game with their ships.
 	/// </summary>
 	public void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider) {
 		Dictionary<StaticString, string[]> designModules = serializer.SerializeElement("ShipDesignModules", this.shipDesigns.ToDictionary(shipDesign => shipDesign.Name, shipDesign => shipDesign.Slots.Select(slot => slot.ModuleDefinition != null ? (string)slot.ModuleDefinition.Name : string.Empty).ToArray()));
 		List<Fleet> fleets = serializer.SerializeElement("Fleets", this.fleets);
+		string[] playNames = serializer.SerializeElement("PlaySelectionNames", this.playSelections.Select(counter => (string)counter.PlayName).ToArray());
+		int[] opposingEmpireIndexes = serializer.SerializeElement("PlaySelectionOpposingEmpires", this.playSelections.Select(counter => counter.OpposingEmpireIndex).ToArray());
+		int[] counts = serializer.SerializeElement("PlaySelectionCounts", this.playSelections.Select(counter => counter.Count).ToArray());
 		if (serializer.Mode == Serializer.SerializationMode.Read) {
+			this.playSelections.Clear();
+			this.playSelections.AddRange(playNames.Select((playName, index) => new PlaySelectionCounter(playName, opposingEmpireIndexes[index]) { Count = counts[index] }));
 			foreach (ShipDesign shipDesign in this.shipDesigns.Where(candidate => designModules.ContainsKey(candidate.Name))) {
 				for (int index = 0; index < shipDesign.Slots.Count; index++) {
 					shipDesign.Slots[index].BindModule(designModules[shipDesign.Name][index] != string.Empty ? Databases.GetDatabase<ModuleDefinition>().GetValue(designModules[shipDesign.Name][index]) : null);

@@ -305,9 +305,13 @@ public partial class DepartmentOfTheInterior : ISerializable
 		this.UpdatePopulationCollectionBonuses(false);
 	}
 
+	/// <summary>The populations' desires are drawn as a turn begins; a turn continued from a save keeps those saved.</summary>
 	public void UpdateGameState(GameClientState_Turn_Main gameState)
 	{
-		this.ComputePopulationsDesires();
+		if (!gameState.ContinuesSavedTurn)
+		{
+			this.ComputePopulationsDesires();
+		}
 	}
 
 	public void UpdateGameState(GameClientState_Turn_Finished gameState)

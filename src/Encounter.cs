@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Amplitude.Serialization;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Simulation;
 
@@ -9,13 +10,18 @@ using Amplitude.Unity.Simulation;
 /// each with its contenders (the fleets) and its setup (its plan and its ships). It is set up during
 /// the turn, and fought as the turn ends: each side deals the offensive power of its ships less the
 /// enemy's defensive power, both changed by the plans, to the enemy's ships; then it is finished,
-/// with each group's end-of-battle status and the war exhaust that the battle brings.
+/// with each group's end-of-battle status and the war exhaust that the battle brings. It is saved
+/// with its groups.
 /// </summary>
-public class Encounter : IGameEntity {
+public class Encounter : IGameEntity, ISerializable {
 	public Encounter(GameEntityGUID guid, StarSystemNode starSystemNode, IEnumerable<Fleet>[] fleetsByEmpire) {
 		this.GUID = guid;
 		this.StarSystemNode = starSystemNode;
 		this.Groups = fleetsByEmpire.Select(fleets => new EncounterGroup(this, fleets)).ToList().AsReadOnly();
+	}
+
+	/// <summary>An encounter read from a save.</summary>
+	private Encounter() {
 	}
 
 	public event EventHandler<EncounterBattleAutoStartEventArgs> BattleAutoStart;
@@ -93,6 +99,28 @@ public class Encounter : IGameEntity {
 		}
 		this.ChangeWarExhaust();
 		this.SetState(global::EncounterState.Finished);
+	}
+
+	/// <summary>
+	/// Its id, its star system (by the node's index among the galaxy's nodes), its state, the war
+	/// exhaust that it brought and whether it was watched.
+	/// </summary>
+	public void SerializeAttributes(IAttributesSerializer serializer, IVersionProvider versionProvider) {
+		this.GUID = (GameEntityGUID)serializer.SerializeAttribute("GUID", (ulong)this.GUID);
+		int nodeIndex = serializer.SerializeAttribute("Node", this.StarSystemNode != null ? this.StarSystemNode.NodePosition.NodeIndex : -1);
+		this.StarSystemNode = (StarSystemNode)Services.GetService<IPositioningService>().GetGameNode(new NodePosition(nodeIndex));
+		this.State = serializer.SerializeAttribute("State", this.State);
+		this.WarExhaustTrendDifference = serializer.SerializeAttribute("WarExhaustTrendDifference", this.WarExhaustTrendDifference);
+		this.HasBeenWatched = serializer.SerializeAttribute("HasBeenWatched", this.HasBeenWatched);
+	}
+
+	/// <summary>Its groups, each with its own save.</summary>
+	public void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider) {
+		List<EncounterGroup> groups = serializer.SerializeElement("Groups", this.Groups != null ? this.Groups.ToList() : null);
+		if (serializer.Mode == Serializer.SerializationMode.Read) {
+			groups.ForEach(group => group.Encounter = this);
+			this.Groups = groups.AsReadOnly();
+		}
 	}
 
 	/// <summary>The states of an encounter by the phases of its battle: it is ongoing while it is set up.</summary>

@@ -11,9 +11,13 @@ using System.Linq;
 public class EncounterGroupSetup {
 	private readonly IList<EncounterContender> contenders;
 
-	public EncounterGroupSetup(IList<EncounterContender> contenders) {
+	public EncounterGroupSetup(IList<EncounterContender> contenders) : this(contenders, contenders.SelectMany(contender => contender.Fleet.Ships).Select(ship => new EncounterShipSetup(ship)).ToList()) {
+	}
+
+	/// <summary>The setup of the contenders' ships given, as a group read from a save holds them.</summary>
+	public EncounterGroupSetup(IList<EncounterContender> contenders, List<EncounterShipSetup> ships) {
 		this.contenders = contenders;
-		this.Ships = contenders.SelectMany(contender => contender.Fleet.Ships).Select(ship => new EncounterShipSetup(ship)).ToList();
+		this.Ships = ships;
 		this.FlotillaSetups = Enumerable.Range(0, 3).Select(index => new EncounterFlotillaSetup { Index = index }).ToList();
 		this.ReorganizeAllFlotillas(true);
 	}

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using Amplitude.Serialization;
 using Amplitude.Unity.Event;
 using Amplitude.Unity.Framework;
 
@@ -10,7 +11,8 @@ using Amplitude.Unity.Framework;
 /// are at the same star system meet in an encounter, which each of the two empires is told of; as
 /// the turn ends, each encounter set up is fought: each fleet that did not retreat tells of its
 /// attack on the enemy, and each empire is told of the result. A finished encounter stays while its
-/// report is read, until the end of the next turn.
+/// report is read, until the end of the next turn. Its save holds its encounters: a game joined from
+/// it continues its turn, whose encounters were set up.
 /// </summary>
 public class EncounterRepository : ServiceGameAncillary<IEncounterRepositoryService>, IEncounterRepositoryService, IGameStateUpdatable<GameClientState_Turn_Main>, IGameStateUpdatable<GameServerState_Turn_Finished> {
 	private readonly List<Encounter> encounters = new List<Encounter>();
@@ -49,6 +51,9 @@ public class EncounterRepository : ServiceGameAncillary<IEncounterRepositoryServ
 	}
 
 	public void UpdateGameState(GameClientState_Turn_Main gameState) {
+		if (gameState.ContinuesSavedTurn) {
+			return;
+		}
 		IDiplomaticWarRepositoryService warRepository = Services.GetService<IDiplomaticWarRepositoryService>();
 		foreach (StarSystemNode node in this.Game.Galaxy.Constellations.SelectMany(constellation => constellation.StarSystems)) {
 			IGrouping<Empire, Fleet>[] fleetsByEmpire = node.DockedEntities.Where(fleet => !fleet.IsEmpty).GroupBy(fleet => fleet.Empire).ToArray();
@@ -76,6 +81,18 @@ public class EncounterRepository : ServiceGameAncillary<IEncounterRepositoryServ
 					Services.GetService<IEventService>().Notify(new EventFleetHasAttackedAnEnemy(contender.Empire, encounter.Groups.First(enemyGroup => enemyGroup != group).Leader.Empire, contender.Fleet.IsPrivateering));
 				}
 				Services.GetService<IEventService>().Notify(new EventBattleReport(group.Leader.Empire, encounter));
+			}
+		}
+	}
+
+	/// <summary>Its encounters, each with its own save; read back, they are the game's again.</summary>
+	public override void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider) {
+		base.SerializeElements(serializer, versionProvider);
+		List<Encounter> encounters = serializer.SerializeElement("Encounters", this.encounters);
+		if (serializer.Mode == Serializer.SerializationMode.Read) {
+			foreach (Encounter encounter in encounters) {
+				this.encounters.Add(encounter);
+				this.OnEncounterRepositoryChange(CollectionChangeAction.Add, encounter);
 			}
 		}
 	}

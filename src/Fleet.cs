@@ -178,6 +178,13 @@ public class Fleet : Garrison, IEntityActionInitiator {
 		this.Refresh(false);
 	}
 
+	/// <summary>A fleet that a battle destroyed, read back with the battle: its empire's, docked nowhere, and destroyed.</summary>
+	public void LoadDestroyed(Empire empire) {
+		this.Empire = empire;
+		this.DisplayedEmpire = empire;
+		this.Dispose();
+	}
+
 	public override string ToString() {
 		return (string)this.Name;
 	}

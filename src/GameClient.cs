@@ -79,10 +79,12 @@ public class GameClient : Manager, IEndTurnService {
 		yield return this.BeginTurn(game, gameServer);
 	}
 
+	/// <summary>A game joined from a save continues its turn, which it enters as the player left it.</summary>
 	private IEnumerator BeginTurn(Game game, GameServer gameServer) {
+		bool continuesSavedTurn = gameServer.ContinuesSavedTurn;
 		yield return gameServer.BeginTurn(game);
 		yield return this.RunState(new GameClientState_Turn_Begin(), game);
-		yield return this.RunState(new GameClientState_Turn_Main(), game);
+		yield return this.RunState(new GameClientState_Turn_Main { ContinuesSavedTurn = continuesSavedTurn }, game);
 		this.endingTurn = false;
 	}
 

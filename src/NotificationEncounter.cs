@@ -1,10 +1,11 @@
 using System.ComponentModel;
 using Amplitude.Unity.Framework;
+using Amplitude.Unity.Game;
 
 /// <summary>
 /// A notification of an encounter of the player's: its groups, the player's on the left, and the
 /// encounter while the repository holds it. It goes with its encounter, and its window, showing it,
-/// hides.
+/// hides. A game joined from a save that holds the encounter goes on with it.
 /// </summary>
 public abstract class NotificationEncounter : GuiNotification {
 	protected NotificationEncounter(EventEncounter raisedEvent) : base(raisedEvent.Empire) {
@@ -12,6 +13,7 @@ public abstract class NotificationEncounter : GuiNotification {
 		this.LeftEmpireGroupIndex = this.Encounter.Groups[0].Leader.Empire == raisedEvent.Empire ? 0 : 1;
 		this.RightEmpireGroupIndex = 1 - this.LeftEmpireGroupIndex;
 		Services.GetService<IEncounterRepositoryService>().EncounterRepositoryChange += this.EncounterRepository_EncounterRepositoryChange;
+		Services.GetService<IGameService>().GameChange += this.GameService_GameChange;
 	}
 
 	public Encounter Encounter { get; private set; }
@@ -29,6 +31,23 @@ public abstract class NotificationEncounter : GuiNotification {
 	private void EncounterRepository_EncounterRepositoryChange(object sender, EncounterRepositoryChangeEventArgs e) {
 		if (e.Action == CollectionChangeAction.Remove && e.Encounter == this.Encounter) {
 			((IEncounterRepositoryService)sender).EncounterRepositoryChange -= this.EncounterRepository_EncounterRepositoryChange;
+			Services.GetService<IGameService>().GameChange -= this.GameService_GameChange;
+			Gui.GuiNotificationService.DismissGuiNotification(this, false);
+		}
+	}
+
+	/// <summary>The game joined holds the encounter read back, by its id, or the notification goes.</summary>
+	private void GameService_GameChange(object sender, GameChangeEventArgs e) {
+		if (e.Action != GameChangeAction.Load) {
+			return;
+		}
+		IEncounterRepositoryService repository = Services.GetService<IEncounterRepositoryService>();
+		Encounter encounter;
+		if (repository.TryGetValue(this.Encounter.GUID, out encounter)) {
+			this.Encounter = encounter;
+			repository.EncounterRepositoryChange += this.EncounterRepository_EncounterRepositoryChange;
+		} else {
+			((IGameService)sender).GameChange -= this.GameService_GameChange;
 			Gui.GuiNotificationService.DismissGuiNotification(this, false);
 		}
 	}

@@ -17,7 +17,7 @@ public class BattleTests {
 	}
 
 	/// <summary>The player's click on the plan's card of the plan window.</summary>
-	private static void ClickPlay(AdvancedEncounterPlayModalWindow window, string playName) {
+	internal static void ClickPlay(AdvancedEncounterPlayModalWindow window, string playName) {
 		window.PlayerPlaySelectionTable.Children.Select(card => card.GetComponent<BattlePlayCard>()).First(card => card.GuiBattlePlaySlot.GuiCard.Name == playName).Toggle.Switch();
 	}
 

@@ -4,6 +4,7 @@ using Amplitude;
 using Amplitude.Unity.Event;
 using Amplitude.Unity.Framework;
 using Amplitude.Unity.Game;
+using Amplitude.Unity.Gui;
 using Xunit;
 
 public class SavedGameTests {
@@ -37,6 +38,13 @@ public class SavedGameTests {
 			.ToArray();
 	}
 
+	/// <summary>What the battle report shows: the result, the plans, and each side's losses and ships.</summary>
+	private static string[] GetReport(BattleReportNotificationWindow report) {
+		return new[] { report.BattleTitle.Text, (string)report.PlayerBattlePlayCard.GuiBattlePlaySlot.GuiCard.Name, (string)report.EnemyBattlePlayCard.GuiBattlePlaySlot.GuiCard.Name, report.LeftBattleGroupReportPanel.LossesLabel.Text, report.RightBattleGroupReportPanel.LossesLabel.Text, report.PlayerBattlePlayCard.Tooltip.Content }
+			.Concat(report.RightBattleGroupReportPanel.ShipsTable.GetChildren<BattleShipItem>(true).Select(ship => ship.Title.Text))
+			.ToArray();
+	}
+
 	/// <summary>Saves the game, releases it and joins the saved game, until the player can end its turn.</summary>
 	private static Game SaveAndJoin(GameManager gameManager) {
 		byte[] saved = gameManager.GameServer.SaveGame();
@@ -58,14 +66,15 @@ public class SavedGameTests {
 	/// luxury spent, with its desire) and the player asked the minor faction for its quest and
 	/// renamed the alliance, and joined again, the game holds what it held and plays on: the turn's
 	/// orders are not posted again, the relations, the alliance's name, the colony with its
-	/// populations and the minor faction's quest are there, the effects and the boost end on their turn, and the quest that starts at turn 3 takes
-	/// a new id; the Sophons' raiders are at Deneb, where they went, and the battle there is fought as
-	/// the turn ends. Saved and joined again at turn 2, an outpost that became a colony in play is a
-	/// colony, the guard that began is running, the raiders are gone and the home guard damaged; the
-	/// population's desire of turn 3 replaces that of turn 2. Saved and joined again at turn 3,
-	/// once Sadr I was destroyed and Sadr's colony with it, and the player refitted the home guard
-	/// to its edited design, Sadr I is destroyed and Sadr no colony, which it does not become again,
-	/// and the scouts hold the modules that they held.
+	/// populations and the minor faction's quest are there, the effects and the boost end on their
+	/// turn, and the quest that starts at turn 3 takes a new id; the Sophons' raiders are at Deneb,
+	/// where they went, and the battle set up there stands, set up once, and is fought as the turn
+	/// ends. Saved and joined again at turn 2, an outpost that became a colony in play is a colony,
+	/// the guard that began is running, the raiders are gone and the home guard damaged, as the
+	/// battle's report shows until the turn ends; the population's desire of turn 3 replaces that of
+	/// turn 2. Saved and joined again at turn 3, once Sadr I was destroyed and Sadr's colony with it,
+	/// and the player refitted the home guard to its edited design, Sadr I is destroyed and Sadr no
+	/// colony, which it does not become again, and the scouts hold the modules that they held.
 	/// </summary>
 	[Fact]
 	public void AGameSavedAndJoinedAgainHoldsWhatItHeldAndPlaysOn() {
@@ -85,9 +94,17 @@ public class SavedGameTests {
 		string[] united = SavedGameTests.GetState(game.Empires[0]);
 		string[] sophons = SavedGameTests.GetState(game.Empires[1]).Where(text => text.StartsWith("ContextualEffect") || text.StartsWith("Fleet")).ToArray();
 		Quest[] quests = Services.GetService<IQuestRepositoryService>().ToArray();
+		NotificationBattleSetup setup = Services.GetService<IGuiNotificationService>().PlayerEmpireNotifications.OfType<NotificationBattleSetup>().Single();
+		GameEntityGUID battle = setup.GetEncounter().GUID;
+		int battlesSetUp = 0;
+		Services.GetService<IEventService>().EventRaised += (sender, e) => battlesSetUp += e.RaisedEvent is EventBattleSetup ? 1 : 0;
 
 		Game joined = SavedGameTests.SaveAndJoin(gameManager);
 		Assert.Equal(1, joined.Turn);
+		// The battle set up at Deneb stands, which its notification shows; none is set up again.
+		Assert.Equal(battle, Assert.Single(Services.GetService<IEncounterRepositoryService>().Encounters).GUID);
+		Assert.Same(Services.GetService<IEncounterRepositoryService>().Encounters.Single(), setup.GetEncounter());
+		Assert.Equal(0, battlesSetUp);
 		Assert.Equal(united, SavedGameTests.GetState(joined.Empires[0]));
 		// Sheliak I's guardian, in the colony and in the empire, with Deneb II's.
 		Assert.Contains("UnitedEmpire's Colony of Sheliak: 1 AffinityGuardians; 1 AffinityGuardians", united);
@@ -111,6 +128,8 @@ public class SavedGameTests {
 		// turn 2, it is a colony, which it does not become again.
 		SavedGameTests.PlayTurn(joined, 2);
 		united = SavedGameTests.GetState(joined.Empires[0]);
+		BattleReportNotificationWindow report = Services.GetService<IGuiService>().GetWindow<BattleReportNotificationWindow>(false);
+		string[] reported = SavedGameTests.GetReport(report);
 		int outpostsToColonies = 0;
 		Services.GetService<IEventService>().EventRaised += (sender, e) => outpostsToColonies += e.RaisedEvent is EventOutpostToColony ? 1 : 0;
 		joined = SavedGameTests.SaveAndJoin(gameManager);
@@ -118,11 +137,17 @@ public class SavedGameTests {
 		Assert.Contains(united, text => text.StartsWith("UnitedEmpire's Colony of Sadr"));
 		Assert.Contains(united, text => text.StartsWith("GuardEmpireLocalAction"));
 		Assert.Contains("Boost of AffinityUnitedEmpire: 1", united);
-		// The battle of turn 1 was fought: the raiders are gone, and a scout took damage.
+		// The battle of turn 1 was fought: the raiders are gone, and a scout took damage; its report
+		// shows it as it did.
 		Assert.DoesNotContain(SavedGameTests.GetState(joined.Empires[1]), text => text.StartsWith("Fleet Raiders"));
+		Services.GetService<IGuiNotificationService>().ToggleGuiNotification(Services.GetService<IGuiNotificationService>().PlayerEmpireNotifications.OfType<NotificationBattleReport>().Single(), false);
+		TestSetup.PlayUntil(() => !report.Dirty);
+		Assert.Equal(reported, SavedGameTests.GetReport(report));
 		Assert.Contains("Fleet Home Guard at Deneb: UnitedScout (ModuleLaser ModuleDeflector) 92, UnitedScout (ModuleLaser ModuleDeflector) 100", united);
 
 		SavedGameTests.PlayTurn(joined, 3);
+		// The battle of turn 1 went as turn 2 ended, and its notifications with it.
+		Assert.DoesNotContain(Services.GetService<IGuiNotificationService>().PlayerEmpireNotifications.OfType<NotificationEncounter>(), notification => notification.Encounter.GUID == battle);
 		// The boost ended; the population holds the desire of the turn, and the guard's income share.
 		united = SavedGameTests.GetState(joined.Empires[0]);
 		Assert.Contains("AffinityUnitedEmpire: ClassPopulationEmpire, PopulationDesireScience", united);
@@ -163,11 +188,13 @@ public class SavedGameTests {
 	/// and its destroyers guard Sadr, whither the Sophons found a colony, which the guard blockades;
 	/// the Sophons' fleet from Sadr comes to Deneb, where the home guard's guard intercepts it.
 	/// Joined, each colony holds its blockade once, the fleet intercepted is, the one at Vega is not,
-	/// and no blockade is told again.
+	/// and no blockade is told again. At turn 2, once the player retreated from the battle at Deneb
+	/// and chose a plan at Vega, joined again, the turn goes on with those battles and the desires
+	/// that the populations drew: the home guard, which retreated, takes no blow.
 	/// </summary>
 	[Fact]
-	public void GuardsSavedAndJoinedHoldTheirBlockadesAndInterceptionsOnce() {
-		Game game = TestSetup.StartGame("Data/Guards.xml", 2);
+	public void GuardsAndBattlesSavedAndJoinedHoldAsTheyWere() {
+		Game game = TestSetup.StartGame("Data/Guards.xml", 3);
 		GameManager gameManager = (GameManager)Services.GetService<IGameService>();
 		int blockades = 0;
 		Services.GetService<IEventService>().EventRaised += (sender, e) => blockades += e.RaisedEvent is EventSystemBlockaded ? 1 : 0;
@@ -192,11 +219,28 @@ public class SavedGameTests {
 		Assert.Contains("Sophons's Colony of Sadr descriptors: ClassColonizedStarSystem, StarSystemGuardBlockaded", states[1]);
 
 		Game joined = SavedGameTests.SaveAndJoin(gameManager);
-		// The join draws the populations' desires again.
-		Assert.Equal(states.Select(state => state.Where(text => !text.Contains("PopulationDesire"))), joined.Empires.Select(empire => SavedGameTests.GetState(empire).Where(text => !text.Contains("PopulationDesire"))));
+		Assert.Equal(states, joined.Empires.Select(SavedGameTests.GetState));
 		SavedGameTests.PlayTurn(joined, 2);
 		Assert.Equal(0, EntityActionTests.Node(joined, "Vega").GuardingEmpireIndex);
 		Assert.Equal(2, blockades);
+
+		// At turn 2 the home guard retreats from the battle at Deneb, and the strike fleet plays the
+		// shield wall in that at Vega: saved and joined, the two battles stand, and are fought so.
+		AdvancedEncounterPlayModalWindow window = Services.GetService<IGuiService>().GetWindow<AdvancedEncounterPlayModalWindow>(false);
+		Encounter deneb = window.Encounter;
+		Gui.GetActivePlayerController().PostOrder(new OrderSetEncounterContendersMode(deneb.GUID, window.PlayerEncounterGroup.Index, 0, EncounterMode.Retreat));
+		Assert.True(NotificationTests.Control<AgeControlButton>(Services.GetService<IGuiService>().GetWindow<BattleSetupNotificationWindow>(false), "NextNotificationButton").Activate());
+		Encounter vega = window.Encounter;
+		BattleTests.ClickPlay(window, "PlayShield");
+		TestSetup.PlayUntil(() => Services.GetService<IEndTurnService>().CanEndTurn());
+		states = joined.Empires.Select(SavedGameTests.GetState).ToArray();
+		joined = SavedGameTests.SaveAndJoin(gameManager);
+		Assert.Equal(states, joined.Empires.Select(SavedGameTests.GetState));
+		Assert.Equal(new[] { deneb.GUID, vega.GUID }, Services.GetService<IEncounterRepositoryService>().Encounters.Select(encounter => encounter.GUID));
+		SavedGameTests.PlayTurn(joined, 3);
+		Assert.Contains(SavedGameTests.GetState(joined.Empires[0]), text => text.StartsWith("Fleet Home Guard at Deneb: UnitedScout (ModuleLaser ModuleDeflector) 100"));
+		Assert.Contains(SavedGameTests.GetState(joined.Empires[1]), text => text.StartsWith("Fleet Fleet") && text.EndsWith("at Deneb: SophonsCorvette (ModuleKinetic ModuleArmor) 25"));
+		Assert.Equal("PlayShield", (string)Services.GetService<IEncounterRepositoryService>().Encounters.ElementAt(1).Groups[0].PlayDefinition.Name);
 		TestSetup.EndGame();
 	}
 

@@ -9,7 +9,7 @@
 // An empire's colour and a ship design's modules come from the scenario too, and so do an empire's
 // government, the minor empires (entities of the game after the major ones) and the alliances.
 // It saves the game that it runs (its scenario, its turn, its planets, its ancillaries and its
-// empires) and joins a saved game as it was saved, at its turn, which had begun.
+// empires) and joins a saved game as it was saved, at its turn, which had begun and which it continues.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -139,6 +139,11 @@ public class GameServer {
 		return stream.ToArray();
 	}
 
+	/// <summary>Whether the game joined from a save is yet to continue the turn in which it was saved.</summary>
+	public bool ContinuesSavedTurn {
+		get { return this.savedGame != null; }
+	}
+
 	public bool HasPendingOrders {
 		get { return this.pendingTickets.Count > 0; }
 	}
@@ -198,7 +203,7 @@ public class GameServer {
 
 	/// <summary>
 	/// Writes, or reads back, the game's turn, the simulation of each planet of its galaxy (such as
-	/// a destroyed planet's), then each of its ancillaries.
+	/// a destroyed planet's), then each of its ancillaries but the encounters (read with the empires).
 	/// </summary>
 	private void SerializeGame(BinarySerializer serializer) {
 		this.game.Turn = serializer.SerializeElement("Turn", this.game.Turn);
@@ -206,7 +211,7 @@ public class GameServer {
 			serializer.SerializeInPlace(planet);
 			planet.Refresh(true);
 		}
-		foreach (GameAncillary ancillary in this.game.Ancillaries) {
+		foreach (GameAncillary ancillary in this.game.Ancillaries.Where(ancillary => !(ancillary is EncounterRepository))) {
 			serializer.SerializeInPlace(ancillary);
 		}
 	}
@@ -215,9 +220,10 @@ public class GameServer {
 	/// Writes, or reads back, the empires: the agencies that serialize themselves, one kind at a time
 	/// in every empire (the departments of defense bring back the fleets, and those of the interior
 	/// the colonies founded during the game, leaving those lost and giving the others their states,
-	/// before any running action loads and finds them there), then the simulation of each and that of the objects under it that it holds (such as its
-	/// colonies and their populations, found by name), whose saved values and descriptors stand over
-	/// those that the game's rules gave them as the agencies of every empire were read.
+	/// before any running action loads and finds them there), then the simulation of each and that of
+	/// the objects under it that it holds (such as its colonies and their populations, found by name),
+	/// whose saved values and descriptors stand over those that the game's rules gave them as the
+	/// agencies of every empire were read; then the encounters, whose fleets and ships are back.
 	/// </summary>
 	private void SerializeEmpires(BinarySerializer serializer) {
 		foreach (ISerializable agency in this.game.Empires.SelectMany(empire => empire.Agencies.OfType<ISerializable>().Select((agency, index) => new KeyValuePair<int, ISerializable>(index, agency))).OrderBy(pair => pair.Key).Select(pair => pair.Value)) {
@@ -231,6 +237,7 @@ public class GameServer {
 			}
 			empire.Refresh(true);
 		}
+		serializer.SerializeInPlace(this.game.Ancillaries.OfType<EncounterRepository>().Single());
 	}
 
 	private static IEnumerable<SimulationObject> GetDescendants(SimulationObject simulationObject) {
