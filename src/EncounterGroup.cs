@@ -69,8 +69,8 @@ public class EncounterGroup : SimulationObjectWrapper {
 	/// <summary>
 	/// Its simulation, its plan and the way its ships are distributed, its fleets (with their modes)
 	/// and its ships (with the fleet of each and the damage that it took). Read back, a fleet or a ship
-	/// that the battle destroyed is the one saved, with its empire (the group's); the others are the
-	/// game's, found by their ids.
+	/// that left the game (destroyed by the battle, or scrapped since) is the one saved, with its empire
+	/// (the group's); the others are the game's, found by their ids.
 	/// </summary>
 	public override void SerializeElements(IElementsSerializer serializer, IVersionProvider versionProvider) {
 		base.SerializeElements(serializer, versionProvider);
@@ -83,7 +83,7 @@ public class EncounterGroup : SimulationObjectWrapper {
 		ulong[] shipGUIDs = serializer.SerializeElement("Ships", this.Setup != null ? this.Setup.Ships.Select(ship => (ulong)ship.Ship.GUID).ToArray() : null);
 		int[] shipFleets = serializer.SerializeElement("ShipFleets", this.Setup != null ? this.Setup.Ships.Select(ship => this.Contenders.IndexOf(this.Contenders.First(contender => contender.Fleet == ship.Ship.Fleet))).ToArray() : null);
 		float[] shipDamages = serializer.SerializeElement("ShipDamages", this.Setup != null ? this.Setup.Ships.Select(ship => ship.DamageReceived).ToArray() : null);
-		List<Ship> destroyedShips = serializer.SerializeElement("DestroyedShips", this.Setup != null ? this.Setup.Ships.Where(ship => ship.IsDestroyed).Select(ship => ship.Ship).ToList() : null);
+		List<Ship> destroyedShips = serializer.SerializeElement("DestroyedShips", this.Setup != null ? this.Setup.Ships.Select(ship => ship.Ship).Where(ship => !ship.Fleet.Ships.Contains(ship)).ToList() : null);
 		if (serializer.Mode == Serializer.SerializationMode.Read) {
 			IGameEntityRepositoryService repository = Services.GetService<IGameEntityRepositoryService>();
 			Empire empire = Game.GetGame().Empires[empireIndex];

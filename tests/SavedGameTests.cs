@@ -41,7 +41,7 @@ public class SavedGameTests {
 	/// <summary>What the battle report shows: the result, the plans, and each side's losses and ships.</summary>
 	private static string[] GetReport(BattleReportNotificationWindow report) {
 		return new[] { report.BattleTitle.Text, (string)report.PlayerBattlePlayCard.GuiBattlePlaySlot.GuiCard.Name, (string)report.EnemyBattlePlayCard.GuiBattlePlaySlot.GuiCard.Name, report.LeftBattleGroupReportPanel.LossesLabel.Text, report.RightBattleGroupReportPanel.LossesLabel.Text, report.PlayerBattlePlayCard.Tooltip.Content }
-			.Concat(report.RightBattleGroupReportPanel.ShipsTable.GetChildren<BattleShipItem>(true).Select(ship => ship.Title.Text))
+			.Concat(new BattleGroupReportPanel[] { report.LeftBattleGroupReportPanel, report.RightBattleGroupReportPanel }.SelectMany(panel => panel.ShipsTable.GetChildren<BattleShipItem>(true)).Select(ship => ship.Title.Text))
 			.ToArray();
 	}
 
@@ -69,9 +69,10 @@ public class SavedGameTests {
 	/// populations and the minor faction's quest are there, the effects and the boost end on their
 	/// turn, and the quest that starts at turn 3 takes a new id; the Sophons' raiders are at Deneb,
 	/// where they went, and the battle set up there stands, set up once, and is fought as the turn
-	/// ends. Saved and joined again at turn 2, an outpost that became a colony in play is a colony,
-	/// the guard that began is running, the raiders are gone and the home guard damaged, as the
-	/// battle's report shows until the turn ends; the population's desire of turn 3 replaces that of
+	/// ends. Saved and joined again at turn 2, once the player scrapped the scout that the battle
+	/// damaged, an outpost that became a colony in play is a colony, the guard that began is running,
+	/// the raiders are gone, as the battle's report shows until the turn ends, with both scouts, and
+	/// the home guard has one scout left; the population's desire of turn 3 replaces that of
 	/// turn 2. Saved and joined again at turn 3, once Sadr I was destroyed and Sadr's colony with it,
 	/// and the player refitted the home guard to its edited design, Sadr I is destroyed and Sadr no
 	/// colony, which it does not become again, and the scouts hold the modules that they held.
@@ -127,6 +128,9 @@ public class SavedGameTests {
 		// Sadr, an outpost in the scenario, became a colony as turn 1 ended: saved and joined at
 		// turn 2, it is a colony, which it does not become again.
 		SavedGameTests.PlayTurn(joined, 2);
+		Ship scrapped = joined.Empires[0].GetAgency<DepartmentOfDefense>().Fleets.Single(fleet => (string)fleet.Name == "Home Guard").Ships.First(ship => ship.Health < 100);
+		new PlayerController(joined.Empires[0], gameManager.GameServer).PostOrder(new OrderScrapShips(0, new[] { scrapped.GUID }, false, false, false), out ticket, null);
+		TestSetup.PlayUntil(() => ticket.IsRaised);
 		united = SavedGameTests.GetState(joined.Empires[0]);
 		BattleReportNotificationWindow report = Services.GetService<IGuiService>().GetWindow<BattleReportNotificationWindow>(false);
 		string[] reported = SavedGameTests.GetReport(report);
@@ -137,13 +141,13 @@ public class SavedGameTests {
 		Assert.Contains(united, text => text.StartsWith("UnitedEmpire's Colony of Sadr"));
 		Assert.Contains(united, text => text.StartsWith("GuardEmpireLocalAction"));
 		Assert.Contains("Boost of AffinityUnitedEmpire: 1", united);
-		// The battle of turn 1 was fought: the raiders are gone, and a scout took damage; its report
-		// shows it as it did.
+		// The battle of turn 1 was fought: the raiders are gone, and a scout took damage, which the
+		// player scrapped; the report shows it as it did.
 		Assert.DoesNotContain(SavedGameTests.GetState(joined.Empires[1]), text => text.StartsWith("Fleet Raiders"));
 		Services.GetService<IGuiNotificationService>().ToggleGuiNotification(Services.GetService<IGuiNotificationService>().PlayerEmpireNotifications.OfType<NotificationBattleReport>().Single(), false);
 		TestSetup.PlayUntil(() => !report.Dirty);
 		Assert.Equal(reported, SavedGameTests.GetReport(report));
-		Assert.Contains("Fleet Home Guard at Deneb: UnitedScout (ModuleLaser ModuleDeflector) 92, UnitedScout (ModuleLaser ModuleDeflector) 100", united);
+		Assert.Contains("Fleet Home Guard at Deneb: UnitedScout (ModuleLaser ModuleDeflector) 100", united);
 
 		SavedGameTests.PlayTurn(joined, 3);
 		// The battle of turn 1 went as turn 2 ended, and its notifications with it.
@@ -152,7 +156,7 @@ public class SavedGameTests {
 		united = SavedGameTests.GetState(joined.Empires[0]);
 		Assert.Contains("AffinityUnitedEmpire: ClassPopulationEmpire, PopulationDesireScience", united);
 		Assert.DoesNotContain(united, text => text.StartsWith("Boost"));
-		Assert.Contains("Money=160", united);
+		Assert.Contains("Money=155", united);
 		Assert.Equal(0, outpostsToColonies);
 		Assert.Empty(joined.Empires[0].GetAgency<DepartmentOfForeignAffairs>().ActiveContextualDiplomacyEffects);
 		Assert.Empty(joined.Empires[0].GetSimulationDescriptors());
@@ -173,7 +177,7 @@ public class SavedGameTests {
 		united = SavedGameTests.GetState(joined.Empires[0]);
 		joined = SavedGameTests.SaveAndJoin(gameManager);
 		Assert.Equal(united, SavedGameTests.GetState(joined.Empires[0]));
-		Assert.Contains("Fleet Home Guard at Deneb: UnitedScout (ModuleDeflector) 92, UnitedScout (ModuleDeflector) 100", united);
+		Assert.Contains("Fleet Home Guard at Deneb: UnitedScout (ModuleDeflector) 100", united);
 		Assert.Contains("Design UnitedScout: ModuleDeflector", united);
 		Assert.DoesNotContain(united, text => text.Contains("of Sadr"));
 		Assert.Equal("PlanetTypeAsteroidField", (string)joined.Galaxy.Constellations.SelectMany(constellation => constellation.StarSystems).SelectMany(node => node.Planets).First(planet => (string)planet.Name == "Sadr I").Type);
