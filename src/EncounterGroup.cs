@@ -9,7 +9,7 @@ using Amplitude.Unity.Simulation;
 /// setup, and the plans that it may choose from. In the simulation it holds its offensive and
 /// defensive power, which its plan changes, and, once the battle is fought, its end-of-battle status.
 /// Its save holds its simulation, what it dealt and took, its plan, and its fleets and ships by their
-/// ids, those that the battle destroyed whole.
+/// ids, those that left the game (destroyed by the battle, or scrapped since) whole.
 /// </summary>
 public class EncounterGroup : SimulationObjectWrapper {
 	public EncounterGroup(Encounter encounter, IEnumerable<Fleet> fleets) : base("EncounterGroup") {
