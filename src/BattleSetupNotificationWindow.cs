@@ -15,4 +15,10 @@ public class BattleSetupNotificationWindow : NotificationWindow {
 		window.NotificationBattleSetup = (NotificationBattleSetup)this.GuiNotification;
 		Gui.GuiService.ShowWindow(window, false);
 	}
+
+	/// <summary>The plan window that it opened shows a battle of the game released: it hides with it.</summary>
+	protected override void OnGameReleasing() {
+		base.OnGameReleasing();
+		Gui.GuiService.HideWindow<AdvancedEncounterPlayModalWindow>();
+	}
 }

@@ -194,7 +194,8 @@ public class SavedGameTests {
 	/// Joined, each colony holds its blockade once, the fleet intercepted is, the one at Vega is not,
 	/// and no blockade is told again. At turn 2, once the player retreated from the battle at Deneb
 	/// and chose a plan at Vega, joined again, the turn goes on with those battles and the desires
-	/// that the populations drew: the home guard, which retreated, takes no blow.
+	/// that the populations drew: the home guard, which retreated, takes no blow, and the plan window,
+	/// opened again, takes the plan of the joined game's battle at Vega.
 	/// </summary>
 	[Fact]
 	public void GuardsAndBattlesSavedAndJoinedHoldAsTheyWere() {
@@ -241,10 +242,19 @@ public class SavedGameTests {
 		joined = SavedGameTests.SaveAndJoin(gameManager);
 		Assert.Equal(states, joined.Empires.Select(SavedGameTests.GetState));
 		Assert.Equal(new[] { deneb.GUID, vega.GUID }, Services.GetService<IEncounterRepositoryService>().Encounters.Select(encounter => encounter.GUID));
+		// The plan window went with the released game: opened again from the setup notification of
+		// Vega, it shows the joined game's battle with its plan, and the barrage that the player
+		// clicks is the plan that it is fought with; it hides as that battle starts.
+		Assert.False(window.Visible);
+		Services.GetService<IGuiNotificationService>().ToggleGuiNotification(Services.GetService<IGuiNotificationService>().PlayerEmpireNotifications.OfType<NotificationBattleSetup>().Single(setup => setup.Encounter.GUID == vega.GUID), false);
+		Assert.Same(Services.GetService<IEncounterRepositoryService>().Encounters.ElementAt(1), window.Encounter);
+		Assert.Equal("PlayShield", (string)window.SelectedPlayerPlayDefinition.Name);
+		BattleTests.ClickPlay(window, "PlayBarrage");
 		SavedGameTests.PlayTurn(joined, 3);
+		Assert.False(window.Visible);
 		Assert.Contains(SavedGameTests.GetState(joined.Empires[0]), text => text.StartsWith("Fleet Home Guard at Deneb: UnitedScout (ModuleLaser ModuleDeflector) 100"));
 		Assert.Contains(SavedGameTests.GetState(joined.Empires[1]), text => text.StartsWith("Fleet Fleet") && text.EndsWith("at Deneb: SophonsCorvette (ModuleKinetic ModuleArmor) 25"));
-		Assert.Equal("PlayShield", (string)Services.GetService<IEncounterRepositoryService>().Encounters.ElementAt(1).Groups[0].PlayDefinition.Name);
+		Assert.Equal("PlayBarrage", (string)Services.GetService<IEncounterRepositoryService>().Encounters.ElementAt(1).Groups[0].PlayDefinition.Name);
 		TestSetup.EndGame();
 	}
 
