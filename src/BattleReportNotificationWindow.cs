@@ -131,6 +131,13 @@ public class BattleReportNotificationWindow : BattleCommonNotificationWindow, IS
 		RightBattleGroupReportPanel.Unload();
 	}
 
+	/// <summary>The advanced report that it opened shows a battle of the game released: it hides with it.</summary>
+	protected override void OnGameReleasing()
+	{
+		base.OnGameReleasing();
+		Gui.GuiService.HideWindow<AdvancedEncounterReportModalWindow>();
+	}
+
 	protected override void OnBeginShow(bool instant)
 	{
 		NotificationBattleReport = base.GuiNotification as NotificationBattleReport;

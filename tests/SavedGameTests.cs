@@ -70,7 +70,7 @@ public class SavedGameTests {
 	/// turn, and the quest that starts at turn 3 takes a new id; the Sophons' raiders are at Deneb,
 	/// where they went, and the battle set up there stands, set up once, and is fought as the turn
 	/// ends. Saved and joined again at turn 2, once the player scrapped the scout that the battle
-	/// damaged, an outpost that became a colony in play is a colony, the guard that began is running,
+	/// damaged and opened its advanced report, which hides with the released game, an outpost that became a colony in play is a colony, the guard that began is running,
 	/// the raiders are gone, as the battle's report shows until the turn ends, with both scouts, and
 	/// the home guard has one scout left; the population's desire of turn 3 replaces that of
 	/// turn 2. Saved and joined again at turn 3, once Sadr I was destroyed and Sadr's colony with it,
@@ -134,6 +134,9 @@ public class SavedGameTests {
 		united = SavedGameTests.GetState(joined.Empires[0]);
 		BattleReportNotificationWindow report = Services.GetService<IGuiService>().GetWindow<BattleReportNotificationWindow>(false);
 		string[] reported = SavedGameTests.GetReport(report);
+		AdvancedEncounterReportModalWindow advancedReport = Services.GetService<IGuiService>().GetWindow<AdvancedEncounterReportModalWindow>(true);
+		Assert.True(report.AdvancedReportButton.GetComponent<AgeControlButton>().Activate());
+		Assert.True(advancedReport.Visible);
 		int outpostsToColonies = 0;
 		Services.GetService<IEventService>().EventRaised += (sender, e) => outpostsToColonies += e.RaisedEvent is EventOutpostToColony ? 1 : 0;
 		joined = SavedGameTests.SaveAndJoin(gameManager);
@@ -142,7 +145,9 @@ public class SavedGameTests {
 		Assert.Contains(united, text => text.StartsWith("GuardEmpireLocalAction"));
 		Assert.Contains("Boost of AffinityUnitedEmpire: 1", united);
 		// The battle of turn 1 was fought: the raiders are gone, and a scout took damage, which the
-		// player scrapped; the report shows it as it did.
+		// player scrapped; the report shows it as it did, and the advanced report of the released
+		// game's battle went with that game.
+		Assert.False(advancedReport.Visible);
 		Assert.DoesNotContain(SavedGameTests.GetState(joined.Empires[1]), text => text.StartsWith("Fleet Raiders"));
 		Services.GetService<IGuiNotificationService>().ToggleGuiNotification(Services.GetService<IGuiNotificationService>().PlayerEmpireNotifications.OfType<NotificationBattleReport>().Single(), false);
 		TestSetup.PlayUntil(() => !report.Dirty);
