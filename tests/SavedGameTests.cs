@@ -200,7 +200,7 @@ public class SavedGameTests {
 	/// and no blockade is told again. At turn 2, once the player retreated from the battle at Deneb
 	/// and chose a plan at Vega, joined again, the turn goes on with those battles and the desires
 	/// that the populations drew: the home guard, which retreated, takes no blow, and the plan window,
-	/// opened again, takes the plan of the joined game's battle at Vega.
+	/// opened again, takes the plan of the joined game's battle at Vega, whose report watches it.
 	/// </summary>
 	[Fact]
 	public void GuardsAndBattlesSavedAndJoinedHoldAsTheyWere() {
@@ -260,7 +260,16 @@ public class SavedGameTests {
 		Assert.Contains(SavedGameTests.GetState(joined.Empires[0]), text => text.StartsWith("Fleet Home Guard at Deneb: UnitedScout (ModuleLaser ModuleDeflector) 100"));
 		Assert.Contains(SavedGameTests.GetState(joined.Empires[1]), text => text.StartsWith("Fleet Fleet") && text.EndsWith("at Deneb: SophonsCorvette (ModuleKinetic ModuleArmor) 25"));
 		Assert.Equal("PlayBarrage", (string)Services.GetService<IEncounterRepositoryService>().Encounters.ElementAt(1).Groups[0].PlayDefinition.Name);
+		// Its report watches it in the galaxy view, whose objects followed the joined games (under the
+		// view's camera, which the engine's scene would hold).
+		GalaxyViewCamera camera = new UnityEngine.GameObject("Camera").AddComponent<GalaxyViewCamera>();
+		BattleReportNotificationWindow report = Services.GetService<IGuiService>().GetWindow<BattleReportNotificationWindow>(false);
+		Services.GetService<IGuiNotificationService>().ToggleGuiNotification(Services.GetService<IGuiNotificationService>().PlayerEmpireNotifications.OfType<NotificationBattleReport>().Single(notification => notification.Encounter.GUID == vega.GUID), false);
+		TestSetup.PlayUntil(() => !report.Dirty);
+		Assert.True(report.WatchButton.GetComponent<AgeControlButton>().Activate());
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType<GalaxyEncounter>(), battle => battle.IsWatching);
 		TestSetup.EndGame();
+		UnityEngine.Object.Destroy(camera.gameObject);
 	}
 
 	/// <summary>
