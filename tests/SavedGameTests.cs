@@ -70,12 +70,13 @@ public class SavedGameTests {
 	/// turn, and the quest that starts at turn 3 takes a new id; the Sophons' raiders are at Deneb,
 	/// where they went, and the battle set up there stands, set up once, and is fought as the turn
 	/// ends. Saved and joined again at turn 2, once the player scrapped the scout that the battle
-	/// damaged and opened its advanced report, which hides with the released game, an outpost that became a colony in play is a colony, the guard that began is running,
-	/// the raiders are gone, as the battle's report shows until the turn ends, with both scouts, and
-	/// the home guard has one scout left; the population's desire of turn 3 replaces that of
-	/// turn 2. Saved and joined again at turn 3, once Sadr I was destroyed and Sadr's colony with it,
-	/// and the player refitted the home guard to its edited design, Sadr I is destroyed and Sadr no
-	/// colony, which it does not become again, and the scouts hold the modules that they held.
+	/// damaged and opened its advanced report, which hides with the released game, an outpost that
+	/// became a colony in play is a colony, the guard that began is running, the raiders are gone,
+	/// as the battle's report shows until the turn ends, with both scouts, and the home guard has
+	/// one scout left; the population's desire of turn 3 replaces that of turn 2. Saved and joined
+	/// again at turn 3, once Sadr I was destroyed and Sadr's colony with it, and the player refitted
+	/// the home guard to its edited design, Sadr I is destroyed and Sadr no colony, which it does not
+	/// become again, and the scouts hold the modules that they held.
 	/// </summary>
 	[Fact]
 	public void AGameSavedAndJoinedAgainHoldsWhatItHeldAndPlaysOn() {
