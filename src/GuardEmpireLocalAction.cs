@@ -360,6 +360,7 @@ public class GuardEmpireLocalAction : EmpireLocalAction
     {
         Game.AssertNotNull(GameNode);
         IEnumerable<TradingRoute> enumerable = this.DepartmentOfCommerce.GetAllTradingRoutesPassingThroughNode(this.GameNode.NodePosition, false);
+        this.leechedIncome.ClearItems();
         foreach (var tradingRoute in enumerable)
         {
             // Routes that do not leech for this empire, or have no blockade data, are skipped.
@@ -375,9 +376,8 @@ public class GuardEmpireLocalAction : EmpireLocalAction
             {
                 if (tradingRoute.Path[j] == this.GameNode.NodePosition)
                 {
-                    // Set overwrites rather than adds, so when several routes match, the last one
-                    // found decides leechedIncome.
-                    this.leechedIncome.Set(tradingRoute.RawResourceIncome, tradingRoute.Blockade[j].EffectiveSoftBlockadeLeechRatio);
+                    // Every route through this node adds its leeched income.
+                    this.leechedIncome.Add(tradingRoute.RawResourceIncome, tradingRoute.Blockade[j].EffectiveSoftBlockadeLeechRatio);
                     break;
                 }
             }
@@ -400,8 +400,8 @@ public class GuardEmpireLocalAction : EmpireLocalAction
             this.fleetLeechedIncome.ClearItems();
 
             float propertyValue2 = fleet.GetPropertyValue(SimulationProperties.Fleet.TradingRouteBlockadePower);
-            // If the fleet powers sum to zero, this divides by zero.
-            float percentage = propertyValue2 / num;
+            // Fleets whose powers sum to zero leech nothing.
+            float percentage = num > 0f ? propertyValue2 / num : 0f;
             this.fleetLeechedIncome.Set(this.leechedIncome, percentage);
             // Adding the zero-valued template makes sure every trade-route resource has an entry,
             // so each fleet's property for that resource is reset to 0 rather than left at its old

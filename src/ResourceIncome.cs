@@ -29,14 +29,14 @@ public class ResourceIncome {
 		}
 	}
 
-	/// <summary>Adds the other's amounts to those of the same resources, and its other resources as items.</summary>
-	public void Add(ResourceIncome other) {
+	/// <summary>Adds the other's amounts, times the percentage, to those of the same resources, and its other resources as items.</summary>
+	public void Add(ResourceIncome other, float percentage = 1f) {
 		foreach (ResourceIncomeItem item in other.items) {
 			ResourceIncomeItem existing = this.items.Find(candidate => candidate.ResourceDefinitionName == item.ResourceDefinitionName);
 			if (existing != null) {
-				existing.Amount += item.Amount;
+				existing.Amount += item.Amount * percentage;
 			} else {
-				this.items.Add(new ResourceIncomeItem(item.ResourceDefinitionName, item.Amount));
+				this.items.Add(new ResourceIncomeItem(item.ResourceDefinitionName, item.Amount * percentage));
 			}
 		}
 	}

@@ -24,6 +24,15 @@ public class EntityActionTests {
 		return ticket;
 	}
 
+	/// <summary>Gives the owner a route of Money through the nodes, which the guard on the second counts as its turn ends.</summary>
+	private static void AddTradingRoute(Game game, Empire owner, float money, params string[] path) {
+		GameNode[] nodes = path.Select(name => (GameNode)EntityActionTests.Node(game, name)).ToArray();
+		ResourceIncome income = new ResourceIncome();
+		income.AddItem(new ResourceIncomeItem("Money", money));
+		owner.GetAgency<DepartmentOfCommerce>().AddTradingRoute(new TradingRoute(new TradingCompanyStructure(owner, nodes[0]), nodes[nodes.Length - 1], nodes, income));
+		owner.GetAgency<DepartmentOfCommerce>().NotifyNodeGuardStatusUpdated(nodes[1], owner);
+	}
+
 	[Fact]
 	public void FleetDockedAtANodeGuardsItsSystemsTakesItsIncomeShareAndTheGuardEndsWithoutFleets() {
 		Game game = TestSetup.StartGame(3);
@@ -44,9 +53,12 @@ public class EntityActionTests {
 		// through Deneb, which the empire gets as the turn ends.
 		Assert.Equal(0.5f, guard.GetLeechPercentage());
 		Assert.Equal(10f, homeGuard.GetPropertyValue("TradingRouteLeech_Money"));
+		// A second route of 10 Money through Deneb adds its half.
 		float money = united.GetPropertyValue("Money");
+		EntityActionTests.AddTradingRoute(game, game.Empires[1], 10f, "Sheliak", "Deneb", "Vega");
 		TestSetup.PlayUntil(() => game.Turn == 3);
-		Assert.Equal(money + 10f, united.GetPropertyValue("Money"));
+		Assert.Equal(15f, homeGuard.GetPropertyValue("TradingRouteLeech_Money"));
+		Assert.Equal(money + 15f, united.GetPropertyValue("Money"));
 
 		// The fleet leaves: no fleet guards Deneb any more, and the guard ends with all it did.
 		homeGuard.DockAt(EntityActionTests.Node(game, "Sadr"));
@@ -56,8 +68,7 @@ public class EntityActionTests {
 		Assert.Equal(0f, denebColony.GetPropertyValue("Defense"));
 		Assert.Equal(10f, homeGuard.GetPropertyValue("SiegePower"));
 		Assert.Equal(-1, deneb.GuardingEmpireIndex);
-		TradingRoute route = Assert.Single(game.Empires[1].GetAgency<DepartmentOfCommerce>().GetAllTradingRoutesPassingThroughNode(deneb.NodePosition, true));
-		Assert.Empty(route.LeechedIncomeByEmpireIndex);
+		Assert.All(game.Empires[1].GetAgency<DepartmentOfCommerce>().GetAllTradingRoutesPassingThroughNode(deneb.NodePosition, true), route => Assert.Empty(route.LeechedIncomeByEmpireIndex));
 		TestSetup.EndGame();
 	}
 
@@ -166,6 +177,9 @@ public class EntityActionTests {
 		TestSetup.PlayUntil(() => game.Turn == 0 && Services.GetService<IEndTurnService>().CanEndTurn());
 		// The Sophons' raiders guard Vega, where the United Empire's strike fleet meets them.
 		GuardEmpireLocalAction guard = Assert.IsType<GuardEmpireLocalAction>(Assert.Single(labour.EntityActions));
+		// The United Empire's fleets have no blockade power here, so its Home Guard at Deneb takes no
+		// share of a route through it.
+		EntityActionTests.AddTradingRoute(game, game.Empires[1], 20f, "Vega", "Deneb", "Sadr");
 
 		// The battle destroys the raiders as turn 0 ends, and their guard ends with them: through
 		// turn 1 no fleet guards Vega, and the United Empire may guard it.
@@ -175,6 +189,7 @@ public class EntityActionTests {
 		Assert.Equal(EntityActionState.Terminated, guard.State);
 		StarSystemNode vega = EntityActionTests.Node(game, "Vega");
 		Assert.Equal(-1, vega.GuardingEmpireIndex);
+		Assert.Equal(0f, game.Empires[0].GetAgency<DepartmentOfDefense>().Fleets[0].GetPropertyValue("TradingRouteLeech_Money"));
 		Fleet strike = game.Empires[0].GetAgency<DepartmentOfDefense>().Fleets[1];
 		Assert.Equal(PostOrderResponse.Processed, EntityActionTests.Post(game, 0, "InitiateGuardFleetAction", strike, vega).PostOrderResponse);
 		TestSetup.EndGame();
