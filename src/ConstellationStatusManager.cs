@@ -222,9 +222,11 @@ public class ConstellationStatusManager : GameAncillary, IConstellationOwnership
 			if (this.weakAllianceRepository != null && this.weakAllianceRepository.Target != null)
 			{
 				IAllianceRepositoryService repository2 = this.weakAllianceRepository.Target;
-				// Unsubscribes the repository only; handlers attached to each Alliance by
-				// SetupAlliance are not removed here.
 				repository2.OnAllianceCollectionChange -= this.AllianceRepository_OnCollectionChanged;
+				foreach (Alliance alliance in repository2)
+				{
+					this.SetupAlliance(alliance, false);
+				}
 			}
 			this.weakAllianceRepository = null;
 
@@ -326,8 +328,7 @@ public class ConstellationStatusManager : GameAncillary, IConstellationOwnership
 			int iterations = 0;
 			while (index < constellationCount && iterations < 10)
 			{
-				// The buffer is not cleared, so each round shuffles every copy added so far, not
-				// only the new one.
+				buffer.Clear();
 				buffer.AddRange(allBonusDefinitions);
 				buffer.Shuffle(random);
 				
