@@ -293,13 +293,12 @@ public class GameStatisticsManager : Manager, IGameStatisticsManagementService, 
 
 	private void GameService_GameChange(object sender, GameChangeEventArgs e) {
 		switch (e.Action) {
-			// Load starts a recording. Launch and Save both stop it, moving it to the previous
-			// slot.
+			// Load starts a recording. Launch stops it, moving it to the previous slot; a save
+			// goes on recording.
 			case GameChangeAction.Load:
 				this.StartRecord(e.Game);
 				break;
 			case GameChangeAction.Launch:
-			case GameChangeAction.Save:
 				this.StopRecord(e.Game);
 				break;
 		}
