@@ -176,10 +176,9 @@ public class NextElectionSidePanel : SidePanel
             DepartmentOfTheTreasury agency = Gui.PlayerEmpire.GetAgency<DepartmentOfTheTreasury>();
             float num = 0f;
             agency.TryGetResourceStockValue(Gui.PlayerEmpire.SimulationObject, DepartmentOfTheTreasury.Resources.EmpireEmpirePoint, out num, false);
-            // The enabled state carries over from earlier steps. An enabled button is checked
-            // against the empire point stock, while a disabled one keeps the once-per-turn
-            // tooltip.
-            if (this.SurveyButton.Enable)
+            // Until the survey is made this turn, the button is checked against the empire point
+            // stock; once made, it keeps the once-per-turn tooltip.
+            if (!this.hasClickedThisTurn)
             {
                 bool flag2 = num >= surveyCost;
                 this.SurveyButton.Enable = flag2;
@@ -214,6 +213,7 @@ public class NextElectionSidePanel : SidePanel
         if (e.GameClientStateType == typeof(GameClientState_Turn_Begin))
         {
             SurveyButton.Enable = true;
+            hasClickedThisTurn = false;
             RefreshSurveyButton();
         }
 

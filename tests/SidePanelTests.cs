@@ -105,6 +105,23 @@ public class SidePanelTests {
 	}
 
 	[Fact]
+	public void TheSurveyOpensAsTheEmpireGainsThePointsItLackedInTheSameTurn() {
+		Game game = TestSetup.StartGame(10);
+		NextElectionSidePanel panel = TestSetup.OpenWindow<NextElectionSidePanel>();
+		int turn = game.Turn;
+		// The empire spends 30 of its 40 points, short of the survey's 20, then takes them back.
+		foreach (float amount in new[] { -30f, 30f }) {
+			Gui.GetActivePlayerController().PostOrder(new OrderTransferResource(0, "EmpirePoint", amount));
+			TestSetup.PlayUntil(() => game.Empires[0].GetPropertyValue("EmpirePoint") == 10f + Math.Max(amount, 0f));
+			panel.RefreshNow();
+			Assert.Equal(amount > 0f, panel.SurveyButton.Enable);
+		}
+		Assert.Equal("%SenateScreenSurveyTooltip", panel.SurveyButton.AgeTooltip.Content);
+		Assert.Equal(turn, game.Turn);
+		TestSetup.EndGame();
+	}
+
+	[Fact]
 	public void MinorDiplomacyButtonsAskForAQuestAndAssimilateThroughTheOrders() {
 		Game game = TestSetup.StartGame(10);
 		Empire united = game.Empires[0];
