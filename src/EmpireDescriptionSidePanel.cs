@@ -169,8 +169,10 @@ public class EmpireDescriptionSidePanel : SidePanel
             }
         }
         this.PortraitImage.AgeTransform.Visible = true;
-        // Reached also when PortraitDisplay is null, so this line needs that field assigned.
-        this.PortraitDisplay.AgeTransform.Visible = false;
+        if (this.PortraitDisplay != null)
+        {
+            this.PortraitDisplay.AgeTransform.Visible = false;
+        }
     }
 
     private void HidePortrait()
