@@ -391,7 +391,7 @@ public class EmpireActionButtonMinorDiplomacy : GuiBehaviour
         // Any failure, an unprocessed order or no quest available keeps the button disabled. The
         // owner is asked to refresh only when the state actually changes.
         forceDisable = !(orderCheck != null && args.Result == PostOrderResponse.Processed && orderCheck.QuestAvailable);
-        if (oldForce != forceDisable)
+        if (oldForce != forceDisable && client != null)
         {
             client.SendMessage("OnActionRefresh", this);
         }
