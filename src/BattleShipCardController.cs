@@ -182,6 +182,7 @@ public class BattleShipCardController : MonoBehaviour, IDockHolderEntityCardProv
 		if (!this.IsActive && this.activeBattleShipCard != null)
 		{
 			this.activeBattleShipCard.Hide(true);
+			this.activeBattleShipCard = null;
 		}
 	}
 

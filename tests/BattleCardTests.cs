@@ -70,6 +70,19 @@ public class BattleCardTests {
 	}
 
 	[Fact]
+	public void AShipsCardHidesAsItsDestructionCompletes() {
+		GalaxyEncounter battle = BattleCardTests.PlayUntilWatched(typeof(GalaxyEncounter).Name);
+		IDockHolderEntityCardProvider corvette = battle.ShipCardProviders[2];
+		Assert.Equal("BattleShipCardDetailed", BattleCardTests.ShownCard(corvette, 10f));
+
+		// Halfway through the watch, the Sophons' corvette is destroyed: its card shows no more.
+		TestSetup.PlayUntil(() => !corvette.GuiBattleCardHolder.IsActive);
+		Assert.False(corvette.IsVisible);
+		Assert.Null(BattleCardTests.ShownCard(corvette, 10f));
+		BattleCardTests.End();
+	}
+
+	[Fact]
 	public void ACardBoundToAHolderOfTheWrongKindLogsIt() {
 		// With the watch setting on, the player's battle plays as soon as it is fought.
 		Amplitude.Unity.Framework.Application.Registry.SetValue(BattleSetupNotificationWindow.WatchSpaceBattleToggleRegistryPath, true);
