@@ -115,6 +115,8 @@ public class BattleFlotillaCardController : MonoBehaviour
     if (!this.IsInScanView)
     {
       this.BattleFlotillaCard.Hide();
+      for (int index = 0; index < this.childBattleShipCardControllers.Count; ++index)
+        this.childBattleShipCardControllers[index].IsParentFlotillaCardVisible = false;
     }
     else
     {
