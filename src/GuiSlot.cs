@@ -215,9 +215,12 @@ public class GuiSlot : GuiWrapper, ISlotInfoProvider, IModuleEffectsProvider, IF
 	}
 
 	public bool IsWeaponOrSquadronOnly() {
-		// Assumes a non-null array; one entry must be Weapon or Squadron, two must be exactly
-		// Weapon and Squadron.
+		// A slot without restrictions (a null array) is not; one entry must be Weapon or Squadron,
+		// two must be exactly Weapon and Squadron.
 		ModuleCategory[] array = this.Slot.Definition.RestrictedModuleCategories;
+		if (array == null) {
+			return false;
+		}
 		if (array.Length == 1) {
 			return array[0] == ModuleCategory.Weapon || array[0] == ModuleCategory.Squadron;
 		}
