@@ -167,7 +167,7 @@ public class GuiSlot : GuiWrapper, ISlotInfoProvider, IModuleEffectsProvider, IF
     public string GetFinalCostsString(ICostResolutionContext costResolutionContext) {
         // Module costs are scaled by hull and slot multipliers, e.g. 1.5 × 0.8 = 1.2, while the
         // slot's own costs keep 1.
-        float modulesCostMultiplierModificator = this.ship.ShipDesign.Hull.ModuleCostMultiplier * this.Slot.Definition.ModuleCostMultiplier;
+        float modulesCostMultiplierModificator = this.ship.ShipDesign.Hull.ModuleCostMultiplier * (this.Slot.Definition != null ? this.Slot.Definition.ModuleCostMultiplier : 1f);
         List<ICost> costs = new List<ICost>();
         List<float> multipliers = new List<float>();
         if (this.Slot.ModuleDefinition != null && this.Slot.ModuleDefinition.Costs != null) {
