@@ -619,6 +619,7 @@ public class EndTurnWindow : GuiWindow, Amplitude.Unity.Input.IInputHandler
 		this.GuiGameWindowService = null;
 		this.EncounterRepositoryService = null;
 		this.AIService = null;
+		this.EventService = null;
 		this.AllianceRepositeryService = null;
 		this.coordinationRequestRepositeryService = null;
 		this.gameClient = null;
