@@ -88,6 +88,8 @@ public class NarrativeEventBegunNotificationWindow : NotificationWindow
 			else
 			{
 				this.NotificationNarrativeEventBegun.ChoiceState = NotificationNarrativeEventBegun.ChoiceProcessingState.NotChosen;
+				this.ChoiceTable.Enable = true;
+				this.RefreshButtons();
 			}
 		}
 	}

@@ -76,6 +76,29 @@ public class NotificationTests {
 	}
 
 	[Fact]
+	public void ANarrativeChoiceCanBeMadeAgainOnceTheServerRejectedItsValidation() {
+		Game game = TestSetup.StartGame(5);
+		NotificationTests.PlayTurn(game, 3);
+		NotificationNarrativeEventBegun[] begun = Gui.GuiNotificationService.PlayerEmpireNotifications.OfType<NotificationNarrativeEventBegun>().ToArray();
+		NarrativeEventBegunNotificationWindow window = NotificationTests.Window<NarrativeEventBegunNotificationWindow>();
+		Gui.GuiNotificationService.ToggleGuiNotification(begun[1], true);
+		TestSetup.PlayUntil(() => window.Visible && !window.Dirty && window.IsBoundTo(begun[1]));
+		Assert.True(window.ChoiceTable.GetChildren<EventChoiceItem>(true).First().Toggle.Switch());
+		Assert.True(window.ValidateButton.Activate());
+		// The player goes to the distress signal before the server answers: the validation that
+		// follows the prepared choice is posted for that event's quest, which rejects it.
+		Gui.GuiNotificationService.ToggleGuiNotification(begun[0], true);
+		NotificationTests.PlayTurn(game, 4);
+		Assert.True(window.IsBoundTo(begun[0]) && begun[1].Quest.IsWaitingForUserChoice());
+		Gui.GuiNotificationService.ToggleGuiNotification(begun[1], true);
+		TestSetup.PlayUntil(() => window.Visible && !window.Dirty && window.IsBoundTo(begun[1]));
+		Assert.True(window.ChoiceTable.GetChildren<EventChoiceItem>(true).Last().Toggle.Switch());
+		Assert.True(window.ValidateButton.Activate());
+		TestSetup.PlayUntil(() => begun[1].Quest.ReadOnlySteps[0].ChosenObjectiveSetIndex == 1);
+		TestSetup.EndGame();
+	}
+
+	[Fact]
 	public void ANarrativeWindowWithoutAQuestHidesItselfAndLogs() {
 		Game game = TestSetup.StartGame(1);
 		NotificationTests.PlayTurn(game, 0);
