@@ -370,11 +370,12 @@ public class NarrativeEventBegunNotificationWindow : NotificationWindow
 	}
 
 	/// <summary>
-	/// A double click selects the item and confirms it at once, skipping the Validate button.
+	/// A double click selects the item and confirms it at once, skipping the Validate button, unless
+	/// a choice already waits for the server.
 	/// </summary>
 	private void OnChoiceDoubleClick(EventChoiceItem choiceItem)
 	{
-		if (this.NotificationNarrativeEventBegun.HasChoice && this.Quest.IsInChoice())
+		if (this.NotificationNarrativeEventBegun.HasChoice && this.Quest.IsInChoice() && this.NotificationNarrativeEventBegun.ChoiceState != NotificationNarrativeEventBegun.ChoiceProcessingState.ChoiceSelected)
 		{
 			this.OnChoiceSelected(choiceItem);
 			this.ValidateCurrentChoice();
