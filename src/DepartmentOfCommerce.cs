@@ -41,9 +41,7 @@ public class DepartmentOfCommerce : Agency, IGameStateUpdatable<GameServerState_
 			ResourceIncome ownerIncome = new ResourceIncome();
 			ownerIncome.Add(tradingRoute.RawResourceIncome);
 			foreach (KeyValuePair<int, ResourceIncome> leechedIncome in tradingRoute.LeechedIncomeByEmpireIndex) {
-				ResourceIncome lostIncome = new ResourceIncome();
-				lostIncome.Set(leechedIncome.Value, -1f);
-				ownerIncome.Add(lostIncome);
+				ownerIncome.Add(leechedIncome.Value, -1f);
 				DepartmentOfCommerce.Pay(empires[leechedIncome.Key], leechedIncome.Value);
 			}
 			DepartmentOfCommerce.Pay(this.Empire, ownerIncome);

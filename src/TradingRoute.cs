@@ -46,9 +46,7 @@ public class TradingRoute {
 				if (!this.LeechedIncomeByEmpireIndex.ContainsKey(gameNode.GuardingEmpireIndex)) {
 					this.LeechedIncomeByEmpireIndex.Add(gameNode.GuardingEmpireIndex, new ResourceIncome());
 				}
-				ResourceIncome leechedIncome = new ResourceIncome();
-				leechedIncome.Set(this.RawResourceIncome, this.Blockade[i].EffectiveSoftBlockadeLeechRatio);
-				this.LeechedIncomeByEmpireIndex[gameNode.GuardingEmpireIndex].Add(leechedIncome);
+				this.LeechedIncomeByEmpireIndex[gameNode.GuardingEmpireIndex].Add(this.RawResourceIncome, this.Blockade[i].EffectiveSoftBlockadeLeechRatio);
 			}
 		}
 	}
