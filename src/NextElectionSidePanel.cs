@@ -176,8 +176,8 @@ public class NextElectionSidePanel : SidePanel
             DepartmentOfTheTreasury agency = Gui.PlayerEmpire.GetAgency<DepartmentOfTheTreasury>();
             float num = 0f;
             agency.TryGetResourceStockValue(Gui.PlayerEmpire.SimulationObject, DepartmentOfTheTreasury.Resources.EmpireEmpirePoint, out num, false);
-            // Until the survey is made this turn, the button is checked against the empire point
-            // stock; once made, it keeps the once-per-turn tooltip.
+            // Until the survey is made this turn or the turn is ended, the button is checked
+            // against the empire point stock; after, it keeps the once-per-turn tooltip.
             if (!this.hasClickedThisTurn)
             {
                 bool flag2 = num >= surveyCost;
@@ -220,6 +220,8 @@ public class NextElectionSidePanel : SidePanel
         if (e.GameClientStateType == typeof(GameClientState_Turn_Finished))
         {
             SurveyButton.Enable = false;
+            // Until the next turn begins, a refresh keeps the survey shut as once it is made.
+            hasClickedThisTurn = true;
             FailureInfo failureInfo = new FailureInfo(FailureFlags.NotInStateTurnMain);
             SurveyButton.AgeTooltip.Content = Gui.FormatFailureInfo("%SenateScreenSurveyTooltip", failureInfo, Gui.Rounding.None);
         }

@@ -118,6 +118,12 @@ public class SidePanelTests {
 		}
 		Assert.Equal("%SenateScreenSurveyTooltip", panel.SurveyButton.AgeTooltip.Content);
 		Assert.Equal(turn, game.Turn);
+		// Once the turn is ended, a refresh leaves the survey shut until the next turn begins.
+		Type state = null;
+		Services.GetService<IEndTurnService>().GameClientStateChange += (sender, e) => state = e.GameClientStateType;
+		TestSetup.PlayUntil(() => state == typeof(GameClientState_Turn_FinishedAndLocked));
+		panel.RefreshNow();
+		Assert.False(panel.SurveyButton.Enable);
 		TestSetup.EndGame();
 	}
 
