@@ -84,8 +84,7 @@ public class ShipDesignEditionSlotItem : ShipDesignBaseSlotItem, IDragDropTarget
 
 	public void Bind(GuiSlot guiSlot, Vector2 position, GameObject client, object context, ShipDesignEditionPanel.ModuleCategoryFilter filter, GuiShipDesign guiShipDesign)
 	{
-		// 44 is the standard slot width; it repeats StandardWidth.
-		base.Bind(guiSlot, position, client, context, 44f, filter);
+		base.Bind(guiSlot, position, client, context, StandardWidth, filter);
 		this.GuiShipDesign = guiShipDesign;
 		this.JustSelectedMarker.Visible = false;
 		this.ValidTargetMarker.Visible = false;
@@ -94,10 +93,10 @@ public class ShipDesignEditionSlotItem : ShipDesignBaseSlotItem, IDragDropTarget
 		this.SlotMultiplier3.Visible = (this.GuiSlot.Multiplier == 3f);
 		// Any multiplier of 4 or more shares the x4 badge, so 5 still shows x4.
 		this.SlotMultiplier4.Visible = (this.GuiSlot.Multiplier >= 4f);
-		string[] array = this.GuiSlot.ModuleTypeRestrictions;
+		string[] restrictions = this.GuiSlot.ModuleTypeRestrictions;
 		// Category icons appear only for one to three restrictions; a null array or four or more
 		// restrictions hides the table.
-		this.SlotCategoriesTable.Visible = (array != null && array.Length < 4);
+		this.SlotCategoriesTable.Visible = (restrictions != null && restrictions.Length < 4);
 		if (this.SlotCategoriesTable.Visible)
 		{
 			this.SlotCategoriesTable.ReserveChildren(this.GuiSlot.ModuleTypeRestrictions.Length, this.SlotCategoryPrefab, "SlotCategory");
@@ -133,23 +132,23 @@ public class ShipDesignEditionSlotItem : ShipDesignBaseSlotItem, IDragDropTarget
 			// degrees and converted to radians measured from the vertical. Example: a marker angle
 			// of 0 gives 180, then 90 - 180 = -90 degrees, so cos is 0 and sin is -1, and the slot
 			// moves straight down by the marker height.
-			float num = this.GuiSlot.PositionMarkerAngle + 180f;
-			float num2 = 0.0174532924f * (90f - num);
+			float outwardAngle = this.GuiSlot.PositionMarkerAngle + 180f;
+			float outwardRadians = Mathf.Deg2Rad * (90f - outwardAngle);
 			float height = this.PositionMarker.Height;
-			float num3 = 0.5f * this.AgeTransform.Width;
-			float num4 = 0.5f * this.AgeTransform.Height;
+			float halfWidth = 0.5f * this.AgeTransform.Width;
+			float halfHeight = 0.5f * this.AgeTransform.Height;
 			// The half width and half height are subtracted so that the slot centre, not its
 			// corner, lands on the offset point.
-			this.AgeTransform.X = position.x + (height + num3) * Mathf.Cos(num2) - num3;
-			this.AgeTransform.Y = position.y - (height + num4) * Mathf.Sin(num2) - num4;
-			float num5 = 0.5f * this.PositionMarker.Width;
-			float num6 = 0.5f * this.PositionMarker.Height;
+			this.AgeTransform.X = position.x + (height + halfWidth) * Mathf.Cos(outwardRadians) - halfWidth;
+			this.AgeTransform.Y = position.y - (height + halfHeight) * Mathf.Sin(outwardRadians) - halfHeight;
+			float halfMarkerWidth = 0.5f * this.PositionMarker.Width;
+			float halfMarkerHeight = 0.5f * this.PositionMarker.Height;
 			// The marker sits 0.35 of its height beyond the slot radius; half the width is used on
 			// both axes, so the slot is treated as round.
-			float num7 = 0.35f * this.PositionMarker.Height;
-			float num8 = 0.0174532924f * (90f - this.PositionMarker.TiltAngle);
-			this.PositionMarker.X = num3 + (num7 + num3) * Mathf.Cos(num8) - num5;
-			this.PositionMarker.Y = num4 - (num7 + num3) * Mathf.Sin(num8) - num6;
+			float markerOffset = 0.35f * this.PositionMarker.Height;
+			float markerRadians = Mathf.Deg2Rad * (90f - this.PositionMarker.TiltAngle);
+			this.PositionMarker.X = halfWidth + (markerOffset + halfWidth) * Mathf.Cos(markerRadians) - halfMarkerWidth;
+			this.PositionMarker.Y = halfHeight - (markerOffset + halfWidth) * Mathf.Sin(markerRadians) - halfMarkerHeight;
 		}
 		// Only the last cost in the array decides the icon; any earlier ones are overwritten.
 		this.SpecialCostMarker.Visible = false;
@@ -165,12 +164,12 @@ public class ShipDesignEditionSlotItem : ShipDesignBaseSlotItem, IDragDropTarget
 			}
 			// The marker is placed at 45 degrees, up and to the right of the slot centre, at the
 			// slot radius plus 0.35 of the marker width.
-			float num9 = this.AgeTransform.Width * 0.5f + this.SpecialCostMarker.Width * 0.35f;
-			float num10 = 45f;
-			float num11 = this.AgeTransform.CenterX - this.AgeTransform.X;
-			float num12 = this.AgeTransform.CenterY - this.AgeTransform.Y;
-			this.SpecialCostMarker.X = num11 + num9 * Mathf.Cos(0.0174532924f * num10) - 0.5f * this.SpecialCostMarker.Width;
-			this.SpecialCostMarker.Y = num12 - num9 * Mathf.Sin(0.0174532924f * num10) - 0.5f * this.SpecialCostMarker.Height;
+			float costMarkerRadius = this.AgeTransform.Width * 0.5f + this.SpecialCostMarker.Width * 0.35f;
+			float costMarkerAngle = 45f;
+			float centerX = this.AgeTransform.CenterX - this.AgeTransform.X;
+			float centerY = this.AgeTransform.CenterY - this.AgeTransform.Y;
+			this.SpecialCostMarker.X = centerX + costMarkerRadius * Mathf.Cos(Mathf.Deg2Rad * costMarkerAngle) - 0.5f * this.SpecialCostMarker.Width;
+			this.SpecialCostMarker.Y = centerY - costMarkerRadius * Mathf.Sin(Mathf.Deg2Rad * costMarkerAngle) - 0.5f * this.SpecialCostMarker.Height;
 		}
 		// A slot bound during an active drag must show valid-target feedback at once, because
 		// OnDragDropStarted has already fired.
@@ -248,9 +247,9 @@ public class ShipDesignEditionSlotItem : ShipDesignBaseSlotItem, IDragDropTarget
 	{
 		this.DragDropHighlightBackground.Visible = true;
 		ShipDesignModuleDraggedItem shipDesignModuleDraggedItem = this.dragDropWindow.ShipDesignModuleDraggedItem;
-		bool flag = this.GuiSlot.Slot.Definition.CanModuleBeBound(shipDesignModuleDraggedItem.GuiModule.ModuleDefinition, shipDesignModuleDraggedItem.EditedShipDesign.SlotPrerequisitesContext);
-		this.AgeTransform.Enable = flag;
-		this.ValidTargetMarker.Visible = flag;
+		bool canBeBound = this.GuiSlot.Slot.Definition.CanModuleBeBound(shipDesignModuleDraggedItem.GuiModule.ModuleDefinition, shipDesignModuleDraggedItem.EditedShipDesign.SlotPrerequisitesContext);
+		this.AgeTransform.Enable = canBeBound;
+		this.ValidTargetMarker.Visible = canBeBound;
 		this.DirtyFading = true;
 	}
 
@@ -271,16 +270,16 @@ public class ShipDesignEditionSlotItem : ShipDesignBaseSlotItem, IDragDropTarget
 	{
 		ShipDesignModuleDraggedItem shipDesignModuleDraggedItem = this.dragDropWindow.ShipDesignModuleDraggedItem;
 		PrerequisiteContext slotPrerequisitesContext = shipDesignModuleDraggedItem.EditedShipDesign.SlotPrerequisitesContext;
-		bool flag = true;
+		bool canBeBound = true;
 		if (shipDesignModuleDraggedItem.GuiModule != null)
 		{
-			flag = this.GuiSlot.Slot.Definition.CanModuleBeBound(shipDesignModuleDraggedItem.GuiModule.ModuleDefinition, slotPrerequisitesContext);
+			canBeBound = this.GuiSlot.Slot.Definition.CanModuleBeBound(shipDesignModuleDraggedItem.GuiModule.ModuleDefinition, slotPrerequisitesContext);
 		}
 		else if (shipDesignModuleDraggedItem.HoveredGuiModule != null)
 		{
-			flag = this.GuiSlot.Slot.Definition.CanModuleBeBound(shipDesignModuleDraggedItem.HoveredGuiModule.ModuleDefinition, slotPrerequisitesContext);
+			canBeBound = this.GuiSlot.Slot.Definition.CanModuleBeBound(shipDesignModuleDraggedItem.HoveredGuiModule.ModuleDefinition, slotPrerequisitesContext);
 		}
-		if (this.AgeTransform.Enable && flag)
+		if (this.AgeTransform.Enable && canBeBound)
 		{
 			if (instant)
 			{
