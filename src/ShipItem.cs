@@ -103,19 +103,19 @@ public class ShipItem : GuiBehaviour
 		this.Icon.Image = this.GuiShip.GetImage(Gui.ImageSize.Small);
 		float health = this.GuiShip.Health;
 		float maximumHealth = this.GuiShip.MaximumHealth;
-		float num;
+		float healthRatio;
 		// Zero maximum health shows an empty gauge instead of dividing by zero.
 		if (maximumHealth != 0f)
 		{
-			num = health / maximumHealth;
+			healthRatio = health / maximumHealth;
 		}
 		else
 		{
-			num = 0f;
+			healthRatio = 0f;
 		}
 		// The gauge is cropped from the top. Example: 30 of 120 health gives 0.25, so PercentTop
 		// is 75.
-		this.LifeGauge.AgeTransform.PercentTop = 100f * (1f - num);
+		this.LifeGauge.AgeTransform.PercentTop = 100f * (1f - healthRatio);
 		AgeTooltip ageTooltip = base.AgeTransform.AgeTooltip;
 		ageTooltip.Class = "Ship";
 		ageTooltip.Content = this.GuiShip.Name;
@@ -125,12 +125,12 @@ public class ShipItem : GuiBehaviour
 			this.RoleIcon.Visible = true;
 			GuiElement guiElement = Gui.GetGuiElement(this.GuiShip.Role);
 			this.RoleIcon.Image = Gui.GetTexture(guiElement, Gui.ImageSize.Small, null);
-			AgeTooltip ageTooltip2 = this.RoleIcon.AgeTransform.AgeTooltip;
-			ageTooltip2.Content = guiElement.Description;
+			AgeTooltip roleTooltip = this.RoleIcon.AgeTransform.AgeTooltip;
+			roleTooltip.Content = guiElement.Description;
 			if (this.client != null)
 			{
-				ageTooltip2.Anchor = this.client.GetComponent<AgeTransform>();
-				ageTooltip2.AnchorMode = AgeTooltipAnchorMode.BestFit;
+				roleTooltip.Anchor = this.client.GetComponent<AgeTransform>();
+				roleTooltip.AnchorMode = AgeTooltipAnchorMode.BestFit;
 			}
 		}
 		else
@@ -161,9 +161,9 @@ public class ShipItem : GuiBehaviour
 			}
 			DepartmentOfLabour agency = this.GuiShip.Empire.GetAgency<DepartmentOfLabour>();
 			LockInGarrisonShipAction entityActionByEntityAndType = agency.GetEntityActionByEntityAndType<LockInGarrisonShipAction>(this.GuiShip.Ship);
-			int num2 = (entityActionByEntityAndType != null) ? entityActionByEntityAndType.RemainingTurns : 0;
+			int remainingTurns = (entityActionByEntityAndType != null) ? entityActionByEntityAndType.RemainingTurns : 0;
 			// Zero or negative remaining turns, or a missing lock action, show no turn count.
-			this.ShipLockedInGarrisonRemainingTurns.Text = ((num2 <= 0) ? string.Empty : string.Format("{0}{1}", num2, "[turn]"));
+			this.ShipLockedInGarrisonRemainingTurns.Text = ((remainingTurns <= 0) ? string.Empty : string.Format("{0}{1}", remainingTurns, "[turn]"));
 			this.ShipLockedInGarrisonGroup.AgeTooltip.Content = msg;
 		}
 	}
@@ -223,32 +223,32 @@ public class ShipItem : GuiBehaviour
 		this.SelectionToggle.State = true;
 		if (this.client != null)
 		{
-			bool flag = false;
+			bool suppressModal = false;
 			// The alternate handler returning true suppresses the modal, as do hidden or
 			// non-editable designs, unless the definition's InspectionBypass is set.
 			if (this.OnDoubleClickAlt != null)
 			{
-				flag = this.OnDoubleClickAlt();
+				suppressModal = this.OnDoubleClickAlt();
 			}
 			if (this.GuiShip.ShipDesign.Hidden || !this.GuiShip.ShipDesign.Editable)
 			{
-				flag = true;
+				suppressModal = true;
 			}
-			bool flag2 = false;
+			bool inspectionBypass = false;
 			IDatabase<ShipDesignDefinition> database = Amplitude.Unity.Framework.Databases.GetDatabase<ShipDesignDefinition>(false);
 			ShipDesignDefinition shipDesignDefinition;
 			if (database.TryGetValue(this.GuiShip.ShipDesign.DefaultName, out shipDesignDefinition))
 			{
-				flag2 = shipDesignDefinition.InspectionBypass;
+				inspectionBypass = shipDesignDefinition.InspectionBypass;
 			}
-			if (!flag || flag2)
+			if (!suppressModal || inspectionBypass)
 			{
 				ShipDesignModalWindow window = Gui.GuiService.GetWindow<ShipDesignModalWindow>(true);
 				GuiShipDesign guiShipDesign = new GuiShipDesign(this.GuiShip.ShipDesign);
 				// A bypassed design always opens read-only; otherwise editing depends on the
 				// player empire's rights.
-				bool flag3 = !flag2 && this.GuiShip.ShipDesign.CanBeEditedBy(Gui.PlayerEmpire);
-				window.Bind(guiShipDesign, flag3);
+				bool editable = !inspectionBypass && this.GuiShip.ShipDesign.CanBeEditedBy(Gui.PlayerEmpire);
+				window.Bind(guiShipDesign, editable);
 				Gui.GuiService.ShowWindow(window, false);
 			}
 		}
