@@ -89,8 +89,8 @@ public class NextElectionSidePanel : SidePanel
         Senate.ElectionInfo nextElectionInfo = this.Senate.GetNextElectionInfo();
         // Turns left until the election. At 0 or below, the next-turn text is shown instead of a
         // count.
-        int num = nextElectionInfo.Turn - Gui.Game.Turn;
-        if (num > 0)
+        int turnsLeft = nextElectionInfo.Turn - Gui.Game.Turn;
+        if (turnsLeft > 0)
         {
             this.TurnsBeforeNextElectionLabel.Text = Gui.Localize("%TurnsBeforeNextElectionTitle", new object[]
             {
@@ -163,10 +163,10 @@ public class NextElectionSidePanel : SidePanel
     {
         // The survey is hidden for any government whose definition name contains the no-survey
         // name.
-        bool flag = !this.Senate.Government.Definition.Name.ToString().Contains((string)GovernmentWithoutSurvey);
-        this.SurveyButton.Visible = flag;
+        bool surveyAvailable = !this.Senate.Government.Definition.Name.ToString().Contains(GovernmentWithoutSurvey);
+        this.SurveyButton.Visible = surveyAvailable;
         this.SurveyButton.AgeTooltip.ReleaseData();
-        if (flag)
+        if (surveyAvailable)
         {
             this.surveyCost = this.ComputeSurveyCost();
             this.SurveyLabel.Text = Gui.Localize("%SenateScreenSurveyLabelText", new object[]
@@ -174,15 +174,15 @@ public class NextElectionSidePanel : SidePanel
                 surveyCost.ToString()
             });
             DepartmentOfTheTreasury agency = Gui.PlayerEmpire.GetAgency<DepartmentOfTheTreasury>();
-            float num = 0f;
-            agency.TryGetResourceStockValue(Gui.PlayerEmpire.SimulationObject, DepartmentOfTheTreasury.Resources.EmpireEmpirePoint, out num, false);
+            float empirePoints = 0f;
+            agency.TryGetResourceStockValue(Gui.PlayerEmpire.SimulationObject, DepartmentOfTheTreasury.Resources.EmpireEmpirePoint, out empirePoints, false);
             // Until the survey is made this turn or the turn is ended, the button is checked
             // against the empire point stock; after, it keeps the once-per-turn tooltip.
             if (!this.hasClickedThisTurn)
             {
-                bool flag2 = num >= surveyCost;
-                this.SurveyButton.Enable = flag2;
-                FailureInfo failureInfo = flag2 ? null : new FailureInfo(FailureFlags.CannotAffordEmpirePoints, surveyCost);
+                bool canAfford = empirePoints >= surveyCost;
+                this.SurveyButton.Enable = canAfford;
+                FailureInfo failureInfo = canAfford ? null : new FailureInfo(FailureFlags.CannotAffordEmpirePoints, surveyCost);
                 this.SurveyButton.AgeTooltip.Content = Gui.FormatFailureInfo("%SenateScreenSurveyTooltip", failureInfo, Gui.Rounding.None);
             }
             else

@@ -15,17 +15,17 @@ public class SkillTreeCompletionLine : GuiBehaviour
 	public void Refresh(GuiHero guiHero, HeroSkillTreeDefinition skillTree)
 	{
 		// A GuiHero with no Hero counts as level 0 in every tree.
-		int num = (guiHero.Hero != null) ? skillTree.GetHeroLevelInTree(guiHero.Hero) : 0;
+		int level = (guiHero.Hero != null) ? skillTree.GetHeroLevelInTree(guiHero.Hero) : 0;
 		int maximumLevel = skillTree.GetMaximumLevel();
-		this.PointsLabel.Text = num + "/" + maximumLevel;
+		this.PointsLabel.Text = level + "/" + maximumLevel;
 		this.NameLabel.Text = Gui.GetTitle(skillTree.Name);
-		// num2 is a 0 to 1 fraction, for example level 3 of 5 gives 0.6 and a fill of 60 percent;
+		// completion is a 0 to 1 fraction, for example level 3 of 5 gives 0.6 and a fill of 60 percent;
 		// a maximum of 0 divides by zero.
-		float num2 = (float)num * (1f / (float)maximumLevel);
-		this.Stock.AgeTransform.PercentRight = num2 * 100f;
+		float completion = level * (1f / maximumLevel);
+		this.Stock.AgeTransform.PercentRight = completion * 100f;
 		this.Stock.TintColor = Gui.GetColor(skillTree.Name, false);
-		this.Background.PercentLeft = num2 * 100f;
+		this.Background.PercentLeft = completion * 100f;
 		// The background shows until the tree is complete.
-		this.Background.Visible = (num2 < 1f);
+		this.Background.Visible = (completion < 1f);
 	}
 }
