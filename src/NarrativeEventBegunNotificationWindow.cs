@@ -193,14 +193,14 @@ public class NarrativeEventBegunNotificationWindow : NotificationWindow
 			this.ChoiceTitle.Text = "%NotificationNarrativeEventBegunSelectChoiceTitle";
 			QuestStep currentStep = this.Quest.GetCurrentStep();
 			QuestStepDefinition stepDefinitionByName = this.Quest.QuestDefinition.GetStepDefinitionByName(currentStep.Name);
-			// At most 3 items are shown, matching MaxChoices; if 5 choices are available, only the
+			// At most MaxChoices items are shown; if 5 choices are available, only the
 			// first 3 available ones are listed.
-			this.numberOfChoices = Math.Min(currentStep.AvailableChoiceCount, 3);
-			QuestStepChoiceItemDefinition[] array = new QuestStepChoiceItemDefinition[this.numberOfChoices];
-			int num = 0;
+			this.numberOfChoices = Math.Min(currentStep.AvailableChoiceCount, MaxChoices);
+			QuestStepChoiceItemDefinition[] availableChoices = new QuestStepChoiceItemDefinition[this.numberOfChoices];
+			int choiceCount = 0;
 			for (int i = 0; i < currentStep.ChoicesAvailability.Length; i++)
 			{
-				if (num >= this.numberOfChoices)
+				if (choiceCount >= this.numberOfChoices)
 				{
 					break;
 				}
@@ -208,12 +208,12 @@ public class NarrativeEventBegunNotificationWindow : NotificationWindow
 				{
 					// Availability index i is also the index into the definition's ChoiceItems, so
 					// the two arrays must stay aligned.
-					array[num] = stepDefinitionByName.Choice.ChoiceItems[i];
-					num++;
+					availableChoices[choiceCount] = stepDefinitionByName.Choice.ChoiceItems[i];
+					choiceCount++;
 				}
 			}
 			this.ChoiceTable.ReserveChildren(this.numberOfChoices, this.EventChoiceItemPrefab, "Item");
-			this.ChoiceTable.RefreshChildrenArray<QuestStepChoiceItemDefinition>(array, new AgeTransform.RefreshTableItem<QuestStepChoiceItemDefinition>(this.BindEventChoiceItem));
+			this.ChoiceTable.RefreshChildrenArray<QuestStepChoiceItemDefinition>(availableChoices, new AgeTransform.RefreshTableItem<QuestStepChoiceItemDefinition>(this.BindEventChoiceItem));
 			for (int j = 0; j < this.ChoiceTable.Children.Count; j++)
 			{
 				AgeTransform ageTransform = this.ChoiceTable.Children[j];
@@ -354,11 +354,11 @@ public class NarrativeEventBegunNotificationWindow : NotificationWindow
 		{
 			for (int j = 0; j < this.ChoiceTable.Children.Count; j++)
 			{
-				AgeTransform ageTransform2 = this.ChoiceTable.Children[j];
-				if (ageTransform2.Visible)
+				AgeTransform ageTransform = this.ChoiceTable.Children[j];
+				if (ageTransform.Visible)
 				{
-					EventChoiceItem component2 = ageTransform2.GetComponent<EventChoiceItem>();
-					component2.Toggle.State = true;
+					EventChoiceItem component = ageTransform.GetComponent<EventChoiceItem>();
+					component.Toggle.State = true;
 				}
 			}
 		}

@@ -31,12 +31,12 @@ using Amplitude.Unity.Gui;
 			QuestStep currentStep = this.NotifNarrativeEventCompleted.Quest.GetCurrentStep();
 			QuestObjectiveSet ownObjectiveSet = currentStep.GetOwnObjectiveSet();
 			string text = string.Empty;
-			bool flag = true;
+			bool isFirst = true;
 			foreach (QuestActionDescription questActionDescription in ownObjectiveSet.StartActionsPreview)
 			{
-				if (flag)
+				if (isFirst)
 				{
-					flag = false;
+					isFirst = false;
 				}
 				else
 				{

@@ -155,9 +155,9 @@ using Amplitude.Unity.Sound;
 			base.OnBeginShow(instant);
 			// Sizes are given at an upscale factor of 1.5; at factor 1.5 the container is 1324
 			// wide, and at 3.0 it is 2648.
-			float num = AgeUtils.CurrentUpscaleFactor() / 1.5f;
-			this.MainContainer.Width = (float)Mathf.RoundToInt(NotificationImageWidth * num);
-			this.MainContainer.Height = this.TitleGroup.Height + Mathf.Round(NotificationImageHeight * num);
+			float upscaleRatio = AgeUtils.CurrentUpscaleFactor() / 1.5f;
+			this.MainContainer.Width = Mathf.RoundToInt(NotificationImageWidth * upscaleRatio);
+			this.MainContainer.Height = this.TitleGroup.Height + Mathf.Round(NotificationImageHeight * upscaleRatio);
 			bool hasLocation = this.GuiNotification.HasLocation;
 			this.ShowLocationButton.AgeTransform.Visible = hasLocation;
 			this.ShowLocationButton.AgeTransform.Enable = hasLocation;
