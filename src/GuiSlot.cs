@@ -82,11 +82,11 @@ public class GuiSlot : GuiWrapper, ISlotInfoProvider, IModuleEffectsProvider, IF
     public string[] ModuleTypeRestrictions {
         get {
             if (this.Slot.Definition.RestrictedModuleCategories != null && this.Slot.Definition.RestrictedModuleCategories.Length > 0) {
-                string[] array = new string[this.Slot.Definition.RestrictedModuleCategories.Length];
+                string[] restrictions = new string[this.Slot.Definition.RestrictedModuleCategories.Length];
                 for (int i = 0; i < this.Slot.Definition.RestrictedModuleCategories.Length; i++) {
-                    array[i] = "CategoryModule" + this.Slot.Definition.RestrictedModuleCategories[i];
+                    restrictions[i] = "CategoryModule" + this.Slot.Definition.RestrictedModuleCategories[i];
                 }
-                return array;
+                return restrictions;
             }
             return null;
         }
@@ -217,25 +217,25 @@ public class GuiSlot : GuiWrapper, ISlotInfoProvider, IModuleEffectsProvider, IF
 	public bool IsWeaponOrSquadronOnly() {
 		// A slot without restrictions (a null array) is not; one entry must be Weapon or Squadron,
 		// two must be exactly Weapon and Squadron.
-		ModuleCategory[] array = this.Slot.Definition.RestrictedModuleCategories;
-		if (array == null) {
+		ModuleCategory[] categories = this.Slot.Definition.RestrictedModuleCategories;
+		if (categories == null) {
 			return false;
 		}
-		if (array.Length == 1) {
-			return array[0] == ModuleCategory.Weapon || array[0] == ModuleCategory.Squadron;
+		if (categories.Length == 1) {
+			return categories[0] == ModuleCategory.Weapon || categories[0] == ModuleCategory.Squadron;
 		}
-		if (array.Length == 2) {
-			bool result = false;
-			bool result2 = false;
-			for (int i = 0; i < array.Length; i++) {
-				ModuleCategory moduleCategory = array[i];
+		if (categories.Length == 2) {
+			bool hasWeapon = false;
+			bool hasSquadron = false;
+			for (int i = 0; i < categories.Length; i++) {
+				ModuleCategory moduleCategory = categories[i];
 				if (moduleCategory == ModuleCategory.Weapon) {
-					result = true;
+					hasWeapon = true;
 				} else if (moduleCategory == ModuleCategory.Squadron) {
-					result2 = true;
+					hasSquadron = true;
 				}
 			}
-			return result && result2;
+			return hasWeapon && hasSquadron;
 		}
 		return false;
 	}

@@ -395,17 +395,17 @@ public class MilitaryScreen : GuiScreen, IGuiGarrisonsHandler, IGameplayLockedSc
 	{
 		base.Refresh();
 		this.Garrisons.Clear();
-		List<object> list = new List<object>();
+		List<object> guiGarrisons = new List<object>();
 		foreach (Fleet fleet in this.fleets)
 		{
 			if (!fleet.IsAutomated)
 			{
-				GuiGarrison item = new GuiGarrison(fleet);
-				list.Add(item);
+				GuiGarrison guiGarrison = new GuiGarrison(fleet);
+				guiGarrisons.Add(guiGarrison);
 				this.Garrisons.Add(fleet);
 			}
 		}
-		this.FleetsTable.Refresh(list, null, null);
+		this.FleetsTable.Refresh(guiGarrisons, null, null);
 		this.RefreshFleetButtons();
 		this.ShipsListPanel.Dirty = true;
 		this.ShipDesignsPanel.Dirty = true;
@@ -661,11 +661,11 @@ public class MilitaryScreen : GuiScreen, IGuiGarrisonsHandler, IGameplayLockedSc
 		{
 			// The GUIDs are captured now, because SelectedFleet is cleared right after the order
 			// is posted.
-			GameEntityGUID[] array = this.SelectedFleet.Ships.Select((Ship ship) => ship.GUID).ToArray<GameEntityGUID>();
-			if (array.Length > 0)
+			GameEntityGUID[] shipGUIDs = this.SelectedFleet.Ships.Select((Ship ship) => ship.GUID).ToArray<GameEntityGUID>();
+			if (shipGUIDs.Length > 0)
 			{
 				PlayerController activePlayerController = Gui.GetActivePlayerController();
-				Order order = new OrderDisbandShips(activePlayerController.Empire.Index, array);
+				Order order = new OrderDisbandShips(activePlayerController.Empire.Index, shipGUIDs);
 				Ticket ticket;
 				activePlayerController.PostOrder(order, out ticket, new EventHandler<TicketRaisedEventArgs>(this.OnOrderComplete));
 				base.AgeTransform.Enable = false;
@@ -834,12 +834,12 @@ public class MilitaryScreen : GuiScreen, IGuiGarrisonsHandler, IGameplayLockedSc
 	/// </summary>
 	public void ScrapShips(List<Ship> ships)
 	{
-		GameEntityGUID[] array = (from ship in ships
+		GameEntityGUID[] shipGUIDs = (from ship in ships
 		select ship.GUID).ToArray<GameEntityGUID>();
-		if (array.Length > 0)
+		if (shipGUIDs.Length > 0)
 		{
 			PlayerController activePlayerController = Gui.GetActivePlayerController();
-			Order order = new OrderScrapShips(activePlayerController.Empire.Index, array, true, false, true);
+			Order order = new OrderScrapShips(activePlayerController.Empire.Index, shipGUIDs, true, false, true);
 			activePlayerController.PostOrder(order);
 		}
 	}
@@ -855,12 +855,12 @@ public class MilitaryScreen : GuiScreen, IGuiGarrisonsHandler, IGameplayLockedSc
 		{
 			return;
 		}
-		GameEntityGUID[] array = (from ship in ships
+		GameEntityGUID[] shipGUIDs = (from ship in ships
 		select ship.GUID).ToArray<GameEntityGUID>();
-		if (array.Length > 0)
+		if (shipGUIDs.Length > 0)
 		{
 			PlayerController activePlayerController = Gui.GetActivePlayerController();
-			Order order = new OrderSelloutTradableShips(activePlayerController.Empire.Index, array);
+			Order order = new OrderSelloutTradableShips(activePlayerController.Empire.Index, shipGUIDs);
 			activePlayerController.PostOrder(order);
 		}
 	}
