@@ -18,6 +18,6 @@ public class GuiGarrison {
 	}
 
 	public string Location {
-		get { return (string)this.Fleet.StarSystemNode.Name; }
+		get { return this.Fleet.StarSystemNode.Name; }
 	}
 }

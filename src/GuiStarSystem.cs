@@ -293,7 +293,7 @@ public class GuiStarSystem : GuiWrapper, ISimulationObjectProvider, ISystemGrowt
         }
     }
 
-    #region PopulationCount
+    #region SystemGrowth
 
     private GuiSystemGrowth VisibleGuiSystemGrowth {
         get;
