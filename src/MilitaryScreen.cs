@@ -543,14 +543,14 @@ public class MilitaryScreen : GuiScreen, IGuiGarrisonsHandler, IGameplayLockedSc
 		this.SelectedGarrisons.Add(this.SelectedFleet);
 		this.OnSelectedGarrisonsCollectionChanged(CollectionChangeAction.Add, this.SelectedFleet);
 		this.ShipsListPanel.Show();
-		Type type = null;
+		Type clickedCellType = null;
 		if (line.ClickedCell != null)
 		{
-			type = line.ClickedCell.GetType();
+			clickedCellType = line.ClickedCell.GetType();
 		}
 		// Clicking the hero cell opens hero assignment when the fleet has no hero, and opens
 		// inspection of the hero when it has one.
-		if (type != null && type == typeof(GuiTableCellAssignedHero) && this.SelectedFleet != null)
+		if (clickedCellType != null && clickedCellType == typeof(GuiTableCellAssignedHero) && this.SelectedFleet != null)
 		{
 			Hero assignedHero = this.SelectedFleet.AssignedHero;
 			if (assignedHero == null)
@@ -562,9 +562,9 @@ public class MilitaryScreen : GuiScreen, IGuiGarrisonsHandler, IGameplayLockedSc
 			}
 			else
 			{
-				HeroInspectionModalWindow window2 = Gui.GuiService.GetWindow<HeroInspectionModalWindow>(true);
-				window2.Bind(assignedHero);
-				Gui.GuiService.ShowWindow(window2, false);
+				HeroInspectionModalWindow inspectionWindow = Gui.GuiService.GetWindow<HeroInspectionModalWindow>(true);
+				inspectionWindow.Bind(assignedHero);
+				Gui.GuiService.ShowWindow(inspectionWindow, false);
 			}
 		}
 	}
@@ -577,15 +577,15 @@ public class MilitaryScreen : GuiScreen, IGuiGarrisonsHandler, IGameplayLockedSc
 	{
 		if (this.SelectedFleet != null)
 		{
-			CursorTarget element = null;
+			CursorTarget cursorTarget = null;
 			GalaxyFleet galaxyFleet = null;
-			IVisibleDockingSlotRepositoryService service = Services.GetService<IVisibleDockingSlotRepositoryService>();
-			if (service != null)
+			IVisibleDockingSlotRepositoryService dockingSlotService = Services.GetService<IVisibleDockingSlotRepositoryService>();
+			if (dockingSlotService != null)
 			{
-				DockingSlotCursorTarget dockingSlotWithFleet = service.GetDockingSlotWithFleet(this.SelectedFleet);
+				DockingSlotCursorTarget dockingSlotWithFleet = dockingSlotService.GetDockingSlotWithFleet(this.SelectedFleet);
 				if (dockingSlotWithFleet != null)
 				{
-					element = dockingSlotWithFleet;
+					cursorTarget = dockingSlotWithFleet;
 					for (int i = 0; i < dockingSlotWithFleet.GalaxyFleets.Count; i++)
 					{
 						if (dockingSlotWithFleet.GalaxyFleets[i].Fleet == this.SelectedFleet)
@@ -596,28 +596,28 @@ public class MilitaryScreen : GuiScreen, IGuiGarrisonsHandler, IGameplayLockedSc
 					}
 				}
 			}
-			if (element == null || galaxyFleet == null)
+			if (cursorTarget == null || galaxyFleet == null)
 			{
-				IVisibleGalaxyFleetRepositoryService service2 = Services.GetService<IVisibleGalaxyFleetRepositoryService>();
-				if (service2 != null)
+				IVisibleGalaxyFleetRepositoryService galaxyFleetService = Services.GetService<IVisibleGalaxyFleetRepositoryService>();
+				if (galaxyFleetService != null)
 				{
-					for (int j = 0; j < service2.GalaxyFleets.Count; j++)
+					for (int j = 0; j < galaxyFleetService.GalaxyFleets.Count; j++)
 					{
-						if (service2.GalaxyFleets[j].Fleet == this.SelectedFleet)
+						if (galaxyFleetService.GalaxyFleets[j].Fleet == this.SelectedFleet)
 						{
-							galaxyFleet = service2.GalaxyFleets[j];
-							element = galaxyFleet.CursorTarget;
+							galaxyFleet = galaxyFleetService.GalaxyFleets[j];
+							cursorTarget = galaxyFleet.CursorTarget;
 							break;
 						}
 					}
 				}
 			}
-			if (galaxyFleet != null && element != null)
+			if (galaxyFleet != null && cursorTarget != null)
 			{
-				ICursorService service3 = Services.GetService<ICursorService>();
-				Gui.AssertNotNull(service3);
-				service3.Select(element);
-				service3.ChangeCursor(typeof(GalaxyGarrisonCursor), new object[]
+				ICursorService cursorService = Services.GetService<ICursorService>();
+				Gui.AssertNotNull(cursorService);
+				cursorService.Select(cursorTarget);
+				cursorService.ChangeCursor(typeof(GalaxyGarrisonCursor), new object[]
 				{
 					galaxyFleet
 				});
