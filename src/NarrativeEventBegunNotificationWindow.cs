@@ -136,19 +136,19 @@ public class NarrativeEventBegunNotificationWindow : NotificationWindow
 			this.DescriptionGroup.ResetAllModifiers(false, false, true);
 		}
 		this.delay = 0f;
-		AgeModifierTypewriter component = this.NotificationDescription.GetComponent<AgeModifierTypewriter>();
+		AgeModifierTypewriter typewriter = this.NotificationDescription.GetComponent<AgeModifierTypewriter>();
 		if (this.FirstShow)
 		{
-			component.StartAnimation();
+			typewriter.StartAnimation();
 		}
 		else
 		{
-			component.ResetToEnd();
+			typewriter.ResetToEnd();
 			// Setting line and char to -1 shows the whole text instead of a partial typewriter
 			// frame.
-			component.ControlLabel.CurrentLine = -1;
-			component.ControlLabel.CurrentCharInLine = -1;
-			component.ControlLabel.ComputeText();
+			typewriter.ControlLabel.CurrentLine = -1;
+			typewriter.ControlLabel.CurrentCharInLine = -1;
+			typewriter.ControlLabel.ComputeText();
 		}
 	}
 
@@ -229,7 +229,7 @@ public class NarrativeEventBegunNotificationWindow : NotificationWindow
 			// Here the choice has already been made or was forced, and only the chosen item of the
 			// first step is shown.
 			QuestStep questStep = this.Quest.ReadOnlySteps[0];
-			QuestStepDefinition stepDefinitionByName2 = this.Quest.QuestDefinition.GetStepDefinitionByName(questStep.Name);
+			QuestStepDefinition firstStepDefinition = this.Quest.QuestDefinition.GetStepDefinitionByName(questStep.Name);
 			if (this.Quest.GetCurrentStep().ForcedChoice)
 			{
 				string key = this.GuiQuest.CurrentStepGuiElement.ObjectivesSets[questStep.ChosenObjectiveSetIndex].OnlyChoiceTooltipKey;
@@ -243,7 +243,7 @@ public class NarrativeEventBegunNotificationWindow : NotificationWindow
 			this.ChoiceTable.ReserveChildren(1, this.EventChoiceItemPrefab, "Item");
 			this.ChoiceTable.RefreshChildrenArray<QuestStepChoiceItemDefinition>(new QuestStepChoiceItemDefinition[]
 			{
-				stepDefinitionByName2.Choice.ChoiceItems[questStep.ChosenObjectiveSetIndex]
+				firstStepDefinition.Choice.ChoiceItems[questStep.ChosenObjectiveSetIndex]
 			}, new AgeTransform.RefreshTableItem<QuestStepChoiceItemDefinition>(this.BindEventChoiceItem));
 			this.ChoiceTable.Children[0].GetComponent<EventChoiceItem>().ShowAndFade();
 			// The quest is taken as the source of truth, and the notification's state is brought
@@ -289,11 +289,11 @@ public class NarrativeEventBegunNotificationWindow : NotificationWindow
 
 	private void ConfigureModifier(AgePrimitiveLabel label)
 	{
-		AgeModifierTypewriter component = label.GetComponent<AgeModifierTypewriter>();
+		AgeModifierTypewriter typewriter = label.GetComponent<AgeModifierTypewriter>();
 		// Each label that gets configured starts 0.2 s later than the previous one; the delay is
 		// reset to 0 in OnBeginShow.
-		component.SetupModifier(label.Text, 0, 50f);
-		component.StartDelay = this.delay;
+		typewriter.SetupModifier(label.Text, 0, 50f);
+		typewriter.StartDelay = this.delay;
 		this.delay += this.increment;
 	}
 
@@ -384,10 +384,10 @@ public class NarrativeEventBegunNotificationWindow : NotificationWindow
 
 	private void OnQuickShowTextCb()
 	{
-		AgeModifierTypewriter component = this.NotificationDescription.GetComponent<AgeModifierTypewriter>();
-		if (component != null)
+		AgeModifierTypewriter typewriter = this.NotificationDescription.GetComponent<AgeModifierTypewriter>();
+		if (typewriter != null)
 		{
-			component.ResetToEndAndUpdate();
+			typewriter.ResetToEndAndUpdate();
 		}
 		this.NotificationDescription.CurrentLine = -1;
 		this.NotificationDescription.CurrentCharInLine = -1;
