@@ -88,20 +88,20 @@ public class GuiSkill : GuiWrapper, ISkillTreeNameProvider, IDescriptorEffectSet
         if (heroSkillLevelDefinition == null) {
 			return null;
 		}
-		List<DescriptorEffectSet> list = new List<DescriptorEffectSet>();
+		List<DescriptorEffectSet> descriptorEffectSets = new List<DescriptorEffectSet>();
 		if (heroSkillLevelDefinition.HeroDescriptors != null && heroSkillLevelDefinition.HeroDescriptors.Length > 0) {
-			list.Add(new DescriptorEffectSet("%OnHero", "ClassHero", heroSkillLevelDefinition.HeroDescriptors));
+			descriptorEffectSets.Add(new DescriptorEffectSet("%OnHero", "ClassHero", heroSkillLevelDefinition.HeroDescriptors));
 		}
 		if (heroSkillLevelDefinition.SenateDescriptors != null && heroSkillLevelDefinition.SenateDescriptors.Length > 0) {
-            list.Add(new DescriptorEffectSet("%OnSenate", "ClassCharacterSenator", heroSkillLevelDefinition.SenateDescriptors));
+            descriptorEffectSets.Add(new DescriptorEffectSet("%OnSenate", "ClassCharacterSenator", heroSkillLevelDefinition.SenateDescriptors));
 		}
 		if (heroSkillLevelDefinition.ShipDescriptors != null && heroSkillLevelDefinition.ShipDescriptors.Length > 0) {
-			list.Add(new DescriptorEffectSet("%OnShip", "ClassShip", heroSkillLevelDefinition.ShipDescriptors));
+			descriptorEffectSets.Add(new DescriptorEffectSet("%OnShip", "ClassShip", heroSkillLevelDefinition.ShipDescriptors));
 		}
 		if (heroSkillLevelDefinition.SystemDescriptors != null && heroSkillLevelDefinition.SystemDescriptors.Length > 0) {
-			list.Add(new DescriptorEffectSet("%OnSystem", "ClassColonizedStarSystem", heroSkillLevelDefinition.SystemDescriptors));
+			descriptorEffectSets.Add(new DescriptorEffectSet("%OnSystem", "ClassColonizedStarSystem", heroSkillLevelDefinition.SystemDescriptors));
 		}
-		return list;
+		return descriptorEffectSets;
 	}
 
 	/// <summary>

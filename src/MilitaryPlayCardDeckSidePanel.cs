@@ -216,11 +216,11 @@ public class MilitaryPlayCardDeckSidePanel : SidePanel
 
         // Turns left before the deck may change again, truncated to an int. For example, 2.0 shows
         // as 2 turns together with the formatted deck cost.
-        int propertyValue = (int)this.InspectedEmpire.GetPropertyValue(SimulationProperties.Empire.PlayDeckChangeCostRemainingTurns);
-        string text = Gui.FormatCosts(this.InspectedEmpire.GetAgency<DepartmentOfDefense>().PlayDeck.Costs, this.InspectedEmpire, null, Gui.Rounding.None);
+        int remainingTurns = (int)this.InspectedEmpire.GetPropertyValue(SimulationProperties.Empire.PlayDeckChangeCostRemainingTurns);
+        string costText = Gui.FormatCosts(this.InspectedEmpire.GetAgency<DepartmentOfDefense>().PlayDeck.Costs, this.InspectedEmpire, null, Gui.Rounding.None);
         // Without a cooldown, or when the cost formats to nothing, the plain no-cooldown text is
         // shown instead of a text with an empty count or cost.
-        if (propertyValue == 0 || string.IsNullOrEmpty(text))
+        if (remainingTurns == 0 || string.IsNullOrEmpty(costText))
         {
             this.Description.Text = Gui.Localize("%MilitarySidePlayCardNoCooldownDescription");
         }
@@ -228,8 +228,8 @@ public class MilitaryPlayCardDeckSidePanel : SidePanel
         {
             this.Description.Text = Gui.Localize("%MilitarySidePlayCardCooldownDescription", new object[]
             {
-                propertyValue.ToString(),
-                text
+                remainingTurns.ToString(),
+                costText
             });
         }
         this.OpenDeckPanelButton.AgeTooltip.Content = Gui.Localize("%MilitarySidePlayCardOpenDeckPanelDescription");

@@ -135,10 +135,10 @@ public class NextElectionSidePanel : SidePanel
 
     private float ComputeSurveyCost()
     {
-        string value = Amplitude.Unity.Runtime.Runtime.Registry.GetValue<string>(NextElectionSidePanel.SurveyCostFormulaRegistryKey);
+        string formula = Amplitude.Unity.Runtime.Runtime.Registry.GetValue<string>(NextElectionSidePanel.SurveyCostFormulaRegistryKey);
         if (surveyCostFormulaTokens == null)
         {
-            surveyCostFormulaTokens = Interpreter.TokenizeToReversePolishNotation(value);
+            surveyCostFormulaTokens = Interpreter.TokenizeToReversePolishNotation(formula);
         }
         // The interpreter context is reused on every call, so it is cleared and given the player
         // empire each time.
