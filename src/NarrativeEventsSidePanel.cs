@@ -35,13 +35,13 @@ public class NarrativeEventsSidePanel : SidePanel
         {
             if (this.questRepositoryService != null)
             {
-                this.questRepositoryService.QuestEffectsChanged -= IQuestRepositoryService_EffectsChanged;
+                this.questRepositoryService.QuestEffectsChanged -= QuestRepositoryService_QuestEffectsChanged;
             }
 
             this.questRepositoryService = value;
             if (this.questRepositoryService != null)
             {
-                this.questRepositoryService.QuestEffectsChanged += IQuestRepositoryService_EffectsChanged;
+                this.questRepositoryService.QuestEffectsChanged += QuestRepositoryService_QuestEffectsChanged;
             }
         }
     }
@@ -181,7 +181,7 @@ public class NarrativeEventsSidePanel : SidePanel
         this.Dirty = true;
     }
 
-    private void IQuestRepositoryService_EffectsChanged(object sender, EventArgs e)
+    private void QuestRepositoryService_QuestEffectsChanged(object sender, EventArgs e)
     {
         this.Dirty = true;
     }
