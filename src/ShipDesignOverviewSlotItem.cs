@@ -19,7 +19,7 @@ public class ShipDesignOverviewSlotItem : ShipDesignBaseSlotItem
 
 	public void Bind(GuiSlot guiSlot, Vector2 position, object context, GameObject client)
 	{
-		base.Bind(guiSlot, position, client, context, 16f, ShipDesignEditionPanel.ModuleCategoryFilter.All);
+		base.Bind(guiSlot, position, client, context, StandardWidth, ShipDesignEditionPanel.ModuleCategoryFilter.All);
 		this.SlotTooltip.Class = this.GuiSlot.TooltipClass;
 		this.SlotTooltip.Target = this.GuiSlot;
 		this.SlotTooltip.Context = context;
@@ -28,7 +28,7 @@ public class ShipDesignOverviewSlotItem : ShipDesignBaseSlotItem
 			this.SlotSector.TintColor = this.EmptySlotColor;
 			// An empty slot is drawn as a thin ring covering the outer 20 percent of the radius;
 			// an equipped slot is drawn as a full disc.
-			this.SlotSector.MinRadius = this.SlotSector.MaxRadius * 0.8f;
+			this.SlotSector.MinRadius = this.SlotSector.MaxRadius * InnerCircleRatio;
 			this.SlotTooltip.Content = this.GuiSlot.TooltipClass;
 		}
 		else
