@@ -187,8 +187,8 @@ public class NextElectionSidePanel : SidePanel
             }
             else
             {
-                FailureInfo failureInfo2 = this.SurveyButton.Enable ? null : new FailureInfo(FailureFlags.OnlyOncePerTurn, surveyCost);
-                this.SurveyButton.AgeTooltip.Content = Gui.FormatFailureInfo("%SenateScreenSurveyTooltip", failureInfo2, Gui.Rounding.None);
+                FailureInfo failureInfo = this.SurveyButton.Enable ? null : new FailureInfo(FailureFlags.OnlyOncePerTurn, surveyCost);
+                this.SurveyButton.AgeTooltip.Content = Gui.FormatFailureInfo("%SenateScreenSurveyTooltip", failureInfo, Gui.Rounding.None);
             }
         }
     }
