@@ -136,19 +136,19 @@ public class NarrativeEventBegunNotificationWindow : NotificationWindow
 			this.DescriptionGroup.ResetAllModifiers(false, false, true);
 		}
 		this.delay = 0f;
-		AgeModifierTypewriter component = this.NotificationDescription.GetComponent<AgeModifierTypewriter>();
+		AgeModifierTypewriter typewriter = this.NotificationDescription.GetComponent<AgeModifierTypewriter>();
 		if (this.FirstShow)
 		{
-			component.StartAnimation();
+			typewriter.StartAnimation();
 		}
 		else
 		{
-			component.ResetToEnd();
+			typewriter.ResetToEnd();
 			// Setting line and char to -1 shows the whole text instead of a partial typewriter
 			// frame.
-			component.ControlLabel.CurrentLine = -1;
-			component.ControlLabel.CurrentCharInLine = -1;
-			component.ControlLabel.ComputeText();
+			typewriter.ControlLabel.CurrentLine = -1;
+			typewriter.ControlLabel.CurrentCharInLine = -1;
+			typewriter.ControlLabel.ComputeText();
 		}
 	}
 
@@ -193,14 +193,14 @@ public class NarrativeEventBegunNotificationWindow : NotificationWindow
 			this.ChoiceTitle.Text = "%NotificationNarrativeEventBegunSelectChoiceTitle";
 			QuestStep currentStep = this.Quest.GetCurrentStep();
 			QuestStepDefinition stepDefinitionByName = this.Quest.QuestDefinition.GetStepDefinitionByName(currentStep.Name);
-			// At most 3 items are shown, matching MaxChoices; if 5 choices are available, only the
+			// At most MaxChoices items are shown; if 5 choices are available, only the
 			// first 3 available ones are listed.
-			this.numberOfChoices = Math.Min(currentStep.AvailableChoiceCount, 3);
-			QuestStepChoiceItemDefinition[] array = new QuestStepChoiceItemDefinition[this.numberOfChoices];
-			int num = 0;
+			this.numberOfChoices = Math.Min(currentStep.AvailableChoiceCount, MaxChoices);
+			QuestStepChoiceItemDefinition[] availableChoices = new QuestStepChoiceItemDefinition[this.numberOfChoices];
+			int choiceCount = 0;
 			for (int i = 0; i < currentStep.ChoicesAvailability.Length; i++)
 			{
-				if (num >= this.numberOfChoices)
+				if (choiceCount >= this.numberOfChoices)
 				{
 					break;
 				}
@@ -208,12 +208,12 @@ public class NarrativeEventBegunNotificationWindow : NotificationWindow
 				{
 					// Availability index i is also the index into the definition's ChoiceItems, so
 					// the two arrays must stay aligned.
-					array[num] = stepDefinitionByName.Choice.ChoiceItems[i];
-					num++;
+					availableChoices[choiceCount] = stepDefinitionByName.Choice.ChoiceItems[i];
+					choiceCount++;
 				}
 			}
 			this.ChoiceTable.ReserveChildren(this.numberOfChoices, this.EventChoiceItemPrefab, "Item");
-			this.ChoiceTable.RefreshChildrenArray<QuestStepChoiceItemDefinition>(array, new AgeTransform.RefreshTableItem<QuestStepChoiceItemDefinition>(this.BindEventChoiceItem));
+			this.ChoiceTable.RefreshChildrenArray<QuestStepChoiceItemDefinition>(availableChoices, new AgeTransform.RefreshTableItem<QuestStepChoiceItemDefinition>(this.BindEventChoiceItem));
 			for (int j = 0; j < this.ChoiceTable.Children.Count; j++)
 			{
 				AgeTransform ageTransform = this.ChoiceTable.Children[j];
@@ -229,7 +229,7 @@ public class NarrativeEventBegunNotificationWindow : NotificationWindow
 			// Here the choice has already been made or was forced, and only the chosen item of the
 			// first step is shown.
 			QuestStep questStep = this.Quest.ReadOnlySteps[0];
-			QuestStepDefinition stepDefinitionByName2 = this.Quest.QuestDefinition.GetStepDefinitionByName(questStep.Name);
+			QuestStepDefinition firstStepDefinition = this.Quest.QuestDefinition.GetStepDefinitionByName(questStep.Name);
 			if (this.Quest.GetCurrentStep().ForcedChoice)
 			{
 				string key = this.GuiQuest.CurrentStepGuiElement.ObjectivesSets[questStep.ChosenObjectiveSetIndex].OnlyChoiceTooltipKey;
@@ -243,7 +243,7 @@ public class NarrativeEventBegunNotificationWindow : NotificationWindow
 			this.ChoiceTable.ReserveChildren(1, this.EventChoiceItemPrefab, "Item");
 			this.ChoiceTable.RefreshChildrenArray<QuestStepChoiceItemDefinition>(new QuestStepChoiceItemDefinition[]
 			{
-				stepDefinitionByName2.Choice.ChoiceItems[questStep.ChosenObjectiveSetIndex]
+				firstStepDefinition.Choice.ChoiceItems[questStep.ChosenObjectiveSetIndex]
 			}, new AgeTransform.RefreshTableItem<QuestStepChoiceItemDefinition>(this.BindEventChoiceItem));
 			this.ChoiceTable.Children[0].GetComponent<EventChoiceItem>().ShowAndFade();
 			// The quest is taken as the source of truth, and the notification's state is brought
@@ -289,11 +289,11 @@ public class NarrativeEventBegunNotificationWindow : NotificationWindow
 
 	private void ConfigureModifier(AgePrimitiveLabel label)
 	{
-		AgeModifierTypewriter component = label.GetComponent<AgeModifierTypewriter>();
+		AgeModifierTypewriter typewriter = label.GetComponent<AgeModifierTypewriter>();
 		// Each label that gets configured starts 0.2 s later than the previous one; the delay is
 		// reset to 0 in OnBeginShow.
-		component.SetupModifier(label.Text, 0, 50f);
-		component.StartDelay = this.delay;
+		typewriter.SetupModifier(label.Text, 0, 50f);
+		typewriter.StartDelay = this.delay;
 		this.delay += this.increment;
 	}
 
@@ -354,11 +354,11 @@ public class NarrativeEventBegunNotificationWindow : NotificationWindow
 		{
 			for (int j = 0; j < this.ChoiceTable.Children.Count; j++)
 			{
-				AgeTransform ageTransform2 = this.ChoiceTable.Children[j];
-				if (ageTransform2.Visible)
+				AgeTransform ageTransform = this.ChoiceTable.Children[j];
+				if (ageTransform.Visible)
 				{
-					EventChoiceItem component2 = ageTransform2.GetComponent<EventChoiceItem>();
-					component2.Toggle.State = true;
+					EventChoiceItem component = ageTransform.GetComponent<EventChoiceItem>();
+					component.Toggle.State = true;
 				}
 			}
 		}
@@ -384,10 +384,10 @@ public class NarrativeEventBegunNotificationWindow : NotificationWindow
 
 	private void OnQuickShowTextCb()
 	{
-		AgeModifierTypewriter component = this.NotificationDescription.GetComponent<AgeModifierTypewriter>();
-		if (component != null)
+		AgeModifierTypewriter typewriter = this.NotificationDescription.GetComponent<AgeModifierTypewriter>();
+		if (typewriter != null)
 		{
-			component.ResetToEndAndUpdate();
+			typewriter.ResetToEndAndUpdate();
 		}
 		this.NotificationDescription.CurrentLine = -1;
 		this.NotificationDescription.CurrentCharInLine = -1;
