@@ -1,5 +1,5 @@
 // Stand-in for namespaces of the engine and the framework that the game's files import while
-// using none of their types yet: one empty marker each, so that the imports resolve.
+// using none of their types: one empty marker each, so that the imports resolve.
 namespace UnityEngine.Assertions {
 	internal static class NamespaceMarker {
 	}
