@@ -15,17 +15,17 @@ namespace Amplitude {
 		}
 
 		public bool Contains(StaticString tag) {
-			return this.tags.Contains((string)tag);
+			return this.tags.Contains(tag);
 		}
 
 		public void Add(StaticString tag) {
 			if (!this.Contains(tag)) {
-				this.tags.Add((string)tag);
+				this.tags.Add(tag);
 			}
 		}
 
 		public void Remove(StaticString tag) {
-			this.tags.Remove((string)tag);
+			this.tags.Remove(tag);
 		}
 
 		public void SerializeAttributes(IAttributesSerializer serializer, IVersionProvider versionProvider) {

@@ -9,7 +9,7 @@ namespace Amplitude.Unity.Framework {
 
 		[XmlAttribute("Name")]
 		public string XmlSerializableName {
-			get { return (string)this.Name; }
+			get { return this.Name; }
 			set { this.Name = value; }
 		}
 

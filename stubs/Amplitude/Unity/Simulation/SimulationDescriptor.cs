@@ -9,7 +9,7 @@ namespace Amplitude.Unity.Simulation {
 	public class SimulationDescriptor : DatatableElement {
 		[XmlAttribute("Type")]
 		public string XmlSerializableType {
-			get { return (string)this.Type; }
+			get { return this.Type; }
 			set { this.Type = value; }
 		}
 

@@ -17,7 +17,7 @@ namespace Amplitude.Unity.Simulation {
 
 		[XmlAttribute("Property")]
 		public string XmlSerializableTargetProperty {
-			get { return (string)this.TargetProperty; }
+			get { return this.TargetProperty; }
 			set { this.TargetProperty = value; }
 		}
 

@@ -129,7 +129,7 @@ namespace Amplitude.Unity.Simulation {
 		}
 
 		public override string ToString() {
-			return (string)this.Name;
+			return this.Name;
 		}
 
 		private void RefreshTree() {
