@@ -241,7 +241,7 @@ namespace Amplitude.Unity.Gui {
 		/// <summary>Places it on a circle about its parent's center, the angle (in degrees) from the top, clockwise unless asked otherwise.</summary>
 		public void SetPolarCoordinates(float angle, float radius, bool counterClockwise) {
 			float radians = angle * Mathf.Deg2Rad * (counterClockwise ? -1f : 1f);
-			this.X = radius * (float)System.Math.Sin(radians);
+			this.X = radius * Mathf.Sin(radians);
 			this.Y = -radius * Mathf.Cos(radians);
 		}
 	}
