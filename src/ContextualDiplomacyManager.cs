@@ -71,9 +71,9 @@ public class ContextualDiplomacyManager : GameAncillary, IContextualDiplomacySer
         // Exchanges with no current term are finished and are released here without the Cancelled
         // events or cooldown removal that CancelExchange performs. The loop runs backwards because
         // ReleaseExchange removes from activeExchanges.
-        for (int num = activeExchanges.Count - 1; num >= 0; num--)
+        for (int i = activeExchanges.Count - 1; i >= 0; i--)
         {
-            ContextualDiplomaticExchange contextualDiplomaticExchange = activeExchanges[num];
+            ContextualDiplomaticExchange contextualDiplomaticExchange = activeExchanges[i];
             if (contextualDiplomaticExchange.CurrentTermDefinition == null)
             {
                 ReleaseExchange(contextualDiplomaticExchange);
@@ -82,12 +82,12 @@ public class ContextualDiplomacyManager : GameAncillary, IContextualDiplomacySer
 
         // Cooldowns tick once per end of turn and are dropped when they reach zero; a cooldown of
         // 1 set this turn is gone after this end of turn.
-        for (int num2 = activeCooldowns.Count - 1; num2 >= 0; num2--)
+        for (int i = activeCooldowns.Count - 1; i >= 0; i--)
         {
-            activeCooldowns[num2].RemainingTurns--;
-            if (activeCooldowns[num2].RemainingTurns <= 0)
+            activeCooldowns[i].RemainingTurns--;
+            if (activeCooldowns[i].RemainingTurns <= 0)
             {
-                activeCooldowns.RemoveAt(num2);
+                activeCooldowns.RemoveAt(i);
             }
         }
 
@@ -96,28 +96,28 @@ public class ContextualDiplomacyManager : GameAncillary, IContextualDiplomacySer
         // Availability records only mark a term as already seen. A record is dropped when its term
         // no longer exists in the database, its context entity is gone, or the context check
         // fails, so the term can show as new again later.
-        for (int num3 = termsAvailability.Count - 1; num3 >= 0; num3--)
+        for (int i = termsAvailability.Count - 1; i >= 0; i--)
         {
-            ContextualDiplomaticTermAvailability contextualDiplomaticTermAvailability = termsAvailability[num3];
-            ContextualDiplomaticTermDefinition value;
-            if (!database.TryGetValue(contextualDiplomaticTermAvailability.TermName, out value))
+            ContextualDiplomaticTermAvailability contextualDiplomaticTermAvailability = termsAvailability[i];
+            ContextualDiplomaticTermDefinition termDefinition;
+            if (!database.TryGetValue(contextualDiplomaticTermAvailability.TermName, out termDefinition))
             {
-                termsAvailability.RemoveAt(num3);
+                termsAvailability.RemoveAt(i);
                 continue;
             }
 
             Empire empire = Game.Empires[contextualDiplomaticTermAvailability.FirstEmpireIndex];
             Empire otherEmpire = Game.Empires[contextualDiplomaticTermAvailability.SecondEmpireIndex];
-            IGameEntity value2 = null;
+            IGameEntity context = null;
             // An invalid ContextGUID means the term has no context entity; the check then runs
             // with a null context instead of dropping the record.
-            if (contextualDiplomaticTermAvailability.ContextGUID.IsValid && !gameEntityRepositoryService.TryGetValue(contextualDiplomaticTermAvailability.ContextGUID, out value2))
+            if (contextualDiplomaticTermAvailability.ContextGUID.IsValid && !gameEntityRepositoryService.TryGetValue(contextualDiplomaticTermAvailability.ContextGUID, out context))
             {
-                termsAvailability.RemoveAt(num3);
+                termsAvailability.RemoveAt(i);
             }
-            else if (!value.CheckContext(empire, otherEmpire, checkFormOnly: false, value2))
+            else if (!termDefinition.CheckContext(empire, otherEmpire, checkFormOnly: false, context))
             {
-                termsAvailability.RemoveAt(num3);
+                termsAvailability.RemoveAt(i);
             }
         }
     }
@@ -131,12 +131,12 @@ public class ContextualDiplomacyManager : GameAncillary, IContextualDiplomacySer
         gameEntityRepositoryService.Register(contextualDiplomaticExchange);
         // Exchanges with no context use GameEntityGUID.Zero, and cooldowns, availability and
         // active-context checks compare against that same value.
-        GameEntityGUID guid2 = ((context != null) ? context.GUID : GameEntityGUID.Zero);
+        GameEntityGUID contextGUID = ((context != null) ? context.GUID : GameEntityGUID.Zero);
         // A cooldown is keyed by term name, ordered empire pair and context, so the same term can
         // still be offered in the reverse direction or with another context.
         if (definition.Cooldown > 0)
         {
-            ContextualDiplomaticTermCooldown item = new ContextualDiplomaticTermCooldown(definition.Name, firstEmpire.Index, secondEmpire.Index, guid2, definition.Cooldown);
+            ContextualDiplomaticTermCooldown item = new ContextualDiplomaticTermCooldown(definition.Name, firstEmpire.Index, secondEmpire.Index, contextGUID, definition.Cooldown);
             activeCooldowns.Add(item);
         }
 
@@ -146,7 +146,7 @@ public class ContextualDiplomacyManager : GameAncillary, IContextualDiplomacySer
         service.Notify(new EventContextualDiplomaticExchangeStarted(secondEmpire, contextualDiplomaticExchange));
         // The started term is pulled from the available list at once, so the proposer cannot offer
         // the same term and context twice before the next refresh.
-        RemoveActiveTermsFromAvailableList(firstEmpire.Index, secondEmpire.Index, definition, guid2);
+        RemoveActiveTermsFromAvailableList(firstEmpire.Index, secondEmpire.Index, definition, contextGUID);
     }
 
     void IContextualDiplomacyService.RespondToExchange(GameEntityGUID guid, StaticString choiceName)
@@ -184,9 +184,9 @@ public class ContextualDiplomacyManager : GameAncillary, IContextualDiplomacySer
 
     void IContextualDiplomacyService.CancelExchangesInvolvingEmpire(int empireIndex)
     {
-        for (int num = activeExchanges.Count - 1; num >= 0; num--)
+        for (int i = activeExchanges.Count - 1; i >= 0; i--)
         {
-            ContextualDiplomaticExchange contextualDiplomaticExchange = activeExchanges[num];
+            ContextualDiplomaticExchange contextualDiplomaticExchange = activeExchanges[i];
             if (contextualDiplomaticExchange.FirstEmpireIndex == empireIndex || contextualDiplomaticExchange.SecondEmpireIndex == empireIndex)
             {
                 CancelExchange(contextualDiplomaticExchange);
@@ -227,8 +227,7 @@ public class ContextualDiplomacyManager : GameAncillary, IContextualDiplomacySer
                 yield return exchange;
             }
 
-            int num = exchangeIndex + 1;
-            exchangeIndex = num;
+            exchangeIndex++;
         }
     }
 
@@ -307,11 +306,11 @@ public class ContextualDiplomacyManager : GameAncillary, IContextualDiplomacySer
                 continue;
             }
 
-            for (int num = contexts.Count - 1; num >= 0; num--)
+            for (int j = contexts.Count - 1; j >= 0; j--)
             {
-                if (contexts[num] == contextualDiplomaticExchange.ContextGUID)
+                if (contexts[j] == contextualDiplomaticExchange.ContextGUID)
                 {
-                    contexts.RemoveAt(num);
+                    contexts.RemoveAt(j);
                 }
             }
         }
@@ -344,40 +343,40 @@ public class ContextualDiplomacyManager : GameAncillary, IContextualDiplomacySer
 
     void IContextualDiplomacyService.ResetTurnOfLastNeighbourColonization(Empire firstEmpire, Empire secondEmpire)
     {
-        Dictionary<int, EmpireInteractionHistory> value;
-        if (!empireInteractionHistory.TryGetValue(firstEmpire.Index, out value))
+        Dictionary<int, EmpireInteractionHistory> histories;
+        if (!empireInteractionHistory.TryGetValue(firstEmpire.Index, out histories))
         {
             Game.LogError("{0} is not a valid empire for empire history reset.", firstEmpire);
             return;
         }
 
-        EmpireInteractionHistory value2;
-        if (!value.TryGetValue(secondEmpire.Index, out value2))
+        EmpireInteractionHistory history;
+        if (!histories.TryGetValue(secondEmpire.Index, out history))
         {
             Game.LogError("{0} is not a valid empire for empire history reset.", secondEmpire);
             return;
         }
 
-        value2.TurnOfLastNeighbourColonization = -1;
+        history.TurnOfLastNeighbourColonization = -1;
     }
 
     void IContextualDiplomacyService.ResetTurnOfLastFleetAttack(Empire firstEmpire, Empire secondEmpire)
     {
-        Dictionary<int, EmpireInteractionHistory> value;
-        if (!empireInteractionHistory.TryGetValue(firstEmpire.Index, out value))
+        Dictionary<int, EmpireInteractionHistory> histories;
+        if (!empireInteractionHistory.TryGetValue(firstEmpire.Index, out histories))
         {
             Game.LogError("{0} is not a valid empire for empire history reset.", firstEmpire);
             return;
         }
 
-        EmpireInteractionHistory value2;
-        if (!value.TryGetValue(secondEmpire.Index, out value2))
+        EmpireInteractionHistory history;
+        if (!histories.TryGetValue(secondEmpire.Index, out history))
         {
             Game.LogError("{0} is not a valid empire for empire history reset.", secondEmpire);
             return;
         }
 
-        value2.TurnOfLastFleetAttack = -1;
+        history.TurnOfLastFleetAttack = -1;
     }
 
     void IContextualDiplomacyService.NotifyEntityActionChange(EntityAction entityAction)
@@ -405,10 +404,10 @@ public class ContextualDiplomacyManager : GameAncillary, IContextualDiplomacySer
         }
         else if (entityAction is TransferResourcesFleetAction)
         {
-            IEnumerable<ColonizedStarSystem> values2 = systemRepositoryService.GetValues(fleet.Position.NextValidNodePosition);
-            foreach (ColonizedStarSystem item2 in values2)
+            IEnumerable<ColonizedStarSystem> values = systemRepositoryService.GetValues(fleet.Position.NextValidNodePosition);
+            foreach (ColonizedStarSystem item in values)
             {
-                ((IContextualDiplomacyService)this).NotifyContextUpdated(item2.Empire.Index, fleet.Empire.Index, ContextualDiplomacyFlag.SystemLeeched);
+                ((IContextualDiplomacyService)this).NotifyContextUpdated(item.Empire.Index, fleet.Empire.Index, ContextualDiplomacyFlag.SystemLeeched);
             }
         }
     }
@@ -419,17 +418,17 @@ public class ContextualDiplomacyManager : GameAncillary, IContextualDiplomacySer
     /// </summary>
     int IContextualDiplomacyService.GetTurnsSinceLastNeighbourColonization(Empire firstEmpire, Empire secondEmpire)
     {
-        if (!empireInteractionHistory.TryGetValue(firstEmpire.Index, out var value))
+        if (!empireInteractionHistory.TryGetValue(firstEmpire.Index, out var histories))
         {
             return int.MaxValue;
         }
 
-        if (!value.TryGetValue(secondEmpire.Index, out var value2))
+        if (!histories.TryGetValue(secondEmpire.Index, out var history))
         {
             return int.MaxValue;
         }
 
-        int turnOfLastNeighbourColonization = value2.TurnOfLastNeighbourColonization;
+        int turnOfLastNeighbourColonization = history.TurnOfLastNeighbourColonization;
         if (turnOfLastNeighbourColonization < 0)
         {
             return int.MaxValue;
@@ -444,17 +443,17 @@ public class ContextualDiplomacyManager : GameAncillary, IContextualDiplomacySer
     /// </summary>
     int IContextualDiplomacyService.GetTurnsSinceLastFleetAttack(Empire firstEmpire, Empire secondEmpire)
     {
-        if (!empireInteractionHistory.TryGetValue(firstEmpire.Index, out var value))
+        if (!empireInteractionHistory.TryGetValue(firstEmpire.Index, out var histories))
         {
             return int.MaxValue;
         }
 
-        if (!value.TryGetValue(secondEmpire.Index, out var value2))
+        if (!histories.TryGetValue(secondEmpire.Index, out var history))
         {
             return int.MaxValue;
         }
 
-        int turnOfLastFleetAttack = value2.TurnOfLastFleetAttack;
+        int turnOfLastFleetAttack = history.TurnOfLastFleetAttack;
         if (turnOfLastFleetAttack < 0)
         {
             return int.MaxValue;
@@ -758,53 +757,52 @@ public class ContextualDiplomacyManager : GameAncillary, IContextualDiplomacySer
             return;
         }
 
-        bool flag = false;
+        bool refreshAll = false;
         for (int i = 0; i < diplomaticRelations.Length - 1; i++)
         {
             for (int j = i; j < diplomaticRelations[i].Length; j++)
             {
                 // A value of 255 forces a full re-evaluation; otherwise only terms whose condition
                 // flag intersects the dirty bits are refreshed.
-                int num = ((!flag) ? diplomaticRelations[i][j].DirtyFlag : 255);
-                if (num != 0)
+                int dirtyFlag = ((!refreshAll) ? diplomaticRelations[i][j].DirtyFlag : 255);
+                if (dirtyFlag != 0)
                 {
-                    UpdateContextualTerms(i, j, num);
+                    UpdateContextualTerms(i, j, dirtyFlag);
                     diplomaticRelations[i][j].DirtyFlag = 0;
                 }
 
                 // The reverse direction has its own dirty bits, since terms are ordered by
                 // proposer and target.
-                num = ((!flag) ? diplomaticRelations[j][i].DirtyFlag : 255);
-                if (num != 0)
+                dirtyFlag = ((!refreshAll) ? diplomaticRelations[j][i].DirtyFlag : 255);
+                if (dirtyFlag != 0)
                 {
-                    UpdateContextualTerms(j, i, num);
+                    UpdateContextualTerms(j, i, dirtyFlag);
                     diplomaticRelations[j][i].DirtyFlag = 0;
                 }
             }
         }
     }
 
-    private void UpdateContextualTerms(int firstEmpireIndex, int secondEmpireIndex, int flag)
+    private void UpdateContextualTerms(int firstEmpireIndex, int secondEmpireIndex, int dirtyFlag)
     {
         // Zero means nothing changed, and an empire never has terms toward itself.
-        if (flag == 0 || firstEmpireIndex == secondEmpireIndex)
+        if (dirtyFlag == 0 || firstEmpireIndex == secondEmpireIndex)
         {
             return;
         }
 
         Empire empire = Game.Empires[firstEmpireIndex];
-        Empire empire2 = Game.Empires[secondEmpireIndex];
+        Empire otherEmpire = Game.Empires[secondEmpireIndex];
         // The prerequisite context is shared and reused per call, so it is cleared at the end to
         // avoid leaking these empires into the next evaluation.
         prerequisiteContext.SimulationObject = empire.SimulationObject;
         prerequisiteContext.Register(InterpreterContext.ContextName, empire.SimulationObject);
-        prerequisiteContext.InterpreterContext.Register(ContextualDiplomaticTermDefinition.OtherEmpireContextName, empire2.SimulationObject);
-        ContextualDiplomaticTermDefinition[] array = contextualTermDefinitions;
-        foreach (ContextualDiplomaticTermDefinition contextualDiplomaticTermDefinition in array)
+        prerequisiteContext.InterpreterContext.Register(ContextualDiplomaticTermDefinition.OtherEmpireContextName, otherEmpire.SimulationObject);
+        foreach (ContextualDiplomaticTermDefinition contextualDiplomaticTermDefinition in contextualTermDefinitions)
         {
             // With a partial flag, terms without a condition are skipped because nothing marks
             // them as affected; they refresh only on a full 255 pass.
-            if (flag != 255 && (contextualDiplomaticTermDefinition.Condition == null || (flag & (int)contextualDiplomaticTermDefinition.Condition.Flag) == 0))
+            if (dirtyFlag != 255 && (contextualDiplomaticTermDefinition.Condition == null || (dirtyFlag & (int)contextualDiplomaticTermDefinition.Condition.Flag) == 0))
             {
                 continue;
             }
@@ -813,27 +811,27 @@ public class ContextualDiplomacyManager : GameAncillary, IContextualDiplomacySer
             Game.AssertNotNull(availableContextualTerms);
             // Every stored entry for this term is removed first so the list is rebuilt from
             // scratch for it, which also drops contexts no longer valid.
-            for (int num = availableContextualTerms.Count - 1; num >= 0; num--)
+            for (int i = availableContextualTerms.Count - 1; i >= 0; i--)
             {
-                if (availableContextualTerms[num].Term == contextualDiplomaticTermDefinition)
+                if (availableContextualTerms[i].Term == contextualDiplomaticTermDefinition)
                 {
-                    availableContextualTerms.RemoveAt(num);
+                    availableContextualTerms.RemoveAt(i);
                 }
             }
 
             contextCache.Clear();
             failureInfosCache.Clear();
             // A new list per term because each ContextualTermWithContext keeps a reference to it.
-            List<ContextualDiplomaticTermDynamicEffectContext> list = new List<ContextualDiplomaticTermDynamicEffectContext>();
-            contextualDiplomaticTermDefinition.FillAvailableContexts(empire, empire2, prerequisiteContext, contextCache, failureInfosCache);
-            ((IContextualDiplomacyService)this).FilterActiveContexts(contextualDiplomaticTermDefinition, empire, empire2, contextCache);
-            contextualDiplomaticTermDefinition.FillAvailableDynamicContexts(empire, empire2, useFirstEmpireForProduction: false, list);
+            List<ContextualDiplomaticTermDynamicEffectContext> dynamicEffectContexts = new List<ContextualDiplomaticTermDynamicEffectContext>();
+            contextualDiplomaticTermDefinition.FillAvailableContexts(empire, otherEmpire, prerequisiteContext, contextCache, failureInfosCache);
+            ((IContextualDiplomacyService)this).FilterActiveContexts(contextualDiplomaticTermDefinition, empire, otherEmpire, contextCache);
+            contextualDiplomaticTermDefinition.FillAvailableDynamicContexts(empire, otherEmpire, useFirstEmpireForProduction: false, dynamicEffectContexts);
             for (int j = 0; j < contextCache.Count; j++)
             {
                 GameEntityGUID gameEntityGUID = contextCache[j];
-                if (!((IContextualDiplomacyService)this).IsTermCoolingDown(contextualDiplomaticTermDefinition.Name, empire, empire2, gameEntityGUID))
+                if (!((IContextualDiplomacyService)this).IsTermCoolingDown(contextualDiplomaticTermDefinition.Name, empire, otherEmpire, gameEntityGUID))
                 {
-                    availableContextualTerms.Add(new MajorDiplomaticRelation.ContextualTermWithContext(contextualDiplomaticTermDefinition, gameEntityGUID, list));
+                    availableContextualTerms.Add(new MajorDiplomaticRelation.ContextualTermWithContext(contextualDiplomaticTermDefinition, gameEntityGUID, dynamicEffectContexts));
                 }
             }
         }
@@ -852,18 +850,18 @@ public class ContextualDiplomacyManager : GameAncillary, IContextualDiplomacySer
         }
 
         List<MajorDiplomaticRelation.ContextualTermWithContext> availableContextualTerms = diplomaticRelations[firstEmpireIndex][secondEmpireIndex].AvailableContextualTerms;
-        bool flag = false;
-        for (int num = availableContextualTerms.Count - 1; num >= 0; num--)
+        bool removed = false;
+        for (int i = availableContextualTerms.Count - 1; i >= 0; i--)
         {
-            if (availableContextualTerms[num].Term == term && availableContextualTerms[num].TermContextGuid == contextGUID)
+            if (availableContextualTerms[i].Term == term && availableContextualTerms[i].TermContextGuid == contextGUID)
             {
-                availableContextualTerms.RemoveAt(num);
-                flag = true;
+                availableContextualTerms.RemoveAt(i);
+                removed = true;
             }
         }
 
         // The event fires only when something was removed.
-        if (flag)
+        if (removed)
         {
             NotifyTermAvailabilityChange();
         }
@@ -875,9 +873,9 @@ public class ContextualDiplomacyManager : GameAncillary, IContextualDiplomacySer
     /// </summary>
     private void ClientCancelInvalidExchanges(int empireInvolvedIndex = -1)
     {
-        for (int num = activeExchanges.Count - 1; num >= 0; num--)
+        for (int i = activeExchanges.Count - 1; i >= 0; i--)
         {
-            ContextualDiplomaticExchange contextualDiplomaticExchange = activeExchanges[num];
+            ContextualDiplomaticExchange contextualDiplomaticExchange = activeExchanges[i];
             if (empireInvolvedIndex != -1 && contextualDiplomaticExchange.FirstEmpireIndex != empireInvolvedIndex && contextualDiplomaticExchange.SecondEmpireIndex != empireInvolvedIndex)
             {
                 continue;
@@ -894,9 +892,9 @@ public class ContextualDiplomacyManager : GameAncillary, IContextualDiplomacySer
 
     private void ClientCancelExchangesFollowingWarDeclaration(Empire attacker)
     {
-        for (int num = activeExchanges.Count - 1; num >= 0; num--)
+        for (int i = activeExchanges.Count - 1; i >= 0; i--)
         {
-            ContextualDiplomaticExchange contextualDiplomaticExchange = activeExchanges[num];
+            ContextualDiplomaticExchange contextualDiplomaticExchange = activeExchanges[i];
             // Exchanges that ended or whose current term ignores war declarations are kept.
             if (contextualDiplomaticExchange.CurrentTermDefinition == null || contextualDiplomaticExchange.CurrentTermDefinition.CancelOnWarDeclaration == ContextualDiplomaticTermDefinition.WarDeclarationType.None)
             {
@@ -928,12 +926,12 @@ public class ContextualDiplomacyManager : GameAncillary, IContextualDiplomacySer
         eventService.Notify(new EventContextualDiplomaticExchangeCancelled(exchange.SecondEmpire, exchange));
         // Cancelling lifts the cooldown that StartExchange added, so the same term can be proposed
         // again at once.
-        for (int num = activeCooldowns.Count - 1; num >= 0; num--)
+        for (int i = activeCooldowns.Count - 1; i >= 0; i--)
         {
-            ContextualDiplomaticTermCooldown contextualDiplomaticTermCooldown = activeCooldowns[num];
+            ContextualDiplomaticTermCooldown contextualDiplomaticTermCooldown = activeCooldowns[i];
             if (contextualDiplomaticTermCooldown.TermName == exchange.FirstTermName && contextualDiplomaticTermCooldown.FirstEmpireIndex == exchange.FirstEmpireIndex && contextualDiplomaticTermCooldown.SecondEmpireIndex == exchange.SecondEmpireIndex && contextualDiplomaticTermCooldown.ContextGUID == exchange.ContextGUID)
             {
-                activeCooldowns.RemoveAt(num);
+                activeCooldowns.RemoveAt(i);
             }
         }
 
@@ -970,7 +968,7 @@ public class ContextualDiplomacyManager : GameAncillary, IContextualDiplomacySer
             return;
         }
 
-        Empire empire = eventFleetHasAttackedAnEnemy.Empire as Empire;
+        Empire empire = eventFleetHasAttackedAnEnemy.Empire;
         Empire attackedEmpire = eventFleetHasAttackedAnEnemy.AttackedEmpire;
         // Indexed as [attacked][attacker], so the attacked empire sees how long ago it was
         // attacked by this one.
