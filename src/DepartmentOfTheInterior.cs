@@ -544,8 +544,8 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 			agency2.CreatePopulation(current.Affinity);
 		}
 		agency.ClearStarSystemPopulations(sourceSystem, false);
-		((SimulationObjectWrapper)sourceSystem.Empire).Refresh(false);
-		((SimulationObjectWrapper)destinationSystem.Empire).Refresh(false);
+		sourceSystem.Empire.Refresh(false);
+		destinationSystem.Empire.Refresh(false);
 		agency.RefreshPopulationsAspirations();
 		agency2.RefreshPopulationsAspirations();
 	}
@@ -569,10 +569,10 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 				// keeps the progress toward the next population unit. Exploited systems keep their
 				// stock as it is.
 				float num4 = ComputeGrowthLimit(starSystem, num2 + num3, null) - ComputeGrowthLimit(starSystem, num2, null);
-				starSystem.SetPropertyBaseValue(SimulationProperties.StarSystem.SystemGrowthStock, (float)(starSystem.GetPropertyValue(SimulationProperties.StarSystem.SystemGrowthStock) + num4));
+				starSystem.SetPropertyBaseValue(SimulationProperties.StarSystem.SystemGrowthStock, starSystem.GetPropertyValue(SimulationProperties.StarSystem.SystemGrowthStock) + num4);
 			}
 			starSystem.RefreshPoliticalOpposition(false);
-			((SimulationObjectWrapper)base.Empire).Refresh(false);
+			base.Empire.Refresh(false);
 			this.RefreshPopulationsAspirations();
 
 			if (this.OnPopulationCountChanged != null)
@@ -617,7 +617,7 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 				float num8 = num6 + (num7 - num6) * num;
 				starSystem.SetPropertyBaseValue(SimulationProperties.StarSystem.SystemGrowthStock, num8);
 			}
-			((SimulationObjectWrapper)base.Empire).Refresh(false);
+			base.Empire.Refresh(false);
 			if (affinity == GuardiansManager.GuardianAffinityName || affinity == GuardiansManager.SuperGuardianAffinityName)
 			{
 				if (affinity == GuardiansManager.GuardianAffinityName)
@@ -676,7 +676,7 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 				// The overflow is added to the target again after the swaps make room for it.
 				target.AddPopulation(populationToTransfer.Affinity, num);
 			}
-			((SimulationObjectWrapper)base.Empire).Refresh(false);
+			base.Empire.Refresh(false);
 			this.RefreshPopulationsAspirations();
 		}
 		else
@@ -689,13 +689,13 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 	private void ClearStarSystemPopulations(ColonizedStarSystem colonizedStarSystem, bool dispose)
 	{
 		colonizedStarSystem.ClearPopulations(dispose);
-		((SimulationObjectWrapper)base.Empire).Refresh(false);
+		base.Empire.Refresh(false);
 		this.RefreshPopulationsAspirations();
 	}
 
 	private float GetGrowthLimit(float population, string customFormula = null)
 	{
-		return ComputeGrowthLimit(((SimulationObjectWrapper)base.Empire).SimulationObject, population, customFormula);
+		return ComputeGrowthLimit(base.Empire.SimulationObject, population, customFormula);
 	}
 
 	private void BindStarSystemPopulation(ColonizedStarSystem colonizedStarSystem)
@@ -791,7 +791,7 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 			});
 			colonizedStarSystem.ComputeGrowth();
 		}
-		((SimulationObjectWrapper)base.Empire).Refresh(false);
+		base.Empire.Refresh(false);
 		yield break;
 	}
 
