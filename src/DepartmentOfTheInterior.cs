@@ -82,36 +82,30 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 				}
 
 				// At most two desires are applied per population each time this runs.
-				int num = 2;
+				int desiresLeft = 2;
 				List<PopulationAspirationDefinition> list = new List<PopulationAspirationDefinition>();
 
 				// The candidate list is refilled from the dictionary only when it is empty. Picked
 				// desires are removed from the dictionary, so a refill never offers the same
 				// desire twice, and an empty dictionary ends the loop through the break below.
-				while (num > 0)
+				while (desiresLeft > 0)
 				{
 					if (list.Count == 0)
 					{
 						// The candidates are the desires asked for by the most star systems.
-						int num2 = 0;
-						Dictionary<PopulationAspirationDefinition, OutputDesireData>.ValueCollection.Enumerator enumerator2 = dictionary.Values.GetEnumerator();
-
-						while (enumerator2.MoveNext())
+						int maxAppearances = 0;
+						foreach (OutputDesireData desireData in dictionary.Values)
 						{
-							OutputDesireData current2 = enumerator2.Current;
-							if (current2.AppearancesCount > num2)
+							if (desireData.AppearancesCount > maxAppearances)
 							{
-								num2 = current2.AppearancesCount;
+								maxAppearances = desireData.AppearancesCount;
 							}
 						}
-						Dictionary<PopulationAspirationDefinition, OutputDesireData>.Enumerator enumerator3 = dictionary.GetEnumerator();
-
-						while (enumerator3.MoveNext())
+						foreach (KeyValuePair<PopulationAspirationDefinition, OutputDesireData> pair in dictionary)
 						{
-							KeyValuePair<PopulationAspirationDefinition, OutputDesireData> current3 = enumerator3.Current;
-							if (current3.Value.AppearancesCount == num2)
+							if (pair.Value.AppearancesCount == maxAppearances)
 							{
-								list.Add(current3.Key);
+								list.Add(pair.Key);
 							}
 						}
 					}
@@ -119,27 +113,24 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 					{
 						break;
 					}
-					while (num > 0 && list.Count > 0)
+					while (desiresLeft > 0 && list.Count > 0)
 					{
 						// Unity's integer Random.Range excludes the upper bound, so the index
 						// stays within the list.
-						int num3 = UnityEngine.Random.Range(0, list.Count);
-						PopulationAspirationDefinition populationAspirationDefinition2 = list[num3];
-						orderApplyPopulationDesires.AddDesireToApply(populationEmpire.Affinity, populationAspirationDefinition2.Name);
-						num--;
-						list.RemoveAt(num3);
-						dictionary.Remove(populationAspirationDefinition2);
+						int index = UnityEngine.Random.Range(0, list.Count);
+						PopulationAspirationDefinition desire = list[index];
+						orderApplyPopulationDesires.AddDesireToApply(populationEmpire.Affinity, desire.Name);
+						desiresLeft--;
+						list.RemoveAt(index);
+						dictionary.Remove(desire);
 					}
 				}
 
 				// Providers are cleared before the dictionary is dropped, so the system
 				// populations referenced by the desire data are not held on to.
-				Dictionary<PopulationAspirationDefinition, OutputDesireData>.ValueCollection.Enumerator enumerator4 = dictionary.Values.GetEnumerator();
-
-				while (enumerator4.MoveNext())
+				foreach (OutputDesireData desireData in dictionary.Values)
 				{
-					OutputDesireData current4 = enumerator4.Current;
-					current4.ClearProviders();
+					desireData.ClearProviders();
 				}
 				dictionary.Clear();
 			}
@@ -370,12 +361,9 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 
 	public void UpdatePopulationCollectionBonuses(bool silent = false)
 	{
-		Dictionary<StaticString, Population>.Enumerator enumerator = this.populationsByAffinity.GetEnumerator();
-
-		while (enumerator.MoveNext())
+		foreach (KeyValuePair<StaticString, Population> pair in this.populationsByAffinity)
 		{
-			KeyValuePair<StaticString, Population> current = enumerator.Current;
-			this.UpdatePopulationCollectionBonuses(current.Key, 0, silent);
+			this.UpdatePopulationCollectionBonuses(pair.Key, 0, silent);
 		}
 	}
 
@@ -395,13 +383,13 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 		}
 		PopulationEmpire populationEmpire = populationByAffinity as PopulationEmpire;
 
-		int num = populationByAffinity.Count + populationCountModifier;
+		int populationCount = populationByAffinity.Count + populationCountModifier;
 		for (int i = 0; i < populationByAffinity.PopulationDefinition.CollectionBonuses.Length; i++)
 		{
 			PopulationCollectionBonusTrait.Item item = populationByAffinity.PopulationDefinition.CollectionBonuses[i];
 			for (int j = 0; j < item.Descriptors.Length; j++)
 			{
-				if (num >= item.Threshold)
+				if (populationCount >= item.Threshold)
 				{
 					if (!Enumerable.Contains(populationEmpire.GetSimulationDescriptors(), item.Descriptors[j]))
 					{
@@ -483,7 +471,7 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 				
 				if (simulationDescriptor.SimulationModifierDescriptors != null)
 				{
-					bool flag = false;
+					bool reachesPopulation = false;
 					
 					int k = 0;
 					
@@ -493,18 +481,13 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 						
 						if (path.IsDestinationValid(this.empire.SimulationObject, population.SimulationObject))
 						{
-							flag = true;
+							reachesPopulation = true;
 						}
 						k++;
 					}
-					if (flag)
+					if (reachesPopulation)
 					{
-						SimulationEffectParser parser = this.simulationEffectParser;
-						SimulationDescriptor descriptor = simulationDescriptor;
-						StaticString @string = PopulationPlanet.SimulationClass;
-						Tags tags = null;
-						int remainingTurns = questEffect.RemainingTurns;
-						parser.ParseSimulationDescriptor(descriptor, ref effectDescriptions, @string, tags, false, null, true, false, remainingTurns, 1f);
+						this.simulationEffectParser.ParseSimulationDescriptor(simulationDescriptor, ref effectDescriptions, PopulationPlanet.SimulationClass, null, false, null, true, false, questEffect.RemainingTurns, 1f);
 					}
 				}
 				j++;
@@ -533,15 +516,12 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 		DepartmentOfTheInterior agency2 = destinationSystem.Empire.GetAgency<DepartmentOfTheInterior>();
 		Game.AssertNotNull(agency2);
 		agency2.ClearStarSystemPopulations(destinationSystem, true);
-		Dictionary<StaticString, Population>.ValueCollection.Enumerator enumerator = sourceSystem.PopulationsByAffinity.Values.GetEnumerator();
-
-		while (enumerator.MoveNext())
+		foreach (Population population in sourceSystem.PopulationsByAffinity.Values)
 		{
-			Population current = enumerator.Current;
-			current.Unbind();
-			current.Bind(destinationSystem, true);
-			destinationSystem.PopulationsByAffinity.Add(current.Affinity, current);
-			agency2.CreatePopulation(current.Affinity);
+			population.Unbind();
+			population.Bind(destinationSystem, true);
+			destinationSystem.PopulationsByAffinity.Add(population.Affinity, population);
+			agency2.CreatePopulation(population.Affinity);
 		}
 		agency.ClearStarSystemPopulations(sourceSystem, false);
 		sourceSystem.Empire.Refresh(false);
@@ -552,14 +532,14 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 
 	private bool AddPopulationOnStarSystem(ColonizedStarSystem starSystem, StaticString affinity, int populationToAddCount, ColonizedPlanet planet = null, bool addPopulationSurplusOnOtherPlanets = true, bool silent = false)
 	{
-		int num2 = starSystem.PopulationCount;
-		int num = starSystem.AddPopulation(affinity, populationToAddCount, planet, addPopulationSurplusOnOtherPlanets, silent);
+		int oldPopulationCount = starSystem.PopulationCount;
+		int notAddedCount = starSystem.AddPopulation(affinity, populationToAddCount, planet, addPopulationSurplusOnOtherPlanets, silent);
 		
 		// The system returns how many it could not add, so any difference means at least part of
 		// the addition happened.
-		if (num != populationToAddCount)
+		if (notAddedCount != populationToAddCount)
 		{
-			int num3 = populationToAddCount - num;
+			int addedCount = populationToAddCount - notAddedCount;
 			
 			this.CreatePopulation(affinity);
 			if (!(starSystem is ExploitedStarSystem))
@@ -568,8 +548,8 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 				// and at the old count. For example, limits of 100 at 3 and 160 at 5 add 60. This
 				// keeps the progress toward the next population unit. Exploited systems keep their
 				// stock as it is.
-				float num4 = ComputeGrowthLimit(starSystem, num2 + num3, null) - ComputeGrowthLimit(starSystem, num2, null);
-				starSystem.SetPropertyBaseValue(SimulationProperties.StarSystem.SystemGrowthStock, starSystem.GetPropertyValue(SimulationProperties.StarSystem.SystemGrowthStock) + num4);
+				float growthLimitGain = ComputeGrowthLimit(starSystem, oldPopulationCount + addedCount, null) - ComputeGrowthLimit(starSystem, oldPopulationCount, null);
+				starSystem.SetPropertyBaseValue(SimulationProperties.StarSystem.SystemGrowthStock, starSystem.GetPropertyValue(SimulationProperties.StarSystem.SystemGrowthStock) + growthLimitGain);
 			}
 			starSystem.RefreshPoliticalOpposition(false);
 			base.Empire.Refresh(false);
@@ -586,36 +566,36 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 
 	private bool RemovePopulationFromStarSystem(ColonizedStarSystem starSystem, StaticString affinity, int populationToRemoveCount, ColonizedPlanet planet = null, bool removePopulationSurplusFromOtherPlanets = false, bool ignoreInvincible = false, bool silent = false)
 	{
-		float num;
-		float num2;
-		float num3;
-		starSystem.GetGrowthLimits(out num2, out num3);
+		float stockRatio;
+		float lowerLimit;
+		float upperLimit;
+		starSystem.GetGrowthLimits(out lowerLimit, out upperLimit);
 
-		float num4 = starSystem.GetPropertyValue(SimulationProperties.StarSystem.SystemGrowthStock);
+		float growthStock = starSystem.GetPropertyValue(SimulationProperties.StarSystem.SystemGrowthStock);
 		
 		// The stock is saved as a fraction between the current lower and upper growth limits, so
 		// the same fraction can be restored once the limits shift. For example, a stock of 130
 		// between 100 and 160 gives 0.5.
-		num = (num4 - num2) / (num3 - num2);
+		stockRatio = (growthStock - lowerLimit) / (upperLimit - lowerLimit);
 		if (planet == null)
 		{
 			planet = starSystem.GetBestPlanetToRemovePopulation(affinity);
 		}
 
-		int num5 = starSystem.RemovePopulation(affinity, populationToRemoveCount, planet, removePopulationSurplusFromOtherPlanets, ignoreInvincible, silent);
+		int notRemovedCount = starSystem.RemovePopulation(affinity, populationToRemoveCount, planet, removePopulationSurplusFromOtherPlanets, ignoreInvincible, silent);
 		
 		// The system returns how many it could not remove, so a difference means something was
-		// removed. Here num5 - populationToRemoveCount is minus the number removed, and that value
-		// is passed to the global guardian count.
-		if (num5 != populationToRemoveCount)
+		// removed. Here notRemovedCount - populationToRemoveCount is minus the number removed, and
+		// that value is passed to the global guardian count.
+		if (notRemovedCount != populationToRemoveCount)
 		{
 			if (!(starSystem is ExploitedStarSystem))
 			{
-				float num6;
-				float num7;
-				starSystem.GetGrowthLimits(out num6, out num7);
-				float num8 = num6 + (num7 - num6) * num;
-				starSystem.SetPropertyBaseValue(SimulationProperties.StarSystem.SystemGrowthStock, num8);
+				float newLowerLimit;
+				float newUpperLimit;
+				starSystem.GetGrowthLimits(out newLowerLimit, out newUpperLimit);
+				float newGrowthStock = newLowerLimit + (newUpperLimit - newLowerLimit) * stockRatio;
+				starSystem.SetPropertyBaseValue(SimulationProperties.StarSystem.SystemGrowthStock, newGrowthStock);
 			}
 			base.Empire.Refresh(false);
 			if (affinity == GuardiansManager.GuardianAffinityName || affinity == GuardiansManager.SuperGuardianAffinityName)
@@ -628,7 +608,7 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 					planet.Planet.RemoveDescriptorByName(GuardiansManager.GuardianAnomalyDescriptorName);
 				}
 				IGuardiansService service = Services.GetService<IGuardiansService>();
-				service.UpdateGlobalGuardianCount(num5 - populationToRemoveCount);
+				service.UpdateGlobalGuardianCount(notRemovedCount - populationToRemoveCount);
 			}
 			starSystem.RefreshPoliticalOpposition(false);
 			this.RefreshPopulationsAspirations();
@@ -657,24 +637,24 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 		if (source.ColonizedStarSystem == target.ColonizedStarSystem)
 		{
 			// The return value is the part of the transfer the target could not hold.
-			int num = target.AddPopulation(populationToTransfer.Affinity, populationToTransfer.Count);
+			int overflow = target.AddPopulation(populationToTransfer.Affinity, populationToTransfer.Count);
 			source.RemovePopulation(populationToTransfer.Affinity, populationToTransfer.Count, false);
-			if (num > 0)
+			if (overflow > 0)
 			{
-				List<TransitingPopulation> swappablePopulationList = target.GetSwappablePopulationList(populationToTransfer.Affinity, num, populationToRemoveFirst);
-				int num2 = 0;
+				List<TransitingPopulation> swappablePopulationList = target.GetSwappablePopulationList(populationToTransfer.Affinity, overflow, populationToRemoveFirst);
+				int swappedCount = 0;
 				for (int i = 0; i < swappablePopulationList.Count; i++)
 				{
 					target.RemovePopulation(swappablePopulationList[i].Affinity, swappablePopulationList[i].Count, false);
 					source.AddPopulation(swappablePopulationList[i].Affinity, swappablePopulationList[i].Count);
-					num2 += swappablePopulationList[i].Count;
+					swappedCount += swappablePopulationList[i].Count;
 				}
-				if (num2 < num)
+				if (swappedCount < overflow)
 				{
-					source.AddPopulation(populationToTransfer.Affinity, num - num2);
+					source.AddPopulation(populationToTransfer.Affinity, overflow - swappedCount);
 				}
 				// The overflow is added to the target again after the swaps make room for it.
-				target.AddPopulation(populationToTransfer.Affinity, num);
+				target.AddPopulation(populationToTransfer.Affinity, overflow);
 			}
 			base.Empire.Refresh(false);
 			this.RefreshPopulationsAspirations();
@@ -700,12 +680,9 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 
 	private void BindStarSystemPopulation(ColonizedStarSystem colonizedStarSystem)
 	{
-		Dictionary<StaticString, Population>.ValueCollection.Enumerator enumerator = colonizedStarSystem.PopulationsByAffinity.Values.GetEnumerator();
-
-		while (enumerator.MoveNext())
+		foreach (Population population in colonizedStarSystem.PopulationsByAffinity.Values)
 		{
-			Population current = enumerator.Current;
-			this.CreatePopulation(current.Affinity);
+			this.CreatePopulation(population.Affinity);
 		}
 		this.RefreshPopulationsAspirations();
 	}
@@ -740,18 +717,18 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 			{
 				if (colonizedStarSystem.PopulationTypesWhichShouldGrowCount > 0)
 				{
-					float propertyValue = colonizedStarSystem.GetPropertyValue(SimulationProperties.StarSystem.SystemGrowthStock);
-					float propertyValue2 = colonizedStarSystem.GetPropertyValue(SimulationProperties.StarSystem.NetSystemGrowth);
-					if (propertyValue + propertyValue2 > 0f)
+					float growthStock = colonizedStarSystem.GetPropertyValue(SimulationProperties.StarSystem.SystemGrowthStock);
+					float netGrowth = colonizedStarSystem.GetPropertyValue(SimulationProperties.StarSystem.NetSystemGrowth);
+					if (growthStock + netGrowth > 0f)
 					{
 						continue;
 					}
 				}
 				else
 				{
-					float propertyValue3 = colonizedStarSystem.GetPropertyValue(SimulationProperties.StarSystem.SystemProductionStock);
-					float propertyValue4 = colonizedStarSystem.GetPropertyValue(SimulationProperties.StarSystem.NetSystemProduction);
-					if (propertyValue3 + propertyValue4 > 0f)
+					float productionStock = colonizedStarSystem.GetPropertyValue(SimulationProperties.StarSystem.SystemProductionStock);
+					float netProduction = colonizedStarSystem.GetPropertyValue(SimulationProperties.StarSystem.NetSystemProduction);
+					if (productionStock + netProduction > 0f)
 					{
 						continue;
 					}
@@ -830,10 +807,10 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 			return 0;
 		}
 		float rebellionTriggerValue = rebellionProvider.GetRebellionTriggerValue();
-		float num = (rebellionTriggerValue - rebellionProvider.RebellionValue) / rebellionProgressPerTurn;
+		float turns = (rebellionTriggerValue - rebellionProvider.RebellionValue) / rebellionProgressPerTurn;
 		if (Mathf.Sign(rebellionProgressPerTurn) == Mathf.Sign(rebellionTriggerValue - rebellionProvider.RebellionValue))
 		{
-			return Mathf.CeilToInt(num);
+			return Mathf.CeilToInt(turns);
 		}
 		return 0;
 	}
