@@ -50,7 +50,7 @@ public class ColonizedPlanet : SimulationObjectWrapper, IConstructibleContext, I
     private DepartmentOfTheInterior departmentOfTheInterior;
 
     public ColonizedPlanet(GameEntityGUID guid, ColonizedStarSystem colonizedStarSystem, Planet referencePlanet)
-        : base((StaticString)("ColonizedPlanet#" + guid))
+        : base("ColonizedPlanet#" + guid)
     {
         GUID = guid;
         ColonizedStarSystem = colonizedStarSystem;
@@ -239,12 +239,12 @@ public class ColonizedPlanet : SimulationObjectWrapper, IConstructibleContext, I
         IGameEntityRepositoryService service = Services.GetService<IGameEntityRepositoryService>();
         // The list holds at most one improvement. Every existing one is unregistered and disposed
         // before the new one is added, so adding replaces rather than stacks.
-        for (int num = planetImprovements.Count - 1; num >= 0; num--)
+        for (int i = planetImprovements.Count - 1; i >= 0; i--)
         {
-            service.Unregister(planetImprovements[num]);
+            service.Unregister(planetImprovements[i]);
             // The loop walks backwards because RemovePlanetImprovement takes the entry out of this
             // same list.
-            RemovePlanetImprovement(planetImprovements[num]);
+            RemovePlanetImprovement(planetImprovements[i]);
         }
         InternalAddPlanetaryImprovement(planetImprovement);
         planetImprovements.Add(planetImprovement);
@@ -328,7 +328,7 @@ public class ColonizedPlanet : SimulationObjectWrapper, IConstructibleContext, I
         {
             // Floor of a fraction of the capacity. For example, a max of 7 with a percent of 0.5
             // gives 3.
-            return Mathf.FloorToInt((float)MaxPopulation * GetPropertyValue(SimulationProperties.Planet.PopulationPercentForOverPopulation));
+            return Mathf.FloorToInt(MaxPopulation * GetPropertyValue(SimulationProperties.Planet.PopulationPercentForOverPopulation));
         }
     }
 
@@ -345,9 +345,9 @@ public class ColonizedPlanet : SimulationObjectWrapper, IConstructibleContext, I
     public bool CanWelcomePopulationCount(int populationCount)
     {
         int maxPopulation = MaxPopulation;
-        int propertyValue = PopulationCount;
-        int num = maxPopulation - propertyValue;
-        return num >= populationCount;
+        int currentPopulation = PopulationCount;
+        int freeSlots = maxPopulation - currentPopulation;
+        return freeSlots >= populationCount;
     }
 
     /// <summary>
@@ -357,9 +357,9 @@ public class ColonizedPlanet : SimulationObjectWrapper, IConstructibleContext, I
     public bool CanWelcomeSomeOfPopulation(TransitingPopulation incomingPopulation)
     {
         int maxPopulation = MaxPopulation;
-        int propertyValue = PopulationCount;
-        int num = propertyValue + incomingPopulation.Count;
-        if (num <= maxPopulation)
+        int currentPopulation = PopulationCount;
+        int populationAfterMove = currentPopulation + incomingPopulation.Count;
+        if (populationAfterMove <= maxPopulation)
         {
             return true;
         }
@@ -378,9 +378,9 @@ public class ColonizedPlanet : SimulationObjectWrapper, IConstructibleContext, I
     public int AddPopulation(StaticString affinity, int populationToAddCount)
     {
         int maxPopulation = MaxPopulation;
-        int propertyValue = PopulationCount;
-        int num = maxPopulation - propertyValue;
-        if (num <= 0)
+        int currentPopulation = PopulationCount;
+        int freeSlots = maxPopulation - currentPopulation;
+        if (freeSlots <= 0)
         {
             return populationToAddCount;
         }
@@ -390,10 +390,10 @@ public class ColonizedPlanet : SimulationObjectWrapper, IConstructibleContext, I
         PopulationPlanet populationPlanet = CreatePopulation(affinity);
         if (populationPlanet != null)
         {
-            if (populationToAddCount > num)
+            if (populationToAddCount > freeSlots)
             {
-                result = populationToAddCount - num;
-                populationToAddCount = num;
+                result = populationToAddCount - freeSlots;
+                populationToAddCount = freeSlots;
             }
             else
             {
@@ -421,8 +421,8 @@ public class ColonizedPlanet : SimulationObjectWrapper, IConstructibleContext, I
         {
             return 0;
         }
-        int propertyValue = PopulationCount;
-        if (propertyValue == 0)
+        int currentPopulation = PopulationCount;
+        if (currentPopulation == 0)
         {
             return populationToRemoveCount;
         }
@@ -472,8 +472,8 @@ public class ColonizedPlanet : SimulationObjectWrapper, IConstructibleContext, I
     public List<TransitingPopulation> GetSwappablePopulationList(StaticString incomingPopulationAffinity, int incomingPopulationCount, StaticString populationToSwapFirst)
     {
         List<TransitingPopulation> list = new List<TransitingPopulation>();
-        int num = incomingPopulationCount;
-        if (num == 0)
+        int remainingCount = incomingPopulationCount;
+        if (remainingCount == 0)
         {
             return list;
         }
@@ -483,20 +483,20 @@ public class ColonizedPlanet : SimulationObjectWrapper, IConstructibleContext, I
         {
             // For example, incoming 5 with 3 of the preferred affinity present takes all 3 and
             // leaves 2 to be found among the other populations.
-            TransitingPopulation transitingPopulation = new TransitingPopulation(populationToSwapFirst, Math.Min(PopulationsByAffinity[populationToSwapFirst].Count, num));
-            num -= transitingPopulation.Count;
+            TransitingPopulation transitingPopulation = new TransitingPopulation(populationToSwapFirst, Math.Min(PopulationsByAffinity[populationToSwapFirst].Count, remainingCount));
+            remainingCount -= transitingPopulation.Count;
             list.Add(transitingPopulation);
         }
-        if (num > 0)
+        if (remainingCount > 0)
         {
             foreach (KeyValuePair<StaticString, Population> item in PopulationsByAffinity)
             {
                 if (item.Value.Affinity != incomingPopulationAffinity && item.Value.Affinity != populationToSwapFirst && !item.Value.PopulationDefinition.IsUnmovable)
                 {
-                    TransitingPopulation transitingPopulation2 = new TransitingPopulation(item.Value.Affinity, Math.Min(item.Value.Count, num));
-                    num -= transitingPopulation2.Count;
-                    list.Add(transitingPopulation2);
-                    if (num == 0)
+                    TransitingPopulation transitingPopulation = new TransitingPopulation(item.Value.Affinity, Math.Min(item.Value.Count, remainingCount));
+                    remainingCount -= transitingPopulation.Count;
+                    list.Add(transitingPopulation);
+                    if (remainingCount == 0)
                     {
                         break;
                     }
@@ -628,13 +628,13 @@ public class ColonizedPlanet : SimulationObjectWrapper, IConstructibleContext, I
             isCheckingForNewGuardianPopulations = false;
             return;
         }
-        int num = (int)GetPropertyValue(SimulationProperties.Planet.Guardians);
-        if (num <= 0)
+        int guardianCount = (int)GetPropertyValue(SimulationProperties.Planet.Guardians);
+        if (guardianCount <= 0)
         {
             isCheckingForNewGuardianPopulations = false;
             return;
         }
-        if (!DepartmentOfTheInterior.TransferPopulationOnStarSystem(ColonizedStarSystem, GuardiansManager.GuardianAffinityName, num, this))
+        if (!DepartmentOfTheInterior.TransferPopulationOnStarSystem(ColonizedStarSystem, GuardiansManager.GuardianAffinityName, guardianCount, this))
         {
             Game.LogWarning("Could not create a new Guardian on {0}", LocalizedName);
             isCheckingForNewGuardianPopulations = false;
@@ -643,14 +643,14 @@ public class ColonizedPlanet : SimulationObjectWrapper, IConstructibleContext, I
         float propertyBaseValue = SimulationObject.GetPropertyBaseValue(SimulationProperties.Planet.Guardians);
         // The pending guardian count is consumed by lowering the base value. The assert that
         // follows expects the computed value to then be zero.
-        SetPropertyBaseValue(SimulationProperties.Planet.Guardians, propertyBaseValue - (float)num);
+        SetPropertyBaseValue(SimulationProperties.Planet.Guardians, propertyBaseValue - guardianCount);
         Refresh(true);
-        Game.Assert(GetPropertyValue(SimulationProperties.Planet.Guardians) == 0f, "{0} guardians failed to be created on {1}", num, LocalizedName);
+        Game.Assert(GetPropertyValue(SimulationProperties.Planet.Guardians) == 0f, "{0} guardians failed to be created on {1}", guardianCount, LocalizedName);
         IGuardiansService service = Services.GetService<IGuardiansService>();
         Game.AssertNotNull(service);
         // The global count grows only after a successful transfer. A failed transfer leaves the
         // pending value to be retried on a later refresh.
-        service.UpdateGlobalGuardianCount(num);
+        service.UpdateGlobalGuardianCount(guardianCount);
         isCheckingForNewGuardianPopulations = false;
     }
 
@@ -715,18 +715,18 @@ public class ColonizedPlanet : SimulationObjectWrapper, IConstructibleContext, I
         {
             InternalAddPlanetaryImprovement(planetImprovements[i]);
         }
-        for (int num = 0; num < colonizedResourceDeposits.Count; num++)
+        for (int depositIndex = 0; depositIndex < colonizedResourceDeposits.Count; depositIndex++)
         {
-            StaticString name = colonizedResourceDeposits[num].Name;
-            int index = colonizedResourceDeposits[num].Index;
+            StaticString name = colonizedResourceDeposits[depositIndex].Name;
+            int index = colonizedResourceDeposits[depositIndex].Index;
             // Repairs duplicate names and indexes among saved deposits. Each later duplicate gets
             // "BIS" appended or its index increased by one, and every duplicate is warned about.
-            for (int i = num + 1; i < colonizedResourceDeposits.Count; i++)
+            for (int i = depositIndex + 1; i < colonizedResourceDeposits.Count; i++)
             {
                 if (name == colonizedResourceDeposits[i].Name)
                 {
                     Game.LogWarning("Found deposits with the same name on '{0}'. Renaming.", this);
-                    colonizedResourceDeposits[i].Rename((StaticString)((string)name + "BIS"));
+                    colonizedResourceDeposits[i].Rename((string)name + "BIS");
                 }
                 if (index == colonizedResourceDeposits[i].Index)
                 {
@@ -738,11 +738,11 @@ public class ColonizedPlanet : SimulationObjectWrapper, IConstructibleContext, I
         // Ownership descriptors are rebuilt from the deposits that are left, so stale or doubled
         // ones from the save are dropped.
         RemoveDescriptorByType(ResourceDepositDefinition.OwnershipDescriptorType);
-        for (int num2 = 0; num2 < colonizedResourceDeposits.Count; num2++)
+        for (int i = 0; i < colonizedResourceDeposits.Count; i++)
         {
-            colonizedResourceDeposits[num2].Load(this);
-            SimulationDescriptor value = colonizedResourceDeposits[num2].Definition.DepositOwnershipDescriptor;
-            AddDescriptor(value, false);
+            colonizedResourceDeposits[i].Load(this);
+            SimulationDescriptor ownershipDescriptor = colonizedResourceDeposits[i].Definition.DepositOwnershipDescriptor;
+            AddDescriptor(ownershipDescriptor, false);
         }
         Refresh();
         // Load subscribes here, while the constructor path does not subscribe itself. Release
