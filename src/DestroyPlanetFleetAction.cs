@@ -114,7 +114,7 @@ public class DestroyPlanetFleetAction : FleetAction
 		Planet planet = this.Context_Planet.Planet;
 		if (planet != null)
 		{
-			List<Empire> list = new List<Empire>();
+			List<Empire> empiresToWarn = new List<Empire>();
 			IColonizedStarSystemRepositoryService service = Services.GetService<IColonizedStarSystemRepositoryService>();
 			if (service != null)
 			{
@@ -123,24 +123,24 @@ public class DestroyPlanetFleetAction : FleetAction
 					// Lost systems and the destroying empire's own systems get no warning.
 					if (colonizedStarSystem.State != StarSystemState.Lost && colonizedStarSystem.Empire != this.Fleet.Empire)
 					{
-						list.Add(colonizedStarSystem.Empire);
+						empiresToWarn.Add(colonizedStarSystem.Empire);
 					}
 				}
 			}
-			bool flag = planet.ColonizedPlanet != null;
+			bool wasColonized = planet.ColonizedPlanet != null;
 			// Zero means no empire owned the planet; it is read before decolonizing clears
 			// ColonizedPlanet.
-			ulong eventColonizedBy = (ulong)((!flag) ? GameEntityGUID.Zero : planet.ColonizedPlanet.ColonizedStarSystem.Empire.GUID);
-			if (flag)
+			ulong eventColonizedBy = (!wasColonized) ? GameEntityGUID.Zero : planet.ColonizedPlanet.ColonizedStarSystem.Empire.GUID;
+			if (wasColonized)
 			{
-				ColonizedStarSystem colonizedStarSystem2 = planet.ColonizedPlanet.ColonizedStarSystem;
-				Game.AssertNotNull(colonizedStarSystem2);
+				ColonizedStarSystem ownerSystem = planet.ColonizedPlanet.ColonizedStarSystem;
+				Game.AssertNotNull(ownerSystem);
 				// When this planet is the last colonized one, the whole system goes away.
 				// Exploited systems cancel their mothership attach action, and regular systems are
 				// removed through the interior department.
-				if (colonizedStarSystem2.PlanetsColonized.Count == 1)
+				if (ownerSystem.PlanetsColonized.Count == 1)
 				{
-					ExploitedStarSystem exploitedStarSystem = colonizedStarSystem2 as ExploitedStarSystem;
+					ExploitedStarSystem exploitedStarSystem = ownerSystem as ExploitedStarSystem;
 					if (exploitedStarSystem != null)
 					{
 						DepartmentOfLabour agency = exploitedStarSystem.Empire.GetAgency<DepartmentOfLabour>();
@@ -150,9 +150,9 @@ public class DestroyPlanetFleetAction : FleetAction
 					}
 					else
 					{
-						DepartmentOfTheInterior agency2 = colonizedStarSystem2.Empire.GetAgency<DepartmentOfTheInterior>();
-						Game.AssertNotNull(agency2);
-						agency2.RemoveColonizedStarSystemAndPlanets(colonizedStarSystem2);
+						DepartmentOfTheInterior departmentOfTheInterior = ownerSystem.Empire.GetAgency<DepartmentOfTheInterior>();
+						Game.AssertNotNull(departmentOfTheInterior);
+						departmentOfTheInterior.RemoveColonizedStarSystemAndPlanets(ownerSystem);
 					}
 				}
 				else
@@ -167,10 +167,10 @@ public class DestroyPlanetFleetAction : FleetAction
 			// earlier in the definition.
 			for (int i = 0; i < this.DestroyPlanetFleetActionDefinition.DescriptorSets.Length; i++)
 			{
-				DestroyPlanetFleetActionDefinition.SimulationDescriptorSet simulationDescriptorSet2 = this.DestroyPlanetFleetActionDefinition.DescriptorSets[i];
-				if (simulationDescriptorSet2.ApplyEffects(planet))
+				DestroyPlanetFleetActionDefinition.SimulationDescriptorSet descriptorSet = this.DestroyPlanetFleetActionDefinition.DescriptorSets[i];
+				if (descriptorSet.ApplyEffects(planet))
 				{
-					simulationDescriptorSet = simulationDescriptorSet2;
+					simulationDescriptorSet = descriptorSet;
 					break;
 				}
 			}
@@ -186,21 +186,21 @@ public class DestroyPlanetFleetAction : FleetAction
 			}
 			planet.Refresh(false);
 			planet.OnDestructionApplied();
-			IPlayerControllerRepositoryService service2 = Services.GetService<IPlayerControllerRepositoryService>();
-			Game.AssertNotNull(service2);
-			Game.AssertNotNull(service2.ActivePlayerController);
+			IPlayerControllerRepositoryService playerControllerRepositoryService = Services.GetService<IPlayerControllerRepositoryService>();
+			Game.AssertNotNull(playerControllerRepositoryService);
+			Game.AssertNotNull(playerControllerRepositoryService.ActivePlayerController);
 			// The cutscene plays only for the destroying empire's own player.
-			if (service2.ActivePlayerController.Empire == this.Fleet.Empire)
+			if (playerControllerRepositoryService.ActivePlayerController.Empire == this.Fleet.Empire)
 			{
 				// This can stay null when no ship can destroy planets; it is passed as is to the
 				// cutscene.
 				Ship ship = null;
 				for (int j = 0; j < this.Fleet.ShipsCount; j++)
 				{
-					Ship ship2 = this.Fleet.Ships[j];
-					if (ship2.CanDestroyPlanets())
+					Ship candidate = this.Fleet.Ships[j];
+					if (candidate.CanDestroyPlanets())
 					{
-						ship = ship2;
+						ship = candidate;
 						break;
 					}
 				}
@@ -221,12 +221,12 @@ public class DestroyPlanetFleetAction : FleetAction
 					Gui.GuiGameWindowService.DisableNotificationAutoPopupUntilNextGalaxyViewLevelChange();
 				}
 			}
-			IEventService service6 = Services.GetService<IEventService>();
-			Game.AssertNotNull(service6);
-			service6.Notify(new EventPlanetDestroyed(this.Fleet.Empire, this.Fleet, planet, type, gameplayType, flag, eventColonizedBy));
-			for (int k = 0; k < list.Count; k++)
+			IEventService eventService = Services.GetService<IEventService>();
+			Game.AssertNotNull(eventService);
+			eventService.Notify(new EventPlanetDestroyed(this.Fleet.Empire, this.Fleet, planet, type, gameplayType, wasColonized, eventColonizedBy));
+			for (int k = 0; k < empiresToWarn.Count; k++)
 			{
-				service6.Notify(new EventPlanetDestroyedWarning(list[k], this.Fleet, planet, type));
+				eventService.Notify(new EventPlanetDestroyedWarning(empiresToWarn[k], this.Fleet, planet, type));
 			}
 		}
 	}
