@@ -321,7 +321,7 @@ public class ConstellationStatusManager : GameAncillary, IConstellationOwnership
 
 			List<ConstellationOwnershipBonusDefinition> buffer = new List<ConstellationOwnershipBonusDefinition>();
 			// Seeded from the galaxy seed, so the same galaxy always gets the same bonus layout.
-			System.Random random = new System.Random((int)this.Game.Galaxy.Seed);
+			System.Random random = new System.Random(this.Game.Galaxy.Seed);
 
 			int index = 0;
 			// Meant to stop after 10 rounds of the loop.

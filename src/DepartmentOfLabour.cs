@@ -31,7 +31,7 @@ public class DepartmentOfLabour : Agency, ISerializable, IGameStateUpdatable<Gam
 	/// ends at once.
 	/// </summary>
 	public bool Execute(OrderEntityAction order) {
-		EntityAction serverAction = order.EntityActionDefinition.CreateEntityAction((ulong)Services.GetService<IGameEntityRepositoryService>().GenerateGUID(), order.Initiator, order.Context);
+		EntityAction serverAction = order.EntityActionDefinition.CreateEntityAction(Services.GetService<IGameEntityRepositoryService>().GenerateGUID(), order.Initiator, order.Context);
 		if (serverAction == null || !serverAction.ServerInitialize()) {
 			return false;
 		}

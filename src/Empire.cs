@@ -36,7 +36,7 @@ public class Empire : SimulationObjectWrapper, IGameEntity, IEntityActionInitiat
 	}
 
 	public string LocalizedName {
-		get { return (string)this.Name; }
+		get { return this.Name; }
 	}
 
 	public IEnumerable<Agency> Agencies {
@@ -48,7 +48,7 @@ public class Empire : SimulationObjectWrapper, IGameEntity, IEntityActionInitiat
 	}
 
 	public override string ToString() {
-		return (string)this.Name;
+		return this.Name;
 	}
 
 	protected void AddAgency(Agency agency) {
