@@ -86,8 +86,7 @@ public abstract class EmpireLocalAction : EmpireAction, ISerializable
 				yield break;
 			}
 			ReadOnlyCollection<Fleet> fleets = this.GameNode.DockedEntities;
-			int i = 0;
-			for (; i < fleets.Count; i++)
+			for (int i = 0; i < fleets.Count; i++)
 			{
 				if (!fleets[i].Destroyed)
 				{
@@ -163,12 +162,9 @@ public abstract class EmpireLocalAction : EmpireAction, ISerializable
 			this.StarSystemNode.OnColonizationChanged += new StarSystemNode.ColonizationChangedEventHandler(this.StarSystemNode_OnColonizationChanged);
 		}
 		// Alterations are reapplied on load, and Release removes them again.
-		using (IEnumerator<Fleet> enumerator = this.Fleets.GetEnumerator())
+		foreach (Fleet fleet in this.Fleets)
 		{
-			while (enumerator.MoveNext())
-			{
-				this.ApplyAlterationsOnFleet(enumerator.Current);
-			}
+			this.ApplyAlterationsOnFleet(fleet);
 		}
 		// Every own fleet is watched for refreshes, qualifying or not, so a fleet that starts
 		// qualifying later can gain the bonus.
