@@ -4,7 +4,7 @@ using Amplitude.Unity.Game;
 using Amplitude.Unity.Game.Orders;
 
 /// <summary>
-/// Fleet action whose only job is to post an order that starts the empire-level action named in its
+/// Fleet action that only posts an order that starts the empire-level action named in its
 /// definition.
 /// </summary>
 public class InitiateEmpireActionFleetAction : FleetAction
