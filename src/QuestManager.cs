@@ -70,7 +70,7 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
         // All configured checks are ANDed. A variable name that is empty, missing, or holds no
         // Empire skips that check instead of failing it, and a filter with nothing configured
         // passes every system.
-        bool flag = true;
+        bool passes = true;
         if (!string.IsNullOrEmpty(filter.OwnerVarName))
         {
             QuestVariable questVariableByName = this.GetQuestVariableByName(new StaticString(filter.OwnerVarName));
@@ -80,7 +80,7 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
                 questVariableByName.TryGetValue<Empire>(out paramValue);
                 if (paramValue != null)
                 {
-                    flag &= filter.CheckOwnerEmpire(system, paramValue);
+                    passes &= filter.CheckOwnerEmpire(system, paramValue);
                 }
             }
         }
@@ -94,39 +94,39 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
                 if (empire != null)
                 {
                     // Non-owner check: the system passes only if the named empire does not own it.
-                    flag &= !filter.CheckOwnerEmpire(system, empire);
+                    passes &= !filter.CheckOwnerEmpire(system, empire);
                 }
             }
         }
         StarSystemState starSystemState = filter.StarSystemState;
         if (starSystemState != StarSystemState.None)
         {
-            flag &= filter.CheckStarSystemState(system, starSystemState);
+            passes &= filter.CheckStarSystemState(system, starSystemState);
         }
         QuestFilterSystemByStatus.ColonizationState systemColonizationState = filter.SystemColonizationState;
         if (systemColonizationState != QuestFilterSystemByStatus.ColonizationState.None)
         {
-            flag &= filter.CheckColonizationState(system, systemColonizationState);
+            passes &= filter.CheckColonizationState(system, systemColonizationState);
         }
-        return flag;
+        return passes;
     }
 
     private bool FilterSystemByCuriosity(QuestFilterSystemByCuriosity filter, StarSystemNode system)
     {
-        // num counts matching curiosities. num2 is the target count and defaults to 1 when
+        // matchCount counts matching curiosities; targetCount, the count to reach, defaults to 1 when
         // CountVarName is empty, missing, or not an int.
-        int num = 0;
-        int num2 = 1;
+        int matchCount = 0;
+        int targetCount = 1;
         Empire empire = null;
         if (!string.IsNullOrEmpty(filter.CountVarName))
         {
             QuestVariable questVariableByName = this.GetQuestVariableByName(new StaticString(filter.CountVarName));
             if (questVariableByName != null)
             {
-                int num3;
-                if (questVariableByName.TryGetValue<int>(out num3))
+                int count;
+                if (questVariableByName.TryGetValue<int>(out count))
                 {
-                    num2 = num3;
+                    targetCount = count;
                 }
                 else
                 {
@@ -151,16 +151,16 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
             for (int j = 0; j < planet.Curiosities.Count; j++)
             {
                 Curiosity curiosity = planet.Curiosities[j];
-                // flag set to true means the curiosity is excluded. With no empire resolved, the
+                // excluded is set when the curiosity does not count. With no empire resolved, the
                 // CanBeSeen and CanBeSearched cases log and keep the curiosity, so it still
                 // counts.
-                bool flag = false;
+                bool excluded = false;
                 switch (filter.FilteringOperation)
                 {
                     case QuestFilterSystemByCuriosity.CuriosityFilteringOperation.CanBeSeen:
                         if (empire != null)
                         {
-                            flag = !curiosity.CanBeSeen(empire, null);
+                            excluded = !curiosity.CanBeSeen(empire, null);
                         }
                         else
                         {
@@ -171,7 +171,7 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
                     case QuestFilterSystemByCuriosity.CuriosityFilteringOperation.CanBeSearched:
                         if (empire != null)
                         {
-                            flag = !curiosity.CanBeSearched(empire, null, null);
+                            excluded = !curiosity.CanBeSearched(empire, null, null);
                         }
                         else
                         {
@@ -179,23 +179,23 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
                         }
                         break;
                 }
-                if (!flag)
+                if (!excluded)
                 {
                     // The displayed-type check only applies when the variable exists and holds a
                     // string. Otherwise every visible curiosity counts.
                     if (!string.IsNullOrEmpty(filter.DisplayedTypeVarName))
                     {
                         QuestVariable questVariableByName = this.GetQuestVariableByName(new StaticString(filter.DisplayedTypeVarName));
-                        string str = null;
-                        if ((questVariableByName != null) && questVariableByName.TryGetValue<string>(out str))
+                        string displayedType = null;
+                        if ((questVariableByName != null) && questVariableByName.TryGetValue<string>(out displayedType))
                         {
-                            if (curiosity.CuriosityDefinition.DisplayedType != new StaticString(str))
+                            if (curiosity.CuriosityDefinition.DisplayedType != new StaticString(displayedType))
                             {
                                 continue;
                             }
                         }
                     }
-                    num++;
+                    matchCount++;
                 }
             }
         }
@@ -205,10 +205,10 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
         switch (filter.CountOperation)
         {
             case QuestFilterSystemByCuriosity.CuriosityCountOperation.Max:
-                return (num <= num2);
+                return (matchCount <= targetCount);
 
             case QuestFilterSystemByCuriosity.CuriosityCountOperation.Min:
-                return (num >= num2);
+                return (matchCount >= targetCount);
         }
         throw new NotImplementedException();
     }
@@ -216,19 +216,19 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
     private bool FilterPlanetByCuriosity(QuestFilterPlanetByCuriosity filter, Planet planet)
     {
         // Same counting rules as FilterSystemByCuriosity, applied to the curiosities of one
-        // planet. num2 defaults to 1, so Min with no CountVarName means "at least one match".
-        int num = 0;
-        int num2 = 1;
+        // planet. targetCount defaults to 1, so Min with no CountVarName means "at least one match".
+        int matchCount = 0;
+        int targetCount = 1;
         Empire empire = null;
         if (!string.IsNullOrEmpty(filter.CountVarName))
         {
             QuestVariable questVariableByName = this.GetQuestVariableByName(new StaticString(filter.CountVarName));
             if (questVariableByName != null)
             {
-                int num3;
-                if (questVariableByName.TryGetValue<int>(out num3))
+                int count;
+                if (questVariableByName.TryGetValue<int>(out count))
                 {
-                    num2 = num3;
+                    targetCount = count;
                 }
                 else
                 {
@@ -247,13 +247,13 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
         for (int i = 0; i < planet.Curiosities.Count; i++)
         {
             Curiosity curiosity = planet.Curiosities[i];
-            bool flag = false;
+            bool excluded = false;
             switch (filter.FilteringOperation)
             {
                 case QuestFilterPlanetByCuriosity.PlanetCuriosityFilteringOperation.CanBeSeen:
                     if (empire != null)
                     {
-                        flag = !curiosity.CanBeSeen(empire, null);
+                        excluded = !curiosity.CanBeSeen(empire, null);
                     }
                     else
                     {
@@ -264,7 +264,7 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
                 case QuestFilterPlanetByCuriosity.PlanetCuriosityFilteringOperation.CanBeSearched:
                     if (empire != null)
                     {
-                        flag = !curiosity.CanBeSearched(empire, null, null);
+                        excluded = !curiosity.CanBeSearched(empire, null, null);
                     }
                     else
                     {
@@ -272,21 +272,21 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
                     }
                     break;
             }
-            if (!flag)
+            if (!excluded)
             {
                 if (!string.IsNullOrEmpty(filter.DisplayedTypeVarName))
                 {
                     QuestVariable questVariableByName = this.GetQuestVariableByName(new StaticString(filter.DisplayedTypeVarName));
-                    string str = null;
-                    if ((questVariableByName != null) && questVariableByName.TryGetValue<string>(out str))
+                    string displayedType = null;
+                    if ((questVariableByName != null) && questVariableByName.TryGetValue<string>(out displayedType))
                     {
-                        if (curiosity.CuriosityDefinition.DisplayedType != new StaticString(str))
+                        if (curiosity.CuriosityDefinition.DisplayedType != new StaticString(displayedType))
                         {
                             continue;
                         }
                     }
                 }
-                num++;
+                matchCount++;
             }
         }
         // Example: zero matches with the default target of 1 fails Min and passes Max. An
@@ -294,10 +294,10 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
         switch (filter.CountOperation)
         {
             case QuestFilterPlanetByCuriosity.PlanetCuriosityCountOperation.Max:
-                return (num <= num2);
+                return (matchCount <= targetCount);
 
             case QuestFilterPlanetByCuriosity.PlanetCuriosityCountOperation.Min:
-                return (num >= num2);
+                return (matchCount >= targetCount);
         }
         throw new NotImplementedException();
     }
