@@ -502,7 +502,7 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
             // entity repository.
             effect.RemoveEffect();
             this.OnEffectRemoved(effect);
-            this.questEffects.Remove((ulong)guid);
+            this.questEffects.Remove(guid);
             IGameEntityRepositoryService service = Services.GetService<IGameEntityRepositoryService>();
             ((IRepositoryService<IGameEntity>)service).Unregister(effect);
             this.NotifyEffectsChange();
@@ -530,12 +530,12 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
     {
         // Keys are collected first and removed after the loop, because removing from a Dictionary
         // while enumerating it throws.
-        List<ulong> list = new List<ulong>();
+        List<ulong> keysToRemove = new List<ulong>();
         foreach (KeyValuePair<ulong, QuestEffect> pair in this.questEffects)
         {
             if (pair.Value.QuestInstanceID == questInstanceID)
             {
-                list.Add(pair.Key);
+                keysToRemove.Add(pair.Key);
                 QuestEffect questEffect = pair.Value;
                 global::Game.AssertNotNull<QuestEffect>(questEffect);
                 questEffect.RemoveEffect();
@@ -544,11 +544,11 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
         }
         // Unlike RemoveEffect, this path does not unregister effects from the entity repository.
         // The change event fires only when at least one effect matched.
-        if (list.Count > 0)
+        if (keysToRemove.Count > 0)
         {
-            for (int i = 0; i < list.Count; i++)
+            for (int i = 0; i < keysToRemove.Count; i++)
             {
-                this.questEffects.Remove(list[i]);
+                this.questEffects.Remove(keysToRemove[i]);
             }
             this.NotifyEffectsChange();
         }
@@ -560,25 +560,25 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
     /// </summary>
     private void UpdateQuestEffects()
     {
-        List<QuestEffect> list = new List<QuestEffect>();
+        List<QuestEffect> expiredEffects = new List<QuestEffect>();
         foreach (QuestEffect effect in this.questEffects.Values)
         {
             if (effect.RemainingTurns <= 0)
             {
-                list.Add(effect);
+                expiredEffects.Add(effect);
             }
         }
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < expiredEffects.Count; i++)
         {
-            QuestEffect effect2 = list[i];
-            effect2.RemoveEffect();
-            this.OnEffectRemoved(effect2);
-            this.questEffects.Remove((ulong)effect2.GUID);
-            Services.GetService<IGameEntityRepositoryService>().Unregister(effect2);
+            QuestEffect expiredEffect = expiredEffects[i];
+            expiredEffect.RemoveEffect();
+            this.OnEffectRemoved(expiredEffect);
+            this.questEffects.Remove(expiredEffect.GUID);
+            Services.GetService<IGameEntityRepositoryService>().Unregister(expiredEffect);
             // Each expired effect raises EventQuestEffectFinished. QuestEffectsChanged then fires
             // once, even when nothing expired.
             IEventService service = Services.GetService<IEventService>();
-            service.Notify(new EventQuestEffectFinished(effect2));
+            service.Notify(new EventQuestEffectFinished(expiredEffect));
         }
         this.NotifyEffectsChange();
     }
@@ -632,7 +632,7 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
         // NotifyPopulationEffectStartIFN send one.
         if ((effect.AffectedEmpireIndex >= 0) && (effect.AffectedEmpireIndex < this.Game.Empires.Length))
         {
-            Empire empire = (Empire)this.Game.Empires[effect.AffectedEmpireIndex];
+            Empire empire = this.Game.Empires[effect.AffectedEmpireIndex];
             DepartmentOfTheInterior agency = empire.GetAgency<DepartmentOfTheInterior>();
             global::Game.AssertNotNull<DepartmentOfTheInterior>(agency);
             agency.NotifyQuestPopulationEffectStopped(effect);
