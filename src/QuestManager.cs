@@ -660,11 +660,11 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
                 target.Object = service.SerializeVariable(serializer2, null, target.Object);
             }
         }
-        bool flag = questVariable.Name == target.Name;
+        bool namesMatch = questVariable.Name == target.Name;
         // The int case checks the round-trip by unboxing both values. A type mismatch would throw
         // here instead of failing the assert.
-        bool flag2 = (int)questVariable.Object == (int)target.Object;
-        if (!flag || !flag2)
+        bool valuesMatch = (int)questVariable.Object == (int)target.Object;
+        if (!namesMatch || !valuesMatch)
         {
             Assert.Fail(string.Empty, new object[0]);
         }
@@ -685,11 +685,11 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
                 variable4.Object = service2.SerializeVariable(serializer4, null, variable4.Object);
             }
         }
-        bool flag3 = variable3.Name == variable4.Name;
+        bool nullCaseNamesMatch = variable3.Name == variable4.Name;
         // Reference equality on the null case, so the round-trip must give back null or the same
         // instance.
-        bool flag4 = variable3.Object == variable4.Object;
-        if (!flag3 || !flag4)
+        bool nullCaseValuesMatch = variable3.Object == variable4.Object;
+        if (!nullCaseNamesMatch || !nullCaseValuesMatch)
         {
             Assert.Fail(string.Empty, new object[0]);
         }
@@ -850,30 +850,30 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
         {
             // The enumerable is walked twice, once to count and once to write, so it must give the
             // same items on each pass. A null source throws here.
-            int num = 0;
+            int count = 0;
             IEnumerator enumerator = enumerable.GetEnumerator();
             while (enumerator.MoveNext())
             {
-                num++;
+                count++;
             }
-            serializer.SerializeElement<int>("Count", num);
-            foreach (object obj2 in enumerable)
+            serializer.SerializeElement<int>("Count", count);
+            foreach (object item in enumerable)
             {
-                this.questManagementService.Target.SerializeVariable(serializer, provider, obj2);
+                this.questManagementService.Target.SerializeVariable(serializer, provider, item);
             }
         }
         else
         {
-            int num3 = 0;
-            num3 = serializer.SerializeElement<int>("Count", num3);
-            List<object> list = new List<object>();
-            for (int i = 0; i < num3; i++)
+            int count = 0;
+            count = serializer.SerializeElement<int>("Count", count);
+            List<object> items = new List<object>();
+            for (int i = 0; i < count; i++)
             {
                 object item = null;
                 item = this.questManagementService.Target.SerializeVariable(serializer, provider, item);
-                list.Add(item);
+                items.Add(item);
             }
-            source = list;
+            source = items;
         }
         return source;
     }
