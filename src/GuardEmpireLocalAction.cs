@@ -232,17 +232,17 @@ public class GuardEmpireLocalAction : EmpireLocalAction
     /// </summary>
     private void RefreshBlockadeOrbitingMilitaryPower()
     {
-        float num = 0f;
+        float siegePower = 0f;
         var fleetEnumerator = this.Fleets.GetEnumerator();
         while (fleetEnumerator.MoveNext())
         {
             Fleet fleet = fleetEnumerator.Current;
-            num += fleet.GetPropertyValue(SimulationProperties.Fleet.SiegePower);
+            siegePower += fleet.GetPropertyValue(SimulationProperties.Fleet.SiegePower);
         }
 
         for (int i = 0; i < this.blockadedSystems.Count; i++)
         {
-            this.blockadedSystems[i].SetPropertyBaseValue(SimulationProperties.StarSystem.BlockadeOrbitingMilitaryPower, num);
+            this.blockadedSystems[i].SetPropertyBaseValue(SimulationProperties.StarSystem.BlockadeOrbitingMilitaryPower, siegePower);
             this.blockadedSystems[i].Refresh(false);
         }
     }
@@ -339,16 +339,16 @@ public class GuardEmpireLocalAction : EmpireLocalAction
             }
             else
             {
-                float num = 0f;
+                float leechRatio = 0f;
                 for (int j = 0; j < tradingRoute.Path.Length; j++)
                 {
                     if (tradingRoute.Path[j] == this.GameNode.NodePosition)
                     {
-                        num = tradingRoute.Blockade[j].EffectiveSoftBlockadeLeechRatio;
+                        leechRatio = tradingRoute.Blockade[j].EffectiveSoftBlockadeLeechRatio;
                         break;
                     }
                 }
-                if (num > 0f)
+                if (leechRatio > 0f)
                 {
                     this.routeBlockadeInfos[empire.Index].RoutesBlockadeCount++;
                 }
@@ -386,11 +386,11 @@ public class GuardEmpireLocalAction : EmpireLocalAction
         // Dividing out the empire multiplier leaves the raw sum of fleet blockade powers. Each
         // fleet then gets its own power over that sum. With fleets of 3 and 1, the shares are 0.75
         // and 0.25.
-        float num = this.GetLeechPercentage();
-        float propertyValue = this.Empire.GetPropertyValue(SimulationProperties.Empire.TradingRouteBlockadePowerMultiplier);
-        if (propertyValue > 0f)
+        float totalBlockadePower = this.GetLeechPercentage();
+        float powerMultiplier = this.Empire.GetPropertyValue(SimulationProperties.Empire.TradingRouteBlockadePowerMultiplier);
+        if (powerMultiplier > 0f)
         {
-            num /= propertyValue;
+            totalBlockadePower /= powerMultiplier;
         }
 
         IEnumerator<Fleet> enumerator = this.Fleets.GetEnumerator();
@@ -399,9 +399,9 @@ public class GuardEmpireLocalAction : EmpireLocalAction
             Fleet fleet = enumerator.Current;
             this.fleetLeechedIncome.ClearItems();
 
-            float propertyValue2 = fleet.GetPropertyValue(SimulationProperties.Fleet.TradingRouteBlockadePower);
+            float fleetBlockadePower = fleet.GetPropertyValue(SimulationProperties.Fleet.TradingRouteBlockadePower);
             // Fleets whose powers sum to zero leech nothing.
-            float percentage = num > 0f ? propertyValue2 / num : 0f;
+            float percentage = totalBlockadePower > 0f ? fleetBlockadePower / totalBlockadePower : 0f;
             this.fleetLeechedIncome.Set(this.leechedIncome, percentage);
             // Adding the zero-valued template makes sure every trade-route resource has an entry,
             // so each fleet's property for that resource is reset to 0 rather than left at its old
@@ -430,15 +430,15 @@ public class GuardEmpireLocalAction : EmpireLocalAction
         {
             return 0f;
         }
-        float num = 0f;
+        float blockadePower = 0f;
         var fleetEnumerator = this.Fleets.GetEnumerator();
         while (fleetEnumerator.MoveNext())
         {
             Fleet fleet = fleetEnumerator.Current;
-            num += fleet.GetPropertyValue(SimulationProperties.Fleet.TradingRouteBlockadePower);
+            blockadePower += fleet.GetPropertyValue(SimulationProperties.Fleet.TradingRouteBlockadePower);
         }
-        num *= this.Empire.GetPropertyValue(SimulationProperties.Empire.TradingRouteBlockadePowerMultiplier);
-        return Math.Max(0f, num);
+        blockadePower *= this.Empire.GetPropertyValue(SimulationProperties.Empire.TradingRouteBlockadePowerMultiplier);
+        return Math.Max(0f, blockadePower);
     }
 
     private void UpdateEmpireFleetBlockadePower()
