@@ -44,6 +44,6 @@ public class Faction : DatatableElement {
 	}
 
 	public override string ToString() {
-		return (string)this.Name;
+		return this.Name;
 	}
 }

@@ -69,7 +69,7 @@ public class Fleet : Garrison, IEntityActionInitiator {
 	}
 
 	public string LocalizedName {
-		get { return (string)this.Name; }
+		get { return this.Name; }
 	}
 
 	/// <summary>Whether the fleet is left to automation, which the player's screens leave out.</summary>
@@ -186,7 +186,7 @@ public class Fleet : Garrison, IEntityActionInitiator {
 	}
 
 	public override string ToString() {
-		return (string)this.Name;
+		return this.Name;
 	}
 
 	/// <summary>The fleet tells when its trading route blockade power changes.</summary>

@@ -25,7 +25,7 @@ public class Planet : SimulationObjectWrapper, IGameEntity {
 	public int Orbit { get; private set; }
 
 	public string LocalizedName {
-		get { return (string)this.Name; }
+		get { return this.Name; }
 	}
 
 	public List<ResourceDeposit> ResourceDeposits { get; private set; }
@@ -80,6 +80,6 @@ public class Planet : SimulationObjectWrapper, IGameEntity {
 	}
 
 	public override string ToString() {
-		return (string)this.Name;
+		return this.Name;
 	}
 }

@@ -11,7 +11,7 @@ public abstract class PropagatedSimulationElementDefinition : DatatableElement {
 
 	[XmlAttribute("Category")]
 	public string XmlSerializableCategory {
-		get { return (string)this.Category; }
+		get { return this.Category; }
 		set { this.Category = value; }
 	}
 

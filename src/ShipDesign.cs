@@ -20,7 +20,7 @@ public class ShipDesign : IConstructible {
 	public List<Slot> Slots { get; private set; }
 
 	public List<StaticString> ModuleNames {
-		get { return this.Slots.Where(slot => slot.ModuleDefinition != null).Select(slot => (StaticString)slot.ModuleDefinition.Name).ToList(); }
+		get { return this.Slots.Where(slot => slot.ModuleDefinition != null).Select(slot => slot.ModuleDefinition.Name).ToList(); }
 	}
 
 	public HullDefinition Hull { get; set; }
@@ -32,7 +32,7 @@ public class ShipDesign : IConstructible {
 	public bool Hidden { get; set; }
 
 	public string LocalizedName {
-		get { return (string)this.Name; }
+		get { return this.Name; }
 	}
 
 	/// <summary>The name that the game gave it; designs keep their names in this game.</summary>

@@ -19,6 +19,6 @@ public class SpecialNode : GameNode {
 	}
 
 	public override string ToString() {
-		return (string)this.SpecialNodeDefinition.Name;
+		return this.SpecialNodeDefinition.Name;
 	}
 }

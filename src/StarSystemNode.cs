@@ -32,6 +32,6 @@ public class StarSystemNode : GameNode {
 	}
 
 	public override string ToString() {
-		return (string)this.Name;
+		return this.Name;
 	}
 }
