@@ -76,11 +76,11 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
             QuestVariable questVariableByName = this.GetQuestVariableByName(new StaticString(filter.OwnerVarName));
             if (questVariableByName != null)
             {
-                Empire paramValue = null;
-                questVariableByName.TryGetValue<Empire>(out paramValue);
-                if (paramValue != null)
+                Empire owner = null;
+                questVariableByName.TryGetValue<Empire>(out owner);
+                if (owner != null)
                 {
-                    passes &= filter.CheckOwnerEmpire(system, paramValue);
+                    passes &= filter.CheckOwnerEmpire(system, owner);
                 }
             }
         }
@@ -479,7 +479,7 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
                 this.questEffects.Add(guid, effect);
                 effect.ApplyEffect();
                 IGameEntityRepositoryService service = Services.GetService<IGameEntityRepositoryService>();
-                ((IRepositoryService<IGameEntity>)service).Register(effect);
+                service.Register(effect);
                 this.NotifyEffectsChange();
                 // Records AffectedEmpireIndex when this is a population effect, which
                 // OnEffectRemoved later relies on.
@@ -504,7 +504,7 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
             this.OnEffectRemoved(effect);
             this.questEffects.Remove(guid);
             IGameEntityRepositoryService service = Services.GetService<IGameEntityRepositoryService>();
-            ((IRepositoryService<IGameEntity>)service).Unregister(effect);
+            service.Unregister(effect);
             this.NotifyEffectsChange();
         }
     }
