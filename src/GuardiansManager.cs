@@ -174,8 +174,8 @@ public class GuardiansManager : GameAncillary, IGuardiansService, global::Amplit
     {
         foreach (MajorEmpire empire in this.Game.EnumerableMajorEmpires)
         {
-            float num = empire.GetPropertyBaseValue(SimulationProperties.Empire.GlobalGuardiansCount) + change;
-            empire.SetPropertyBaseValue(SimulationProperties.Empire.GlobalGuardiansCount, num);
+            float guardiansCount = empire.GetPropertyBaseValue(SimulationProperties.Empire.GlobalGuardiansCount) + change;
+            empire.SetPropertyBaseValue(SimulationProperties.Empire.GlobalGuardiansCount, guardiansCount);
             empire.Refresh(false);
         }
     }
@@ -190,10 +190,10 @@ public class GuardiansManager : GameAncillary, IGuardiansService, global::Amplit
             Population superGuardianPopulation;
             ColonizedStarSystem system = agency.ColonizedStarSystems[i];
             Game.AssertNotNull(system);
-            Population populationByAffinity = system.GetPopulationByAffinity(GuardianAffinityName);
-            if (populationByAffinity != null)
+            Population guardianPopulation = system.GetPopulationByAffinity(GuardianAffinityName);
+            if (guardianPopulation != null)
             {
-                this.UpdatePopulationDiplomacyDescriptor(populationByAffinity, isAtWar);
+                this.UpdatePopulationDiplomacyDescriptor(guardianPopulation, isAtWar);
             }
             if ((superGuardianPopulation = system.GetPopulationByAffinity(SuperGuardianAffinityName)) != null)
             {
@@ -201,7 +201,7 @@ public class GuardiansManager : GameAncillary, IGuardiansService, global::Amplit
             }
             // Planets are checked only in systems whose own population includes guardians or
             // super-guardians.
-            if ((populationByAffinity != null) || (superGuardianPopulation != null))
+            if ((guardianPopulation != null) || (superGuardianPopulation != null))
             {
                 for (int j = 0; j < system.PlanetsColonized.Count; j++)
                 {
