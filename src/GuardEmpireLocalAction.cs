@@ -319,8 +319,8 @@ public class GuardEmpireLocalAction : EmpireLocalAction
     public void UpdateTradingRoutesBlockadeInfo()
     {
         this.routeBlockadeInfos.Clear();
-        IEnumerable<TradingRoute> enumerable = this.DepartmentOfCommerce.GetAllTradingRoutesPassingThroughNode(this.GameNode.NodePosition, false);
-        foreach (var tradingRoute in enumerable)
+        IEnumerable<TradingRoute> tradingRoutes = this.DepartmentOfCommerce.GetAllTradingRoutesPassingThroughNode(this.GameNode.NodePosition, false);
+        foreach (var tradingRoute in tradingRoutes)
         {
             if (tradingRoute.LeechedIncomeByEmpireIndex == null || !tradingRoute.LeechedIncomeByEmpireIndex.ContainsKey(this.Empire.Index) || tradingRoute.Blockade == null)
             {
@@ -359,9 +359,9 @@ public class GuardEmpireLocalAction : EmpireLocalAction
     public void UpdateTradingRouteLeechSimulation()
     {
         Game.AssertNotNull(GameNode);
-        IEnumerable<TradingRoute> enumerable = this.DepartmentOfCommerce.GetAllTradingRoutesPassingThroughNode(this.GameNode.NodePosition, false);
+        IEnumerable<TradingRoute> tradingRoutes = this.DepartmentOfCommerce.GetAllTradingRoutesPassingThroughNode(this.GameNode.NodePosition, false);
         this.leechedIncome.ClearItems();
-        foreach (var tradingRoute in enumerable)
+        foreach (var tradingRoute in tradingRoutes)
         {
             // Routes that do not leech for this empire, or have no blockade data, are skipped.
             if (tradingRoute.LeechedIncomeByEmpireIndex == null || !tradingRoute.LeechedIncomeByEmpireIndex.ContainsKey(this.Empire.Index) || tradingRoute.Blockade == null)
