@@ -70,17 +70,17 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
         // All configured checks are ANDed. A variable name that is empty, missing, or holds no
         // Empire skips that check instead of failing it, and a filter with nothing configured
         // passes every system.
-        bool flag = true;
+        bool passes = true;
         if (!string.IsNullOrEmpty(filter.OwnerVarName))
         {
             QuestVariable questVariableByName = this.GetQuestVariableByName(new StaticString(filter.OwnerVarName));
             if (questVariableByName != null)
             {
-                Empire paramValue = null;
-                questVariableByName.TryGetValue<Empire>(out paramValue);
-                if (paramValue != null)
+                Empire owner = null;
+                questVariableByName.TryGetValue<Empire>(out owner);
+                if (owner != null)
                 {
-                    flag &= filter.CheckOwnerEmpire(system, paramValue);
+                    passes &= filter.CheckOwnerEmpire(system, owner);
                 }
             }
         }
@@ -94,39 +94,39 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
                 if (empire != null)
                 {
                     // Non-owner check: the system passes only if the named empire does not own it.
-                    flag &= !filter.CheckOwnerEmpire(system, empire);
+                    passes &= !filter.CheckOwnerEmpire(system, empire);
                 }
             }
         }
         StarSystemState starSystemState = filter.StarSystemState;
         if (starSystemState != StarSystemState.None)
         {
-            flag &= filter.CheckStarSystemState(system, starSystemState);
+            passes &= filter.CheckStarSystemState(system, starSystemState);
         }
         QuestFilterSystemByStatus.ColonizationState systemColonizationState = filter.SystemColonizationState;
         if (systemColonizationState != QuestFilterSystemByStatus.ColonizationState.None)
         {
-            flag &= filter.CheckColonizationState(system, systemColonizationState);
+            passes &= filter.CheckColonizationState(system, systemColonizationState);
         }
-        return flag;
+        return passes;
     }
 
     private bool FilterSystemByCuriosity(QuestFilterSystemByCuriosity filter, StarSystemNode system)
     {
-        // num counts matching curiosities. num2 is the target count and defaults to 1 when
+        // matchCount counts matching curiosities; targetCount, the count to reach, defaults to 1 when
         // CountVarName is empty, missing, or not an int.
-        int num = 0;
-        int num2 = 1;
+        int matchCount = 0;
+        int targetCount = 1;
         Empire empire = null;
         if (!string.IsNullOrEmpty(filter.CountVarName))
         {
             QuestVariable questVariableByName = this.GetQuestVariableByName(new StaticString(filter.CountVarName));
             if (questVariableByName != null)
             {
-                int num3;
-                if (questVariableByName.TryGetValue<int>(out num3))
+                int count;
+                if (questVariableByName.TryGetValue<int>(out count))
                 {
-                    num2 = num3;
+                    targetCount = count;
                 }
                 else
                 {
@@ -151,16 +151,16 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
             for (int j = 0; j < planet.Curiosities.Count; j++)
             {
                 Curiosity curiosity = planet.Curiosities[j];
-                // flag set to true means the curiosity is excluded. With no empire resolved, the
+                // excluded is set when the curiosity does not count. With no empire resolved, the
                 // CanBeSeen and CanBeSearched cases log and keep the curiosity, so it still
                 // counts.
-                bool flag = false;
+                bool excluded = false;
                 switch (filter.FilteringOperation)
                 {
                     case QuestFilterSystemByCuriosity.CuriosityFilteringOperation.CanBeSeen:
                         if (empire != null)
                         {
-                            flag = !curiosity.CanBeSeen(empire, null);
+                            excluded = !curiosity.CanBeSeen(empire, null);
                         }
                         else
                         {
@@ -171,7 +171,7 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
                     case QuestFilterSystemByCuriosity.CuriosityFilteringOperation.CanBeSearched:
                         if (empire != null)
                         {
-                            flag = !curiosity.CanBeSearched(empire, null, null);
+                            excluded = !curiosity.CanBeSearched(empire, null, null);
                         }
                         else
                         {
@@ -179,23 +179,23 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
                         }
                         break;
                 }
-                if (!flag)
+                if (!excluded)
                 {
                     // The displayed-type check only applies when the variable exists and holds a
                     // string. Otherwise every visible curiosity counts.
                     if (!string.IsNullOrEmpty(filter.DisplayedTypeVarName))
                     {
                         QuestVariable questVariableByName = this.GetQuestVariableByName(new StaticString(filter.DisplayedTypeVarName));
-                        string str = null;
-                        if ((questVariableByName != null) && questVariableByName.TryGetValue<string>(out str))
+                        string displayedType = null;
+                        if ((questVariableByName != null) && questVariableByName.TryGetValue<string>(out displayedType))
                         {
-                            if (curiosity.CuriosityDefinition.DisplayedType != new StaticString(str))
+                            if (curiosity.CuriosityDefinition.DisplayedType != new StaticString(displayedType))
                             {
                                 continue;
                             }
                         }
                     }
-                    num++;
+                    matchCount++;
                 }
             }
         }
@@ -205,10 +205,10 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
         switch (filter.CountOperation)
         {
             case QuestFilterSystemByCuriosity.CuriosityCountOperation.Max:
-                return (num <= num2);
+                return (matchCount <= targetCount);
 
             case QuestFilterSystemByCuriosity.CuriosityCountOperation.Min:
-                return (num >= num2);
+                return (matchCount >= targetCount);
         }
         throw new NotImplementedException();
     }
@@ -216,19 +216,19 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
     private bool FilterPlanetByCuriosity(QuestFilterPlanetByCuriosity filter, Planet planet)
     {
         // Same counting rules as FilterSystemByCuriosity, applied to the curiosities of one
-        // planet. num2 defaults to 1, so Min with no CountVarName means "at least one match".
-        int num = 0;
-        int num2 = 1;
+        // planet. targetCount defaults to 1, so Min with no CountVarName means "at least one match".
+        int matchCount = 0;
+        int targetCount = 1;
         Empire empire = null;
         if (!string.IsNullOrEmpty(filter.CountVarName))
         {
             QuestVariable questVariableByName = this.GetQuestVariableByName(new StaticString(filter.CountVarName));
             if (questVariableByName != null)
             {
-                int num3;
-                if (questVariableByName.TryGetValue<int>(out num3))
+                int count;
+                if (questVariableByName.TryGetValue<int>(out count))
                 {
-                    num2 = num3;
+                    targetCount = count;
                 }
                 else
                 {
@@ -247,13 +247,13 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
         for (int i = 0; i < planet.Curiosities.Count; i++)
         {
             Curiosity curiosity = planet.Curiosities[i];
-            bool flag = false;
+            bool excluded = false;
             switch (filter.FilteringOperation)
             {
                 case QuestFilterPlanetByCuriosity.PlanetCuriosityFilteringOperation.CanBeSeen:
                     if (empire != null)
                     {
-                        flag = !curiosity.CanBeSeen(empire, null);
+                        excluded = !curiosity.CanBeSeen(empire, null);
                     }
                     else
                     {
@@ -264,7 +264,7 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
                 case QuestFilterPlanetByCuriosity.PlanetCuriosityFilteringOperation.CanBeSearched:
                     if (empire != null)
                     {
-                        flag = !curiosity.CanBeSearched(empire, null, null);
+                        excluded = !curiosity.CanBeSearched(empire, null, null);
                     }
                     else
                     {
@@ -272,21 +272,21 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
                     }
                     break;
             }
-            if (!flag)
+            if (!excluded)
             {
                 if (!string.IsNullOrEmpty(filter.DisplayedTypeVarName))
                 {
                     QuestVariable questVariableByName = this.GetQuestVariableByName(new StaticString(filter.DisplayedTypeVarName));
-                    string str = null;
-                    if ((questVariableByName != null) && questVariableByName.TryGetValue<string>(out str))
+                    string displayedType = null;
+                    if ((questVariableByName != null) && questVariableByName.TryGetValue<string>(out displayedType))
                     {
-                        if (curiosity.CuriosityDefinition.DisplayedType != new StaticString(str))
+                        if (curiosity.CuriosityDefinition.DisplayedType != new StaticString(displayedType))
                         {
                             continue;
                         }
                     }
                 }
-                num++;
+                matchCount++;
             }
         }
         // Example: zero matches with the default target of 1 fails Min and passes Max. An
@@ -294,10 +294,10 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
         switch (filter.CountOperation)
         {
             case QuestFilterPlanetByCuriosity.PlanetCuriosityCountOperation.Max:
-                return (num <= num2);
+                return (matchCount <= targetCount);
 
             case QuestFilterPlanetByCuriosity.PlanetCuriosityCountOperation.Min:
-                return (num >= num2);
+                return (matchCount >= targetCount);
         }
         throw new NotImplementedException();
     }
@@ -479,7 +479,7 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
                 this.questEffects.Add(guid, effect);
                 effect.ApplyEffect();
                 IGameEntityRepositoryService service = Services.GetService<IGameEntityRepositoryService>();
-                ((IRepositoryService<IGameEntity>)service).Register(effect);
+                service.Register(effect);
                 this.NotifyEffectsChange();
                 // Records AffectedEmpireIndex when this is a population effect, which
                 // OnEffectRemoved later relies on.
@@ -502,9 +502,9 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
             // entity repository.
             effect.RemoveEffect();
             this.OnEffectRemoved(effect);
-            this.questEffects.Remove((ulong)guid);
+            this.questEffects.Remove(guid);
             IGameEntityRepositoryService service = Services.GetService<IGameEntityRepositoryService>();
-            ((IRepositoryService<IGameEntity>)service).Unregister(effect);
+            service.Unregister(effect);
             this.NotifyEffectsChange();
         }
     }
@@ -530,12 +530,12 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
     {
         // Keys are collected first and removed after the loop, because removing from a Dictionary
         // while enumerating it throws.
-        List<ulong> list = new List<ulong>();
+        List<ulong> keysToRemove = new List<ulong>();
         foreach (KeyValuePair<ulong, QuestEffect> pair in this.questEffects)
         {
             if (pair.Value.QuestInstanceID == questInstanceID)
             {
-                list.Add(pair.Key);
+                keysToRemove.Add(pair.Key);
                 QuestEffect questEffect = pair.Value;
                 global::Game.AssertNotNull<QuestEffect>(questEffect);
                 questEffect.RemoveEffect();
@@ -544,11 +544,11 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
         }
         // Unlike RemoveEffect, this path does not unregister effects from the entity repository.
         // The change event fires only when at least one effect matched.
-        if (list.Count > 0)
+        if (keysToRemove.Count > 0)
         {
-            for (int i = 0; i < list.Count; i++)
+            for (int i = 0; i < keysToRemove.Count; i++)
             {
-                this.questEffects.Remove(list[i]);
+                this.questEffects.Remove(keysToRemove[i]);
             }
             this.NotifyEffectsChange();
         }
@@ -560,25 +560,25 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
     /// </summary>
     private void UpdateQuestEffects()
     {
-        List<QuestEffect> list = new List<QuestEffect>();
+        List<QuestEffect> expiredEffects = new List<QuestEffect>();
         foreach (QuestEffect effect in this.questEffects.Values)
         {
             if (effect.RemainingTurns <= 0)
             {
-                list.Add(effect);
+                expiredEffects.Add(effect);
             }
         }
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < expiredEffects.Count; i++)
         {
-            QuestEffect effect2 = list[i];
-            effect2.RemoveEffect();
-            this.OnEffectRemoved(effect2);
-            this.questEffects.Remove((ulong)effect2.GUID);
-            Services.GetService<IGameEntityRepositoryService>().Unregister(effect2);
+            QuestEffect expiredEffect = expiredEffects[i];
+            expiredEffect.RemoveEffect();
+            this.OnEffectRemoved(expiredEffect);
+            this.questEffects.Remove(expiredEffect.GUID);
+            Services.GetService<IGameEntityRepositoryService>().Unregister(expiredEffect);
             // Each expired effect raises EventQuestEffectFinished. QuestEffectsChanged then fires
             // once, even when nothing expired.
             IEventService service = Services.GetService<IEventService>();
-            service.Notify(new EventQuestEffectFinished(effect2));
+            service.Notify(new EventQuestEffectFinished(expiredEffect));
         }
         this.NotifyEffectsChange();
     }
@@ -632,7 +632,7 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
         // NotifyPopulationEffectStartIFN send one.
         if ((effect.AffectedEmpireIndex >= 0) && (effect.AffectedEmpireIndex < this.Game.Empires.Length))
         {
-            Empire empire = (Empire)this.Game.Empires[effect.AffectedEmpireIndex];
+            Empire empire = this.Game.Empires[effect.AffectedEmpireIndex];
             DepartmentOfTheInterior agency = empire.GetAgency<DepartmentOfTheInterior>();
             global::Game.AssertNotNull<DepartmentOfTheInterior>(agency);
             agency.NotifyQuestPopulationEffectStopped(effect);
@@ -660,11 +660,11 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
                 target.Object = service.SerializeVariable(serializer2, null, target.Object);
             }
         }
-        bool flag = questVariable.Name == target.Name;
+        bool namesMatch = questVariable.Name == target.Name;
         // The int case checks the round-trip by unboxing both values. A type mismatch would throw
         // here instead of failing the assert.
-        bool flag2 = (int)questVariable.Object == (int)target.Object;
-        if (!flag || !flag2)
+        bool valuesMatch = (int)questVariable.Object == (int)target.Object;
+        if (!namesMatch || !valuesMatch)
         {
             Assert.Fail(string.Empty, new object[0]);
         }
@@ -685,11 +685,11 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
                 variable4.Object = service2.SerializeVariable(serializer4, null, variable4.Object);
             }
         }
-        bool flag3 = variable3.Name == variable4.Name;
+        bool nullCaseNamesMatch = variable3.Name == variable4.Name;
         // Reference equality on the null case, so the round-trip must give back null or the same
         // instance.
-        bool flag4 = variable3.Object == variable4.Object;
-        if (!flag3 || !flag4)
+        bool nullCaseValuesMatch = variable3.Object == variable4.Object;
+        if (!nullCaseNamesMatch || !nullCaseValuesMatch)
         {
             Assert.Fail(string.Empty, new object[0]);
         }
@@ -850,30 +850,30 @@ public partial class QuestManager : GameAncillary, IQuestDebugInfoProvider, IQue
         {
             // The enumerable is walked twice, once to count and once to write, so it must give the
             // same items on each pass. A null source throws here.
-            int num = 0;
+            int count = 0;
             IEnumerator enumerator = enumerable.GetEnumerator();
             while (enumerator.MoveNext())
             {
-                num++;
+                count++;
             }
-            serializer.SerializeElement<int>("Count", num);
-            foreach (object obj2 in enumerable)
+            serializer.SerializeElement<int>("Count", count);
+            foreach (object item in enumerable)
             {
-                this.questManagementService.Target.SerializeVariable(serializer, provider, obj2);
+                this.questManagementService.Target.SerializeVariable(serializer, provider, item);
             }
         }
         else
         {
-            int num3 = 0;
-            num3 = serializer.SerializeElement<int>("Count", num3);
-            List<object> list = new List<object>();
-            for (int i = 0; i < num3; i++)
+            int count = 0;
+            count = serializer.SerializeElement<int>("Count", count);
+            List<object> items = new List<object>();
+            for (int i = 0; i < count; i++)
             {
                 object item = null;
                 item = this.questManagementService.Target.SerializeVariable(serializer, provider, item);
-                list.Add(item);
+                items.Add(item);
             }
-            source = list;
+            source = items;
         }
         return source;
     }
