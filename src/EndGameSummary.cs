@@ -321,17 +321,17 @@ public class EndGameSummary : ISerializable
 		// Falls back to the first empire as player when none reports IsPlayer.
 		this.PlayerIndex = 0;
 		this.Empires = new OfflineEmpire[game.MajorEmpiresCount];
-		int num = 0;
+		int index = 0;
 		foreach (MajorEmpire majorEmpire in game.EnumerableMajorEmpires)
 		{
-			this.Empires[num] = new OfflineEmpire(majorEmpire);
-			if (this.Empires[num].IsPlayer)
+			this.Empires[index] = new OfflineEmpire(majorEmpire);
+			if (this.Empires[index].IsPlayer)
 			{
-				PlayerIndex = num;
+				PlayerIndex = index;
 				// The metaplot outcome is read from the player's empire only.
 				Quest.FindMetaplotState(majorEmpire, out metaplotState, out metaplotSuccess);
 			}
-			num++;
+			index++;
 		}
 	}
 }
