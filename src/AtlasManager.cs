@@ -9,7 +9,7 @@ public class AtlasManager : GalaxyViewTechniqueAncillary, IService {
 	private bool loaded;
 
 	[UnityEngine.SerializeField]
-	private string mappingXmlFile = (string)"Public/Mapping/StandardAtlasBuilderMapping[All].xml";
+	private string mappingXmlFile = "Public/Mapping/StandardAtlasBuilderMapping[All].xml";
 
 	public bool IsLoaded {
 		get {
@@ -45,7 +45,7 @@ public class AtlasManager : GalaxyViewTechniqueAncillary, IService {
 	/// </summary>
 	public StaticAtlasMapping GetStaticAtlas(string name) {
 		for (int i = 0, length = this.staticAtlasses.Length; i < length; i++) {
-			if ((string)this.staticAtlasses[i].Mapping.Name == name) {
+			if (this.staticAtlasses[i].Mapping.Name == name) {
 				return this.staticAtlasses[i];
 			}
 		}
@@ -79,9 +79,9 @@ public class AtlasManager : GalaxyViewTechniqueAncillary, IService {
 			}
 			return list.ToArray();
 		} catch (System.Xml.XmlException ex) {
-			Amplitude.Diagnostics.LogError("An XML exception was raised while loading the Xml database : {0}", (object)ex.Message);
+			Amplitude.Diagnostics.LogError("An XML exception was raised while loading the Xml database : {0}", ex.Message);
 		} catch (System.Exception ex) {
-			Amplitude.Diagnostics.LogError("An unknown exception was raised while loading the Xml database : {0}", (object)ex.Message);
+			Amplitude.Diagnostics.LogError("An unknown exception was raised while loading the Xml database : {0}", ex.Message);
 		}
 		return null;
 	}

@@ -41,7 +41,7 @@ public class StaticAtlasMappingElement : IAtlasElement {
 			if (this.staticAtlas == null || this.staticAtlas.Mapping == null) {
 				return string.Empty;
 			}
-			return (string)this.staticAtlas.Mapping.Name;
+			return this.staticAtlas.Mapping.Name;
 		}
 	}
 
