@@ -116,9 +116,8 @@ public class StaticAtlasMapping : IAtlas {
 		}
 		int elementCount = mapping.Elements.Length;
 		this.elements = new StaticAtlasMappingElement[elementCount];
-		for (int k = 0; k < elementCount; k++) {
-			AtlasBuilderElement mappingelement = mapping.Elements[k];
-			this.elements[k] = new StaticAtlasMappingElement(this, mappingelement);
+		for (int i = 0; i < elementCount; i++) {
+			this.elements[i] = new StaticAtlasMappingElement(this, mapping.Elements[i]);
 		}
 	}
 
