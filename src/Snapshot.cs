@@ -68,8 +68,7 @@ public class Snapshot : ISerializable {
 			if (this.properties != null) {
 				using (Dictionary<string, float>.Enumerator enumerator = this.properties.GetEnumerator()) {
 					while (enumerator.MoveNext()) {
-						KeyValuePair<string, float> current = enumerator.Current;
-						yield return current;
+						yield return enumerator.Current;
 					}
 				}
 			}
@@ -146,9 +145,9 @@ public class Snapshot : ISerializable {
 		if (this.properties.ContainsKey(localName)) {
 			switch (writeMode) {
 				case WriteMode.Accumulate:
-					float value2;
-					if (this.TryRead(localName, out value2)) {
-						value += value2;
+					float storedValue;
+					if (this.TryRead(localName, out storedValue)) {
+						value += storedValue;
 					}
 					break;
 				case WriteMode.Overwrite:
