@@ -44,10 +44,9 @@ public class CameraPosShaderExport : MonoBehaviour {
 			if (this.mousePosOnPlaneY0ShaderParamId != -1) {
 				Vector3 mousePos = Input.mousePosition;
 				Ray worldRay = this.worldCamera.ScreenPointToRay(mousePos);
-				Vector3 mousePosOnPlaneY0 = Vector3.zero;
 				// Intersects the mouse ray with the plane y = 0: the point is origin - direction *
 				// (origin.y / direction.y). A ray parallel to the plane divides by zero.
-				mousePosOnPlaneY0 = worldRay.origin - worldRay.direction * (worldRay.origin.y / worldRay.direction.y);
+				Vector3 mousePosOnPlaneY0 = worldRay.origin - worldRay.direction * (worldRay.origin.y / worldRay.direction.y);
 
 				HxGlobalShaderState.SetGlobalVector(this.mousePosOnPlaneY0ShaderParamId, mousePosOnPlaneY0);
 			}
