@@ -73,7 +73,7 @@ public static class Program {
 				Program.PrintQuests(game, empire);
 				Program.PrintContextualDiplomacy(empire);
 				Snapshot statistics;
-				if (turnSnapshot != null && turnSnapshot.TryGetSnapshot((string)empire.Name, out statistics)) {
+				if (turnSnapshot != null && turnSnapshot.TryGetSnapshot(empire.Name, out statistics)) {
 					foreach (KeyValuePair<string, float> statistic in statistics.KeyValuePairs) {
 						Console.WriteLine("    {0} = {1}", statistic.Key, statistic.Value);
 					}

@@ -100,7 +100,7 @@ public class Game : IGame, IServiceContainer {
 		Snapshot snapshot = gameStatisticsManagementService.TakeSnapshot(this.Turn);
 		if (snapshot != null) {
 			foreach (MajorEmpire empire in this.EnumerableMajorEmpires) {
-				gameStatisticsManagementService.FillEmpireSnapshot(snapshot.TakeSnapshot((string)empire.Name), empire);
+				gameStatisticsManagementService.FillEmpireSnapshot(snapshot.TakeSnapshot(empire.Name), empire);
 			}
 		}
 	}

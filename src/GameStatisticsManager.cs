@@ -100,7 +100,7 @@ public class GameStatisticsManager : Manager, IGameStatisticsManagementService, 
 				GameStatisticDefinition definition = this.empireStatDefinitions[i];
 				float value;
 				if (definition.TryGetValue(this.interpreterContext, out value)) {
-					root.Write((string)definition.Name, value, writeMode);
+					root.Write(definition.Name, value, writeMode);
 				}
 			}
 
