@@ -546,7 +546,7 @@ public static class TestAutomationCatalog
 		}
 
 		Jenkins.Log("Starting battle");
-		Order order = new OrderEntityAction(attackerIndex, attackDefinition, attackFleet as IEntityActionInitiator, context);
+		Order order = new OrderEntityAction(attackerIndex, attackDefinition, attackFleet, context);
 		yield return PostOrder(order);
 
 		IEncounterRepositoryService encounterRepository = Services.GetService<IEncounterRepositoryService>();
@@ -684,7 +684,7 @@ public static class TestAutomationCatalog
 		Gui.AssertNotNull(sessionService);
 		// The session is read after the lobby opens and before the session starts. It is used
 		// later to log the resolved world settings.
-		Session session = sessionService.Session as Session;
+		Session session = sessionService.Session;
 
 		yield return testService.StartSession();
 
