@@ -717,15 +717,15 @@ public static class TestAutomationCatalog
 		// Only generation-0 collections are counted.
 		int numGarbageCollections = GC.CollectionCount(0);
 
-		DateTime beforeTurn = System.DateTime.Now;
+		DateTime samplingStart = System.DateTime.Now;
 		counter.Start();
 
-		float time = (float)(System.DateTime.Now - beforeTurn).TotalSeconds;
+		float time = (float)(System.DateTime.Now - samplingStart).TotalSeconds;
 		// This spins one frame per iteration. The elapsed time slightly exceeds samplingDuration,
 		// and the FPS uses that measured time.
 		while (time < samplingDuration)
 		{
-			time = (float)(System.DateTime.Now - beforeTurn).TotalSeconds;
+			time = (float)(System.DateTime.Now - samplingStart).TotalSeconds;
 			yield return null;
 		}
 
