@@ -113,7 +113,7 @@ public class PlayerRepository : GameAncillary, IPlayerRepositoryService, global:
     public void Unregister(Player player)
     {
         this.players.Remove(player);
-        ((IPlayerRepositoryService)this).NotifyChange(PlayerRepositoryChangeAction.Remove, player);
+        this.NotifyChange(PlayerRepositoryChangeAction.Remove, player);
         Game.Log("[PlayerRepository] Player '{0}' has been unregistered ({1}/{2}) from Empire #{3}.", new object[] { player.LocalizedName, player.Type, player.Location, player.Empire.Index });
     }
 
