@@ -18,7 +18,7 @@ public class ConstructibleRepository : GameAncillary, IConstructibleRepositorySe
 		private Dictionary<StaticString, IConstructible> constructibles;
 		private WeakReference<IShipDesignRepositoryService> shipDesignRepositoryService;
 
-		#region Event & Delegcates
+		#region Events
 
 				/// <summary>
 				/// Raised with Refresh and a null element after the first fill, and with Add or
@@ -32,7 +32,7 @@ public class ConstructibleRepository : GameAncillary, IConstructibleRepositorySe
 
 	#region Methods
 
-		#region AbstractService
+		#region GameAncillary
 
 				public override IEnumerator BindServices(IServiceContainer serviceContainer)
 				{
