@@ -546,7 +546,7 @@ public static class TestAutomationCatalog
 		}
 
 		Jenkins.Log("Starting battle");
-		Order order = new OrderEntityAction(attackerIndex, attackDefinition, attackFleet as IEntityActionInitiator, context);
+		Order order = new OrderEntityAction(attackerIndex, attackDefinition, attackFleet, context);
 		yield return PostOrder(order);
 
 		IEncounterRepositoryService encounterRepository = Services.GetService<IEncounterRepositoryService>();
@@ -684,7 +684,7 @@ public static class TestAutomationCatalog
 		Gui.AssertNotNull(sessionService);
 		// The session is read after the lobby opens and before the session starts. It is used
 		// later to log the resolved world settings.
-		Session session = sessionService.Session as Session;
+		Session session = sessionService.Session;
 
 		yield return testService.StartSession();
 
@@ -717,15 +717,15 @@ public static class TestAutomationCatalog
 		// Only generation-0 collections are counted.
 		int numGarbageCollections = GC.CollectionCount(0);
 
-		DateTime beforeTurn = System.DateTime.Now;
+		DateTime samplingStart = System.DateTime.Now;
 		counter.Start();
 
-		float time = (float)(System.DateTime.Now - beforeTurn).TotalSeconds;
+		float time = (float)(System.DateTime.Now - samplingStart).TotalSeconds;
 		// This spins one frame per iteration. The elapsed time slightly exceeds samplingDuration,
 		// and the FPS uses that measured time.
 		while (time < samplingDuration)
 		{
-			time = (float)(System.DateTime.Now - beforeTurn).TotalSeconds;
+			time = (float)(System.DateTime.Now - samplingStart).TotalSeconds;
 			yield return null;
 		}
 
