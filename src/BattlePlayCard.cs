@@ -67,11 +67,11 @@ public class BattlePlayCard : GuiBehaviour, IDragDropItem
   public void Unbind()
   {
     this.IsBound = false;
-    this.Client = (GuiWindow) null;
-    this.Empire = (Empire) null;
-    this.OpposingEmpire = (Empire) null;
-    this.FlotillaSetups = (List<EncounterFlotillaSetup>) null;
-    this.GuiBattlePlaySlot = (GuiBattlePlaySlot) null;
+    this.Client = null;
+    this.Empire = null;
+    this.OpposingEmpire = null;
+    this.FlotillaSetups = null;
+    this.GuiBattlePlaySlot = null;
   }
 
   public void Refresh(GuiBattlePlaySlot guiBattlePlaySlot, Amplitude.StaticString failureFlag = null)
@@ -90,18 +90,18 @@ public class BattlePlayCard : GuiBehaviour, IDragDropItem
   public void OnApplyDrop(GameObject obj, DraggableItem.DragDropItemStatus status, bool success)
   {
     // An unbound card has no client and ignores drag and drop.
-    if ((UnityEngine.Object) this.Client == (UnityEngine.Object) null)
+    if (this.Client == null)
       return;
     if (status == DraggableItem.DragDropItemStatus.Receiver && success)
     {
       this.EmptyFrame.DashSpeed = 0.0f;
       BattlePlayCard component = obj.GetComponent<BattlePlayCard>();
       // Dropping onto a locked slot does not change the deck.
-      if ((UnityEngine.Object) component != (UnityEngine.Object) null && this.GuiBattlePlaySlot.Status != EncounterPlayDeckSlot.SlotState.Locked)
-        this.Client.SendMessage("OnDeckChanged", (object) new BattlePlayCard.PlayCardDropInfo(this, component));
+      if (component != null && this.GuiBattlePlaySlot.Status != EncounterPlayDeckSlot.SlotState.Locked)
+        this.Client.SendMessage("OnDeckChanged", new BattlePlayCard.PlayCardDropInfo(this, component));
     }
     else if (status == DraggableItem.DragDropItemStatus.Dragged && !success && (this.IsDeckSlot && this.GuiBattlePlaySlot.Status == EncounterPlayDeckSlot.SlotState.Filled))
-      this.Client.SendMessage("OnDeckChanged", (object) new BattlePlayCard.PlayCardDropInfo((BattlePlayCard) null, this));
+      this.Client.SendMessage("OnDeckChanged", new BattlePlayCard.PlayCardDropInfo(null, this));
     // The sound plays on every drop outcome for a bound card, including failed ones.
     Gui.PlaySound(4116586482u);
   }
@@ -119,16 +119,16 @@ public class BattlePlayCard : GuiBehaviour, IDragDropItem
     if (!this.MainGroup.Visible)
       return;
     this.PlayTitle.Text = this.GuiBattlePlaySlot.Title;
-    this.FlotillaRangeIndicators.RefreshChildrenIList<AgeTransform>((IList<AgeTransform>) this.FlotillaRangeIndicators.Children, new AgeTransform.RefreshTableItem<AgeTransform>(this.RefreshFlotillaRangeIndicator));
+    this.FlotillaRangeIndicators.RefreshChildrenIList<AgeTransform>(this.FlotillaRangeIndicators.Children, this.RefreshFlotillaRangeIndicator);
     // Both the family icon texture and its description are looked up by the key "Play" followed by
     // the family name.
-    this.FamilyIcon.Image = (Texture) Gui.GetTexture((Amplitude.StaticString) ("Play" + (string) this.GuiBattlePlaySlot.GuiCard.EncounterPlayDefinition.FamilyName), Gui.ImageSize.Medium, (Texture2D) null);
-    if ((UnityEngine.Object) ((AgePrimitive) this.FamilyIcon).AgeTransform.AgeTooltip != (UnityEngine.Object) null)
-      ((AgePrimitive) this.FamilyIcon).AgeTransform.AgeTooltip.Content = Gui.GetLocalizedDescription((Amplitude.StaticString) ("Play" + (string) this.GuiBattlePlaySlot.GuiCard.EncounterPlayDefinition.FamilyName));
-    if ((UnityEngine.Object) this.EffectsBackground != (UnityEngine.Object) null)
+    this.FamilyIcon.Image = Gui.GetTexture("Play" + this.GuiBattlePlaySlot.GuiCard.EncounterPlayDefinition.FamilyName, Gui.ImageSize.Medium, null);
+    if (this.FamilyIcon.AgeTransform.AgeTooltip != null)
+      this.FamilyIcon.AgeTransform.AgeTooltip.Content = Gui.GetLocalizedDescription("Play" + this.GuiBattlePlaySlot.GuiCard.EncounterPlayDefinition.FamilyName);
+    if (this.EffectsBackground != null)
       this.EffectsBackground.Image = this.GuiBattlePlaySlot.GetImage(Gui.ImageSize.Medium);
     List<EffectDescription> effects = new List<EffectDescription>();
-    new SimulationEffectParser().ParseSimulationDescriptors((IEnumerable<SimulationDescriptor>) this.GuiBattlePlaySlot.GuiCard.EncounterPlayDefinition.GetEstimatedModifiersFromEnemyPlay((string) null), ref effects, (Amplitude.StaticString) "ClassEmpire", (Amplitude.Unity.Simulation.SimulationContext) null, (List<OrPathParser.ModifierPathEvaluation>) null, true, false, 0, 1f);
+    new SimulationEffectParser().ParseSimulationDescriptors(this.GuiBattlePlaySlot.GuiCard.EncounterPlayDefinition.GetEstimatedModifiersFromEnemyPlay(null), ref effects, "ClassEmpire", null, null, true, false, 0, 1f);
     if (effects.Count > 0)
     {
       this.FamilyEffectsMapper.LoadEffects(effects, true, false, false);
@@ -151,17 +151,17 @@ public class BattlePlayCard : GuiBehaviour, IDragDropItem
   private void RefreshFlotillaRangeIndicator(AgeTransform tableItem, AgeTransform child, int index)
   {
     BattlePlayCardRangeIndicator component = tableItem.GetComponent<BattlePlayCardRangeIndicator>();
-    if (!((UnityEngine.Object) component != (UnityEngine.Object) null))
+    if (component == null)
       return;
     // Range indicators beyond the known flotilla setups, or with no setups at all, get a null
     // setup and therefore stay enabled.
-    EncounterFlotillaSetup flotillaSetup = this.FlotillaSetups != null && index < this.FlotillaSetups.Count ? this.FlotillaSetups[index] : (EncounterFlotillaSetup) null;
+    EncounterFlotillaSetup flotillaSetup = this.FlotillaSetups != null && index < this.FlotillaSetups.Count ? this.FlotillaSetups[index] : null;
     component.Refresh(this.GuiBattlePlaySlot.GetFlotillaOptimalRangeIndex(index), this.Empire, flotillaSetup);
   }
 
   private void RefreshTooltip(Amplitude.StaticString failureFlag)
   {
-    if ((UnityEngine.Object) this.Tooltip == (UnityEngine.Object) null)
+    if (this.Tooltip == null)
       return;
     string content = string.Empty;
     switch (this.GuiBattlePlaySlot.Status)
@@ -172,35 +172,35 @@ public class BattlePlayCard : GuiBehaviour, IDragDropItem
         float selectionsCountOverall = agency.PlaySelectionsCountOverall;
         // The ratio is guarded against an overall count of zero, which gives 0. It is shown as a
         // percentage, for example 3 out of 10 gives 30%.
-        float selectionRate = (double) selectionsCountOverall > 0.0 ? selectionsCount / selectionsCountOverall : 0.0f;
+        float selectionRate = selectionsCountOverall > 0.0 ? selectionsCount / selectionsCountOverall : 0.0f;
         if (this.OpposingEmpire != null)
         {
           float selectionsCountAgainstEmpire = agency.GetPlaySelectionsCountAgainstEmpire(this.GuiBattlePlaySlot.GuiCard.EncounterPlayDefinition.Name, this.OpposingEmpire.Index);
           float overallAgainstEmpire = agency.GetPlaySelectionsCountOverallAgainstEmpire(this.OpposingEmpire.Index);
-          float selectionRateAgainstEmpire = (double) overallAgainstEmpire > 0.0 ? selectionsCountAgainstEmpire / overallAgainstEmpire : 0.0f;
+          float selectionRateAgainstEmpire = overallAgainstEmpire > 0.0 ? selectionsCountAgainstEmpire / overallAgainstEmpire : 0.0f;
           // For an enemy card only the rate against the opposing empire is shown; the player's
           // card shows both its overall rate and its rate against that empire.
-          content = this.Empire != Gui.PlayerEmpire ? Gui.Localize("%AdvancedPlayEnemySelectionRateTitle", (object) selectionRateAgainstEmpire.ToString(0, true, false)) : Gui.Localize("%AdvancedPlayPlayerAgainstEmpireSelectionRateTitle", (object) selectionRate.ToString(0, true, false), (object) selectionRateAgainstEmpire.ToString(0, true, false));
+          content = this.Empire != Gui.PlayerEmpire ? Gui.Localize("%AdvancedPlayEnemySelectionRateTitle", selectionRateAgainstEmpire.ToString(0, true, false)) : Gui.Localize("%AdvancedPlayPlayerAgainstEmpireSelectionRateTitle", selectionRate.ToString(0, true, false), selectionRateAgainstEmpire.ToString(0, true, false));
         }
         else
-          content = Gui.Localize("%AdvancedPlayPlayerSelectionRateTitle", (object) selectionRate.ToString(0, true, false));
+          content = Gui.Localize("%AdvancedPlayPlayerSelectionRateTitle", selectionRate.ToString(0, true, false));
         this.Tooltip.Class = this.GuiBattlePlaySlot.GuiCard.TooltipClass;
-        this.Tooltip.Target = (object) this.GuiBattlePlaySlot.GuiCard;
+        this.Tooltip.Target = this.GuiBattlePlaySlot.GuiCard;
         break;
       case EncounterPlayDeckSlot.SlotState.Available:
         this.Tooltip.Class = "Simple";
-        this.Tooltip.Target = (object) null;
+        this.Tooltip.Target = null;
         content = !this.CanDrag ? Gui.Localize("%BattlePlayCardEmptyDescription") : Gui.Localize("%BattlePlayCardAvailableDescription");
         break;
       case EncounterPlayDeckSlot.SlotState.Locked:
         this.Tooltip.Class = "Simple";
-        this.Tooltip.Target = (object) null;
+        this.Tooltip.Target = null;
         content = Gui.Localize("%BattlePlayCardLockedDescription");
         break;
     }
     // When a failure flag is passed, it is wrapped around the state text as a failure message.
-    if (failureFlag != (Amplitude.StaticString) null)
-      this.Tooltip.Content = Gui.FormatFailure(content, (string) failureFlag, (object) null, (object) null, (object) null, Gui.Rounding.None);
+    if (failureFlag != null)
+      this.Tooltip.Content = Gui.FormatFailure(content, failureFlag, null, null, null, Gui.Rounding.None);
     else
       this.Tooltip.Content = content;
   }
@@ -215,23 +215,23 @@ public class BattlePlayCard : GuiBehaviour, IDragDropItem
     else
     {
       this.Toggle.State = true;
-      if (!((UnityEngine.Object) this.Client != (UnityEngine.Object) null))
+      if (this.Client == null)
         return;
-      this.Client.SendMessage("OnClickPlayCb", (object) this.gameObject);
+      this.Client.SendMessage("OnClickPlayCb", this.gameObject);
     }
   }
 
   private void OnMouseEnterCb(GameObject obj)
   {
     // Dashes only animate while something is being dragged over the card.
-    if (!((UnityEngine.Object) Gui.GuiService.ActiveDraggableItem != (UnityEngine.Object) null))
+    if (Gui.GuiService.ActiveDraggableItem == null)
       return;
     this.EmptyFrame.DashSpeed = this.EmptyFrameDashSpeedOnHover;
   }
 
   private void OnMouseLeaveCb(GameObject obj)
   {
-    if ((double) this.EmptyFrame.DashSpeed == 0.0)
+    if (this.EmptyFrame.DashSpeed == 0.0)
       return;
     this.EmptyFrame.DashSpeed = 0.0f;
   }
