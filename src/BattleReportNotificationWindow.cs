@@ -172,8 +172,8 @@ public class BattleReportNotificationWindow : BattleCommonNotificationWindow, IS
 		ReplayButton.Visible = Encounter.CanBeReplayed && Encounter.State != EncounterState.Finished;
 		ReplayButton.Enable = true;
 		HoveredBattlePlayCardContainer.ResetAllModifiers(true, false, true);
-		bool flag = false;
-		if (ReplayButton.Visible && flag)
+		bool isReplayTimed = false;
+		if (ReplayButton.Visible && isReplayTimed)
 		{
 			StartReplayTimer();
 		}
@@ -234,16 +234,16 @@ public class BattleReportNotificationWindow : BattleCommonNotificationWindow, IS
 		}
 		// Contenders are looked up by the leaders' empire index, so each group must have a leader
 		// here.
-		EncounterContender contenderByEmpireIndex = Encounter.GetContenderByEmpireIndex(PlayerEncounterGroup.Leader.Empire.Index);
-		EncounterContender contenderByEmpireIndex2 = Encounter.GetContenderByEmpireIndex(EnemyEncounterGroup.Leader.Empire.Index);
-		bool flag = contenderByEmpireIndex.EncounterMode == EncounterMode.Retreat;
-		bool flag2 = contenderByEmpireIndex2.EncounterMode == EncounterMode.Retreat;
-		if (flag || flag2)
+		EncounterContender playerContender = Encounter.GetContenderByEmpireIndex(PlayerEncounterGroup.Leader.Empire.Index);
+		EncounterContender enemyContender = Encounter.GetContenderByEmpireIndex(EnemyEncounterGroup.Leader.Empire.Index);
+		bool hasPlayerRetreated = playerContender.EncounterMode == EncounterMode.Retreat;
+		bool hasEnemyRetreated = enemyContender.EncounterMode == EncounterMode.Retreat;
+		if (hasPlayerRetreated || hasEnemyRetreated)
 		{
 			BattlePlayCardsGroup.Visible = false;
 			OpponentHasRetreatedGroup.Visible = true;
 			// When both sides retreated, the player's retreat text takes priority.
-			OpponentHasRetreatedLabel.Text = Gui.Localize(flag ? "%NotificationBattleReportPlayerRetreatedTitle" : "%NotificationBattleReportOpponentRetreatedTitle");
+			OpponentHasRetreatedLabel.Text = Gui.Localize(hasPlayerRetreated ? "%NotificationBattleReportPlayerRetreatedTitle" : "%NotificationBattleReportOpponentRetreatedTitle");
 			// A retreat leaves no battle to detail, so the advanced report is disabled and its
 			// tooltip gives the retreat as the reason.
 			AdvancedReportButton.Enable = false;
@@ -256,15 +256,15 @@ public class BattleReportNotificationWindow : BattleCommonNotificationWindow, IS
 			AdvancedReportButton.Enable = true;
 			AdvancedReportButton.GetComponent<AgeTooltip>().Content = Gui.Localize("%NotificationBattleReportAdvancedReportButtonDescription");
 		}
-		RefreshCamouflage(flag || flag2);
+		RefreshCamouflage(hasPlayerRetreated || hasEnemyRetreated);
 		WarExhaustGroup.Visible = false;
 		// War exhaustion only applies between two major empires; the group stays hidden for minor
 		// or other empires, and also when their relation is anything other than war.
-		if (contenderByEmpireIndex2.DisplayedEmpire is MajorEmpire && contenderByEmpireIndex.DisplayedEmpire is MajorEmpire)
+		if (enemyContender.DisplayedEmpire is MajorEmpire && playerContender.DisplayedEmpire is MajorEmpire)
 		{
-			DepartmentOfForeignAffairs agency = contenderByEmpireIndex2.Empire.GetAgency<DepartmentOfForeignAffairs>();
+			DepartmentOfForeignAffairs agency = enemyContender.Empire.GetAgency<DepartmentOfForeignAffairs>();
 			Gui.AssertNotNull(agency);
-			DiplomaticRelation diplomaticRelation = agency.GetDiplomaticRelation(contenderByEmpireIndex.Empire);
+			DiplomaticRelation diplomaticRelation = agency.GetDiplomaticRelation(playerContender.Empire);
 			if (diplomaticRelation != null && diplomaticRelation.State != null && diplomaticRelation.State.Name == DiplomaticRelationState.Names.Major.War)
 			{
 				WarExhaustGroup.Visible = true;
@@ -273,7 +273,7 @@ public class BattleReportNotificationWindow : BattleCommonNotificationWindow, IS
 		}
 		// Rewatching needs both the lobby setting and a battle that was actually fought; after any
 		// retreat there is nothing to watch.
-		WatchButton.Visible = allowSpaceBattleRewatch && !flag && !flag2;
+		WatchButton.Visible = allowSpaceBattleRewatch && !hasPlayerRetreated && !hasEnemyRetreated;
 		WatchButtonLabel.Text = Encounter.HasBeenWatched ? BattleReportNotificationWindow.RewatchButtonLabelLocalizationKey : BattleReportNotificationWindow.WatchButtonLabelLocalizationKey;
 	}
 
@@ -306,15 +306,15 @@ public class BattleReportNotificationWindow : BattleCommonNotificationWindow, IS
 
 	private void RefreshPlayGroup()
 	{
-		GuiBattlePlaySlot guiBattlePlaySlot = new GuiBattlePlaySlot(Gui.GuiWrapperProviderService.GetGuiBattlePlayCard(SelectedPlayerPlayDefinition));
-		PlayerBattlePlayCard.Bind(this, guiBattlePlaySlot, PlayerEncounterGroup.Leader.Empire, false, false, -1, null, EnemyEncounterGroup.Leader.Empire, PlayerEncounterGroup.Setup.FlotillaSetups);
-		GuiBattlePlaySlot guiBattlePlaySlot2 = new GuiBattlePlaySlot(Gui.GuiWrapperProviderService.GetGuiBattlePlayCard(SelectedEnemyPlayDefinition));
-		EnemyBattlePlayCard.Bind(this, guiBattlePlaySlot2, EnemyEncounterGroup.Leader.Empire, false, false, -1, null, PlayerEncounterGroup.Leader.Empire, EnemyEncounterGroup.Setup.FlotillaSetups);
+		GuiBattlePlaySlot playerPlaySlot = new GuiBattlePlaySlot(Gui.GuiWrapperProviderService.GetGuiBattlePlayCard(SelectedPlayerPlayDefinition));
+		PlayerBattlePlayCard.Bind(this, playerPlaySlot, PlayerEncounterGroup.Leader.Empire, false, false, -1, null, EnemyEncounterGroup.Leader.Empire, PlayerEncounterGroup.Setup.FlotillaSetups);
+		GuiBattlePlaySlot enemyPlaySlot = new GuiBattlePlaySlot(Gui.GuiWrapperProviderService.GetGuiBattlePlayCard(SelectedEnemyPlayDefinition));
+		EnemyBattlePlayCard.Bind(this, enemyPlaySlot, EnemyEncounterGroup.Leader.Empire, false, false, -1, null, PlayerEncounterGroup.Leader.Empire, EnemyEncounterGroup.Setup.FlotillaSetups);
 	}
 
 	private void RefreshWarPressureGroup()
 	{
-		float num = NotificationBattleReport.Encounter.WarExhaustTrendDifference;
+		float trendDifference = NotificationBattleReport.Encounter.WarExhaustTrendDifference;
 		IDiplomaticWarRepositoryService service = Services.GetService<IDiplomaticWarRepositoryService>();
 		Game.AssertNotNull(service);
 		WarInstance warInstance = null;
@@ -327,23 +327,23 @@ public class BattleReportNotificationWindow : BattleCommonNotificationWindow, IS
 			// The stored trend difference is taken from the attacker's side, so the sign is
 			// flipped when the player's leader defends; after this a positive value always means
 			// in the player's favour.
-			num *= -1f;
+			trendDifference *= -1f;
 		}
 		Color color = Gui.GetColor("ColorLabelVariable", false);
-		if (num > 0f)
+		if (trendDifference > 0f)
 		{
 			color = Gui.GetColor("WarExhaustColorPositiveBlue", false);
 		}
-		else if (num < 0f)
+		else if (trendDifference < 0f)
 		{
 			color = Gui.GetColor("WarExhaustColorNegativeRed", false);
 		}
-		string text = color.ToAgeHexaKey(true);
+		string colorKey = color.ToAgeHexaKey(true);
 		// A zero difference shows "-" rather than "0", and the neutral color is kept for it.
-		string arg = (num != 0f) ? num.ToString(1, false, true) : "-";
+		string trendDifferenceText = (trendDifference != 0f) ? trendDifference.ToString(1, false, true) : "-";
 		// The color key opens a colored span and #REVERT# closes it, so only the number is tinted
 		// and the localized title keeps its normal color.
-		WarExhaustLabel.Text = $"{Gui.Localize(Gui.GetTitle(DiplomacyScreen.WarExhaustGuiElementName))} {text}{arg}{"#REVERT#"}";
+		WarExhaustLabel.Text = $"{Gui.Localize(Gui.GetTitle(DiplomacyScreen.WarExhaustGuiElementName))} {colorKey}{trendDifferenceText}{"#REVERT#"}";
 		WarExhaustLabel.AgeTransform.CenterOnParentHorizontally();
 		WarExhaustIcon.Texture = Gui.GetTexture(DiplomacyScreen.WarExhaustGuiElementName, Gui.ImageSize.Small, null);
 		// Placed after centering the label so the icon sits just left of the label's final
@@ -351,15 +351,14 @@ public class BattleReportNotificationWindow : BattleCommonNotificationWindow, IS
 		WarExhaustIcon.AgeTransform.X = WarExhaustLabel.AgeTransform.X - WarExhaustIcon.AgeTransform.Width;
 		// Uses the viewing player's empire against the enemy's displayed empire, not the report's
 		// contenders, so the cap note reflects the player's current standing.
-		float num2 = Gui.PlayerGuiEmpire.GetExhaustTrendWith(EnemyEncounterGroup.Leader.DisplayedEmpire) * Gui.PlayerEmpire.GetPropertyValue(SimulationProperties.Empire.GameSpeedMultiplier) * 100f;
+		float exhaustTrend = Gui.PlayerGuiEmpire.GetExhaustTrendWith(EnemyEncounterGroup.Leader.DisplayedEmpire) * Gui.PlayerEmpire.GetPropertyValue(SimulationProperties.Empire.GameSpeedMultiplier) * 100f;
 		// Compares the absolute per-turn trend, scaled by game speed and by 100 into the same
 		// units as the cap, with WarExhaustTrendCap; the 0.01 tolerance absorbs float error. For
 		// example, a trend of 0.05 at speed multiplier 1 gives 5, which counts as capped when the
 		// cap is 5.
-		if (UnityEngine.Mathf.Abs(UnityEngine.Mathf.Abs(num2) - WarInstance.WarExhaustTrendCap) < 0.01f)
+		if (UnityEngine.Mathf.Abs(UnityEngine.Mathf.Abs(exhaustTrend) - WarInstance.WarExhaustTrendCap) < 0.01f)
 		{
-			AgePrimitiveLabel warExhaustLabel = WarExhaustLabel;
-			warExhaustLabel.Text = warExhaustLabel.Text + " " + Gui.Localize(BattleReportNotificationWindow.MaximumWarExhaustReachedLocalizationKey);
+			WarExhaustLabel.Text = WarExhaustLabel.Text + " " + Gui.Localize(BattleReportNotificationWindow.MaximumWarExhaustReachedLocalizationKey);
 		}
 	}
 
@@ -395,8 +394,8 @@ public class BattleReportNotificationWindow : BattleCommonNotificationWindow, IS
 		ReplayTimerSector.AgeTransform.Visible = true;
 		while (totalReplayTime > float.Epsilon && remainingTime > float.Epsilon)
 		{
-			float num = remainingTime / totalReplayTime;
-			ReplayTimerSector.MaxAngle = 360f * num;
+			float remainingRatio = remainingTime / totalReplayTime;
+			ReplayTimerSector.MaxAngle = 360f * remainingRatio;
 			remainingTime -= Time.deltaTime;
 			yield return null;
 		}
@@ -468,25 +467,25 @@ public class BattleReportNotificationWindow : BattleCommonNotificationWindow, IS
 
 	private void OnMouseEnterPlayCb(GameObject obj = null)
 	{
-		BattlePlayCard component = obj.GetComponent<BattlePlayCard>();
-		if (component != null)
+		BattlePlayCard battlePlayCard = obj.GetComponent<BattlePlayCard>();
+		if (battlePlayCard != null)
 		{
-			HoveredBattlePlayCard.Bind(this, component.GuiBattlePlaySlot, component.Empire, false, false, component.Index, null, component.OpposingEmpire, component.FlotillaSetups);
+			HoveredBattlePlayCard.Bind(this, battlePlayCard.GuiBattlePlaySlot, battlePlayCard.Empire, false, false, battlePlayCard.Index, null, battlePlayCard.OpposingEmpire, battlePlayCard.FlotillaSetups);
 			HoveredBattlePlayCard.Toggle.Visible = true;
 			HoveredBattlePlayCard.Toggle.State = false;
 			// The hover card is placed just above the hovered card, with the container's bottom
 			// margin as a gap.
-			HoveredBattlePlayCardContainer.Y = component.AgeTransform.Y - HoveredBattlePlayCardContainer.Height - HoveredBattlePlayCardContainer.PixelMarginBottom;
+			HoveredBattlePlayCardContainer.Y = battlePlayCard.AgeTransform.Y - HoveredBattlePlayCardContainer.Height - HoveredBattlePlayCardContainer.PixelMarginBottom;
 			// The player's card is anchored at its left edge and the enemy's at its right edge, so
 			// the larger card stays within the window on either side.
-			if (component.Empire == PlayerEncounterGroup.Leader.Empire)
+			if (battlePlayCard.Empire == PlayerEncounterGroup.Leader.Empire)
 			{
-				HoveredBattlePlayCardContainer.X = component.AgeTransform.X;
+				HoveredBattlePlayCardContainer.X = battlePlayCard.AgeTransform.X;
 				HoveredBattlePlayCardContainer.PivotMode = AgePivotMode.TopLeft;
 			}
 			else
 			{
-				HoveredBattlePlayCardContainer.X = component.AgeTransform.X + (component.AgeTransform.Width - HoveredBattlePlayCardContainer.Width);
+				HoveredBattlePlayCardContainer.X = battlePlayCard.AgeTransform.X + (battlePlayCard.AgeTransform.Width - HoveredBattlePlayCardContainer.Width);
 				HoveredBattlePlayCardContainer.PivotMode = AgePivotMode.TopRight;
 			}
 			HoveredBattlePlayCardContainer.ResetAllModifiers(true, false, true);
