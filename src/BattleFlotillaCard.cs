@@ -18,6 +18,6 @@ public class BattleFlotillaCard : BattleEntityCardExtended
     this.FlotillaTitleLabel.Text = (encounterFlotilla.EncounterFlotilla.Index + 1).ToString();
     // The reference comparison means only the player's own empire gets the player colour; every
     // other empire is shown as the enemy.
-    this.FlotillaTitleLabel.TintColor = (object) this.GuiBattleCardHolder.Empire != (object) Gui.PlayerEmpire ? Gui.GetColor((Amplitude.StaticString) "ColorBattleEnemySide", false) : Gui.GetColor((Amplitude.StaticString) "ColorBattlePlayerSide", false);
+    this.FlotillaTitleLabel.TintColor = this.GuiBattleCardHolder.Empire != Gui.PlayerEmpire ? Gui.GetColor("ColorBattleEnemySide", false) : Gui.GetColor("ColorBattlePlayerSide", false);
   }
 }

@@ -23,7 +23,7 @@ public class BattlePlayCardRangeIndicator : GuiBehaviour
     if (optimalRangeIndex >= this.Dashes.Children.Count || optimalRangeIndex < 0)
     {
       this.AgeTransform.Visible = false;
-      Gui.LogWarning("No dash for range indexed : " + (object) optimalRangeIndex);
+      Gui.LogWarning("No dash for range indexed : " + optimalRangeIndex);
     }
     else
     {
@@ -32,7 +32,7 @@ public class BattlePlayCardRangeIndicator : GuiBehaviour
       // hidden.
       for (int index = 0; index < this.Dashes.Children.Count; ++index)
         this.Dashes.Children[index].Visible = true;
-      AgeTooltip agePrimitiveTooltip = this.AgeTransform.AgeTooltip;
+      AgeTooltip tooltip = this.AgeTransform.AgeTooltip;
       // Table mode is switched on only long enough to lay out the dashes in the side's order, then
       // turned off so they keep those positions.
       this.Dashes.IsTable = true;
@@ -45,8 +45,8 @@ public class BattlePlayCardRangeIndicator : GuiBehaviour
         this.OptimalRangeDash.TiltAngle = 0.0f;
         this.Dot.AttachRight = true;
         this.Dot.AttachLeft = false;
-        if ((UnityEngine.Object) agePrimitiveTooltip != (UnityEngine.Object) null)
-          agePrimitiveTooltip.AnchorMode = AgeTooltipAnchorMode.RightStack;
+        if (tooltip != null)
+          tooltip.AnchorMode = AgeTooltipAnchorMode.RightStack;
       }
       else
       {
@@ -59,21 +59,21 @@ public class BattlePlayCardRangeIndicator : GuiBehaviour
         this.OptimalRangeDash.TiltAngle = 180f;
         this.Dot.AttachRight = false;
         this.Dot.AttachLeft = true;
-        if ((UnityEngine.Object) agePrimitiveTooltip != (UnityEngine.Object) null)
-          agePrimitiveTooltip.AnchorMode = AgeTooltipAnchorMode.LeftStack;
+        if (tooltip != null)
+          tooltip.AnchorMode = AgeTooltipAnchorMode.LeftStack;
       }
       this.Dashes.IsTable = false;
-      AgePrimitiveImage component = this.Dashes.Children[optimalRangeIndex].GetComponent<AgePrimitiveImage>();
+      AgePrimitiveImage chosenDash = this.Dashes.Children[optimalRangeIndex].GetComponent<AgePrimitiveImage>();
       // Centres the optimal range marker over the chosen dash: its X is the dash centre minus half
       // the marker width.
-      this.OptimalRangeDash.X = this.Dashes.X + ((AgePrimitive) component).AgeTransform.X + ((AgePrimitive) component).AgeTransform.Width * 0.5f - this.OptimalRangeDash.Width * 0.5f;
-      ((AgePrimitive) this.OptimalRangeDashPreIcon).TintColor = empire.Color;
-      ((AgePrimitive) this.OptimalRangeDashShipIcon).TintColor = empire.Color;
-      ((AgePrimitive) this.OptimalRangeDashPostIcon).TintColor = empire.Color;
+      this.OptimalRangeDash.X = this.Dashes.X + chosenDash.AgeTransform.X + chosenDash.AgeTransform.Width * 0.5f - this.OptimalRangeDash.Width * 0.5f;
+      this.OptimalRangeDashPreIcon.TintColor = empire.Color;
+      this.OptimalRangeDashShipIcon.TintColor = empire.Color;
+      this.OptimalRangeDashPostIcon.TintColor = empire.Color;
       // The dash under the marker is hidden so the marker replaces it.
-      component.Visible = false;
-      if ((UnityEngine.Object) agePrimitiveTooltip != (UnityEngine.Object) null)
-        agePrimitiveTooltip.Content = Gui.Localize("%AdvancedPlayFlotillaOptimalRangeTitle", (object) Gui.GetLocalizedTitle((Amplitude.StaticString) this.rangeNames[optimalRangeIndex]));
+      chosenDash.Visible = false;
+      if (tooltip != null)
+        tooltip.Content = Gui.Localize("%AdvancedPlayFlotillaOptimalRangeTitle", Gui.GetLocalizedTitle(this.rangeNames[optimalRangeIndex]));
       // An invalid flotilla setup dims the indicator; having no setup leaves it enabled.
       this.AgeTransform.Enable = flotillaSetup == null || flotillaSetup.IsFlotillaValid;
     }

@@ -28,32 +28,32 @@ public class BattlePowerGauge : GuiBehaviour
     float total = leftValue + rightValue;
     // Values are normalised to shares of the total. A total of zero gives both sides 0, which
     // hides both sectors.
-    leftValue = (double) total > 0.0 ? leftValue / total : 0.0f;
-    rightValue = (double) total > 0.0 ? rightValue / total : 0.0f;
+    leftValue = total > 0.0 ? leftValue / total : 0.0f;
+    rightValue = total > 0.0 ? rightValue / total : 0.0f;
     float thickness = Mathf.Lerp(this.MinThickness, this.MaxThickness, thicknessRatio);
-    ((AgePrimitive) this.LeftPowerGauge).AgeTransform.Visible = (double) leftValue > 0.0;
-    ((AgePrimitive) this.LeftPowerGauge).TintColor = leftColor;
+    this.LeftPowerGauge.AgeTransform.Visible = leftValue > 0.0;
+    this.LeftPowerGauge.TintColor = leftColor;
     // The ring is centred on radius 1, for example a thickness of 0.1 spans radii 0.95 to 1.05.
     this.LeftPowerGauge.MinRadius = 1f - thickness * 0.5f;
     this.LeftPowerGauge.MaxRadius = 1f + thickness * 0.5f;
-    ((AgePrimitive) this.RightPowerGauge).AgeTransform.Visible = (double) rightValue > 0.0;
-    ((AgePrimitive) this.RightPowerGauge).TintColor = rightColor;
+    this.RightPowerGauge.AgeTransform.Visible = rightValue > 0.0;
+    this.RightPowerGauge.TintColor = rightColor;
     this.RightPowerGauge.MinRadius = 1f - thickness * 0.5f;
     this.RightPowerGauge.MaxRadius = 1f + thickness * 0.5f;
-    AgeModifierSet leftModifierSet = ((Component) this.LeftPowerGauge).GetComponent<AgeModifierSet>();
-    AgeModifierSet rightModifierSet = ((Component) this.RightPowerGauge).GetComponent<AgeModifierSet>();
+    AgeModifierSet leftModifierSet = this.LeftPowerGauge.GetComponent<AgeModifierSet>();
+    AgeModifierSet rightModifierSet = this.RightPowerGauge.GetComponent<AgeModifierSet>();
     // Each sector spans from 1 degree to share * 360 - 1 degrees, leaving a small gap at its ends.
     // For example, a 0.25 share covers 1 to 89 degrees.
     this.LeftPowerGauge.MinAngle = 1f;
     this.RightPowerGauge.MinAngle = 1f;
     // Animation requires both modifier sets; otherwise the angles are set immediately.
-    if (animated && (Object) leftModifierSet != (Object) null && (Object) rightModifierSet != (Object) null)
+    if (animated && leftModifierSet != null && rightModifierSet != null)
     {
       // The sectors are reset to an empty 1-degree sweep so the animation always grows from zero.
       this.LeftPowerGauge.MaxAngle = 1f;
-      leftModifierSet.AnimateTo("AgePrimitiveSector", "MaxAngle", (object) (leftValue * 360f - 1f));
+      leftModifierSet.AnimateTo("AgePrimitiveSector", "MaxAngle", leftValue * 360f - 1f);
       this.RightPowerGauge.MaxAngle = 1f;
-      rightModifierSet.AnimateTo("AgePrimitiveSector", "MaxAngle", (object) (rightValue * 360f - 1f));
+      rightModifierSet.AnimateTo("AgePrimitiveSector", "MaxAngle", rightValue * 360f - 1f);
     }
     else
     {
