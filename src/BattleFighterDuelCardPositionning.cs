@@ -35,7 +35,7 @@ public class BattleFighterDuelCardPositionning : MonoBehaviour
 
   public void Setup(BattleFighterDuelCard fighterDuelCard, Vector3 duelPosition)
   {
-    Gui.AssertNotNull((object) fighterDuelCard);
+    Gui.AssertNotNull(fighterDuelCard);
     this.fighterDuelCard = fighterDuelCard;
     this.duelPosition = duelPosition;
     this.transform.localScale = new Vector3(BattleFighterDuelCardController.ScaleFactor, BattleFighterDuelCardController.ScaleFactor, BattleFighterDuelCardController.ScaleFactor);
@@ -43,7 +43,7 @@ public class BattleFighterDuelCardPositionning : MonoBehaviour
 
   public void Release()
   {
-    this.fighterDuelCard = (BattleFighterDuelCard) null;
+    this.fighterDuelCard = null;
   }
 
   public void UpdatePositionning()
@@ -60,7 +60,7 @@ public class BattleFighterDuelCardPositionning : MonoBehaviour
     // Hysteresis: the card switches to the top when the angle drops below the threshold, but only
     // returns to the side once it exceeds threshold * (1 + dead zone), for example 45 * 1.05 =
     // 47.25 degrees, so it does not flicker at the boundary.
-    if (!this.isCardOnTop && (double) cameraAngle < (double) this.TopCardVisibilityThreshold)
+    if (!this.isCardOnTop && cameraAngle < this.TopCardVisibilityThreshold)
     {
       this.isCardOnTop = true;
       // The card is hidden and then shown again around the switch so the change of layout appears
@@ -119,9 +119,9 @@ public class BattleFighterDuelCardPositionning : MonoBehaviour
     // camera never sits on the card.
     float relativeSize = BattleFighterDuelCardController.ScaleFactor / distance;
     float scale;
-    if ((double) relativeSize < (double) this.RelativeVisibilityAngleSinusMin)
+    if (relativeSize < this.RelativeVisibilityAngleSinusMin)
       scale = distance * this.RelativeVisibilityAngleSinusMin;
-    else if ((double) relativeSize > (double) this.RelativeVisibilityAngleSinusMax)
+    else if (relativeSize > this.RelativeVisibilityAngleSinusMax)
       scale = distance * this.RelativeVisibilityAngleSinusMax;
     else
       scale = BattleFighterDuelCardController.ScaleFactor;

@@ -30,14 +30,14 @@ public class BattleFlotillaCardController : MonoBehaviour
     {
       if (this.privateBattleEntityCardHolder != null)
       {
-        this.privateBattleEntityCardHolder.SimulationPropertyChanged -= new EventHandler<GalaxyEncounterEntitySimulationPropertyChangedEventArgs>(this.GuiBattleCardHolder_SimulationPropertyChanged);
-        this.privateBattleEntityCardHolder.DestructionComplete -= new EventHandler(this.GuiBattleCardHolder_DestructionComplete);
+        this.privateBattleEntityCardHolder.SimulationPropertyChanged -= this.GuiBattleCardHolder_SimulationPropertyChanged;
+        this.privateBattleEntityCardHolder.DestructionComplete -= this.GuiBattleCardHolder_DestructionComplete;
       }
       this.privateBattleEntityCardHolder = value;
       if (this.privateBattleEntityCardHolder == null)
         return;
-      this.privateBattleEntityCardHolder.SimulationPropertyChanged += new EventHandler<GalaxyEncounterEntitySimulationPropertyChangedEventArgs>(this.GuiBattleCardHolder_SimulationPropertyChanged);
-      this.privateBattleEntityCardHolder.DestructionComplete += new EventHandler(this.GuiBattleCardHolder_DestructionComplete);
+      this.privateBattleEntityCardHolder.SimulationPropertyChanged += this.GuiBattleCardHolder_SimulationPropertyChanged;
+      this.privateBattleEntityCardHolder.DestructionComplete += this.GuiBattleCardHolder_DestructionComplete;
     }
   }
 
@@ -66,7 +66,7 @@ public class BattleFlotillaCardController : MonoBehaviour
   {
     if (battleCardHolder == null)
       throw new ArgumentNullException("battleCardHolder");
-    if ((UnityEngine.Object) galaxyEncounter == (UnityEngine.Object) null)
+    if (galaxyEncounter == null)
       throw new ArgumentNullException("galaxyEncounter");
     // Rebinding first unbinds, so the card is unloaded and events are detached before the new
     // holder is taken.
@@ -91,8 +91,8 @@ public class BattleFlotillaCardController : MonoBehaviour
     this.BattleFlotillaCard.Hide(true);
     this.BattleFlotillaCard.Unbind();
     this.BattleFlotillaCard.Unload();
-    this.BattleEntityCardHolder = (IGuiBattleCardHolder) null;
-    this.galaxyEncounter = (GalaxyEncounter) null;
+    this.BattleEntityCardHolder = null;
+    this.galaxyEncounter = null;
     this.childBattleShipCardControllers.Clear();
     this.Activate(false);
   }
@@ -121,12 +121,12 @@ public class BattleFlotillaCardController : MonoBehaviour
     else
     {
       Vector3 position = this.BattleEntityCardHolder.Position;
-      Vector3 from = position - this.cameraTransform.position;
-      float distance = from.magnitude;
-      from = from.normalized;
+      Vector3 cameraToPosition = position - this.cameraTransform.position;
+      float distance = cameraToPosition.magnitude;
+      cameraToPosition = cameraToPosition.normalized;
       // In overview the card is shown whatever the distance; otherwise it is shown only within the
       // [min, max] distance band.
-      if (((double) distance < (double) this.visibilityDistanceMinWithScale || (double) distance > (double) this.visibilityDistanceMaxWithScale) && !this.IsInOverview)
+      if ((distance < this.visibilityDistanceMinWithScale || distance > this.visibilityDistanceMaxWithScale) && !this.IsInOverview)
       {
         this.BattleFlotillaCard.Hide();
         // Child ship cards are told whether their parent card is visible so they can adapt to it.
