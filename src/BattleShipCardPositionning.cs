@@ -15,8 +15,8 @@ public class BattleShipCardPositionning : BattleEntityCardPositionning
 	protected override void UpdatePositionAndRotation()
 	{
 
-		Vector3 cameraToCardDir = this.CameraTransform.position - this.battleEntityCardHolder.Position;
-		float angleFromCameraToCardToTopCard = Vector3.Angle(Vector3.up, cameraToCardDir);
+		Vector3 cardToCameraDir = this.CameraTransform.position - this.battleEntityCardHolder.Position;
+		float angleFromCameraToCardToTopCard = Vector3.Angle(Vector3.up, cardToCameraDir);
 
 		// Update visibility.
 		if (!isCardOnTop && angleFromCameraToCardToTopCard < TopCardVisibilityThreshold)
@@ -39,11 +39,11 @@ public class BattleShipCardPositionning : BattleEntityCardPositionning
 
 	private void DisplayCardOnTheTop()
 	{
-		Vector3 cameraToCardDir = this.CameraTransform.position - this.battleEntityCardHolder.Position;
-		Vector3 cardToCameraDir = this.battleEntityCardHolder.Rotation * Vector3.up;
+		Vector3 cardToCameraDir = this.CameraTransform.position - this.battleEntityCardHolder.Position;
+		Vector3 ownerUpAxis = this.battleEntityCardHolder.Rotation * Vector3.up;
 
 		// Orient the card backside to face the camera.
-		transform.rotation = Quaternion.LookRotation(cameraToCardDir);
+		transform.rotation = Quaternion.LookRotation(cardToCameraDir);
 
 		// Orient the card towards the camera.
 		float angleFromCameraToCardToTopCard = Vector3.Angle(transform.rotation * Vector3.up, Vector3.up);
@@ -51,22 +51,22 @@ public class BattleShipCardPositionning : BattleEntityCardPositionning
 		transform.rotation = transform.rotation * Quaternion.AngleAxis(-90 + angleFromCameraToCardToTopCard, Vector3.right);
 
 		// Position the card between the ship's and the camera's up axis.
-		transform.position = this.battleEntityCardHolder.Position + cardToCameraDir * this.battleEntityCardHolder.LocalBounds.extents.y;
+		transform.position = this.battleEntityCardHolder.Position + ownerUpAxis * this.battleEntityCardHolder.LocalBounds.extents.y;
 	}
 
 	private void DisplayCardOnTheSide()
 	{
 		// Compute view and card directions.
-		Vector3 cameraToCardDir = this.CameraTransform.position - this.battleEntityCardHolder.Position;
-		cameraToCardDir.y = 0.0f;
-		cameraToCardDir = Vector3.Normalize(cameraToCardDir);
+		Vector3 cardToCameraDir = this.CameraTransform.position - this.battleEntityCardHolder.Position;
+		cardToCameraDir.y = 0.0f;
+		cardToCameraDir = Vector3.Normalize(cardToCameraDir);
 
 		Vector3 ownerRightAxis = this.battleEntityCardHolder.Rotation * Vector3.right;
 		ownerRightAxis.y = 0.0f;
 		ownerRightAxis = Vector3.Normalize(ownerRightAxis);
 
 		// Side determination (always visible).
-		float cameraToCardRightAxisDot = Vector3.Dot(cameraToCardDir, ownerRightAxis);
+		float cameraToCardRightAxisDot = Vector3.Dot(cardToCameraDir, ownerRightAxis);
 		float pivotRightAxisSign = Mathf.Sign(cameraToCardRightAxisDot);
 
 		// Coming back from the top view, the side is taken at once, without the dead zone.
@@ -92,11 +92,11 @@ public class BattleShipCardPositionning : BattleEntityCardPositionning
 		// 0.82; otherwise it is turned at most 35 degrees away from the ship's right axis.
 		if (Mathf.Abs(cameraToCardRightAxisDot) >= Mathf.Cos(this.SideCardMaxAngle * Mathf.Deg2Rad))
 		{
-			this.transform.rotation = Quaternion.LookRotation(cameraToCardDir);
+			this.transform.rotation = Quaternion.LookRotation(cardToCameraDir);
 		}
 		else
 		{
-			Vector3 planeNormalDir = Vector3.Cross(cameraToCardDir, ownerRightAxis);
+			Vector3 planeNormalDir = Vector3.Cross(cardToCameraDir, ownerRightAxis);
 			float angle = this.pivotRightAxisSignCurrent * this.SideCardMaxAngle;
 			if (planeNormalDir.y > 0.0f)
 			{

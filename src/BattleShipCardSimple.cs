@@ -11,7 +11,7 @@ public class BattleShipCardSimple : BattleEntityCardExtended
 	public AgePrimitiveLabel ShipTitleLabel;
 	#endregion
 
-	#region BattleShipCardSimple overrides
+	#region BattleEntityCardExtended overrides
 	protected override void RefreshTitle()
 	{
 		var guiBattleCardHolderShip = this.GuiBattleCardHolder as GalaxyEncounterShip;
