@@ -118,39 +118,39 @@ public class EndTurnWindow : GuiWindow, Amplitude.Unity.Input.IInputHandler
 		{
 			if (this.privatePlayerEmpire != null)
 			{
-				DepartmentOfLabour agency2 = this.privatePlayerEmpire.GetAgency<DepartmentOfLabour>();
-				if (agency2 != null)
+				DepartmentOfLabour departmentOfLabour = this.privatePlayerEmpire.GetAgency<DepartmentOfLabour>();
+				if (departmentOfLabour != null)
 				{
-					agency2.EntityActionsChanged -= this.DepartmentOfLabour_EntityActionsChanged;
+					departmentOfLabour.EntityActionsChanged -= this.DepartmentOfLabour_EntityActionsChanged;
 				}
-				DepartmentOfDefense agency3 = this.privatePlayerEmpire.GetAgency<DepartmentOfDefense>();
-				if (agency3 != null)
+				DepartmentOfDefense departmentOfDefense = this.privatePlayerEmpire.GetAgency<DepartmentOfDefense>();
+				if (departmentOfDefense != null)
 				{
-					agency3.FleetsCollectionChange -= this.DepartmentOfDefense_FleetsCollectionChange;
+					departmentOfDefense.FleetsCollectionChange -= this.DepartmentOfDefense_FleetsCollectionChange;
 				}
-				DepartmentOfEducation agency4 = this.privatePlayerEmpire.GetAgency<DepartmentOfEducation>();
-				if (agency4 != null)
+				DepartmentOfEducation departmentOfEducation = this.privatePlayerEmpire.GetAgency<DepartmentOfEducation>();
+				if (departmentOfEducation != null)
 				{
-					agency4.ActiveHeroesCollectionChange -= this.DepartmentOfEducation_ActiveHeroesCollectionChange;
+					departmentOfEducation.ActiveHeroesCollectionChange -= this.DepartmentOfEducation_ActiveHeroesCollectionChange;
 				}
 			}
 			this.privatePlayerEmpire = value;
 			if (this.privatePlayerEmpire != null)
 			{
-				DepartmentOfLabour agency5 = this.privatePlayerEmpire.GetAgency<DepartmentOfLabour>();
-				if (agency5 != null)
+				DepartmentOfLabour departmentOfLabour = this.privatePlayerEmpire.GetAgency<DepartmentOfLabour>();
+				if (departmentOfLabour != null)
 				{
-					agency5.EntityActionsChanged += this.DepartmentOfLabour_EntityActionsChanged;
+					departmentOfLabour.EntityActionsChanged += this.DepartmentOfLabour_EntityActionsChanged;
 				}
-				DepartmentOfDefense agency6 = this.privatePlayerEmpire.GetAgency<DepartmentOfDefense>();
-				if (agency6 != null)
+				DepartmentOfDefense departmentOfDefense = this.privatePlayerEmpire.GetAgency<DepartmentOfDefense>();
+				if (departmentOfDefense != null)
 				{
-					agency6.FleetsCollectionChange += this.DepartmentOfDefense_FleetsCollectionChange;
+					departmentOfDefense.FleetsCollectionChange += this.DepartmentOfDefense_FleetsCollectionChange;
 				}
-				DepartmentOfEducation agency7 = this.privatePlayerEmpire.GetAgency<DepartmentOfEducation>();
-				if (agency7 != null)
+				DepartmentOfEducation departmentOfEducation = this.privatePlayerEmpire.GetAgency<DepartmentOfEducation>();
+				if (departmentOfEducation != null)
 				{
-					agency7.ActiveHeroesCollectionChange += this.DepartmentOfEducation_ActiveHeroesCollectionChange;
+					departmentOfEducation.ActiveHeroesCollectionChange += this.DepartmentOfEducation_ActiveHeroesCollectionChange;
 				}
 			}
 		}
@@ -398,8 +398,7 @@ public class EndTurnWindow : GuiWindow, Amplitude.Unity.Input.IInputHandler
 
 			if (failureInfos.Count > 0)
 			{
-				string requirementMessage = Gui.FormatFailureInfos(failureInfos, Gui.Rounding.None);
-				return requirementMessage;
+				return Gui.FormatFailureInfos(failureInfos, Gui.Rounding.None);
 			}
 			return this.CanSeeRequest ? Gui.Localize("%CoordinationToolsButtonRequestsHideTooltip") : Gui.Localize("%CoordinationToolsButtonRequestsShowTooltip");
 		}
@@ -859,7 +858,7 @@ public class EndTurnWindow : GuiWindow, Amplitude.Unity.Input.IInputHandler
 			this.CompetitorsCircularTable.PolarSpacing = CompetitorCircularTablePolarSpacingMax;
 		}
 		this.CompetitorsCircularTable.ReserveChildren(playersList.Count, CompetitorOrbitalPrefab, "Competitor");
-		this.CompetitorsCircularTable.RefreshChildrenIList(playersList, new AgeTransform.RefreshTableItem<Player>(RefreshCompetitorOrbitalSlot));
+		this.CompetitorsCircularTable.RefreshChildrenIList(playersList, RefreshCompetitorOrbitalSlot);
 		this.CompetitorsCircularTable.ResetAllModifiers(false, false, true);
 	}
 
@@ -901,7 +900,7 @@ public class EndTurnWindow : GuiWindow, Amplitude.Unity.Input.IInputHandler
 		// Sorting by node and then GUID gives a stable cycling order between rebuilds, so "next
 		// idle fleet" steps through the same sequence.
 		this.idleFleets.Sort(this.idleFleetsComparer);
-		bool enable = this.idleFleets.Count > 0;
+		bool hasIdleFleets = this.idleFleets.Count > 0;
 		// The label shows at most one digit; 10 or more idle fleets show "9+".
 		if (this.idleFleets.Count < 10)
 			this.IdleFleetsCountLabel.Text = this.idleFleets.Count.ToString();
@@ -911,10 +910,10 @@ public class EndTurnWindow : GuiWindow, Amplitude.Unity.Input.IInputHandler
 		if (fleetToSelect != null && this.idleFleets.Contains(fleetToSelect))
 			this.SelectIdleFleet(fleetToSelect);
 
-		this.IdleFleetsCountLabel.Visible = enable;
-		this.NextIdleFleetButton.Enable = enable;
+		this.IdleFleetsCountLabel.Visible = hasIdleFleets;
+		this.NextIdleFleetButton.Enable = hasIdleFleets;
 
-		if (!enable)
+		if (!hasIdleFleets)
 		{
 			this.NextIdleFleetBlinkingAnimation.ResetModifiers(false, true);
 			this.IdleFleetsCountLabel.AgeModifierSet.ResetModifiers(false, true);
@@ -922,7 +921,7 @@ public class EndTurnWindow : GuiWindow, Amplitude.Unity.Input.IInputHandler
 
 		// The blink starts only when idle fleets exist and it is not already running, so repeated
 		// refreshes do not restart it.
-		if (!this.NextIdleFleetBlinkingAnimation.ModifiersRunning && enable)
+		if (!this.NextIdleFleetBlinkingAnimation.ModifiersRunning && hasIdleFleets)
 		{
 			this.NextIdleFleetBlinkingAnimation.StartModifiers(true);
 			this.IdleFleetsCountLabel.AgeModifierSet.StartModifiers(true);
@@ -1610,8 +1609,7 @@ public class EndTurnWindow : GuiWindow, Amplitude.Unity.Input.IInputHandler
 	{
 		if (e.Action == CollectionChangeAction.Refresh && !this.RequestToggle.State)
 		{
-			Alliance alliance;
-			alliance = e.Element as Alliance;
+			Alliance alliance = e.Element as Alliance;
 			// A refresh whose alliance lists the player as its last empire turns request display
 			// on automatically, but only if the toggle was off.
 			if (alliance != null && alliance.EmpireCount > 0 && alliance.AllianceEmpiresGuids[alliance.EmpireCount - 1] == PlayerEmpire.GUID)
