@@ -95,10 +95,10 @@ public class BattlePlayCard : GuiBehaviour, IDragDropItem
     if (status == DraggableItem.DragDropItemStatus.Receiver && success)
     {
       this.EmptyFrame.DashSpeed = 0.0f;
-      BattlePlayCard component = obj.GetComponent<BattlePlayCard>();
+      BattlePlayCard draggedCard = obj.GetComponent<BattlePlayCard>();
       // Dropping onto a locked slot does not change the deck.
-      if (component != null && this.GuiBattlePlaySlot.Status != EncounterPlayDeckSlot.SlotState.Locked)
-        this.Client.SendMessage("OnDeckChanged", new BattlePlayCard.PlayCardDropInfo(this, component));
+      if (draggedCard != null && this.GuiBattlePlaySlot.Status != EncounterPlayDeckSlot.SlotState.Locked)
+        this.Client.SendMessage("OnDeckChanged", new BattlePlayCard.PlayCardDropInfo(this, draggedCard));
     }
     else if (status == DraggableItem.DragDropItemStatus.Dragged && !success && (this.IsDeckSlot && this.GuiBattlePlaySlot.Status == EncounterPlayDeckSlot.SlotState.Filled))
       this.Client.SendMessage("OnDeckChanged", new BattlePlayCard.PlayCardDropInfo(null, this));
@@ -150,13 +150,13 @@ public class BattlePlayCard : GuiBehaviour, IDragDropItem
 
   private void RefreshFlotillaRangeIndicator(AgeTransform tableItem, AgeTransform child, int index)
   {
-    BattlePlayCardRangeIndicator component = tableItem.GetComponent<BattlePlayCardRangeIndicator>();
-    if (component == null)
+    BattlePlayCardRangeIndicator rangeIndicator = tableItem.GetComponent<BattlePlayCardRangeIndicator>();
+    if (rangeIndicator == null)
       return;
     // Range indicators beyond the known flotilla setups, or with no setups at all, get a null
     // setup and therefore stay enabled.
     EncounterFlotillaSetup flotillaSetup = this.FlotillaSetups != null && index < this.FlotillaSetups.Count ? this.FlotillaSetups[index] : null;
-    component.Refresh(this.GuiBattlePlaySlot.GetFlotillaOptimalRangeIndex(index), this.Empire, flotillaSetup);
+    rangeIndicator.Refresh(this.GuiBattlePlaySlot.GetFlotillaOptimalRangeIndex(index), this.Empire, flotillaSetup);
   }
 
   private void RefreshTooltip(Amplitude.StaticString failureFlag)

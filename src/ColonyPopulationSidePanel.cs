@@ -228,17 +228,17 @@ public class ColonyPopulationSidePanel : SidePanel
         {
             // One key per happiness status, e.g. a status named "Content" gives
             // "ColonyPopulationSidePanel_Content".
-            var htk = $"{nameof(ColonyPopulationSidePanel)}_{ this.ColonizedStarSystem.CurrentHappinessStatus.Name }";
+            var happinessKey = $"{nameof(ColonyPopulationSidePanel)}_{ this.ColonizedStarSystem.CurrentHappinessStatus.Name }";
             ITutorialManagementService tutoMan = Services.GetService<ITutorialManagementService>();
             Gui.AssertNotNull(tutoMan);
             // A stale key from an earlier status is removed before the new one is stored, so at
             // most one happiness key is held.
-            if (!string.IsNullOrEmpty(this.happinessTutorialKey) && htk != this.happinessTutorialKey)
+            if (!string.IsNullOrEmpty(this.happinessTutorialKey) && happinessKey != this.happinessTutorialKey)
             {
                 tutoMan.RemoveKey(this.happinessTutorialKey);
                 this.happinessTutorialKey = null;
             }
-            this.happinessTutorialKey = htk;
+            this.happinessTutorialKey = happinessKey;
             // AddKey runs on every refresh while a status exists, even when the key has not
             // changed.
             tutoMan.AddKey(this.happinessTutorialKey);
@@ -335,10 +335,10 @@ public class ColonyPopulationSidePanel : SidePanel
         // godmode allows +-20 happiness when clicking the happiness group
         if (GodGalaxyCursor.IsGuiInGodMode())
         {
-            var happi = this.ColonizedStarSystem.SimulationObject.GetPropertyBaseValue(SimulationProperties.StarSystem.Happiness);
-            int shiftKey = Input.GetKey(KeyCode.LeftControl) ? -1 : 1;
-            happi += 20 * shiftKey;
-            this.ColonizedStarSystem.SimulationObject.SetPropertyBaseValue(SimulationProperties.StarSystem.Happiness, happi);
+            var happiness = this.ColonizedStarSystem.SimulationObject.GetPropertyBaseValue(SimulationProperties.StarSystem.Happiness);
+            int sign = Input.GetKey(KeyCode.LeftControl) ? -1 : 1;
+            happiness += 20 * sign;
+            this.ColonizedStarSystem.SimulationObject.SetPropertyBaseValue(SimulationProperties.StarSystem.Happiness, happiness);
             this.ColonizedStarSystem.Refresh();
         }
     }

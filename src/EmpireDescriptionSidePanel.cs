@@ -132,7 +132,7 @@ public class EmpireDescriptionSidePanel : SidePanel
 
         List<GuiFactionTrait> activeTraits = this.GuiEmpire.GetActiveTraits();
         this.TraitsList.ReserveChildren(activeTraits.Count, this.FactionTraitItemPrefab, "TraitItem");
-        this.TraitsList.RefreshChildrenIList<GuiFactionTrait>(activeTraits, new AgeTransform.RefreshTableItem<GuiFactionTrait>(this.RefreshFactionTraitItem));
+        this.TraitsList.RefreshChildrenIList<GuiFactionTrait>(activeTraits, this.RefreshFactionTraitItem);
         // Scroll goes back to the top so a new empire's traits start from the first one.
         this.TraitsScrollView.ResetUp();
         ContentGroup.ArrangeChildren();
@@ -156,12 +156,12 @@ public class EmpireDescriptionSidePanel : SidePanel
         this.PortraitImage.Image = this.GuiEmpire.GuiFaction.GetImage(Gui.ImageSize.Leader);
         if (this.PortraitDisplay != null)
         {
-            GameObject gameObject = this.GuiEmpire.GuiFaction.LoadModel(false);
-            if (gameObject != null)
+            GameObject portraitModel = this.GuiEmpire.GuiFaction.LoadModel(false);
+            if (portraitModel != null)
             {
                 bool displayBoneTracker = true;
                 bool animatedPortrait = true;
-                this.PortraitDisplay.Bind(gameObject, null, displayBoneTracker, animatedPortrait, null, null, null);
+                this.PortraitDisplay.Bind(portraitModel, null, displayBoneTracker, animatedPortrait, null, null, null);
                 this.PortraitDisplay.AgeTransform.Visible = true;
                 this.PortraitImage.AgeTransform.Visible = false;
                 this.portraitLoaded = true;
