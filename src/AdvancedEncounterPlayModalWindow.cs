@@ -534,23 +534,23 @@ public class AdvancedEncounterPlayModalWindow : GuiModalWindow, ISelectedEncount
 				for (int j = 0; j < section.Modules.Count; j++)
 				{
 					Module module = section.Modules[j];
-					float offensiveMilitaryPower = module.GetPropertyValue((StaticString)"OffensiveMilitaryPower");
-					float defensiveMilitaryPower = module.GetPropertyValue((StaticString)"DefensiveMilitaryPower");
+					float offensiveMilitaryPower = module.GetPropertyValue("OffensiveMilitaryPower");
+					float defensiveMilitaryPower = module.GetPropertyValue("DefensiveMilitaryPower");
 					// These checks are independent, so a module flagged for both energy and
 					// physical adds its power to both totals. A module with no flag adds nothing.
-					if (module.GetPropertyValue((StaticString)"WeaponTypeEnergy") > 0f)
+					if (module.GetPropertyValue("WeaponTypeEnergy") > 0f)
 					{
 						energyOffensivePower += offensiveMilitaryPower;
 					}
-					if (module.GetPropertyValue((StaticString)"DefenseTypeEnergy") > 0f)
+					if (module.GetPropertyValue("DefenseTypeEnergy") > 0f)
 					{
 						energyDefensivePower += defensiveMilitaryPower;
 					}
-					if (module.GetPropertyValue((StaticString)"WeaponTypePhysical") > 0f)
+					if (module.GetPropertyValue("WeaponTypePhysical") > 0f)
 					{
 						physicalOffensivePower += offensiveMilitaryPower;
 					}
-					if (module.GetPropertyValue((StaticString)"DefenseTypePhysical") > 0f)
+					if (module.GetPropertyValue("DefenseTypePhysical") > 0f)
 					{
 						physicalDefensivePower += defensiveMilitaryPower;
 					}

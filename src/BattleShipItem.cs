@@ -59,8 +59,7 @@ public class BattleShipItem : GuiBehaviour
 			this.RoleIcon.Visible = true;
 			var guiElement = Gui.GetGuiElement(this.GuiBattleShip.Role);
 			this.RoleIcon.Image = Gui.GetTexture(guiElement, Gui.ImageSize.Small);
-			AgeTooltip ageTooltip = this.RoleIcon.AgeTransform.AgeTooltip;
-			ageTooltip.Content = guiElement.Description;
+			this.RoleIcon.AgeTransform.AgeTooltip.Content = guiElement.Description;
 		}
 		else
 		{
@@ -116,7 +115,7 @@ public class BattleShipItem : GuiBehaviour
 		if (string.IsNullOrEmpty(tooltipContent))
 		{
 			this.Tooltip.Class = "Ship";
-			this.Tooltip.Content = (string)this.GuiBattleShip.Name;
+			this.Tooltip.Content = this.GuiBattleShip.Name;
 		}
 		else
 		{

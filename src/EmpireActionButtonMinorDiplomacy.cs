@@ -344,8 +344,7 @@ public class EmpireActionButtonMinorDiplomacy : GuiBehaviour
 			return;
 		}
 		// The owning window is closed only when the hint was actually activated.
-		bool flag = Gui.ActivateHint(this.Button.AgeTransform);
-		if (flag)
+		if (Gui.ActivateHint(this.Button.AgeTransform))
 		{
 			this.client.SendMessage("OnCloseCb");
 		}
