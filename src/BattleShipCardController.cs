@@ -26,7 +26,7 @@ public class BattleShipCardController : MonoBehaviour, IDockHolderEntityCardProv
 	private IGuiBattleCardHolder privateBattleEntityCardHolder;
 	#endregion
 
-	#region ICardProvider implementation
+	#region IDockHolderEntityCardProvider implementation
 
 	public IGuiBattleCardHolder GuiBattleCardHolder
 	{
