@@ -19,7 +19,7 @@ public class DroppableResource : IDroppable {
 
 	[XmlAttribute("Resource")]
 	public string XmlSerializableResourceName {
-		get { return (string)this.ResourceName; }
+		get { return this.ResourceName; }
 		set { this.ResourceName = value; }
 	}
 

@@ -79,7 +79,7 @@ public class EmpireLocalActionToggleGuard : EmpireLocalActionToggle
 				}
 				else if (leechOfCurrency > 0f)
 				{
-					incomeList = incomeList + " ? " + Gui.GetSymbolString(currencyName);
+					incomeList += " ? " + Gui.GetSymbolString(currencyName);
 				}
 			}
 			// When every currency leeches zero, the list stays empty and nothing is appended.
