@@ -283,9 +283,9 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 				}
 				if (!this.empire.Faction.IsOneOfStartingPopulation(affinity))
 				{
-					IEventService service2 = Services.GetService<IEventService>();
-					Game.AssertNotNull(service2);
-					service2.Notify(new EventNewPopulationInEmpire(this.empire, affinity));
+					IEventService eventBus = Services.GetService<IEventService>();
+					Game.AssertNotNull(eventBus);
+					eventBus.Notify(new EventNewPopulationInEmpire(this.empire, affinity));
 				}
 			}
 			else
@@ -412,9 +412,9 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 								{
 									list.Add(item.Threshold);
 									this.populationCollectionBonusThresholdsNotified[affinity] = list;
-									IEventService service2 = Services.GetService<IEventService>();
-									Game.AssertNotNull(service2);
-									service2.Notify(new EventPopulationCollectionThresholdReached(this.empire, affinity));
+									IEventService eventBus = Services.GetService<IEventService>();
+									Game.AssertNotNull(eventBus);
+									eventBus.Notify(new EventPopulationCollectionThresholdReached(this.empire, affinity));
 								}
 							}
 						}
@@ -511,23 +511,23 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 	/// </summary>
 	private static void MoveStarSystemPopulations(ColonizedStarSystem sourceSystem, ColonizedStarSystem destinationSystem)
 	{
-		DepartmentOfTheInterior agency = sourceSystem.Empire.GetAgency<DepartmentOfTheInterior>();
-		Game.AssertNotNull(agency);
-		DepartmentOfTheInterior agency2 = destinationSystem.Empire.GetAgency<DepartmentOfTheInterior>();
-		Game.AssertNotNull(agency2);
-		agency2.ClearStarSystemPopulations(destinationSystem, true);
+		DepartmentOfTheInterior sourceAgency = sourceSystem.Empire.GetAgency<DepartmentOfTheInterior>();
+		Game.AssertNotNull(sourceAgency);
+		DepartmentOfTheInterior destinationAgency = destinationSystem.Empire.GetAgency<DepartmentOfTheInterior>();
+		Game.AssertNotNull(destinationAgency);
+		destinationAgency.ClearStarSystemPopulations(destinationSystem, true);
 		foreach (Population population in sourceSystem.PopulationsByAffinity.Values)
 		{
 			population.Unbind();
 			population.Bind(destinationSystem, true);
 			destinationSystem.PopulationsByAffinity.Add(population.Affinity, population);
-			agency2.CreatePopulation(population.Affinity);
+			destinationAgency.CreatePopulation(population.Affinity);
 		}
-		agency.ClearStarSystemPopulations(sourceSystem, false);
+		sourceAgency.ClearStarSystemPopulations(sourceSystem, false);
 		sourceSystem.Empire.Refresh(false);
 		destinationSystem.Empire.Refresh(false);
-		agency.RefreshPopulationsAspirations();
-		agency2.RefreshPopulationsAspirations();
+		sourceAgency.RefreshPopulationsAspirations();
+		destinationAgency.RefreshPopulationsAspirations();
 	}
 
 	private bool AddPopulationOnStarSystem(ColonizedStarSystem starSystem, StaticString affinity, int populationToAddCount, ColonizedPlanet planet = null, bool addPopulationSurplusOnOtherPlanets = true, bool silent = false)

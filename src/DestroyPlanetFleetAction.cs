@@ -204,18 +204,18 @@ public class DestroyPlanetFleetAction : FleetAction
 						break;
 					}
 				}
-				IGalaxyEntityFactoryService service3 = Services.GetService<IGalaxyEntityFactoryService>();
-				Game.AssertNotNull(service3);
-				IGameplayOptionsService service4 = Services.GetService<IGameplayOptionsService>();
-				Game.AssertNotNull(service4);
+				IGalaxyEntityFactoryService entityFactory = Services.GetService<IGalaxyEntityFactoryService>();
+				Game.AssertNotNull(entityFactory);
+				IGameplayOptionsService gameplayOptions = Services.GetService<IGameplayOptionsService>();
+				Game.AssertNotNull(gameplayOptions);
 				GameObject gameObject;
-				if (service4.EnablePlanetDestructionCutscenes && service3.TryGetValue(planet.GUID, out gameObject))
+				if (gameplayOptions.EnablePlanetDestructionCutscenes && entityFactory.TryGetValue(planet.GUID, out gameObject))
 				{
-					GalaxyPlanet component = gameObject.GetComponent<GalaxyPlanet>();
-					IViewService service5 = Services.GetService<IViewService>();
-					Game.AssertNotNull(service5);
-					GalaxyView galaxyView = service5.CurrentView as GalaxyView;
-					galaxyView.PlayPlanetDestruction(component, ship);
+					GalaxyPlanet galaxyPlanet = gameObject.GetComponent<GalaxyPlanet>();
+					IViewService viewService = Services.GetService<IViewService>();
+					Game.AssertNotNull(viewService);
+					GalaxyView galaxyView = viewService.CurrentView as GalaxyView;
+					galaxyView.PlayPlanetDestruction(galaxyPlanet, ship);
 					// This stops notification popups from covering the cutscene until the galaxy
 					// view level changes.
 					Gui.GuiGameWindowService.DisableNotificationAutoPopupUntilNextGalaxyViewLevelChange();
