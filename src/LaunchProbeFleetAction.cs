@@ -44,10 +44,8 @@ public class LaunchProbeFleetAction : FleetAction
     {
         get
         {
-            var shipEnumerator = this.Fleet.ShipsIncludingHero.GetEnumerator();
-            while (shipEnumerator.MoveNext())
+            foreach (Ship ship in this.Fleet.ShipsIncludingHero)
             {
-                Ship ship = shipEnumerator.Current;
                 if (ship.GUID == this.fleetShipComputedCosts.ShipGUID)
                 {
                     return ship;

@@ -66,10 +66,8 @@ public class Snapshot : ISerializable {
 	public IEnumerable<KeyValuePair<string, float>> KeyValuePairs {
 		get {
 			if (this.properties != null) {
-				using (Dictionary<string, float>.Enumerator enumerator = this.properties.GetEnumerator()) {
-					while (enumerator.MoveNext()) {
-						yield return enumerator.Current;
-					}
+				foreach (KeyValuePair<string, float> pair in this.properties) {
+					yield return pair;
 				}
 			}
 			yield break;
