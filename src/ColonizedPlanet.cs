@@ -334,10 +334,10 @@ public class ColonizedPlanet : SimulationObjectWrapper, IConstructibleContext, I
 
     public bool HasPopulation(StaticString affinity, int populationCount)
     {
-        Population value = null;
-        if (populationsByAffinity.TryGetValue(affinity, out value))
+        Population population;
+        if (populationsByAffinity.TryGetValue(affinity, out population))
         {
-            return value.Count >= populationCount;
+            return population.Count >= populationCount;
         }
         return false;
     }
@@ -471,11 +471,11 @@ public class ColonizedPlanet : SimulationObjectWrapper, IConstructibleContext, I
     /// </summary>
     public List<TransitingPopulation> GetSwappablePopulationList(StaticString incomingPopulationAffinity, int incomingPopulationCount, StaticString populationToSwapFirst)
     {
-        List<TransitingPopulation> list = new List<TransitingPopulation>();
+        List<TransitingPopulation> swappablePopulations = new List<TransitingPopulation>();
         int remainingCount = incomingPopulationCount;
         if (remainingCount == 0)
         {
-            return list;
+            return swappablePopulations;
         }
         // The preferred affinity is taken even if its definition is unmovable; only the later loop
         // checks IsUnmovable.
@@ -485,7 +485,7 @@ public class ColonizedPlanet : SimulationObjectWrapper, IConstructibleContext, I
             // leaves 2 to be found among the other populations.
             TransitingPopulation transitingPopulation = new TransitingPopulation(populationToSwapFirst, Math.Min(PopulationsByAffinity[populationToSwapFirst].Count, remainingCount));
             remainingCount -= transitingPopulation.Count;
-            list.Add(transitingPopulation);
+            swappablePopulations.Add(transitingPopulation);
         }
         if (remainingCount > 0)
         {
@@ -495,7 +495,7 @@ public class ColonizedPlanet : SimulationObjectWrapper, IConstructibleContext, I
                 {
                     TransitingPopulation transitingPopulation = new TransitingPopulation(item.Value.Affinity, Math.Min(item.Value.Count, remainingCount));
                     remainingCount -= transitingPopulation.Count;
-                    list.Add(transitingPopulation);
+                    swappablePopulations.Add(transitingPopulation);
                     if (remainingCount == 0)
                     {
                         break;
@@ -503,7 +503,7 @@ public class ColonizedPlanet : SimulationObjectWrapper, IConstructibleContext, I
                 }
             }
         }
-        return list;
+        return swappablePopulations;
     }
 
     public PopulationPlanet CreateNewPopulation(StaticString affinity, bool doBind = true)

@@ -57,7 +57,7 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 
 			if (populationDesiresForClass != null)
 			{
-				Dictionary<PopulationAspirationDefinition, OutputDesireData> dictionary = new Dictionary<PopulationAspirationDefinition, OutputDesireData>();
+				Dictionary<PopulationAspirationDefinition, OutputDesireData> desiresAsked = new Dictionary<PopulationAspirationDefinition, OutputDesireData>();
 
 				// Each star system holding this affinity offers one pick, and the dictionary
 				// counts which systems asked for the same desire. A desire offered by several
@@ -73,66 +73,66 @@ public partial class DepartmentOfTheInterior : Agency, IPopulationOwner<Populati
 
 					if (populationAspirationDefinition != null)
 					{
-						if (!dictionary.ContainsKey(populationAspirationDefinition))
+						if (!desiresAsked.ContainsKey(populationAspirationDefinition))
 						{
-							dictionary.Add(populationAspirationDefinition, new OutputDesireData());
+							desiresAsked.Add(populationAspirationDefinition, new OutputDesireData());
 						}
-						dictionary[populationAspirationDefinition].AddProvider(populationByAffinity as PopulationStarSystem);
+						desiresAsked[populationAspirationDefinition].AddProvider(populationByAffinity as PopulationStarSystem);
 					}
 				}
 
 				// At most two desires are applied per population each time this runs.
 				int desiresLeft = 2;
-				List<PopulationAspirationDefinition> list = new List<PopulationAspirationDefinition>();
+				List<PopulationAspirationDefinition> candidates = new List<PopulationAspirationDefinition>();
 
 				// The candidate list is refilled from the dictionary only when it is empty. Picked
 				// desires are removed from the dictionary, so a refill never offers the same
 				// desire twice, and an empty dictionary ends the loop through the break below.
 				while (desiresLeft > 0)
 				{
-					if (list.Count == 0)
+					if (candidates.Count == 0)
 					{
 						// The candidates are the desires asked for by the most star systems.
 						int maxAppearances = 0;
-						foreach (OutputDesireData desireData in dictionary.Values)
+						foreach (OutputDesireData desireData in desiresAsked.Values)
 						{
 							if (desireData.AppearancesCount > maxAppearances)
 							{
 								maxAppearances = desireData.AppearancesCount;
 							}
 						}
-						foreach (KeyValuePair<PopulationAspirationDefinition, OutputDesireData> pair in dictionary)
+						foreach (KeyValuePair<PopulationAspirationDefinition, OutputDesireData> pair in desiresAsked)
 						{
 							if (pair.Value.AppearancesCount == maxAppearances)
 							{
-								list.Add(pair.Key);
+								candidates.Add(pair.Key);
 							}
 						}
 					}
-					if (list.Count == 0)
+					if (candidates.Count == 0)
 					{
 						break;
 					}
-					while (desiresLeft > 0 && list.Count > 0)
+					while (desiresLeft > 0 && candidates.Count > 0)
 					{
 						// Unity's integer Random.Range excludes the upper bound, so the index
 						// stays within the list.
-						int index = UnityEngine.Random.Range(0, list.Count);
-						PopulationAspirationDefinition desire = list[index];
+						int index = UnityEngine.Random.Range(0, candidates.Count);
+						PopulationAspirationDefinition desire = candidates[index];
 						orderApplyPopulationDesires.AddDesireToApply(populationEmpire.Affinity, desire.Name);
 						desiresLeft--;
-						list.RemoveAt(index);
-						dictionary.Remove(desire);
+						candidates.RemoveAt(index);
+						desiresAsked.Remove(desire);
 					}
 				}
 
 				// Providers are cleared before the dictionary is dropped, so the system
 				// populations referenced by the desire data are not held on to.
-				foreach (OutputDesireData desireData in dictionary.Values)
+				foreach (OutputDesireData desireData in desiresAsked.Values)
 				{
 					desireData.ClearProviders();
 				}
-				dictionary.Clear();
+				desiresAsked.Clear();
 			}
 		}
 
