@@ -50,7 +50,7 @@ public class ColonizedStarSystem : SimulationObjectWrapper, IGameEntity {
 	public bool IsMigrationDirty { get; private set; }
 
 	public string LocalizedName {
-		get { return (string)this.Node.Name; }
+		get { return this.Node.Name; }
 	}
 
 	public List<ColonizedPlanet> PlanetsColonized {
